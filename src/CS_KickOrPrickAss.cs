@@ -1,0 +1,100 @@
+using UnityEngine;
+using System.Collections;
+using DG.Tweening;
+
+/// <summary>
+/// Pricks the guardian, hands the area over to the spiders, and may go on straight into the guru
+/// puzzle.
+/// </summary>
+public class CS_KickOrPrickAss : CutsceneBase
+{
+  [Header("Local elements")]
+  public MultiObjectAnimation Ass;
+  public GameObject CrossAreaAss;
+  public GameObject CrossAreaSpiders;
+  public ClickBubble PrickClickBubble;
+  public CS_ShowGuruPuzzle GuruPuzzle;
+  public Transform CameraRightBorder;
+  public Transform CameraTopBorder;
+
+  public override void Play()
+  {
+    StartCoroutine(Cutscene());
+  }
+
+  IEnumerator Cutscene()
+  {
+    yield return StartCoroutine(CommonCutsceneBegin());
+
+    PrickClickBubble.Enabled = false;
+
+    CrossAreaAss.SetActive(false);
+    CrossAreaSpiders.SetActive(true);
+
+    Helpers.MoveToLocalX(CameraRightBorder, 6f);
+    Helpers.MoveToLocalY(CameraTopBorder, 4f);
+
+    // "movie" clears when the animation ends, "prick" earlier on its callback, so the effects
+    // below start in mid-animation.
+    AddMark("movie");
+
+    AddMark("prick");
+
+    Ass.PlayAdditional("PrickAss", () =>
+      {
+        RemoveMark("movie");
+        Pip.Instance.isActive = true;
+      }, isLoop: false, anim_cb: () =>
+        {
+          RemoveMark("prick");
+        }, anim_cb2: null);
+
+    yield return StartCoroutine(WaitForMark("prick"));
+
+    Pip.Instance.isActive = false;
+
+    Ass.Disable(fade: false, dispose: true);
+
+    SoundManager.Instance.PlaySoundWithDelay("swish1", 0.33f);
+    SoundManager.Instance.PlaySoundWithDelay("vargan_fast2", 0.78f);
+    SoundManager.Instance.PlaySoundWithDelay("pig-scream", 0.9f);
+    SoundManager.Instance.PlaySoundWithDelay("neck-crack", 1.44f);
+    SoundManager.Instance.PlaySoundWithDelay("kick", 1.45f);
+    SoundManager.Instance.PlaySoundWithDelay("swish4", 1.72f);
+    
+    SoundManager.Instance.PlaySoundWithDelay("fast_steps", 1.94f);
+
+    SoundManager.Instance.PlaySoundWithDelay("water-pouring", 2f);
+    SoundManager.Instance.PlaySoundWithDelay("falling_stones", 2.61f);
+    SoundManager.Instance.PlaySoundWithDelay("falling-rock", 3.05f);
+    
+    Ass.ActivateObject("Support", false);
+
+    // The spikes are used up by the prick.
+    Pip.Instance.SpikesCount = 0;
+
+    yield return StartCoroutine(WaitForAllMarks());
+
+    yield return new WaitForSeconds(0.05f);
+
+    Ass.Disable(fade: true, dispose: true);
+
+    // The mark is checked after CommonCutsceneEnd, so the guru puzzle only plays if nothing has
+    // removed it by then.
+    AddMark("gurupuzzle");
+
+    SceneEventsManager.Instance.SetState("AssPrick", true);
+
+    HelpManager.Instance.HideHelp("ass", true, false);
+    HelpManager.Instance.WaitForHelp("guru");
+
+    Globals.Instance.AnalyticsEvent(AnalyticsEvents.EVENT_ASS_PRICK);
+
+    yield return StartCoroutine(CommonCutsceneEnd());
+
+    if (HasMark("gurupuzzle"))
+    {
+      GuruPuzzle.Play();
+    }
+  }
+}

@@ -1,0 +1,32 @@
+using UnityEngine;
+using System.Collections;
+using DG.Tweening;
+
+
+public class CS_loc5_SpeakChoo1 : CutsceneBase
+{
+    [Header("Local elements")]
+    public MultiObjectAnimation Choo1;
+    public ClickBubble Speak1ClickBubble;
+
+    public override void Play()
+    {
+        StartCoroutine(Cutscene());
+    }
+
+
+    IEnumerator Cutscene()
+    {
+
+        yield return StartCoroutine(CommonCutsceneBegin(50.5f, -0.5f, Ease.InOutQuad, 1.8f, 1.5f));
+
+        yield return StartCoroutine(CommonPipSpeak());
+
+        SoundManager.Instance.PlaySound("l05_s9_left_shaman_speech", 1f);
+        // The speech sound starts together with the bubble. The cutscene ends only after the
+        // bubble animation returns.
+        yield return Choo1.PlayAdditional("bubble1", null, true, null);
+
+        yield return StartCoroutine(CommonCutsceneEnd());
+    }
+}
