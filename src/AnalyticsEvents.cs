@@ -1,5 +1,4 @@
 using UnityEngine;
-using InControl;
 
 /// <summary>
 /// Analytics event names. These strings are the keys that reach the analytics backend, so renaming

@@ -1,5 +1,4 @@
 using UnityEngine;
-using tk2dRuntime;
 
 public class AnimMirror : MonoBehaviour
 {

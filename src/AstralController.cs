@@ -282,7 +282,7 @@ public class AstralController : MonoBehaviour
 	/// The size scales the cached start sizes, not the current ones, so repeated calls do not
 	/// compound. The speed multiplies the tween durations: 2 doubles the open time.
 	/// </summary>
-	public void SetSettings(float size, float speed, float filterIntens, bool disableInCutscene, bool mute, bool switchShaders = true)
+	public void SetSettings(float size, float speed, float filterIntens, bool disableInCutscene = true, bool mute = false, bool switchShaders = true)
 	{
 		_astralSize = size;
 		_astralSpeed = speed;
@@ -371,7 +371,7 @@ public class AstralController : MonoBehaviour
 	public void Open()
 	{
 		//GameModes
-		if (Globals.Instance.GameMode == Globals.GameModes.Platformer)
+		if (Globals.Instance.GameMode == Globals.GameModes.Game)
 			FollowingCamera.Instance.CameraAct = CameraAction.Following;
 
 		// Only switch physO when the group exists; the other two groups are assumed to exist.
@@ -425,7 +425,7 @@ public class AstralController : MonoBehaviour
 	public void Close(Action closeCompleted)
 	{
 		//GameModes
-		if (Globals.Instance.GameMode == Globals.GameModes.Platformer)
+		if (Globals.Instance.GameMode == Globals.GameModes.Game)
 			FollowingCamera.Instance.CameraAct = CameraAction.FreeView;
 
 		AstralParticles1.Stop();

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using tk2dRuntime.TileMap;
 using DG.Tweening;
 
 /// <summary>
@@ -161,7 +160,7 @@ public class ButtonRockController : MonoBehaviour
         }
     }
 
-    public void SetActive(bool active, Action callback)
+    public void SetActive(bool active, Action callback = null)
     {
         // Repeated calls with the same value are ignored and keep any earlier callback.
         if (_active == active)

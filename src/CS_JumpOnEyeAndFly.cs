@@ -227,7 +227,7 @@ public class CS_JumpOnEyeAndFly : CutsceneBase
               Pip.Instance.ClearPreCommands();
               Pip.Instance.isActive = true;
 
-            }, isLoop: false, anim_cb: () =>
+            }, onStart: () =>
             {
               Debug.Log("LOCAL= Jump on rope start");
 
@@ -251,7 +251,7 @@ public class CS_JumpOnEyeAndFly : CutsceneBase
                                     .OnComplete(() => _flyingEye.Kill());
               }, 1.5f);
 
-            }, anim_cb2: null);
+            });
 
             // The fruit starts 1.25 s after the rope jump so the two animations overlap.
             yield return new WaitForSeconds(1.25f);
@@ -259,7 +259,7 @@ public class CS_JumpOnEyeAndFly : CutsceneBase
             Platform4.PlayAdditional("Fruit", () =>
             {
               RemoveMark("bug");
-            }, isLoop: false, anim_cb: null, anim_cb2: null);
+            });
 
             yield return StartCoroutine(WaitForAllMarks());
 

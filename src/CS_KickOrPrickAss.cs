@@ -34,8 +34,8 @@ public class CS_KickOrPrickAss : CutsceneBase
     Helpers.MoveToLocalX(CameraRightBorder, 6f);
     Helpers.MoveToLocalY(CameraTopBorder, 4f);
 
-    // "movie" clears when the animation ends, "prick" earlier on its callback, so the effects
-    // below start in mid-animation.
+    // "movie" clears when the animation ends, "prick" when it starts, so the effects below are
+    // timed from the animation's start.
     AddMark("movie");
 
     AddMark("prick");
@@ -44,16 +44,16 @@ public class CS_KickOrPrickAss : CutsceneBase
       {
         RemoveMark("movie");
         Pip.Instance.isActive = true;
-      }, isLoop: false, anim_cb: () =>
+      }, onStart: () =>
         {
           RemoveMark("prick");
-        }, anim_cb2: null);
+        });
 
     yield return StartCoroutine(WaitForMark("prick"));
 
     Pip.Instance.isActive = false;
 
-    Ass.Disable(fade: false, dispose: true);
+    Ass.Disable(true, false, false);
 
     SoundManager.Instance.PlaySoundWithDelay("swish1", 0.33f);
     SoundManager.Instance.PlaySoundWithDelay("vargan_fast2", 0.78f);
@@ -77,7 +77,7 @@ public class CS_KickOrPrickAss : CutsceneBase
 
     yield return new WaitForSeconds(0.05f);
 
-    Ass.Disable(fade: true, dispose: true);
+    Ass.Disable(true, true, true);
 
     // The mark is checked after CommonCutsceneEnd, so the guru puzzle only plays if nothing has
     // removed it by then.

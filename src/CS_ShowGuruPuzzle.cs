@@ -271,7 +271,7 @@ public class CS_ShowGuruPuzzle : CutsceneBase
 
         // Waiting one frame lets the state changes above apply before the checkpoint is written.
         yield return new WaitForEndOfFrame();
-        SaveManager.Instance.Save(SaveManager.SaveType.Checkpoint);
+        SaveManager.Instance.Save();
     }
 
     private void FadeGuruFigure(Color color)

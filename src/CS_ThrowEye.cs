@@ -48,6 +48,6 @@ public class CS_ThrowEye : CutsceneBase
         yield return StartCoroutine(CommonCutsceneEnd());
 
         yield return new WaitForEndOfFrame();
-        SaveManager.Instance.Save(SaveManager.SaveType.Checkpoint);
+        SaveManager.Instance.Save();
     }
 }

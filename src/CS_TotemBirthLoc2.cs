@@ -54,6 +54,6 @@ public class CS_TotemBirthLoc2 : CutsceneBase
         yield return StartCoroutine(CommonCutsceneEnd());
 
         yield return new WaitForEndOfFrame();
-        SaveManager.Instance.Save(SaveManager.SaveType.Checkpoint);
+        SaveManager.Instance.Save();
     }
 }

@@ -31,6 +31,6 @@ public class CS_TotemDownLoc2 : CutsceneBase
         yield return StartCoroutine(Totem.WaitForAnimationCompleted());
 
         yield return new WaitForEndOfFrame();
-        SaveManager.Instance.Save(SaveManager.SaveType.Checkpoint);
+        SaveManager.Instance.Save();
     }
 }

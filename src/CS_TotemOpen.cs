@@ -36,6 +36,6 @@ public class CS_TotemOpen : CutsceneBase
         HelpManager.Instance.WaitForHelp("astral");
 
         yield return new WaitForEndOfFrame();
-        SaveManager.Instance.Save(SaveManager.SaveType.Checkpoint);
+        SaveManager.Instance.Save();
     }
 }

@@ -80,6 +80,6 @@ public class CS_UseMashroomLoc2 : CutsceneBase
         yield return StartCoroutine(CommonCutsceneEnd());
 
         yield return new WaitForEndOfFrame();
-        SaveManager.Instance.Save(SaveManager.SaveType.Checkpoint);
+        SaveManager.Instance.Save();
     }
 }

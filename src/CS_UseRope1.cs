@@ -59,6 +59,6 @@ public class CS_UseRope1 : CutsceneBase
         SceneEventsManager.Instance.SetState("Rope1Used", true);
 
         yield return new WaitForEndOfFrame();
-        SaveManager.Instance.Save(SaveManager.SaveType.Checkpoint);
+        SaveManager.Instance.Save();
     }
 }

@@ -22,7 +22,7 @@ public class CS_eyes_elevatorOut : CutsceneBase
     {
         // Awaited, unlike the elevator arrival, so the door closes only after the camera is in
         // place.
-        yield return StartCoroutine(CommonCutsceneBegin(-6.5f, -1.75f, Ease.InOutQuad, 1.5f, 1, trackingEnabled: true));
+        yield return StartCoroutine(CommonCutsceneBegin(-6.5f, -1.75f, Ease.InOutQuad, 1.5f, 1, syncPipLayerPos: true));
         SoundManager.Instance.PlaySound("lperehod_scene_01__s11__elevator_door_close");
         // The door starts fully transparent and fades to opaque over 1 s before the physics are
         // removed.

@@ -64,7 +64,7 @@ public class CS_loc2_2_Arrive : CutsceneBase
 
         yield return new WaitForSeconds(3);
 
-        AbilityManager.Instance.UseAbility(AbilityManager.Abilities.Astral);
+        AbilityManager.Instance.UseAbility(AbilityManager.Abilities.Astral, false);
         Return.ActivateSprite("pipbig", false);
         yield return Return.PlayAdditional("close");
 

@@ -68,8 +68,8 @@ public class CS_loc3_elevatorFlyOut : CutsceneBase
 
         AbilityManager.Instance.UseAstral();
 
-        // Polled every frame; if astral never reaches Off, the cutscene never ends.
-        while (AstralController.Instance.State != AstralController.AstralState.Off)
+        // Polled every frame; if astral never reaches Closed, the cutscene never ends.
+        while (AstralController.Instance.State != AstralController.States.Closed)
         {
             yield return new WaitForEndOfFrame();
         }

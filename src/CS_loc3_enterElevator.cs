@@ -1,7 +1,6 @@
 using DG.Tweening;
 using UnityEngine;
 using System.Collections;
-using MovementEffects;
 
 /// <summary>
 /// Moves Pip inside the elevator, locks the camera and wakes or sleeps the elevator.
@@ -94,7 +93,7 @@ public class CS_loc3_enterElevator : CutsceneBase {
 		if(!SceneEventsManager.Instance.GetState("firstenter")){
 			SceneEventsManager.Instance.SetState("firstenter",true);
 			yield return new WaitForSeconds(15f);
-			while(Globals.Instance.GameMode != GameMode.NORMAL){
+			while(Globals.Instance.GameMode != Globals.GameModes.Game){
 				yield return new WaitForSeconds(1f);
 			}
 		}

@@ -33,7 +33,7 @@ public class CS_loc4_PlugInLamp : CutsceneBase
         // The disks are switched off and reset to state 0 only after the plug animation ends.
         DisksController.Enabled = false;
 
-        DisksController.SetDisksState(0);
+        DisksController.DisksInterfaceHandler.GetComponent<IDisks>().SetDisksState(0);
         
         
         yield return new WaitForSeconds(0.5f);
@@ -42,10 +42,10 @@ public class CS_loc4_PlugInLamp : CutsceneBase
         // cavity hotspots.
         yield return Lamp.Play("act");
         
-        CorridorRight.SetActive(true);
-        Cavity.SetActive(true);
-        Helpers.SetActive(Lamp.GetObject("Glow1"), false);
-        Helpers.SetActive(Lamp.GetObject("Glow2"), false);
+        CorridorRight.Enable();
+        Cavity.Enable();
+        Lamp.GetObject("Glow1").SetActive(false);
+        Lamp.GetObject("Glow2").SetActive(false);
         Pip.Instance.PlacePip(PipPos.x, PipPos.y, Directions.LEFT);
 
 

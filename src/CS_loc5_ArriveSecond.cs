@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using DG.Tweening;
 
 /// <summary>
 /// The elevator appears at a new place: everything on it is hidden, it plays its arrival, then it

@@ -70,8 +70,8 @@ public class CS_loc5_EleEnter : CutsceneBase
 
         Animator anim_p = Elevator.GetObject("Elevator").GetComponent<Animator>();
         Animator anim_a = Elevator.GetObject("ElevatorAstral").GetComponent<Animator>();
-        // Only an idle snow elevator is woken; other snow states keep their animator flags.
-        if (EleSnow.GetState == SO_loc5_ElevatorSnow.States.Idle)
+        // Only a clear snow elevator is woken; other snow states keep their animator flags.
+        if (EleSnow.GetState == SO_loc5_ElevatorSnow.States.Clear)
         {
             anim_p.SetBool("sleep", false);
             anim_a.SetBool("sleep", false);

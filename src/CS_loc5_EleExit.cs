@@ -69,11 +69,11 @@ public class CS_loc5_EleExit : CutsceneBase {
         ColliderBig.SetActive(false);
         Animator anim_p = Elevator.GetObject("Elevator").GetComponent<Animator>();
         Animator anim_a = Elevator.GetObject("ElevatorAstral").GetComponent<Animator>();
-        if (EleSnow.GetState == SO_loc5_ElevatorSnow.States.free) {
+        if (EleSnow.GetState == SO_loc5_ElevatorSnow.States.Clear) {
             anim_p.SetBool("sleep", false);
             anim_a.SetBool("sleep", false);
         }
-        if (EleSnow.GetState == SO_loc5_ElevatorSnow.States.free) {
+        if (EleSnow.GetState == SO_loc5_ElevatorSnow.States.Clear) {
             anim_p.SetBool("sleep", true);
             anim_a.SetBool("sleep", true);
         }

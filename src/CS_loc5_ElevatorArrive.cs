@@ -38,7 +38,7 @@ public class CS_loc5_ElevatorArrive : CutsceneBase {
         // ends.
         ElePhiz.SetActive(false);
         EleAstral.SetActive(false);
-        ElevatorCtrl.DisksInterfaceHandler.GetComponent<IDisks>().SetDisksState(SO_loc5_ElevatorDisks.States.outside);
+        ElevatorCtrl.DisksInterfaceHandler.GetComponent<IDisks>().SetDisksState(5);
         // Not awaited, so the camera move runs alongside the arrive animation and its sound.
         StartCoroutine(CommonCutsceneBegin(9, 0.45f, Ease.InOutQuad, 1.4f, 5f));
         SoundManager.Instance.PlaySound("l05_s20_elevator_appears");

@@ -63,7 +63,7 @@ public class CS_loc5_HelpChoo3 : CutsceneBase {
                     StartCoroutine(Pip.Instance.AddSpikes(1));
                 }, 2);
                 // The last argument is the count of "kill" events taken before this one is added.
-                WorldEvents.Instance.AddEvent(WorldEvents.EventTypes.Choo3Skeleton, "kill", true, WorldEvents.Instance.GetEventsByTag("kill").Length);
+                WorldEvents.Instance.AddEvent(WorldEventsList.KILL_CHUKCHA, "kill", true, WorldEvents.Instance.GetEventsByTag("kill").Length);
             }
         }, 3.9f);
     }

@@ -73,7 +73,7 @@ public class CS_loc5_RoarChoo3 : CutsceneBase
         yield return StartCoroutine(CommonCutsceneEnd());
 
         // The checkpoint is saved only after the common end has finished.
-        SaveManager.Instance.Save(SceneManager.SaveManager.AutoSaveType.CHECKPOINT);
+        SaveManager.Instance.Save();
     }
 
 }

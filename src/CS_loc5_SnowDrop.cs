@@ -18,9 +18,9 @@ public class CS_loc5_SnowDrop : CutsceneBase
     {
         yield return StartCoroutine(CommonCutsceneBegin());
 
-        // In state NONE there is no snow to drop, so completion fires at once without the 3 s
+        // In state Clear there is no snow to drop, so completion fires at once without the 3 s
         // wait.
-        if (EleSnow.GetState != SO_loc5_ElevatorSnow.EleStates.NONE)
+        if (EleSnow.GetState != SO_loc5_ElevatorSnow.States.Clear)
         {
             EleSnow.DropSnow();
             yield return new WaitForSeconds(3f);

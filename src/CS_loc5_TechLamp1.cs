@@ -44,6 +44,6 @@ public class CS_loc5_TechLamp1 : CutsceneBase
 
         yield return StartCoroutine(CommonCutsceneEnd());
 
-        SaveManager.Instance.Save(SceneManager.SaveManager.AutoSaveType.CHECKPOINT);
+        SaveManager.Instance.Save();
     }
 }

@@ -49,7 +49,7 @@ public class CS_loc5_TechLamp2 : CutsceneBase
 
         yield return StartCoroutine(CommonCutsceneEnd());
 
-        SaveManager.Instance.Save(SceneManager.SaveManager.AutoSaveType.CHECKPOINT);
+        SaveManager.Instance.Save();
 
     }
 

@@ -90,7 +90,7 @@ public class CS_loc6_Arrive : CutsceneBase
         FollowingCamera.Instance.PursuitObject = FollowingCamera.Instance.gameObject;
 
         // The checkpoint is saved after the camera has been restored.
-        SaveManager.Instance.Save(SceneManager.SaveManager.AutoSaveType.CHECKPOINT);
+        SaveManager.Instance.Save();
 
         yield return new WaitForSeconds(0.1f);
 

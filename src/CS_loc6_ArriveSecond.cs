@@ -46,7 +46,7 @@ public class CS_loc6_ArriveSecond : CutsceneBase
 
         // A HasEvent result of 0 or more counts as the lamp being placed. The plug bubble is
         // skipped here if it is not assigned.
-        if (WorldEvents.Instance.HasEvent(WorldEvents.Types.ishav_lamp_place) >= 0){
+        if (WorldEvents.Instance.HasEvent(WorldEventsList.HAS_SPACELAMP) >= 0){
 
             if (PlugSpaceLamp != null)
             {
@@ -116,6 +116,6 @@ public class CS_loc6_ArriveSecond : CutsceneBase
         FollowingCamera.Instance.PursuitObject = FollowingCamera.Instance.gameObject;
 
         // The checkpoint is saved only once the camera has been restored.
-        SaveManager.Instance.Save(SceneManager.SaveManager.AutoSaveType.CHECKPOINT);
+        SaveManager.Instance.Save();
     }
 }

@@ -30,7 +30,7 @@ public class CS_loc6_EleEnter : CutsceneBase
         yield return StartCoroutine(CommonCutsceneBegin(49.5f, -1.5f, Ease.InOutQuad, 1.6f, 1.5f));
 
         // The space-lamp plug is offered only when HasEvent returns 0 or more.
-        if (WorldEvents.Instance.HasEvent(WorldEvents.Types.ishav_lamp_place) >= 0)
+        if (WorldEvents.Instance.HasEvent(WorldEventsList.HAS_SPACELAMP) >= 0)
         {
             PlugSpaceLamp.Enable();
         }
@@ -105,6 +105,6 @@ public class CS_loc6_EleEnter : CutsceneBase
         FollowingCamera.Instance.Zoom = 1.6f;
 
 
-        SaveManager.Instance.Save(SceneManager.SaveManager.AutoSaveType.CHECKPOINT);
+        SaveManager.Instance.Save();
     }
 }

@@ -21,7 +21,7 @@ public class CS_loc6_ForestOff : CutsceneBase
     {
 
         // The elevator's shader slot switches to liftphys before the blink.
-        ShaderSwitcher.Instance.Switch((int)ShaderSwitcher.eObjInd.ELEVATOR, "liftphys");
+        ShaderSwitcher.Instance.Switch(0, "liftphys");
 
         //One blink of the main lenses
 

@@ -1,8 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
-using Assets.Scripts.MapScripts.Events;
 using KarmaFramework;
-using MapScripts.Events;
 using UnityEngine;
 
 

@@ -40,7 +40,7 @@ public class ClickArea : MonoBehaviour {
 	/// repeat taps are dropped until MinClickDelay has passed.
 	/// </summary>
 	void Tap(Gesture gesture) {
-		if (DisableInCutscenes && Globals.Instance.GameMode != Globals.GameModes.Walk) {
+		if (DisableInCutscenes && Globals.Instance.GameMode != Globals.GameModes.Game) {
 			return;
 		}
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System;
 using UnityEngine.Serialization;
-using Modules.TaskChain;
 using DG.Tweening;
 using UnityEngine.Events;
 
@@ -297,7 +296,7 @@ public class ClickBubble : MonoBehaviour {
     private bool CanUse(ColliderData colliderData)
     {
         if ((Pip.Instance.IsPipNear(transform.position.x + Offset, Threshold) || colliderData.isAnyDistance)
-            && (Globals.Instance.GameMode == Globals.GameModes.Walk || (ShowInCutscene && Globals.Instance.GameMode == Globals.GameModes.ActionScene))
+            && (Globals.Instance.GameMode == Globals.GameModes.Game || (ShowInCutscene && Globals.Instance.GameMode == Globals.GameModes.ActionScene))
             && (Pip.Instance.CurrentCommand == null || Pip.Instance.CurrentCommand.Action == null))
         {
             return true;
@@ -319,14 +318,14 @@ public class ClickBubble : MonoBehaviour {
         if (!Radial)
         {
             if ((Pip.Instance.IsPipNear(transform.position.x + Offset, Threshold) || AnyDistance)
-            && (Globals.Instance.GameMode == Globals.GameModes.Walk || (ShowInCutscene && Globals.Instance.GameMode == Globals.GameModes.ActionScene))
+            && (Globals.Instance.GameMode == Globals.GameModes.Game || (ShowInCutscene && Globals.Instance.GameMode == Globals.GameModes.ActionScene))
             && (Pip.Instance.CurrentCommand == null || Pip.Instance.CurrentCommand.Action == null))
             {
                 return true;
             }
         }
         else if ((Pip.Instance.IsPipNear2d(new Vector2(transform.position.x + Offset2d.x, transform.position.y + Offset2d.y), Layer, Threshold) || AnyDistance)
-            && (Globals.Instance.GameMode == Globals.GameModes.Walk || (ShowInCutscene && Globals.Instance.GameMode == Globals.GameModes.ActionScene))
+            && (Globals.Instance.GameMode == Globals.GameModes.Game || (ShowInCutscene && Globals.Instance.GameMode == Globals.GameModes.ActionScene))
             && (Pip.Instance.CurrentCommand == null || Pip.Instance.CurrentCommand.Action == null))
         {
             return true;

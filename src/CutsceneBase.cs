@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
-using InControl;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.Serialization;
@@ -214,7 +213,7 @@ public abstract class CutsceneBase : MonoBehaviour, ICutscene {
 	/// The camera move is started but not awaited, so this coroutine ends straight away while the
 	/// camera is still moving.
 	/// </summary>
-	public IEnumerator CommonCutsceneBegin(float camStartPosX, float camStartPosY, Ease ease, float zoom, float time, string cameraAnimation, bool syncPipLayerPos) {
+	public IEnumerator CommonCutsceneBegin(float camStartPosX, float camStartPosY, Ease easeType = Ease.InOutQuad, float zoom = 1f, float time = 1.5f, string cameraAnimation = null, bool syncPipLayerPos = false) {
 		Debug.Log("ENGINE= Cutscene begin::" + name);
 		_onCutsceneStart.Invoke();
 		Pip.Instance.MoveToPoint(Pip.Instance.transform.position.x);

@@ -70,7 +70,7 @@ public class Delay : MonoBehaviour {
 		StartCoroutine(InvokeMethodWithUpdate(method, duration, updateDelay));
 	}
 
-    public void InvokeWithUpdate(Action method, float duration, Action onComplete = null) {
+    public void InvokeWithUpdate(Action method, float duration = float.PositiveInfinity, Action onComplete = null) {
         StartCoroutine(InvokeMethodWithUpdate(method, duration, onComplete));
     }
 

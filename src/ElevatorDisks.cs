@@ -212,9 +212,9 @@ public class ElevatorDisks : MonoBehaviour
     {
         if (!Enabled)
             return;
-         // Drags count only in the astral view and while astral interaction is allowed;
+         // Drags count only in Game mode and while astral interaction is allowed;
          // PrepareElevator and the Fun methods turn that off during cutscenes.
-         if(Globals.Instance.GameMode!= AstralController.GameModeEnum.Astral)
+         if(Globals.Instance.GameMode!= Globals.GameModes.Game)
             return;
         if (!AstralController.Instance.EnableAstral)
             return;
@@ -666,7 +666,7 @@ public class ElevatorDisks : MonoBehaviour
         while (_enabled)
         {
             yield return new WaitForSeconds(.25f);
-            if (Globals.Instance.GameMode != AstralController.GameModeEnum.Astral || (!AstralController.Instance.EnableAstral))
+            if (Globals.Instance.GameMode != Globals.GameModes.Game || (!AstralController.Instance.EnableAstral))
             {
                 if (MobileUI.GetObject("collider").activeSelf)
                 {
@@ -674,7 +674,7 @@ public class ElevatorDisks : MonoBehaviour
                 }
             }
 
-            if (Globals.Instance.GameMode == AstralController.GameModeEnum.Astral && (!MobileUI.GetObject("collider").activeSelf) && (AstralController.Instance.EnableAstral))
+            if (Globals.Instance.GameMode == Globals.GameModes.Game && (!MobileUI.GetObject("collider").activeSelf) && (AstralController.Instance.EnableAstral))
             {
                 ActivateMobileUI(true);
             }

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using DG.Tweening;
-using Digit;
 
 public class FollowingCamera : MonoBehaviour {
     public static FollowingCamera Instance;
@@ -453,7 +452,7 @@ public class FollowingCamera : MonoBehaviour {
                     {
 						// While Pip walks, the camera aims _overtaking (5) units ahead in the
 						// walking direction.
-						newX = Pip.Instance.Direction == CharDirection.Right ? newX + _overtaking : newX - _overtaking; 
+						newX = Pip.Instance.Direction == Directions.RIGHT ? newX + _overtaking : newX - _overtaking; 
                     }
 
                     FollowUpdate(newX, newY); 
@@ -543,7 +542,7 @@ public class FollowingCamera : MonoBehaviour {
         transform.position = Vector3.Lerp(gameObject.transform.position, new Vector3(newX, newY, position.z), Time.deltaTime * speed);
 
         //free view on drag
-        if (_dragState == GestureRecognitionState.InProgress && (Globals.Instance.GameMode == GameMode.DefaultGameplay) && (Pip.Instance.CurrentCommand == null || Pip.Instance.CurrentCommand.Type != Command.CommandTypes.Action))
+        if (_dragState == GestureRecognitionState.InProgress && (Globals.Instance.GameMode == Globals.GameModes.Game) && (Pip.Instance.CurrentCommand == null || Pip.Instance.CurrentCommand.Type != Command.CommandTypes.Action))
         {
             CameraAct = CameraAction.FreeView;
         }
@@ -553,7 +552,7 @@ public class FollowingCamera : MonoBehaviour {
     public void Test() {
     }
 
-    public IEnumerator MoveTo(Vector3 targetCoord, float zoom, float time, Ease ease) {
+    public IEnumerator MoveTo(Vector3 targetCoord, float zoom, float time = 1.5f, Ease ease = Ease.InOutQuad) {
         KillMoveToTweeners();
         bool onPosition = false;
 
@@ -676,7 +675,7 @@ public class FollowingCamera : MonoBehaviour {
     }
 
 	//set active or not with fade
-	public void CoverSetActive(bool active, System.Action callback)
+	public void CoverSetActive(bool active, System.Action callback = null)
 	{
 		// The call is ignored while a fade runs or when the cover is already in the requested
 		// state. In that case the callback is never invoked.
@@ -843,7 +842,7 @@ public class FollowingCamera : MonoBehaviour {
         // Tough borders are rebuilt here only when the zoom has changed since the last rebuild,
         // and only in default gameplay. This keeps a zoom-out from showing space beyond them
         // before Update runs.
-        if (ForceZoom != _prevZoom && Globals.Instance.GameMode == GameMode.DefaultGameplay)
+        if (ForceZoom != _prevZoom && Globals.Instance.GameMode == Globals.GameModes.Game)
         {
             _prevZoom = ForceZoom;
 

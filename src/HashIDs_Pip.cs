@@ -100,7 +100,7 @@ public class State_Pip_Idle : StateMachineBehaviour
 
 		if(Globals.Instance.GameMode == Globals.GameModes.Game)
 		{		
-			if(PipController.CurrentCommand == null || PipController.CurrentCommand.Type == Command.CommandTypes.None)
+			if(PipController.CurrentCommand == null || PipController.CurrentCommand.Type != Command.CommandTypes.Action)
 			{
 				FollowingCamera.Instance.CameraAct = CameraAction.FreeView;
 			}

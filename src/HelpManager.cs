@@ -135,7 +135,7 @@ public class HelpManager : MonoBehaviour
     }
 
 
-    public void HideHelp(string tag, bool disable, bool force = false)
+    public void HideHelp(string tag, bool disable = true, bool force = false)
     {
         HelpItem item = null;
         _helpItems.TryGetValue(tag, out item);

@@ -174,7 +174,8 @@ public static class Helpers
 
 	public static bool IsSubsetOf<T>(this IEnumerable<T> a, IEnumerable<T> b)
 	{
-		return !a.Except(b).Any();
+		// Counts repeats: a recipe of two equal items needs two of them.
+		return a.GroupBy(x => x).All(g => b.Count(y => EqualityComparer<T>.Default.Equals(y, g.Key)) >= g.Count());
 	}
 
     public static T[] SubArray<T>(this T[] data, int index, int length)
@@ -370,7 +371,7 @@ public static class Helpers
 		});
 	}
 
-	public static Tweener DoScale(this tk2dSprite sprite, Vector3 scale, float duration, Action onComplete = null)
+	public static Tweener DoScale(this tk2dSprite sprite, Vector3 scale, float duration = 0.5f, Action onComplete = null)
 	{
 		return DOTween.To(() => sprite.scale, x => sprite.scale = x, scale, duration).OnComplete(() =>
 		{

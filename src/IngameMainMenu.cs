@@ -52,7 +52,7 @@ public class IngameMainMenu : MainMenuBase
     void OpenMainMenu()
     {
         // Escape is ignored during cutscenes and while a previous toggle is still fading.
-        if (_process || Globals.Instance.GameMode != Globals.GameModes.Adventure)
+        if (_process || Globals.Instance.GameMode != Globals.GameModes.Game)
             return;
 
         _process = true;

@@ -156,7 +156,7 @@ public class InventoryController : MonoBehaviour
         return types;
     }
 
-    public void Add(InventoryItem.ItemTypes itemType, bool playAnim, Action callback)
+    public void Add(InventoryItem.ItemTypes itemType, bool playAnim = false, Action callback = null)
     {
         // The entry is added at once so HasItem, counts and combination checks see it before the
         // add animation has even started.
@@ -173,7 +173,7 @@ public class InventoryController : MonoBehaviour
         }
     }
 
-    public void Remove(InventoryItem.ItemTypes itemType, bool playAnim, Action callback)
+    public void Remove(InventoryItem.ItemTypes itemType, bool playAnim = false, Action callback = null)
     {
         int index = -1;
 
@@ -412,7 +412,7 @@ public class InventoryController : MonoBehaviour
                 // Ends the sequence early if the bubble is hidden elsewhere (for example by the
                 // HideBubbleCA object) or the game leaves Game mode. Kill skips OnComplete, so the
                 // flag is reset here.
-                if (!bubbleT.gameObject.activeSelf || Globals.Instance.GameMode != GameMode.Game)
+                if (!bubbleT.gameObject.activeSelf || Globals.Instance.GameMode != Globals.GameModes.Game)
                 {
                     if (_seq != null)
                     {
@@ -459,7 +459,7 @@ public class InventoryController : MonoBehaviour
     public bool CanOpen()
     {
         // Opening needs a pending open request that is not still under a drag.
-        if (Globals.Instance.GameMode == GameMode.Game && !_isOnDrag && _dragState == 1)
+        if (Globals.Instance.GameMode == Globals.GameModes.Game && !_isOnDrag && _dragState == 1)
         {
             return true;
         }
@@ -484,7 +484,7 @@ public class InventoryController : MonoBehaviour
         return false;
     }
 
-    public void Open(Action callback)
+    public void Open(Action callback = null)
     {
         _dragState = 0;
 
@@ -500,7 +500,7 @@ public class InventoryController : MonoBehaviour
         });
     }
 
-    public void Close(Action callback)
+    public void Close(Action callback = null)
     {
         _dragState = 0;
 

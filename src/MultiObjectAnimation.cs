@@ -301,7 +301,7 @@ public class MultiObjectAnimation : MonoBehaviour
     /// Unlike Play, this does not stop coroutines or hide other layers, so several additional
     /// animations can run at once. An unknown name returns an instruction that never finishes.
     /// </summary>
-    public YieldInstruction PlayAdditional(string addAnimName, Action onComplete = null, bool hideAfterFinish = false, Action onStart = null, Action<tk2dSpriteAnimationFrame> onTrigger = null)
+    public YieldInstruction PlayAdditional(string addAnimName, Action onComplete = null, bool disableAfterFinish = false, Action onStart = null, Action<tk2dSpriteAnimationFrame> onTrigger = null)
     {
         tk2dSpriteAnimator anim = null;
         _addAnimations.TryGetValue(addAnimName, out anim);
@@ -313,7 +313,7 @@ public class MultiObjectAnimation : MonoBehaviour
             anim.AnimationCompleted = delegate (tk2dSpriteAnimator animator, tk2dSpriteAnimationClip clip)
             {
                 Helpers.InvokeIfNotNull(onComplete);
-                if (hideAfterFinish)
+                if (disableAfterFinish)
                 {
                     // Deferred one frame so the object is not deactivated inside the animator's
                     // own completion callback.
@@ -477,7 +477,7 @@ public class MultiObjectAnimation : MonoBehaviour
         }
     }
 
-    public tk2dSpriteAnimator ActivateAdditional(string animName, bool activate)
+    public tk2dSpriteAnimator ActivateAdditional(string animName, bool activate = true)
     {
         tk2dSpriteAnimator sAnimator = null;
         _addAnimations.TryGetValue(animName, out sAnimator);
@@ -516,7 +516,7 @@ public class MultiObjectAnimation : MonoBehaviour
         }
     }    
 
-    public tk2dSprite ActivateSprite(string spriteName, bool activate)
+    public tk2dSprite ActivateSprite(string spriteName, bool activate = true)
     {
         tk2dSprite sprite = null;
         _spritesDict.TryGetValue(spriteName, out sprite);
@@ -532,7 +532,7 @@ public class MultiObjectAnimation : MonoBehaviour
         }
     }
 
-    public void ActivateObject(string objectName, bool activate)
+    public void ActivateObject(string objectName, bool activate = true)
     {
         GameObject gObj = null;
         _objectsDict.TryGetValue(objectName, out gObj);

@@ -171,7 +171,7 @@ public class Pip : MonoBehaviour {
 		Debug.Log("Move to::" + x);
 	}
 	
-	public void PlayAnimation(string animName, Directions dir, Action onStart, Action onFinish, Action onTrigger){
+	public void PlayAnimation(string animName, Directions dir, Action onStart = null, Action onFinish = null, Action onTrigger = null){
 		if(!isActive || isWaitForAction){
 			Debug.Log("MoveToPoint rejected because the pip is busy or deactivated");
 			return;
@@ -235,7 +235,7 @@ public class Pip : MonoBehaviour {
 			Debug.Log("Trying clear empty command list");
 	}
 	
-	public void AddCommand(float targetX, Directions dir, Action action, Command.CommandTypes commandType, Action onReject = null){
+	public void AddCommand(float targetX, Directions dir, Action action, Command.CommandTypes commandType = Command.CommandTypes.Action, Action onReject = null){
 		_preCommands.Add(new Command(targetX, dir, action, commandType, onReject));
 	}
 	
@@ -401,7 +401,7 @@ public class Pip : MonoBehaviour {
 		}
 	}
 	
-	public void PlacePip(float x, float y, Directions dir){
+	public void PlacePip(float x, float y, Directions dir = Directions.NONE){
 		transform.localPosition = new Vector3(x, y, transform.localPosition.z);
 		Debug.Log("Set pip x::" + x + "::dir::" + dir);
 		if(dir != Directions.NONE) {
@@ -475,7 +475,7 @@ public class Pip : MonoBehaviour {
 	/// Positive count adds spikes, negative removes them, one at a time; the camera act, position
 	/// and zoom are saved and restored around the cut-scene.
 	/// </summary>
-	public IEnumerator AddSpikes(int count, Action onComplete = null){
+	public IEnumerator AddSpikes(int count = 1, Action onComplete = null){
 		if(SpikesCount >= 13){
 			Debug.Log("ENGINE= Try to add more than 13 spikes");
 			yield break;

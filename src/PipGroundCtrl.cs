@@ -81,9 +81,9 @@ public class PipGroundCtrl : MonoBehaviour
         while (true)
         {
             yield return new WaitForSeconds(1f);
-            if (Globals.Instance.GameMode == GameModes.START)
+            if (Globals.Instance.GameMode == Globals.GameModes.Game)
             {
-                // The smoke range is world x between 15 and 20, checked only in START mode.
+                // The smoke range is world x between 15 and 20, checked only in Game mode.
                 InSmokeRange = ((PipT.position.x > 15) && (PipT.position.x < 20));
             }
         }
@@ -95,9 +95,9 @@ public class PipGroundCtrl : MonoBehaviour
         while (true)
         {
             yield return new WaitForSeconds(0.5f);
-            if (Globals.Instance.GameMode == GameModes.START)
+            if (Globals.Instance.GameMode == Globals.GameModes.Game)
             {
-                // Panic starts once, the first time the hero passes x -22.5 in START mode.
+                // Panic starts once, the first time the hero passes x -22.5 in Game mode.
                 if (Pip.Instance.transform.position.x > -22.5f)
                 {
                     Panic.Play();

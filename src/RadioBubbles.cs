@@ -9,7 +9,7 @@ public class RadioBubbles : MonoBehaviour {
 	/// Every bubble is set, so names not in the array are disabled; matching is by exact GameObject
 	/// name.
 	/// </summary>
-	public void EnableRadio(string[] bubbleNames){
+	public void EnableRadio(params string[] bubbleNames){
 		for(var i = 0; i < Bubbles.Count; i++){
 			Bubbles[i].Enabled = HasItem(bubbleNames, Bubbles[i].name);
 		}

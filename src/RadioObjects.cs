@@ -6,7 +6,7 @@ public class RadioObjects : MonoBehaviour {
 	// Это объекты которые нужно включать\выключать в зависимости от имени
 	public List<GameObject> Objects = new List<GameObject>();
 	
-	public void SetActiveRadio(string objName, bool active){
+	public void SetActiveRadio(string objName, bool active = true){
 		Helpers.SetActiveRadioList(Objects, objName, active);
 	}
 	

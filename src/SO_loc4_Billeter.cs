@@ -1,5 +1,7 @@
 using UnityEngine;
 using System.Collections;
+using DG.Tweening;
+using KarmaFramework;
 
 /// <summary>
 /// Ticket seller state machine: Appear, then Wait and Money back and forth, then Take once the full

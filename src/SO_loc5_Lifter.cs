@@ -118,9 +118,9 @@ public class SO_loc5_Lifter : MonoBehaviour
         {
         }
 
-        // Outside play mode, or once the disco runs, the timer is held at -5 so the cycle restarts
+        // Outside Game mode, or once the disco runs, the timer is held at -5 so the cycle restarts
         // from scratch afterwards.
-        if (Globals.Instance.GameMode != Enums.GameMode.Play || SceneEventsManager.Instance.GetState("disco"))
+        if (Globals.Instance.GameMode != Globals.GameModes.Game || SceneEventsManager.Instance.GetState("disco"))
         {
             _timer = -5f;
             return;

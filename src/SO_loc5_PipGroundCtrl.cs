@@ -186,7 +186,7 @@ public class SO_loc5_PipGroundCtrl : MonoBehaviour
         while (true)
         {
             yield return new WaitForSeconds(1f);
-            if (Globals.Instance.GameMode != Enums.GameMode.Play)
+            if (Globals.Instance.GameMode != Globals.GameModes.Game)
             {
                 continue;
             }

@@ -38,9 +38,9 @@ public class SO_loc7_SpiderCtrl : MonoBehaviour
             var delay = Random.Range(5f, 7f);
             yield return new WaitForSeconds(delay);
 
-            // Outside adventure mode the wait repeats with no throw, so the spider pauses during
+            // Outside Game mode the wait repeats with no throw, so the spider pauses during
             // other modes.
-            if (Globals.Instance.GameMode != Globals.GameModes.Adventure)
+            if (Globals.Instance.GameMode != Globals.GameModes.Game)
                 continue;
 
             if (SceneEventsManager.Instance.GetState("gam5"))

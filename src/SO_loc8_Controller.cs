@@ -53,7 +53,7 @@ public class SO_loc8_Controller : MonoBehaviour
         while (true)
         {
             yield return new WaitForEndOfFrame();
-            if (Globals.Instance.GameMode != Globals.GameModes.Adventure)
+            if (Globals.Instance.GameMode != Globals.GameModes.Game)
                 continue;
             if (_gate)
             {

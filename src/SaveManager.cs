@@ -1,12 +1,10 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using tk2dRuntime.TileMap;
 using System;
 using System.IO;
 using System.Globalization;
 using UnityEngine.UI;
-using GooglePlayGames;
 using DG.Tweening;
 
 using SA.Common.Pattern;

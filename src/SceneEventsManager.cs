@@ -38,7 +38,7 @@ public class SceneEventsManager : MonoBehaviour
     /// <summary>
     /// Every set notifies listeners, even when the value does not change.
     /// </summary>
-    public void SetState(string stateName, bool state)
+    public void SetState(string stateName, bool state = true)
     {
         EventStates[Events.IndexOf(stateName)] = state;
         Helpers.InvokeIfNotNull(OnChangedSceneState, false);

@@ -110,6 +110,17 @@ public class ShaderSwitcher : MonoBehaviour
     }
 
     /// <summary>
+    /// Sets the float on every group.
+    /// </summary>
+    public void SetFloat(string floatName, float val)
+    {
+        for (int i = 0; i < Groups.Length; ++i)
+        {
+            SetFloat(floatName, val, i);
+        }
+    }
+
+    /// <summary>
     /// Adds the material only once. A repeated add of the same material leaves the list unchanged.
     /// </summary>
     public void AddMaterialToGroup(string groupName, Material newMat)

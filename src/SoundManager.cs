@@ -568,7 +568,7 @@ public class SoundManager : MonoBehaviour {
     /// Requires an existing channel. A duration of zero or less plays until the channel is
     /// destroyed or a sound name is missing.
     /// </summary>
-    public void PlayRndSoundLoop(string channelName, string[] soundNames, float duration, float inDelay) {
+    public void PlayRndSoundLoop(string channelName, string[] soundNames, float duration, float inDelay = 0f) {
         StartCoroutine(RndSoundLoop(channelName, soundNames, duration, inDelay));
     }
 
@@ -721,7 +721,7 @@ public class SoundManager : MonoBehaviour {
         }
     }
 
-    public void PlayChannel(string channelName, bool loop) {
+    public void PlayChannel(string channelName, bool loop = true) {
         var ch = GetChannelAudio(channelName.ToString());
         if (ch != null && ch.clip != null) {
             ch.loop = loop;
@@ -801,7 +801,7 @@ public class SoundManager : MonoBehaviour {
         return source;
     }
 
-    public void PlaySoundWithDelay(string soundName, float delay) {
+    public void PlaySoundWithDelay(string soundName, float delay = 0f) {
         StartCoroutine(PlaySoundDelay(soundName, delay));
     }
 

@@ -44,8 +44,8 @@ public class State_Inventory_Hiden : StateMachineBehaviour {
 
     public void OnRmbClick(ScreenRaycastData raycastData)
     {
-        // Acts only in Play mode, and only once per stay in this state.
-        if (!_rmb && Globals.Instance.GameMode == Globals.GameModes.Play)
+        // Acts only in Game mode, and only once per stay in this state.
+        if (!_rmb && Globals.Instance.GameMode == Globals.GameModes.Game)
         {
             _rmb = true;
             Controller.SetCloseDelay(Controller.rmbCloseDelay);

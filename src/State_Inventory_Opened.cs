@@ -33,7 +33,7 @@ public class State_Inventory_Opened: StateMachineBehaviour {
     public void OnRmbClick(ScreenRaycastData raycastData)
     {
         // Latched until the next entry; the next update then closes the panel through Hiden.
-        if (!_rmb && Globals.Instance.GameMode == Globals.GameModes.Play)
+        if (!_rmb && Globals.Instance.GameMode == Globals.GameModes.Game)
         {
             _rmb = true;
         }

@@ -2,9 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
-using KarmaFramework;
-using MapScripts.Locations;
-
 using UnityEngine;
 
 using Random = UnityEngine.Random;

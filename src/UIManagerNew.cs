@@ -58,7 +58,7 @@ public class UIManagerNew : MonoBehaviour
         Fade.gameObject.SetActive(active);
     }
 
-    public void MakeFade(bool fade, float duration, Action callback)
+    public void MakeFade(bool fade, float duration, Action callback = null)
     {
         Debug.Log("Make fade::" + fade);
         Fade.gameObject.SetActive(true);
@@ -88,8 +88,8 @@ public class UIManagerNew : MonoBehaviour
 
     public void Help() {
 		Debug.Log ("Help");
-		if (Globals.Instance.GameMode == GameModes.Match3) {
-			// In Match3, help waits until Pip is idle with no queued commands; other modes always
+		if (Globals.Instance.GameMode == Globals.GameModes.Game) {
+			// In Game mode, help waits until Pip is idle with no queued commands; other modes always
 			// show it.
 			if (Pip.Instance.State != Pip.States.Idle || Pip.Instance.CommandsCount != 0)
             {
@@ -102,7 +102,7 @@ public class UIManagerNew : MonoBehaviour
     public void MainMenu()
     {
         Debug.Log("Show main menu");
-        if (Globals.Instance.GameMode != GameModes.Match3)
+        if (Globals.Instance.GameMode != Globals.GameModes.Game)
         {
             return;
         }

@@ -39,8 +39,8 @@ public class WasdController : MonoBehaviour
 
     private void Move(float speed)
     {
-        // Key input is ignored while the hero is inactive or the game is not in adventure mode.
-        if (!Pip.Instance.isActive || Globals.Instance.GameMode != Globals.GameModes.Adventure)
+        // Key input is ignored while the hero is inactive or the game is not in Game mode.
+        if (!Pip.Instance.isActive || Globals.Instance.GameMode != Globals.GameModes.Game)
             return;
 
         // Acts only when the speed changes, so a held key sends one move command rather than one

@@ -36,7 +36,7 @@ public class WorldEvents : MonoBehaviour
     /// Events are unique by EventName; adding one that already exists keeps the old data and
     /// ignores the new values.
     /// </summary>
-    public void AddEvent(int eventName, string tagData, bool bData, int intData, string strData)
+    public void AddEvent(int eventName, string tagData = "", bool bData = false, int intData = 0, string strData = null)
     {
         if (HasEvent(eventName) < 0)
             WorldEventsList.Add(new WorldEvent(eventName, tagData, bData, intData, strData));
