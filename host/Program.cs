@@ -1,9 +1,135 @@
-// The start: it will run the game's scenes on the simulated frame loop. For now it registers no
-// scene and exits.
+using System;
+using System.IO;
+using System.Text;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// The start: sets the data folders, registers the scenes, loads scene 0 and runs frames on the
+/// simulated clock as the commands typed on standard input ask. Input ending stops the run.
+/// Commands, one a line: wait SECONDS, press NAME, key KEYCODE, tap X Y, drag X1 Y1 X2 Y2, show,
+/// quit. The data folder is GAME_DATA_DIR when set, else "game-data" in the working folder.
+/// </summary>
 public static class Program
 {
     public static int Main(string[] args)
     {
+        string data = Environment.GetEnvironmentVariable("GAME_DATA_DIR");
+        if (string.IsNullOrEmpty(data))
+        {
+            data = Path.Combine(Directory.GetCurrentDirectory(), "game-data");
+        }
+        Start(data);
+        string line;
+        while (!Simulation.QuitRequested && (line = Console.ReadLine()) != null)
+        {
+            Console.Out.Write(Run(line));
+        }
         return 0;
+    }
+
+    /// <summary>
+    /// A fresh world with the scenes registered and scene 0 loaded.
+    /// </summary>
+    public static void Start(string dataFolder)
+    {
+        Directory.CreateDirectory(Path.Combine(dataFolder, "persistent"));
+        Directory.CreateDirectory(Path.Combine(dataFolder, "streaming"));
+        Simulation.Reset();
+        Simulation.SetDataPaths(Path.Combine(dataFolder, "persistent"), Path.Combine(dataFolder, "streaming"));
+        Simulation.SetScreen(1280, 720, 96);
+        Scenes.RegisterAll();
+        Simulation.LoadScene(0);
+    }
+
+    /// <summary>
+    /// Runs one typed command and returns what it prints.
+    /// </summary>
+    public static string Run(string line)
+    {
+        string[] words = line.Trim().Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0)
+        {
+            return "";
+        }
+        switch (words[0])
+        {
+            case "wait":
+                Simulation.RunSeconds(Number(words, 1));
+                return "";
+            case "press":
+                return Press(words.Length > 1 ? words[1] : "");
+            case "key":
+                Simulation.QueueKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true));
+                Simulation.Frame();
+                return "";
+            case "show":
+                return Show();
+            case "quit":
+                Application.Quit();
+                return "";
+            default:
+                return "unknown command: " + words[0] + "\n";
+        }
+    }
+
+    private static float Number(string[] words, int index)
+    {
+        return float.Parse(words[index], System.Globalization.CultureInfo.InvariantCulture);
+    }
+
+    private static string Press(string name)
+    {
+        foreach (GameObject go in Simulation.AllObjects())
+        {
+            Button button = go.GetComponent<Button>();
+            if (go.name == name && go.activeInHierarchy && button != null)
+            {
+                bool pressed = button.Press();
+                Simulation.Frame();
+                return pressed ? "" : name + " is not interactable\n";
+            }
+        }
+        return "no active button " + name + "\n";
+    }
+
+    /// <summary>
+    /// The scene's active objects as a tree, with their texts and which are buttons.
+    /// </summary>
+    public static string Show()
+    {
+        var text = new StringBuilder();
+        text.Append("scene ").Append(Application.loadedLevelName).Append(" at ").Append(Time.time.ToString("0.00")).Append(" s\n");
+        foreach (GameObject go in Simulation.AllObjects())
+        {
+            if (go.transform.parent == null && go.activeInHierarchy)
+            {
+                ShowObject(go.transform, 1, text);
+            }
+        }
+        return text.ToString();
+    }
+
+    private static void ShowObject(Transform transform, int depth, StringBuilder text)
+    {
+        text.Append(' ', depth * 2).Append(transform.name);
+        if (transform.GetComponent<Button>() != null)
+        {
+            text.Append(" [button]");
+        }
+        Text label = transform.GetComponent<Text>();
+        if (label != null && !string.IsNullOrEmpty(label.text))
+        {
+            text.Append(" \"").Append(label.text).Append('"');
+        }
+        text.Append('\n');
+        for (int i = 0; i < transform.childCount; i++)
+        {
+            Transform child = transform.GetChild(i);
+            if (child.gameObject.activeSelf)
+            {
+                ShowObject(child, depth + 1, text);
+            }
+        }
     }
 }

@@ -94,7 +94,7 @@ namespace UnityEngine
             return (T)AddComponent(typeof(T));
         }
 
-        internal Component AddComponent(Type type)
+        public Component AddComponent(Type type)
         {
             if (type == typeof(RectTransform) || type.IsSubclassOf(typeof(Transform)))
             {
@@ -210,7 +210,7 @@ namespace UnityEngine
             return found.ToArray();
         }
 
-        internal T[] GetComponents<T>()
+        public T[] GetComponents<T>()
         {
             List<T> found = new List<T>();
             foreach (Component component in Components)

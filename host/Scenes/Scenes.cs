@@ -1,0 +1,38 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Every scene the code loads, by name and build index, with the builder that creates its root
+/// objects as the scene file would (DESIGN.md "The start").
+/// </summary>
+public static class Scenes
+{
+    public static readonly string[] Names =
+    {
+        "MainMenu", "Logo", "Loader", "Credits", "Finish",
+        "location1", "location2", "location3", "location4", "location5", "location6", "location7", "location8",
+        "location2_2", "location6_2", "location7_2", "location_eyes", "location_mouth", "location_tonnel"
+    };
+
+    public static void RegisterAll()
+    {
+        for (int i = 0; i < Names.Length; i++)
+        {
+            string name = Names[i];
+            Simulation.RegisterScene(name, i, () => Build(name));
+        }
+    }
+
+    private static void Build(string name)
+    {
+        switch (name)
+        {
+            case "MainMenu":
+                MainMenuScene.Build();
+                break;
+            default:
+                throw new NotImplementedException("scene " + name + " is not built yet");
+        }
+        SceneFiller.Fill();
+    }
+}
