@@ -38,6 +38,8 @@ public static class Program
         Simulation.Reset();
         Simulation.SetDataPaths(Path.Combine(dataFolder, "persistent"), Path.Combine(dataFolder, "streaming"));
         Simulation.SetScreen(1280, 720, 96);
+        EntryData.Device();
+        LocationAtlases.Install(Path.Combine(dataFolder, "streaming"));
         Scenes.RegisterAll();
         Simulation.LoadScene(0);
     }
@@ -62,6 +64,13 @@ public static class Program
             case "key":
                 Simulation.QueueKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true));
                 Simulation.Frame();
+                return "";
+            case "tap":
+                GUI.QueueClick(new Vector2(Number(words, 1), Number(words, 2)));
+                FingerGestures.Tap(new Vector2(Number(words, 1), Number(words, 2)));
+                return "";
+            case "drag":
+                FingerGestures.Drag(new Vector2(Number(words, 1), Number(words, 2)), new Vector2(Number(words, 3), Number(words, 4)));
                 return "";
             case "show":
                 return Show();
@@ -116,6 +125,10 @@ public static class Program
         if (transform.GetComponent<Button>() != null)
         {
             text.Append(" [button]");
+        }
+        if (transform.GetComponent<Pip>() != null)
+        {
+            text.Append(" at (").Append(transform.position.x.ToString("0.00")).Append(", ").Append(transform.position.y.ToString("0.00")).Append(')');
         }
         Text label = transform.GetComponent<Text>();
         if (label != null && !string.IsNullOrEmpty(label.text))

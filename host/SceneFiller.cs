@@ -18,6 +18,12 @@ public static class SceneFiller
     private const int MaxDepth = 4;
     private const BindingFlags InstanceFields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
+    /// <summary>
+    /// Types a scene holds one of, that are no managers: a reference to one gets the scene's own
+    /// (the location's one elevator), as a manager's does.
+    /// </summary>
+    private static readonly HashSet<Type> SceneOnes = new HashSet<Type> { typeof(ElevatorDisks), typeof(DisksCtrl) };
+
     private static readonly Type[] BaseTypes =
     {
         typeof(Object), typeof(Component), typeof(Behaviour), typeof(MonoBehaviour), typeof(ScriptableObject)
@@ -63,6 +69,7 @@ public static class SceneFiller
             Component component = queue.Dequeue();
             FillFields(component, component, depths[component], depths, queue, 0);
         }
+        AnimatorControllers.BuildPrefab(prefab);
     }
 
     private static void FillFields(Component owner, object target, int depth, Dictionary<Component, int> depths, Queue<Component> queue, int nesting)
@@ -113,6 +120,10 @@ public static class SceneFiller
         {
             return Activator.CreateInstance(type);
         }
+        if (type == typeof(AnimationCurve))
+        {
+            return new AnimationCurve();
+        }
         if (typeof(Object).IsAssignableFrom(type))
         {
             return MakeObject(owner, field.Name, type, depth, depths, queue);
@@ -141,7 +152,7 @@ public static class SceneFiller
         {
             return Placeholder(type);
         }
-        if (IsManager(type) || depth >= MaxDepth)
+        if (IsManager(type) || SceneOnes.Contains(type) || depth >= MaxDepth)
         {
             Object existing = Existing(type);
             if (existing != null || depth >= MaxDepth)
@@ -164,7 +175,7 @@ public static class SceneFiller
 
     /// <summary>
     /// Adds a component with the ones it needs beside it, as the component's RequireComponent
-    /// would: a sprite beside a tk2d animator, a RectTransform under UI.
+    /// would: a sprite beside a tk2d animator, a renderer beside a particle system, a RectTransform under UI.
     /// </summary>
     public static Component AddWithRequired(GameObject go, Type type)
     {
@@ -175,6 +186,10 @@ public static class SceneFiller
         if (type == typeof(tk2dSpriteAnimator) && go.GetComponent<tk2dBaseSprite>() == null)
         {
             go.AddComponent<tk2dSprite>();
+        }
+        if (type == typeof(ParticleSystem) && go.GetComponent<ParticleSystemRenderer>() == null)
+        {
+            go.AddComponent<ParticleSystemRenderer>();
         }
         if (type == typeof(UnityEngine.UI.Button) && go.GetComponent<UnityEngine.UI.Image>() == null)
         {

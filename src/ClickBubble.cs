@@ -227,10 +227,12 @@ public class ClickBubble : MonoBehaviour {
 
 	void OnEnable() {
 		InputController.OnTapAction += Tap;
+		InputController.OnHoverAction += HandleOnHoverAction;
 	}
 
 	void OnDisable() {
 		InputController.OnTapAction -= Tap;
+		InputController.OnHoverAction -= HandleOnHoverAction;
 	}
 
 	/// <summary>

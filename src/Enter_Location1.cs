@@ -26,12 +26,12 @@ public class Enter_Location1 : EnterLocationBase
 		// The chorus loop plays on its own channel at 30 percent volume.
 		SoundManager.Instance.SetChannelVolume("chorus", 0.3f);
 		SoundManager.Instance.PlaySoundLoop("chorus", "brightonchorus3");
-		SoundManager.Instance.PlayMusic("1_loc", 0f);
+		yield return SoundManager.Instance.PlayMusic("1_loc", 0f);
 		FollowingCamera.Instance.CameraAct = CameraAction.CutScene;
 		HelpManager.Instance.HelpEnabled = false;
 		Cutscene_DragonBirth.Play();
-		// The music started above is stopped again, so on the first visit only the chorus loop is
-		// heard.
+		// The music started above (it starts at the end of a frame: it is waited for) is stopped
+		// again, so on the first visit only the chorus loop is heard until the dragon's soul.
 		SoundManager.Instance.StopChannel("mus");
 		SoundManager.Instance.FadeAllSounds(-80f, 0f, 0.25f, Ease.Linear);
 		SoundManager.Instance.Mute(false);

@@ -750,6 +750,7 @@ public class FollowingCamera : MonoBehaviour {
         InputController.OnPinchGesture += OnPinch;
 
         InputController.OnDoubleTapAction += OnDoubleTap;
+        InputController.OnWheel += OnWheel;
     }
 
     void OnDisable() {
@@ -761,6 +762,7 @@ public class FollowingCamera : MonoBehaviour {
         InputController.OnPinchGesture -= OnPinch;
 
         InputController.OnDoubleTapAction -= OnDoubleTap;
+        InputController.OnWheel -= OnWheel;
         // Instance is cleared on disable as well, so nothing should reach the camera while it is
         // disabled.
         Instance = null;

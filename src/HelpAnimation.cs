@@ -57,6 +57,7 @@ public class HelpAnimation : MonoBehaviour, IHelpObject
 			FollowingCamera.Instance.CameraAct = CameraAction.CutScene;
 			FollowingCamera.Instance.MoveTo(CameraPosition.x, CameraPosition.y, 1.0f, 1.5f, Ease.InOutCubic);
 		}
+		Animator.gameObject.SetActive (true);
 		Animator.Play ();
 		StartCoroutine (CheckPipAction ());
 	}

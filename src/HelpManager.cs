@@ -113,13 +113,13 @@ public class HelpManager : MonoBehaviour
     public void ShowHelp()
     {
         HelpItem item = null;
-        _helpItems.TryGetValue(tag, out item);
+        _helpItems.TryGetValue(CurrentTag, out item);
         if (item != null && item.Waiting == true)
         {
             if (item.CanShowIfWaiting == false)
             {
                 CurrentTag = "na";
-                Debug.Log("ENGINE= Can`t show help item::" + tag + ", if waiting");
+                Debug.Log("ENGINE= Can`t show help item::" + item.Tag + ", if waiting");
             }
         }
 
@@ -369,6 +369,7 @@ public class HelpManager : MonoBehaviour
             {
                 if (Globals.Instance.GameMode == Globals.GameModes.Game)
                 {
+                    item.Waiting = false;
                     // While Pip is busy or has queued commands, no idea bubble is shown and
                     // HasHelp is only set, so the hint stays available on request.
                     if (Pip.Instance.CommandsCount != 0 || Pip.Instance.State != Pip.States.Idle)

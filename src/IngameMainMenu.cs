@@ -38,7 +38,7 @@ public class IngameMainMenu : MainMenuBase
         OpenMainMenu();
     }
 
-    public void NewGame()
+    public override void NewGame()
     {
         // Tweens are killed before the scene reload so none keep running on destroyed objects.
         UIManagerNew.Instance.MakeFade(true, FadeDuration, () =>

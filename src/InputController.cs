@@ -240,5 +240,12 @@ public class InputController : MonoBehaviour
     void Update()
     {
         if (Input.GetKeyDown(KeyCode.Escape)) Helpers.InvokeIfNotNull(OnEscape, false);
+        _raycaster.Raycast(Input.mousePosition, out _data);
+        if (OnHoverAction != null) OnHoverAction(_data);
+        if (OnRmbAction != null && Input.GetMouseButtonDown(1)) OnRmbAction(_data);
+        if (OnWheel != null && Input.GetAxisRaw("Mouse ScrollWheel") != 0f) OnWheel(Input.GetAxisRaw("Mouse ScrollWheel"));
+        if (OnWASD != null) OnWASD(Input.GetAxisRaw("Horizontal"));
+        if (OnArrowUp != null && Input.GetKeyDown(KeyCode.UpArrow)) OnArrowUp();
+        if (OnArrowDown != null && Input.GetKeyDown(KeyCode.DownArrow)) OnArrowDown();
     }
 }

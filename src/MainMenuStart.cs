@@ -11,7 +11,7 @@ using UnityEngine.UI;
 /// Runs the main-menu intro: waits for bundles and atlases, counts 0 to 100 on the bar, loads
 /// saves, then reveals the buttons.
 /// </summary>
-public class MainMenuStart : MonoBehaviour
+public class MainMenuStart : MainMenuBase
 {
     public GameObject ButtonNewGame;
     public GameObject ButtonContinue;

@@ -1563,7 +1563,7 @@ public class SaveManager : MonoBehaviour
 
 			SoundManager.Instance.SetChannelPan(channel.ChannelName, channel.Pan);
 			SoundManager.Instance.SetChannelPitch(channel.ChannelName, channel.Pitch);
-			SoundManager.Instance.SetChannelVolume(channel.ChannelName, channel.Volume);
+			SoundManager.Instance.GetChannelAudio(channel.ChannelName).volume = channel.Volume;
 
 			if (channel.IsPlaying && channel.Loop)
 			{
@@ -1665,7 +1665,7 @@ public class SaveManager : MonoBehaviour
 
 			SoundManager.Instance.SetChannelPan(channel.ChannelName, channel.Pan);
 			SoundManager.Instance.SetChannelPitch(channel.ChannelName, channel.Pitch);
-			SoundManager.Instance.SetChannelVolume(channel.ChannelName, channel.Volume);
+			SoundManager.Instance.GetChannelAudio(channel.ChannelName).volume = channel.Volume;
 
 			if (channel.IsPlaying && channel.Loop)
 			{

@@ -846,8 +846,8 @@ public class SoundManager : MonoBehaviour {
     }
 
 
-    public void PlayMusic(string musicName, float fadeOutTime = 0f, float fadeOutVolume = 1f) {
-        StartCoroutine(LoadAndPlayMusic(musicName, fadeOutTime, fadeOutVolume));
+    public Coroutine PlayMusic(string musicName, float fadeOutTime = 0f, float fadeOutVolume = 1f) {
+        return StartCoroutine(LoadAndPlayMusic(musicName, fadeOutTime, fadeOutVolume));
     }
 
 

@@ -15,6 +15,7 @@ public class State_Inventory_Hiden : StateMachineBehaviour {
 
         Controller.Close();
         _rmb = false;
+        InputController.OnRmbAction += OnRmbClick;
 
         // Every entry restores the default close delay; a right click swaps in rmbCloseDelay.
         Controller.SetCloseDelay(Controller.defaultCloseDelay);
@@ -40,6 +41,7 @@ public class State_Inventory_Hiden : StateMachineBehaviour {
 
     public override void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
     {
+        InputController.OnRmbAction -= OnRmbClick;
     }
 
     public void OnRmbClick(ScreenRaycastData raycastData)

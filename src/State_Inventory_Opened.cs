@@ -11,6 +11,7 @@ public class State_Inventory_Opened: StateMachineBehaviour {
         Controller.CurrentState = InventoryController.States.Opened;
         Controller.Open();
         _rmb = false;
+        InputController.OnRmbAction += OnRmbClick;
     }
 
     public override void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
@@ -28,6 +29,7 @@ public class State_Inventory_Opened: StateMachineBehaviour {
 
     public override void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
     {
+        InputController.OnRmbAction -= OnRmbClick;
     }
 
     public void OnRmbClick(ScreenRaycastData raycastData)

@@ -176,6 +176,7 @@ public class TentakleController : MonoBehaviour
 			IdleFrame = _frame + 5;
 		}
 		ClickBubbleTrue.Enabled = CanShowTrueBubble();
+		ClickBubbleFalse.Enabled = CanShowFalseBubble();
 			if (ClickBubbleTrue.Enabled && !Timer.gameObject.activeSelf)
 			{
 				Timer.gameObject.SetActive(true);

@@ -21,6 +21,8 @@ public static class Scenes
             string name = Names[i];
             Simulation.RegisterScene(name, i, () => Build(name));
         }
+        ServicePrefabs.Register();
+        InventoryScene.RegisterPrefabs();
     }
 
     private static void Build(string name)
@@ -30,9 +32,22 @@ public static class Scenes
             case "MainMenu":
                 MainMenuScene.Build();
                 break;
+            case "Logo":
+            case "Loader":
+            case "Credits":
+            case "Finish":
+                EntryScenes.Build(name);
+                break;
             default:
-                throw new NotImplementedException("scene " + name + " is not built yet");
+                if (!LocationScenes.Entries.ContainsKey(name))
+                {
+                    throw new NotImplementedException("scene " + name + " is not built yet");
+                }
+                LocationScenes.Build(name);
+                break;
         }
         SceneFiller.Fill();
+        LocationSaves.Observe(name);
+        AnimatorControllers.Build();
     }
 }

@@ -15,7 +15,27 @@ public static class TestWorld
     {
         string folder = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
         DG.Tweening.DOTween.Clear(true);
+        // A fresh process: nothing is asked of the next scene yet (Depo's requests are static).
+        Depo.NextLevel = null;
+        Depo.LoadCard = false;
+        Depo.LoadCardBranchId = 0;
+        Depo.ClearCardsOnSave = 0;
+        Depo.DebugLoad = false;
+        Depo.AfterLoc2_2 = false;
+        Depo.TimeLevelTransition = 0f;
         Program.Start(folder);
+        return folder;
+    }
+
+    /// <summary>
+    /// A fresh world with the network reachable, once the menu has made its Google Play
+    /// services object, which entering a location by the load path reads.
+    /// </summary>
+    public static string StartOnline()
+    {
+        string folder = Start();
+        Simulation.SetInternetReachability(NetworkReachability.ReachableViaLocalAreaNetwork);
+        RunUntil(() => GooglePlayKarma.Instance != null, 10, "the menu making its Google Play services");
         return folder;
     }
 

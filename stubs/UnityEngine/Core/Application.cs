@@ -2,6 +2,9 @@
 // and the enums RuntimePlatform, NetworkReachability, ThreadPriority and the SleepTimeout constants.
 // The values describe this machine as DESIGN.md fixes it: a Linux player with no network, 30 frames
 // a second of simulated time. Scene loads go through Simulation (at the end of the frame, as Unity).
+// CaptureScreenshot writes a blank PNG of the screen's size (encoded by SixLabors.ImageSharp).
+// internetReachability is NotReachable unless the host sets it (Simulation.SetInternetReachability);
+// OpenURL logs the address and keeps it (Simulation.OpenedUrls).
 using System;
 using System.IO;
 
@@ -85,6 +88,8 @@ namespace UnityEngine
         internal static int LoadedLevel = -1;
         internal static string LoadedLevelName = "";
         internal static bool QuitRequested;
+        internal static NetworkReachability InternetReachability = NetworkReachability.NotReachable;
+        internal static readonly System.Collections.Generic.List<string> OpenedUrls = new System.Collections.Generic.List<string>();
         private static int _targetFrameRate = 30;
 
         public static string persistentDataPath
@@ -115,7 +120,7 @@ namespace UnityEngine
         {
             get
             {
-                return NetworkReachability.NotReachable;
+                return InternetReachability;
             }
         }
 
@@ -184,6 +189,7 @@ namespace UnityEngine
 
         public static void OpenURL(string url)
         {
+            OpenedUrls.Add(url);
             Console.WriteLine("OpenURL: " + url);
         }
 
@@ -193,9 +199,18 @@ namespace UnityEngine
             QuitRequested = true;
         }
 
+        /// <summary>
+        /// Writes a PNG of the screen's size; nothing is rendered here, so it is blank (opaque black).
+        /// A relative file name is under persistentDataPath, as on the mobile players.
+        /// </summary>
         public static void CaptureScreenshot(string filename)
         {
-            throw new NotImplementedException("Application.CaptureScreenshot: nothing is rendered in the simulation");
+            string path = Path.Combine(persistentDataPath, filename);
+            Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(path)));
+            using (var image = new SixLabors.ImageSharp.Image<SixLabors.ImageSharp.PixelFormats.Rgba32>(Screen.width, Screen.height, new SixLabors.ImageSharp.PixelFormats.Rgba32(0, 0, 0, 255)))
+            {
+                SixLabors.ImageSharp.ImageExtensions.SaveAsPng(image, path);
+            }
         }
     }
 

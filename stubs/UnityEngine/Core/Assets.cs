@@ -2,7 +2,9 @@
 // AsyncOperation (with the scene-load variant), ResourceRequest, AssetBundle, AssetBundleRequest, WWW.
 // Asynchronous operations finish at the end of the frame after the one that started them.
 // Asset bundles cannot be read here: the host registers each bundle's assets under its file path
-// (Simulation.RegisterAssetBundle); other paths load nothing, as a missing file does in Unity.
+// (Simulation.RegisterAssetBundle). Else a file that exists at the path is a bundle named after the
+// file that holds a blank placeholder (art types only) under every name asked for; a missing file
+// loads nothing, as in Unity.
 using System;
 using System.Collections.Generic;
 
@@ -157,13 +159,27 @@ namespace UnityEngine
         {
         }
 
-        /// <summary>The bundle the host registered under this path, else null (Unity logs an error then).</summary>
+        private bool _fromFile;
+
+        /// <summary>The bundle the host registered under this path, or the file there, else null (Unity logs an error then).</summary>
         public static AssetBundle LoadFromFile(string path)
         {
-            AssetBundle bundle = Simulation.FindAssetBundle(path);
+            AssetBundle bundle = Open(path);
             if (bundle == null)
             {
                 Debug.LogError("Unable to open archive file: " + path);
+            }
+            return bundle;
+        }
+
+        internal static AssetBundle Open(string path)
+        {
+            AssetBundle bundle = Simulation.FindAssetBundle(path);
+            if (bundle == null && System.IO.File.Exists(path))
+            {
+                bundle = new AssetBundle();
+                bundle.name = System.IO.Path.GetFileName(path);
+                bundle._fromFile = true;
             }
             return bundle;
         }
@@ -193,7 +209,12 @@ namespace UnityEngine
             Object asset;
             if (!Assets.TryGetValue(assetName, out asset))
             {
-                return null;
+                if (!_fromFile || !Resources.IsArt(type))
+                {
+                    return null;
+                }
+                asset = Resources.Placeholder(assetName, type);
+                Assets[assetName] = asset;
             }
             return Resources.AsType(asset, type);
         }
@@ -209,7 +230,7 @@ namespace UnityEngine
         private WWW(string url)
         {
             string path = url.StartsWith("file://") ? url.Substring("file://".Length) : url;
-            _assetBundle = Simulation.FindAssetBundle(path);
+            _assetBundle = AssetBundle.Open(path);
             if (_assetBundle == null)
             {
                 _error = "Couldn't open file " + path;

@@ -1,5 +1,9 @@
 // Stand-in for Unity's Input and KeyCode: the host queues key presses (Simulation.QueueKey) and sets
 // the mouse position; a queued key is down during exactly one frame, the next one that runs.
+// Host-facing: Hold(key, held) keeps a key held from the next frame on (down on its first frame)
+// until it is let go; QueueWheel(delta) turns the wheel during the next frame. The axes are
+// Unity's defaults: "Horizontal" (arrows, A/D), "Vertical" (arrows, W/S), "Mouse ScrollWheel".
+// Mouse buttons are KeyCode.Mouse0 and Mouse1, queued or held as keys.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -61,7 +65,10 @@ namespace UnityEngine
     {
         private static readonly List<KeyCode> _queued = new List<KeyCode>();
         private static readonly HashSet<KeyCode> _down = new HashSet<KeyCode>();
+        private static readonly HashSet<KeyCode> _held = new HashSet<KeyCode>();
         private static Vector3 _mousePosition = Vector3.zero;
+        private static float _queuedWheel;
+        private static float _wheel;
 
         public static bool anyKeyDown
         {
@@ -82,6 +89,55 @@ namespace UnityEngine
         public static bool GetKeyDown(KeyCode key)
         {
             return _down.Contains(key);
+        }
+
+        public static bool GetKey(KeyCode key)
+        {
+            return _down.Contains(key) || _held.Contains(key);
+        }
+
+        public static bool GetMouseButtonDown(int button)
+        {
+            return _down.Contains(KeyCode.Mouse0 + button);
+        }
+
+        public static float GetAxisRaw(string axisName)
+        {
+            switch (axisName)
+            {
+                case "Horizontal":
+                    return Pair(KeyCode.RightArrow, KeyCode.D) - Pair(KeyCode.LeftArrow, KeyCode.A);
+                case "Vertical":
+                    return Pair(KeyCode.UpArrow, KeyCode.W) - Pair(KeyCode.DownArrow, KeyCode.S);
+                case "Mouse ScrollWheel":
+                    return _wheel;
+                default:
+                    throw new System.ArgumentException("Input Axis " + axisName + " is not setup.");
+            }
+        }
+
+        /// <summary>Host-facing: holds a key from the next frame on, or lets it go.</summary>
+        public static void Hold(KeyCode key, bool held)
+        {
+            if (held && _held.Add(key))
+            {
+                _queued.Add(key);
+            }
+            else if (!held)
+            {
+                _held.Remove(key);
+            }
+        }
+
+        /// <summary>Host-facing: turns the mouse wheel by delta during the next frame.</summary>
+        public static void QueueWheel(float delta)
+        {
+            _queuedWheel += delta;
+        }
+
+        private static float Pair(KeyCode a, KeyCode b)
+        {
+            return GetKey(a) || GetKey(b) ? 1f : 0f;
         }
 
         internal static void Queue(KeyCode key)
@@ -108,12 +164,17 @@ namespace UnityEngine
             }
             _queued.Clear();
             _queued.AddRange(later);
+            _wheel = _queuedWheel;
+            _queuedWheel = 0f;
         }
 
         internal static void Clear()
         {
             _queued.Clear();
             _down.Clear();
+            _held.Clear();
+            _wheel = 0f;
+            _queuedWheel = 0f;
             _mousePosition = Vector3.zero;
         }
     }

@@ -2,20 +2,22 @@
 //
 // World: every GameObject made since the last Reset, in creation order; prefabs and other assets the
 // host registers are kept apart (no messages, not in any scene, not found by Find).
-// Messages: Awake, OnEnable, Start (void or IEnumerator), Update, LateUpdate, OnDisable and OnDestroy
+// Messages: Awake, OnEnable, Start (void or IEnumerator), Update, LateUpdate, OnGUI, OnDisable and OnDestroy
 // go by reflection to every component type that declares them, with any accessibility (inherited
 // private ones too), as Unity sends them to MonoBehaviours; Behaviours only while enabled.
 // An exception thrown by a message or a coroutine is written to standard error and kept in
 // Simulation.Exceptions, and the frame goes on, as Unity logs it and goes on.
 //
 // One Frame(): clock +1/30 s; queued keys go down; Start for what has not started; Update;
-// coroutines; LateUpdate; AfterLateUpdate subscribers (DOTween ticks there); WaitForEndOfFrame
+// coroutines; LateUpdate; AfterLateUpdate subscribers (DOTween ticks there); OnGUI; WaitForEndOfFrame
 // resumptions; asynchronous operations advance; due Destroys take effect; a requested scene loads.
 //
 // Host-facing API:
-//   Reset()                         fresh world: every object destroyed silently (static singletons
+//   Reset()                         fresh world: every object destroyed (OnDisable, OnDestroy; static singletons
 //                                   then compare equal to null), clock 0, input, quit flag, loaded
-//                                   Resources, PlayerPrefs cache and Exceptions cleared; the registered
+//                                   Resources, PlayerPrefs cache and Exceptions cleared, analytics'
+//                                   events and opened URLs forgotten, no network, the store unpaid
+//                                   and owning nothing; the registered
 //                                   scenes, prefabs and asset bundles are cleared too (register them
 //                                   again); AfterLateUpdate subscribers and the data paths are kept.
 //   RegisterScene(name, index, build)   a scene's builder, by name and build index.
@@ -33,6 +35,9 @@
 //   QuitRequested                   true once Application.Quit was called.
 //   AllObjects()                    the scene's live GameObjects (active or not), creation order.
 //   SetDataPaths(persistent, streaming), SetScreen(width, height, dpi)
+//   SetInternetReachability(reachability)   what Application.internetReachability answers
+//                                   (NotReachable after Reset).
+//   OpenedUrls                      the addresses given to Application.OpenURL since Reset.
 //   Exceptions                      exceptions thrown by messages and coroutines since Reset.
 using System;
 using System.Collections;
@@ -87,6 +92,15 @@ namespace UnityEngine
 
         public static void Reset()
         {
+            // The old world closes as an application does: OnDisable and OnDestroy go out, so
+            // static events drop the old world's listeners.
+            foreach (GameObject go in _objects.ToArray())
+            {
+                if (!go.Destroyed && go.transform.parent == null)
+                {
+                    DestroyNow(go);
+                }
+            }
             foreach (GameObject go in _objects)
             {
                 go.Destroyed = true;
@@ -113,6 +127,10 @@ namespace UnityEngine
             Application.LoadedLevel = -1;
             Application.LoadedLevelName = "";
             Application.QuitRequested = false;
+            Application.InternetReachability = NetworkReachability.NotReachable;
+            Application.OpenedUrls.Clear();
+            UnityEngine.Purchasing.UnityPurchasing.Clear();
+            UnityEngine.Analytics.Analytics.SentEvents.Clear();
             Debug.Logger.logEnabled = true;
         }
 
@@ -153,6 +171,19 @@ namespace UnityEngine
             Application.PersistentDataPath = persistent;
             Application.StreamingAssetsPath = streaming;
             PlayerPrefs.Unload();
+        }
+
+        public static void SetInternetReachability(NetworkReachability reachability)
+        {
+            Application.InternetReachability = reachability;
+        }
+
+        public static IList<string> OpenedUrls
+        {
+            get
+            {
+                return Application.OpenedUrls.AsReadOnly();
+            }
         }
 
         public static void SetScreen(int width, int height, float dpi)
@@ -257,6 +288,8 @@ namespace UnityEngine
                     ReportException(e);
                 }
             }
+            GUI.BeginPass();
+            SendToStarted(LiveComponents(), "OnGUI");
             Coroutines.RunEndOfFramePhase();
 
             foreach (AsyncOperation operation in _operations.ToArray())

@@ -1,0 +1,72 @@
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.Events;
+
+/// <summary>
+/// location4's ticket seller as its scene file holds it: the seller at X -32 with its animations
+/// (one tk2d animator per named animation, blank frames; appear, open and the money moves play
+/// once, the idles loop), the purchase bubble (its click buys) and the ticket bubble (its click
+/// takes). Pip passing X -34.5 makes it appear; past MoneyX (-31) it asks for money.
+/// </summary>
+public static class Location4Billeter
+{
+    public static void Add()
+    {
+        var billeter = new GameObject("Billeter").AddComponent<SO_loc4_Billeter>();
+        billeter.transform.position = new Vector3(-32f, -2f, 0f);
+        billeter.MoneyX = -31f;
+
+        var anim = new GameObject("BilleterAnim");
+        anim.transform.SetParent(billeter.transform);
+        billeter.BilleterAnim = anim.AddComponent<MultiObjectAnimation>();
+        string[] names = { "appear", "idle1", "idle2", "idle3", "open", "moneyin", "moneyout" };
+        var animators = new tk2dSpriteAnimator[names.Length];
+        for (int i = 0; i < names.Length; i++)
+        {
+            animators[i] = Animator(anim.transform, names[i]);
+        }
+        billeter.BilleterAnim.Animators = animators;
+
+        billeter.PurchaseCB = Bubble(billeter.transform, "PurchaseCB", billeter.Purchase);
+        billeter.TicketCB = Bubble(billeter.transform, "TicketCB", billeter.Take);
+    }
+
+    private static ClickBubble Bubble(Transform parent, string name, UnityAction onClick)
+    {
+        var go = new GameObject(name);
+        go.transform.SetParent(parent);
+        go.AddComponent<BoxCollider2D>();
+        var bubble = go.AddComponent<ClickBubble>();
+        var click = (UnityEvent)typeof(ClickBubble).GetField("_onClick", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(bubble);
+        click.AddListener(onClick);
+        return bubble;
+    }
+
+    /// <summary>
+    /// A tk2d animator child named after its one clip (12 blank frames at 24 fps; names starting
+    /// with "idle" or ending with "loop" loop, the others play once), with its atlas movie data.
+    /// </summary>
+    public static tk2dSpriteAnimator Animator(Transform parent, string name)
+    {
+        var go = new GameObject(name);
+        go.transform.SetParent(parent);
+        go.AddComponent<tk2dSprite>();
+        var clip = new tk2dSpriteAnimationClip();
+        clip.name = name;
+        clip.fps = 24f;
+        clip.wrapMode = name.StartsWith("idle") || name.EndsWith("loop") ? tk2dSpriteAnimationClip.WrapMode.Loop : tk2dSpriteAnimationClip.WrapMode.Once;
+        clip.frames = new tk2dSpriteAnimationFrame[12];
+        for (int i = 0; i < clip.frames.Length; i++)
+        {
+            clip.frames[i] = new tk2dSpriteAnimationFrame();
+        }
+        var library = go.AddComponent<tk2dSpriteAnimation>();
+        library.clips = new[] { clip };
+        var animator = go.AddComponent<tk2dSpriteAnimator>();
+        animator.Library = library;
+        animator.DefaultClipId = 0;
+        go.AddComponent<AtlasMoviePreloaded>();
+        go.SetActive(false);
+        return animator;
+    }
+}

@@ -1,0 +1,154 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Astral vision as the location scenes hold it: the ability icons' buttons wired to
+/// AbilityManager.UseAstral and UseMashroom, the astral layer (hidden until the view opens) with a
+/// drifting astral creature, and the listeners of the view's open and close: in location3 a tone
+/// control over one sprite and the creatures that show after the portal event; in location4 the
+/// UFO's five rays. Blank art: sprites and clips with frame counts only. LocationScenes.Build
+/// calls it.
+/// </summary>
+public static class LocationAstral
+{
+    /// <summary>The tone location3's sprite takes in the astral view.</summary>
+    public static readonly Color AstralTone = new Color(0.5f, 0.6f, 1f, 1f);
+
+    public static void Add(string name)
+    {
+        AbilityManager abilities = Object.FindObjectOfType<AbilityManager>();
+        abilities.AbilityGray[(int)AbilityManager.Abilities.Astral].GetComponent<Button>().onClick.AddListener(() => AbilityManager.Instance.UseAstral());
+        abilities.AbilityGray[(int)AbilityManager.Abilities.Mashroom].GetComponent<Button>().onClick.AddListener(() => AbilityManager.Instance.UseMashroom());
+
+        AstralController astral = Object.FindObjectOfType<AstralController>();
+        GameObject layer = Child(astral.gameObject, "AstralLayer");
+        astral.AstralLayerHolders = new[] { layer };
+        Creature(layer);
+        layer.SetActive(false);
+
+        if (name == "location3")
+        {
+            GameObject holder = new GameObject("AstralTone");
+            var tone = holder.AddComponent<AstralToneCtrl>();
+            var sprite = new AstralToneCtrl.SpriteCtrl();
+            sprite.Sprite = Child(holder, "Rock").AddComponent<tk2dSprite>();
+            sprite.NormColor = Color.white;
+            sprite.AstralColor = AstralTone;
+            tone.Sprites = new[] { sprite };
+            tone.ColorChangeTime = 0.5f;
+            Portal(Creatures());
+        }
+        if (name == "location4")
+        {
+            Ufo();
+        }
+    }
+
+    /// <summary>A creature in the astral layer: a core and one satellite, with its trail.</summary>
+    private static void Creature(GameObject layer)
+    {
+        GameObject go = Child(layer, "AstralCreature");
+        go.AddComponent<TrailRenderer>();
+        var creature = go.AddComponent<AstralCreature>();
+        creature.Core = Child(go, "Core").transform;
+        creature.Core.gameObject.AddComponent<tk2dSprite>();
+        var satellite = new AstralCreature.AstralCreatureSattelite();
+        satellite.Pivot = Child(go, "Pivot").transform;
+        satellite.SatteliteTransform = satellite.Pivot;
+        satellite.Sprite = Child(satellite.Pivot.gameObject, "Satellite").AddComponent<tk2dSprite>();
+        satellite.RotateSpeed = new Vector2(30f, 60f);
+        creature.Sattelites = new[] { satellite };
+        creature.XspeedCoef = 2f;
+        creature.YspeedCoef = 1f;
+    }
+
+    /// <summary>location3's creatures: two that fly, four that jump (st1, st2), the arrow, the rocket and the ring round the eye.</summary>
+    private static SO_loc3_AstralCreatures Creatures()
+    {
+        var creatures = new GameObject("AstralCreatures").AddComponent<SO_loc3_AstralCreatures>();
+        creatures.FlyCreatures = new[] { Animation(creatures.gameObject, "Fly1", "sprite"), Animation(creatures.gameObject, "Fly2", "sprite") };
+        creatures.JumpCreatures = new MultiObjectAnimation[4];
+        for (int i = 0; i < creatures.JumpCreatures.Length; i++)
+        {
+            creatures.JumpCreatures[i] = Animation(creatures.gameObject, "Jump" + (i + 1), "st1", "st2");
+        }
+        creatures.ArrowCreature = Animation(creatures.gameObject, "Arrow", "sprite");
+        creatures.RoketCreature = Animation(creatures.gameObject, "Roket", "sprite");
+        creatures.AroundEyeHolder = Child(creatures.gameObject, "AroundEye").transform;
+        creatures.AroundEyeGroup = creatures.AroundEyeHolder.gameObject.AddComponent<MultiObjectGroup>();
+        creatures.AroundEyeGroup.MultiObjects.Add(Animation(creatures.gameObject, "EyeRing", "sprite"));
+        creatures.FlySpeed = 3f;
+        creatures.ArrowSpeed = 4f;
+        return creatures;
+    }
+
+    /// <summary>
+    /// location3's first visit, the portal: its clip, the layers it swaps, and the same creatures
+    /// crossing the astral layer.
+    /// </summary>
+    private static void Portal(SO_loc3_AstralCreatures creatures)
+    {
+        Enter_Location3 enter = Object.FindObjectOfType<Enter_Location3>();
+        var portal = Child(enter.gameObject, "FromPortal").AddComponent<CS_loc3_portal>();
+        enter.FromPortal = portal;
+        portal.Animations = Animation(portal.gameObject, "PortalAnimations", "portal");
+        portal.Main = Child(portal.gameObject, "Main").AddComponent<MultiObjectAnimation>();
+        portal.Main.Objects = new[] { Child(portal.Main.gameObject, "Astral"), Child(portal.Main.gameObject, "Black") };
+        portal.AstralCreaturesHolder = creatures.transform;
+        portal.FlyCreatures = creatures.FlyCreatures;
+        portal.JumpCreatures = creatures.JumpCreatures;
+        portal.ArrowCreature = creatures.ArrowCreature;
+    }
+
+    /// <summary>A MultiObjectAnimation with one hidden animator a clip: "sprite" loops, the others play once.</summary>
+    private static MultiObjectAnimation Animation(GameObject parent, string name, params string[] clips)
+    {
+        var animation = Child(parent, name).AddComponent<MultiObjectAnimation>();
+        animation.Animators = new tk2dSpriteAnimator[clips.Length];
+        for (int i = 0; i < clips.Length; i++)
+        {
+            GameObject go = Child(animation.gameObject, clips[i]);
+            var clip = new tk2dSpriteAnimationClip();
+            clip.name = clips[i];
+            clip.fps = 10f;
+            clip.wrapMode = clips[i] == "sprite" ? tk2dSpriteAnimationClip.WrapMode.Loop : tk2dSpriteAnimationClip.WrapMode.Once;
+            // The portal plays 5 s: the astral view opens 2 s into it and closes at its end.
+            clip.frames = new tk2dSpriteAnimationFrame[clips[i] == "portal" ? 50 : 10];
+            for (int f = 0; f < clip.frames.Length; f++)
+            {
+                clip.frames[f] = new tk2dSpriteAnimationFrame();
+            }
+            var library = go.AddComponent<tk2dSpriteAnimation>();
+            library.clips = new[] { clip };
+            animation.Animators[i] = (tk2dSpriteAnimator)SceneFiller.AddWithRequired(go, typeof(tk2dSpriteAnimator));
+            animation.Animators[i].Library = library;
+            go.SetActive(false);
+        }
+        return animation;
+    }
+
+    /// <summary>location4's UFO: five rays sweeping between -30 and 30 degrees, fading to pale blue in the astral view.</summary>
+    private static void Ufo()
+    {
+        var rays = new GameObject("UfoRays").AddComponent<UfoRays>();
+        rays.Rays = new UfoRays.Ray[5];
+        for (int i = 0; i < rays.Rays.Length; i++)
+        {
+            var ray = new UfoRays.Ray();
+            ray.RaySprite = Child(rays.gameObject, "ray" + (i + 1)).AddComponent<tk2dSprite>();
+            ray.RayTransform = ray.RaySprite.transform;
+            ray.AngleRange = new Vector2(-30f, 30f);
+            ray.StayRange = new Vector2(0.5f, 1f);
+            ray.WalkTime = new Vector2(1f, 2f);
+            rays.Rays[i] = ray;
+        }
+        rays.AstralColor = new Color(0.6f, 0.8f, 1f, 1f);
+    }
+
+    private static GameObject Child(GameObject parent, string name)
+    {
+        var go = new GameObject(name);
+        go.transform.SetParent(parent.transform);
+        return go;
+    }
+}

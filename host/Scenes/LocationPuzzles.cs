@@ -1,0 +1,809 @@
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.Events;
+
+/// <summary>
+/// The puzzles' scene data, as the location scene files would hold it: the puzzles' objects, their
+/// colliders and clips, the tags and scene states their scripts read, and the click areas wired to
+/// the puzzle's handlers. Art is blank: a clip the data does not name plays as one blank frame.
+/// LocationScenes.Build calls Add before the scene is filled.
+/// </summary>
+public static class LocationPuzzles
+{
+    public static void Add(string name)
+    {
+        if (name == "location1")
+        {
+            Tentacle();
+        }
+        if (name == "location2")
+        {
+            GuruPuzzle();
+            RockPuzzle();
+        }
+        if (name == "location4")
+        {
+            PalmCatapult();
+            Elevator("tech", "fun1");
+        }
+        if (name == "location5")
+        {
+            Radio();
+            IceCrystal();
+            Elevator();
+        }
+        if (name == "location6")
+        {
+            Elevator();
+        }
+        if (name == "location7")
+        {
+            PearlGame1();
+            PearlGame2();
+            PearlGame4();
+            SproutPull();
+            PearlMachine();
+            Elevator();
+        }
+        if (name == "location8")
+        {
+            JudgingQueue();
+        }
+    }
+
+    /// <summary>
+    /// location2's guru puzzle: six gurumen in a row, each with its part of the figure, its bolt,
+    /// and its eye button (sprite, eye clips, tag) whose click area taps the puzzle with the
+    /// button's id. The even eyes start open ("active"), the odd ones closed ("disabled"). The
+    /// parts start at state 1; the cutscenes that show and hide the puzzle point at it.
+    /// </summary>
+    private static void GuruPuzzle()
+    {
+        var tags = new GameObject("TagManager").AddComponent<TagManager>();
+        tags.Tags = new List<string> { "active", "disabled" };
+        AddSceneStates("GuruPuzzleReady", "GuruPuzzleFinished");
+
+        CameraBorders(-20f, 20f, -6f, 6f);
+
+        var root = new GameObject("GuruPuzzle");
+        var puzzle = root.AddComponent<GuruPuzzleController>();
+        puzzle.AnimatorGuruman = new tk2dSpriteAnimator[6];
+        puzzle.Part = new tk2dSpriteAnimator[6];
+        puzzle.Bolt = new tk2dSpriteAnimator[6];
+        puzzle.Button = new ClickArea[6];
+        puzzle.ButtonSprite = new tk2dSprite[6];
+        puzzle.ButtonAnim = new tk2dSpriteAnimator[6];
+        for (int i = 0; i < 6; i++)
+        {
+            float x = -6f + i * 1.2f;
+            puzzle.AnimatorGuruman[i] = Animator(root, "Guruman" + (i + 1), x, 1f);
+            puzzle.AnimatorGuruman[i].gameObject.SetActive(false);
+            var parts = new List<tk2dSpriteAnimationClip>();
+            for (int state = 1; state <= 4; state++)
+            {
+                parts.Add(Clip("part" + (i + 1) + "_" + state, 25, tk2dSpriteAnimationClip.WrapMode.Once));
+            }
+            puzzle.Part[i] = Animator(root, "Part" + (i + 1), x, 2f, parts.ToArray());
+            puzzle.Part[i].DefaultClipId = 0;
+            puzzle.Part[i].gameObject.SetActive(false);
+            puzzle.Bolt[i] = Animator(root, "Bolt" + (i + 1), x, 0f);
+            puzzle.Bolt[i].gameObject.SetActive(false);
+
+            tk2dSpriteAnimator eye = Animator(root, "EyeButton" + (i + 1), x, -1.3f);
+            eye.transform.position = new Vector3(x, -1.3f, -1f);
+            eye.gameObject.AddComponent<Tag>().TagIds = new List<int> { i % 2 == 0 ? 1 : 2 };
+            puzzle.ButtonAnim[i] = eye;
+            puzzle.ButtonSprite[i] = (tk2dSprite)eye.Sprite;
+            puzzle.ButtonSprite[i].scale = Vector3.zero;
+            var click = new GameObject("EyeClick" + (i + 1));
+            click.transform.SetParent(eye.transform);
+            click.transform.localPosition = Vector3.zero;
+            click.AddComponent<BoxCollider2D>().size = new Vector2(1f, 1f);
+            puzzle.Button[i] = click.AddComponent<ClickArea>();
+            int id = i;
+            OnClick(puzzle.Button[i], typeof(ClickArea)).AddListener(() => puzzle.Tap(id));
+            click.SetActive(false);
+            eye.gameObject.SetActive(false);
+        }
+        var figure = new GameObject("GuruFigure");
+        figure.transform.SetParent(root.transform);
+        puzzle.GuruFigure = figure.AddComponent<tk2dSprite>();
+        figure.SetActive(false);
+
+        puzzle.GuruPuzzleCutscene = Child(root, "CS_ShowGuruPuzzle").AddComponent<CS_ShowGuruPuzzle>();
+        puzzle.GuruPuzzleCutscene.GuruPuzzle = puzzle;
+        puzzle.ShowGuruCutscene = Child(root, "CS_ShowGuruHidePuzzle").AddComponent<CS_ShowGuruHidePuzzle>();
+        puzzle.ShowGuruCutscene.GuruPuzzle = puzzle;
+        puzzle.ShowGuruCutscene.Guru = Moa(puzzle.ShowGuruCutscene.gameObject, "Guru", "GuruAppear", "GuruWave");
+    }
+
+    /// <summary>
+    /// location7's first pearl game: a bug in five steps (one clip each, a second long; the first
+    /// shown), the bug-eye sprite it throws out (a body the throw pushes), the click area on it
+    /// wired to the game's tap, and the pearl's bubble the last step enables.
+    /// </summary>
+    private static void PearlGame1()
+    {
+        CameraBorders(-30f, 90f, -35f, 6f);
+        var game = new GameObject("Gam1Ctrl").AddComponent<GameCtrl1>();
+        game.Gam1 = Moa(game.gameObject, "Gam1");
+        var steps = new tk2dSpriteAnimator[5];
+        for (int i = 0; i < 5; i++)
+        {
+            steps[i] = Animator(game.Gam1.gameObject, "step" + (i + 1), 2f, 0f, Clip("step" + (i + 1), 30, tk2dSpriteAnimationClip.WrapMode.Once));
+            steps[i].gameObject.SetActive(i == 0);
+        }
+        game.Gam1.Animators = steps;
+        GameObject bugeye = Child(game.Gam1.gameObject, "bugeye");
+        bugeye.AddComponent<Rigidbody2D>().isKinematic = true;
+        game.Gam1.Sprites = new[] { bugeye.AddComponent<tk2dSprite>() };
+        bugeye.SetActive(false);
+
+        GameObject click = Child(game.gameObject, "Gam1ClickArea");
+        click.transform.position = new Vector3(2f, 0f, -1f);
+        click.AddComponent<BoxCollider2D>().size = new Vector2(2f, 2f);
+        game.Gam1ClickArea = click.AddComponent<ClickArea>();
+        OnClick(game.Gam1ClickArea, typeof(ClickArea)).AddListener(game.Tap);
+        game.Gam1TakePearl = Child(game.gameObject, "Gam1TakePearl").AddComponent<ClickBubble>();
+    }
+
+    /// <summary>
+    /// location7's second pearl game below the first: the fly (its flight, fall and eat clips, the
+    /// boom, the pearl it drops) inside its borders (top -12, bottom -20, x -12 to 6), the click
+    /// area over that space wired to both of the game's taps, the ground under it on the layer of
+    /// the game's mask, and the pearl's bubble.
+    /// </summary>
+    private static void PearlGame2()
+    {
+        AddSceneStates("gam2");
+        var game = new GameObject("Gam2Ctrl").AddComponent<GameCtrl2>();
+        game.FlySpeed = 3f;
+        game.Borders = new Rect(-12f, -12f, 18f, -8f);
+        game.Mask = 1 << 8;
+        game.Gam2 = Moa(game.gameObject, "Gam2", "fly", "down", "boom");
+        game.Gam2.Animators[0].transform.position = new Vector3(-3f, -15f, 0f);
+        game.Gam2.Animators[0].gameObject.SetActive(true);
+        game.Gam2.AddAnimators = new[] { Hidden(Animator(game.Gam2.gameObject, "eat", -3f, -15f)) };
+        game.Gam2.Sprites = new[] { Sprite(game.Gam2.gameObject, "pearl", false) };
+        game.FlyClickArea = Area<ClickArea>(game.gameObject, "FlyClickArea", new Vector3(-3f, -16f, -1f), 18f);
+        OnClick(game.FlyClickArea, typeof(ClickArea)).AddListener(game.Tap);
+        OnClick(game.FlyClickArea, typeof(ClickArea)).AddListener(game.TapDown);
+        game.FlyClickArea.gameObject.SetActive(false);
+        GameObject ground = Box(game.gameObject, "Gam2Ground", new Vector3(-3f, -23f, 0f), 2f);
+        ground.GetComponent<BoxCollider2D>().size = new Vector2(40f, 2f);
+        Physics2D.SetLayer(ground, 8);
+        game.Gam2TakePearl = Child(game.gameObject, "Gam2TakePearl").AddComponent<ClickBubble>();
+    }
+
+    /// <summary>
+    /// location7's fourth pearl game, by the spider at (26, -25) where its cutscenes point the
+    /// camera: the first tap's cutscene (its bubble's job starts it), the spider's second-tap area
+    /// wired to the second cutscene, and the pull area (a drag area wired to the game's drag, drop
+    /// and update) it opens. A pull of PullRange pixels down reaches frame MaxPullFrame of the
+    /// swipe clip; past frame 5 the release cutscene gives the pearl.
+    /// </summary>
+    private static void PearlGame4()
+    {
+        AddSceneStates("gam4");
+        var game = new GameObject("Gam4Ctrl").AddComponent<GameCtrl4>();
+        game.PullRange = 150f;
+        game.MaxPullFrame = 10;
+        // The game's scenery stands beside it: the pull switches the game's object off.
+        var scenery = new GameObject("Game4");
+        game.Gam4 = Moa(scenery, "Gam4", "tap1", "tap1loop", "tap2", "tap2loop", "release");
+        var animators = new List<tk2dSpriteAnimator>(game.Gam4.Animators);
+        tk2dSpriteAnimator swipe = Animator(game.Gam4.gameObject, "swipe", 26f, -25f, Clip("swipe", game.MaxPullFrame + 1, tk2dSpriteAnimationClip.WrapMode.Once));
+        swipe.gameObject.SetActive(false);
+        animators.Add(swipe);
+        game.Gam4.Animators = animators.ToArray();
+        game.Gam4.Sprites = new[] { Sprite(game.Gam4.gameObject, "active", true), Sprite(game.Gam4.gameObject, "inside", false), Sprite(game.Gam4.gameObject, "mashroom", true) };
+        game.Spider = Moa(scenery, "Spider", "spideridle1", "spideridle2", "spidergo", "spiderfrom");
+        game.Spider.Animators[0].gameObject.SetActive(true);
+        game.SpiderClickArea = Area<ClickArea>(scenery, "SpiderClickArea", new Vector3(24f, -25f, -1f), 2f);
+        OnClick(game.SpiderClickArea, typeof(ClickArea)).AddListener(game.TapSpider);
+
+        var tap1 = Child(scenery, "CS_loc7_game4_tap1").AddComponent<CS_loc7_game4_tap1>();
+        var tap2 = Child(scenery, "CS_loc7_game4_tap2").AddComponent<CS_loc7_game4_tap2>();
+        game.Release = Child(scenery, "CS_loc7_game4_release").AddComponent<CS_loc7_game4_release>();
+        tap1.Gam4 = tap2.Gam4 = game.Release.Gam4 = game.Gam4;
+        game.Release.Spider = game.Spider;
+        tap2.GameCtrl = game;
+        tap1.Tap2ClickArea = tap2.Tap2ClickArea = Area<ClickArea>(scenery, "Tap2ClickArea", new Vector3(26f, -25f, -2f), 2f);
+        OnClick(tap2.Tap2ClickArea, typeof(ClickArea)).AddListener(tap2.Play);
+        tap2.Tap2ClickArea.gameObject.SetActive(false);
+        tap2.PullArea = game.Release.PullArea = Area<DragArea>(scenery, "PullArea", new Vector3(26f, -25f, -1.5f), 4f);
+        Listen(tap2.PullArea, game.OnDrag, game.OnDrop, game.OnDragUpdate);
+        tap2.PullArea.gameObject.SetActive(false);
+    }
+
+    /// <summary>
+    /// location7's sprout by (75, -30), where its script moves the fruit: the sprout's handler
+    /// (at rest at local y -33.3 under a holder at the origin), the pull area on it (active), the
+    /// branch with the fruit hanging from it (a body on a hinge, so the branch carries it), the
+    /// shake area (shown once the sprout winds up), the fools, the eyed plant and the sprout's
+    /// winding clip, and the bubble to take the fruit.
+    /// </summary>
+    private static void SproutPull()
+    {
+        AddSceneStates("earthquake", "shield", "rostok");
+        var sprout = new GameObject("Rostok").AddComponent<SO_loc7_RostokNamotka>();
+        sprout.RostokHandler = Child(sprout.gameObject, "RostokHandler").transform;
+        sprout.RostokHandler.position = new Vector3(75f, -33.3f, 0f);
+        sprout.RostokDragAreaPull = Area<DragArea>(sprout.RostokHandler.gameObject, "RostokDragAreaPull", new Vector3(75f, -31f, -1f), 3f);
+        sprout.BranchHandler = Child(sprout.gameObject, "BranchHandler").transform;
+        sprout.BranchHandler.position = new Vector3(75f, 0f, 0f);
+        GameObject fruit = Child(sprout.BranchHandler.gameObject, "Fruit");
+        fruit.transform.position = new Vector3(73f, -27f, 0f);
+        sprout.Fruit = fruit.AddComponent<Rigidbody2D>();
+        fruit.AddComponent<HingeJoint2D>();
+        sprout.RostokDragAreaShake = Area<DragArea>(sprout.gameObject, "RostokDragAreaShake", new Vector3(75f, -27f, -1f), 4f);
+        sprout.RostokDragAreaShake.gameObject.SetActive(false);
+        sprout.TakeFruitClickBubble = Child(sprout.gameObject, "TakeFruitClickBubble").AddComponent<ClickBubble>();
+        sprout.Fools = Moa(sprout.gameObject, "Fools", "idle", "dead");
+        sprout.EyesPlant = Moa(sprout.gameObject, "EyesPlant", "idle");
+        sprout.RostokAnims = Moa(sprout.gameObject, "RostokAnims");
+        sprout.RostokAnims.AddAnimators = new[] { Animator(sprout.RostokAnims.gameObject, "namotka", 75f, -30f) };
+        sprout.RostokAnims.AddAnimators[0].gameObject.SetActive(false);
+        sprout.RostokAnims.Sprites = new[] { Sprite(sprout.RostokAnims.gameObject, "namotka_end", false) };
+
+        Listen(sprout.RostokDragAreaPull, sprout.OnDragPull, sprout.OnDropPull, sprout.OnDragUpdatePull);
+        Listen(sprout.RostokDragAreaShake, sprout.OnDragShake, sprout.OnDropShake, sprout.OnDragUpdateShake);
+    }
+
+    /// <summary>
+    /// location5's radio: two antennas, each turned a step by a tap on its click area, six target
+    /// clips per antenna (ant_l_to1-6, ant_r_to1-6), a loop name per state, the aquarium's disco
+    /// and colour-change clips, the antennas' bubbles, and the scene states it reads.
+    /// </summary>
+    private static void Radio()
+    {
+        CameraBorders(-20f, 20f, -6f, 6f);
+        AddSceneStates("disco", "fish", "head");
+        var radio = new GameObject("Radio").AddComponent<SO_loc5_Radio>();
+        radio.Radio = Moa(radio.gameObject, "RadioAnims");
+        var antennas = new List<tk2dSpriteAnimator>();
+        foreach (string side in new[] { "l", "r" })
+        {
+            for (int i = 1; i <= 6; i++)
+            {
+                tk2dSpriteAnimator target = Animator(radio.Radio.gameObject, "ant_" + side + "_to" + i, 0f, 0f);
+                target.gameObject.SetActive(false);
+                antennas.Add(target);
+            }
+        }
+        radio.Radio.AddAnimators = antennas.ToArray();
+        radio.Aqua = Moa(radio.gameObject, "Aqua", "disco", "change");
+        radio.StateSounds = new[] { "radio_state1", "radio_state2", "radio_state3", "radio_state4", "radio_state5", "radio_state6" };
+        radio.AntLeftClickBubble = Child(radio.gameObject, "AntLeftClickBubble").AddComponent<ClickBubble>();
+        radio.AntRightClickBubble = Child(radio.gameObject, "AntRightClickBubble").AddComponent<ClickBubble>();
+        radio.AntLClickArea = Area<ClickArea>(radio.gameObject, "AntLClickArea", new Vector3(-1.5f, 0f, -1f), 1.5f);
+        radio.AntRClickArea = Area<ClickArea>(radio.gameObject, "AntRClickArea", new Vector3(1.5f, 0f, -1f), 1.5f);
+        OnClick(radio.AntLClickArea, typeof(ClickArea)).AddListener(radio.TurnLeft);
+        OnClick(radio.AntRClickArea, typeof(ClickArea)).AddListener(radio.TurnRight);
+    }
+
+    /// <summary>
+    /// location1's tentacle, the ferry to the other side (its help tag and the dragon's second
+    /// speech that wakes it are location1's), left of Pip's start: its animator (the states the
+    /// AnimatorControllers table gives it), the wait, transition and two idle animators (the idle
+    /// ones with the 140 frames the stretch runs through), the true and false movies, Pip's tease
+    /// clip in its holder, the timer, the tease bubble wired to Pip going to tease it, and the
+    /// jump bubbles (true and false) wired to the movie each plays; the scene states it reads.
+    /// </summary>
+    private static void Tentacle()
+    {
+        AddSceneStates("walkhelp", "TintakleFalse", "TentakleFinished");
+        var root = new GameObject("Tentakle");
+        root.AddComponent<Animator>();
+        var tentacle = root.AddComponent<TentakleController>();
+        tentacle.HashIDs = root.AddComponent<HashIDs_Tentakle>();
+        tentacle.AnimatorWaitBukash = Hidden(Animator(root, "WaitBukash", -2f, 0f));
+        tentacle.AnimatorWaitTentakle = Hidden(Animator(root, "WaitTentakle", -2f, 0f));
+        tentacle.AnimatorPerehod = Hidden(Animator(root, "Perehod", -2f, 0f));
+        tentacle.AnimatorIdleRed = Hidden(Animator(root, "IdleRed", -2f, 0f, Clip("idle", 140, tk2dSpriteAnimationClip.WrapMode.Once)));
+        tentacle.AnimatorIdleBlack = Hidden(Animator(root, "IdleBlack", -2f, 0f, Clip("idle", 140, tk2dSpriteAnimationClip.WrapMode.Once)));
+        tentacle.MovTrue = Hidden(Animator(root, "MovTrue", -2f, 0f));
+        tentacle.MovFalse = Hidden(Animator(root, "MovFalse", -2f, 0f));
+        GameObject tease = Child(root, "PipTeaseHolder");
+        tentacle.PipTease = Animator(tease, "PipTease", -4.94f, 0f, Clip("tease", 24, tk2dSpriteAnimationClip.WrapMode.Once));
+        tease.SetActive(false);
+        tentacle.Timer = Hidden(Animator(root, "Timer", -3f, 1f));
+        tentacle.ClickBubbleTease = Bubble(root, "ClickBubbleTease", new Vector3(-4f, 1.5f, -1f));
+        tentacle.ClickBubbleTease.Enabled = true;
+        tentacle.ClickBubbleTrue = Bubble(root, "ClickBubbleTrue", new Vector3(-2f, 2f, -1f));
+        tentacle.ClickBubbleFalse = Bubble(root, "ClickBubbleFalse", new Vector3(-2f, 2f, -1.1f));
+        OnClick(tentacle.ClickBubbleTease, typeof(ClickBubble)).AddListener(tentacle.PipGoTease);
+        OnClick(tentacle.ClickBubbleTrue, typeof(ClickBubble)).AddListener(() => tentacle.PlayMovie(true));
+        OnClick(tentacle.ClickBubbleFalse, typeof(ClickBubble)).AddListener(() => tentacle.PlayMovie(false));
+    }
+
+    /// <summary>
+    /// The location's elevator at (-30, -3): the disks (the big one and, inside, the small one
+    /// whose drags start on the mobile collider), DisksCtrl reading their turns, its sectors and
+    /// lamps (the found ones lit), the prepare and cancel cutscenes of the four destinations (their
+    /// camera on the elevator), and the start buttons (radio objects ca_party, ca_snow, ca_tech,
+    /// ca_tree, ca_flash, ca_water): each destination's wired to the elevator's departure to the
+    /// location whose arrival sets that pose (party location4, snow location5, tech location6,
+    /// tree location7), the flash and water ones (poses with no destination) to the failed
+    /// launch. The filler hands this elevator to every cutscene that points at one.
+    /// </summary>
+    private static void Elevator(params string[] found)
+    {
+        CameraBorders(-40f, 40f, -8f, 8f);
+        ShaderSwitcher shaders = Object.FindObjectOfType<ShaderSwitcher>();
+        var lift = new ShaderSwitcher.ShaderGroup();
+        lift.Name = "liftphys";
+        lift.Shaders = new[] { Shader.Find("liftphys"), Shader.Find("liftphys"), Shader.Find("liftprep") };
+        lift.MaterialTag = new string[0];
+        var groups = new List<ShaderSwitcher.ShaderGroup>(shaders.Groups);
+        groups.Add(lift);
+        shaders.Groups = groups.ToArray();
+
+        var root = new GameObject("Elevator");
+        root.transform.position = new Vector3(-30f, -3f, 0f);
+        var elevator = root.AddComponent<ElevatorDisks>();
+        elevator.Centre = root.transform;
+        elevator.BigDisk = Box(root, "BigDisk", new Vector3(-30f, -3f, -1f), 5f);
+        elevator.SmallDisk = Child(root, "SmallDisk");
+        elevator.MobileCollider = Box(root, "MobileCollider", new Vector3(-30f, -3f, -2f), 2f);
+        elevator.BigDiskSpriteAstral = Child(root, "BigDiskSpriteAstral").transform;
+        elevator.BigDiskSpritePhys = Child(root, "BigDiskSpritePhys").transform;
+        elevator.SmallDiskSpriteAstral = Child(root, "SmallDiskSpriteAstral").transform;
+        elevator.SmallDiskSpritePhys = Child(root, "SmallDiskSpritePhys").transform;
+        elevator.Elevator = Moa(root, "ElevatorAnims", "out");
+        elevator.Elevator.AddAnimators = new[] { Hidden(Animator(elevator.Elevator.gameObject, "btnstartapp", -30f, -3f)), Hidden(Animator(elevator.Elevator.gameObject, "btnstartdis", -30f, -3f)) };
+        elevator.Elevator.Sprites = new[] { Sprite(elevator.Elevator.gameObject, "open", false) };
+        GameObject cabin = Child(elevator.Elevator.gameObject, "Elevator");
+        cabin.AddComponent<Animator>();
+        elevator.Elevator.Objects = new[] { cabin };
+        elevator.MobileUI = Moa(root, "MobileUI");
+        elevator.MobileUI.Sprites = new[] { Sprite(elevator.MobileUI.gameObject, "ui_big", false), Sprite(elevator.MobileUI.gameObject, "ui_small", false) };
+        elevator.MobileUI.Objects = new[] { Child(elevator.MobileUI.gameObject, "collider") };
+        elevator.Eye1 = Moa(root, "Eye1", "up", "idle");
+
+        var disks = Child(root, "Disks").AddComponent<DisksCtrl>();
+        elevator.DisksInterfaceHandler = disks.gameObject;
+        disks.BigDiskHandler = elevator.BigDiskSpriteAstral;
+        disks.SmallDiskHandler = elevator.SmallDiskSpriteAstral;
+        disks.Sectors = Moa(disks.gameObject, "Sectors");
+        var sectors = new List<GameObject>();
+        foreach (string sector in new[] { "sector_blitz", "sector_tech", "sector_party", "sector_fish", "sector_snow", "sector_tree" })
+        {
+            sectors.Add(Child(disks.Sectors.gameObject, sector));
+        }
+        disks.Sectors.Objects = sectors.ToArray();
+        disks.Lamps = Moa(disks.gameObject, "Lamps");
+        var lamps = new List<tk2dSprite>();
+        foreach (string name in new[] { "fun1", "tech", "disco", "fish", "snow", "tree" })
+        {
+            lamps.Add(Sprite(disks.Lamps.gameObject, name, System.Array.IndexOf(found, name) >= 0));
+        }
+        foreach (string glow in new[] { "glow_fun1", "glow_tech", "glow_party", "glow_fish", "glow_snow", "glow_tree" })
+        {
+            lamps.Add(Sprite(disks.Lamps.gameObject, glow, false));
+        }
+        disks.Lamps.Sprites = lamps.ToArray();
+
+        var buttons = Child(root, "Buttons").AddComponent<RadioObjects>();
+        elevator.Button = buttons;
+        var error = Child(root, "OutError").AddComponent<CS_com_ElevatorOutError>();
+        error.Elevator = elevator.Elevator;
+        error.Eye1 = elevator.Eye1;
+        error.Button = buttons;
+        string[,] destinations = { { "party", "location4" }, { "snow", "location5" }, { "tech", "location6" }, { "tree", "location7" }, { "flash", "" }, { "water", "" } };
+        for (int i = 0; i < destinations.GetLength(0); i++)
+        {
+            string destination = destinations[i, 0];
+            var button = Area<ClickArea>(buttons.gameObject, "ca_" + destination, new Vector3(-27f, -4.5f, -3f), 1f);
+            buttons.Objects.Add(button.gameObject);
+            if (destinations[i, 1] != "")
+            {
+                var departure = Child(root, "Out_" + destination).AddComponent<CS_com_EleavtorOut>();
+                departure.Elevator = elevator.Elevator;
+                departure.Eye1 = elevator.Eye1;
+                departure.Button = buttons;
+                departure.NextLocation = destinations[i, 1];
+                departure.CameraPosition = new Vector2(-30f, -3f);
+                OnClick(button, typeof(ClickArea)).AddListener(departure.Play);
+                var prepare = Child(root, destination + "On").AddComponent<CS_com_ElevatorPrepare>();
+                prepare.Elevator = elevator.Elevator;
+                prepare.Eye1 = elevator.Eye1;
+                prepare.Button = buttons;
+                prepare.ActivateButton = "ca_" + destination;
+                prepare.CameraPosition = new Vector2(-30f, -3f);
+                var cancel = Child(root, destination + "Off").AddComponent<CS_com_ElevatorPrepareCancel>();
+                cancel.Elevator = elevator.Elevator;
+                cancel.Eye1 = elevator.Eye1;
+                typeof(ElevatorDisks).GetField(char.ToUpper(destination[0]) + destination.Substring(1) + "On").SetValue(elevator, prepare.gameObject);
+                typeof(ElevatorDisks).GetField(char.ToUpper(destination[0]) + destination.Substring(1) + "Off").SetValue(elevator, cancel.gameObject);
+            }
+            else
+            {
+                OnClick(button, typeof(ClickArea)).AddListener(error.Play);
+            }
+            button.gameObject.SetActive(false);
+        }
+    }
+
+    private static tk2dSpriteAnimator Hidden(tk2dSpriteAnimator animator)
+    {
+        animator.gameObject.SetActive(false);
+        return animator;
+    }
+
+    /// <summary>
+    /// location7's pearl machine by (-3, 0), left of Pip's start: the input
+    /// bubble (wired to putting the pearls in) and the quest bubble, the five slots' clips and
+    /// seated pearls, the energon the last pearl releases (the energon-out cutscene, its leaf and
+    /// clips, and the bubble to take it), and the five slots' scene states.
+    /// </summary>
+    private static void PearlMachine()
+    {
+        AddSceneStates("pearl1", "pearl2", "pearl3", "pearl4", "pearl5");
+        var machine = new GameObject("PearlMachine");
+        var input = Child(machine, "CS_loc7_InputPearls").AddComponent<CS_loc7_InputPearls>();
+        input.InputAnims = Moa(machine, "InputAnims", "in1", "in2", "in3", "in4", "in5");
+        var pearls = new List<tk2dSprite>();
+        for (int i = 1; i <= 5; i++)
+        {
+            pearls.Add(Sprite(input.InputAnims.gameObject, "pearl" + i, false));
+        }
+        input.InputAnims.Sprites = pearls.ToArray();
+        input.InputCB = Bubble(machine, "InputCB", new Vector3(-3f, -1f, -1f));
+        input.InputCB.Enabled = true;
+        input.QuestCB = Bubble(machine, "QuestCB", new Vector3(-3f, 0.5f, -1f));
+        input.TakeEnergonCB = Bubble(machine, "TakeEnergonCB", new Vector3(-3f, 2f, -1f));
+        input.InputCtrl = machine.AddComponent<SO_loc7_InputCtrl>();
+        input.InputCtrl.InputAnims = input.InputAnims;
+        input.InputCtrl.InputCB = input.InputCB;
+        input.InputCtrl.QuestCB = input.QuestCB;
+        input.Misc = Moa(machine, "Misc");
+        input.Misc.Objects = new[] { Child(input.Misc.gameObject, "energhon") };
+        OnClick(input.InputCB, typeof(ClickBubble)).AddListener(input.Play);
+
+        var energon = Child(machine, "CS_loc7_EnergonOut").AddComponent<CS_loc7_EnergonOut>();
+        energon.Take = Moa(machine, "Take");
+        energon.Take.AddAnimators = new[] { Hidden(Animator(energon.Take.gameObject, "energon", -3f, 3f)), Hidden(Animator(energon.Take.gameObject, "edown", -3f, 3f)), Hidden(Animator(energon.Take.gameObject, "edownloop", -3f, 3f)) };
+        energon.Take.Sprites = new[] { Sprite(energon.Take.gameObject, "leaf", true) };
+        energon.Misc = input.Misc;
+        energon.TakeEnergonCB = input.TakeEnergonCB;
+        energon.InputQuestCB = input.QuestCB;
+        input.EnergonOutCS = energon;
+    }
+
+    /// <summary>A click bubble at that place, tapped from anywhere (its collider is its own).</summary>
+    private static ClickBubble Bubble(GameObject parent, string name, Vector3 position)
+    {
+        GameObject go = Box(parent, name, position, 1.5f);
+        var bubble = go.AddComponent<ClickBubble>();
+        bubble.AnyDistance = true;
+        return bubble;
+    }
+
+    /// <summary>Wires a drag area's drag, drop and update events.</summary>
+    private static void Listen(DragArea area, UnityAction<DragGesture> drag, UnityAction<DragGesture> drop, UnityAction<DragGesture> update)
+    {
+        ((DragArea.DragEvent)Field<DragArea>("_onDrag").GetValue(area)).AddListener(drag);
+        ((DragArea.DragEvent)Field<DragArea>("_onDrop").GetValue(area)).AddListener(drop);
+        ((DragArea.DragEvent)Field<DragArea>("_onUpdate").GetValue(area)).AddListener(update);
+    }
+
+    /// <summary>A click or drag area: the component on an object at that place with a square collider.</summary>
+    private static T Area<T>(GameObject parent, string name, Vector3 position, float size) where T : Component
+    {
+        return Box(parent, name, position, size).AddComponent<T>();
+    }
+
+    private static GameObject Box(GameObject parent, string name, Vector3 position, float size)
+    {
+        GameObject go = Child(parent, name);
+        go.transform.position = position;
+        go.AddComponent<BoxCollider2D>().size = new Vector2(size, size);
+        return go;
+    }
+
+    private static FieldInfo Field<T>(string name)
+    {
+        return typeof(T).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic);
+    }
+
+    private static tk2dSprite Sprite(GameObject parent, string name, bool active)
+    {
+        GameObject go = Child(parent, name);
+        var sprite = go.AddComponent<tk2dSprite>();
+        go.SetActive(active);
+        return sprite;
+    }
+
+    /// <summary>
+    /// location2's rock-button puzzle, its first part at (4 to 8, 1): three rocks in a chain, each
+    /// (its animator with the rock states, its clips, its button as first child) linked to the
+    /// next and waiting four seconds for it; the last rock's button also finishes the part. The
+    /// first rope falls from the first platform (its clips and sprites) and its bubble, wired to
+    /// using the rope, comes up. The puzzle's scene states.
+    /// </summary>
+    private static void RockPuzzle()
+    {
+        AddSceneStates("RockPuzzlePart1", "RockPuzzlePart2", "RockPuzzlePart3", "RockPuzzlePart4", "TubesWork", "Rope1Used", "Rope4Used");
+        var puzzle = new GameObject("PuzzleRocks").AddComponent<PuzzleRockController>();
+        puzzle.Part1Holder = Child(puzzle.gameObject, "Part1");
+        puzzle.Part1 = new ButtonRockController[3];
+        for (int i = 0; i < 3; i++)
+        {
+            GameObject go = Child(puzzle.Part1Holder, "Rock" + (i + 1));
+            go.transform.position = new Vector3(4f + i * 2f, 1f, 0f);
+            go.AddComponent<Animator>();
+            SceneFiller.AddWithRequired(go, typeof(tk2dSpriteAnimator));
+            Area<ClickArea>(go, "Button", new Vector3(4f + i * 2f, 1f, -1f), 1.5f);
+            var rock = go.AddComponent<ButtonRockController>();
+            rock.Id = i + 1;
+            rock.WaitTime = 4f;
+            rock.Enabled = true;
+            puzzle.Part1[i] = rock;
+        }
+        for (int i = 0; i < 3; i++)
+        {
+            ButtonRockController rock = puzzle.Part1[i];
+            rock.Links = i < 2 ? new[] { Link(puzzle.Part1[i + 1]) } : new ButtonRockController.RockLink[0];
+            rock.PrevLinks = i > 0 ? new[] { Link(puzzle.Part1[i - 1]) } : new ButtonRockController.RockLink[0];
+            ClickArea button = rock.transform.GetChild(0).GetComponent<ClickArea>();
+            OnClick(button, typeof(ClickArea)).AddListener(rock.Press);
+            if (i == 2)
+            {
+                OnClick(button, typeof(ClickArea)).AddListener(puzzle.Part1Finish);
+            }
+        }
+
+        var platform = Moa(puzzle.gameObject, "Platform1", "RopeFall", "RopeUse");
+        platform.Sprites = new[] { Sprite(platform.gameObject, "RopeIdle", false), Sprite(platform.gameObject, "Plug", false), Sprite(platform.gameObject, "Fruit", true) };
+        puzzle.RopeFall1 = Child(puzzle.gameObject, "CS_RopeFall1").AddComponent<CS_RopeFall1>();
+        puzzle.RopeFall1.Platform1 = platform;
+        puzzle.RopeFall1.UseRope1ClickBubble = Bubble(puzzle.gameObject, "UseRope1ClickBubble", new Vector3(6f, -0.5f, -1f));
+        var useRope = Child(puzzle.gameObject, "CS_UseRope1").AddComponent<CS_UseRope1>();
+        useRope.Platform1 = platform;
+        useRope.UseRope1ClickBubble = puzzle.RopeFall1.UseRope1ClickBubble;
+        OnClick(useRope.UseRope1ClickBubble, typeof(ClickBubble)).AddListener(useRope.Play);
+    }
+
+    private static ButtonRockController.RockLink Link(ButtonRockController rock)
+    {
+        var link = new ButtonRockController.RockLink();
+        link.LinkedRock = rock;
+        link.SetActive = true;
+        return link;
+    }
+
+    /// <summary>
+    /// location5's crystal in the ice: its holder at x 4.8 (two pushes of 2.4 from its place at
+    /// 0), the crystal's extra clips (the yellow glow, off; the sparkle, a loop), the horn, the
+    /// lick clips (a slow and a fast one, each with the frame that pushes), and the pull bubble
+    /// by Pip's standing place left of it, wired to the pull.
+    /// </summary>
+    private static void IceCrystal()
+    {
+        var pull = new GameObject("CS_loc5_PullCristal").AddComponent<CS_loc5_PullCristal>();
+        pull.CristalHolder = Child(pull.gameObject, "CristalHolder").transform;
+        pull.CristalHolder.position = new Vector3(4.8f, 0f, 0f);
+        pull.Cristal = Moa(pull.gameObject, "Cristal");
+        pull.Cristal.AddAnimators = new[]
+        {
+            Hidden(Animator(pull.Cristal.gameObject, "yellow", 60f, 1f)),
+            Hidden(Animator(pull.Cristal.gameObject, "bliks", 60f, 1f, Clip("bliks", 10, tk2dSpriteAnimationClip.WrapMode.Loop))),
+            Hidden(Animator(pull.Cristal.gameObject, "birdidle", 60f, 3f)),
+            Hidden(Animator(pull.Cristal.gameObject, "birdfly", 60f, 3f))
+        };
+        pull.Cristal.Sprites = new[] { Sprite(pull.Cristal.gameObject, "horn", false) };
+        pull.Lick = Moa(pull.gameObject, "Lick");
+        var licks = new List<tk2dSpriteAnimator>();
+        foreach (string lick in new[] { "lickslow", "lickfast" })
+        {
+            tk2dSpriteAnimationClip clip = Clip(lick, 12, tk2dSpriteAnimationClip.WrapMode.Once);
+            clip.frames[6].triggerEvent = true;
+            licks.Add(Hidden(Animator(pull.Lick.gameObject, lick, 58f, 0f, clip)));
+        }
+        pull.Lick.Animators = licks.ToArray();
+        pull.PullClickBubble = Bubble(pull.gameObject, "PullClickBubble", new Vector3(59f, 1.5f, -1f));
+        pull.PullClickBubble.Enabled = true;
+        OnClick(pull.PullClickBubble, typeof(ClickBubble)).AddListener(pull.Play);
+    }
+
+    /// <summary>
+    /// location8's judging queue: three places (x 10, 7, 4) with their tap zones, the verdict
+    /// (13) and result (16) points, the aura's and the portal's clips, and three of the killed
+    /// (the shaman, the gopnik, the shipastik), each with its kill event, its idle and walk clips
+    /// and its last clip: the shaman and the shipastik go to the portal (to x 14), the gopnik up
+    /// the ray. The tap zone after the queue and the aura's bubble.
+    /// </summary>
+    private static void JudgingQueue()
+    {
+        var line = new GameObject("Line").AddComponent<SO_loc8_Line>();
+        var aura = new List<tk2dSpriteAnimator>();
+        foreach (string part in new[] { "idle", "turn", "turn_{0}_loop", "hell_{0}_in", "hell_{0}_loop", "hell_{0}_out", "turn_{0}_back", "haven_{0}_in", "haven_{0}_loop", "haven_{0}_out" })
+        {
+            foreach (string half in new[] { "up", "down" })
+            {
+                string name = part == "idle" ? "idle" + half : part == "turn" ? "turn_" + half : string.Format(part, half);
+                aura.Add(Hidden(Animator(line.gameObject, name, 13f, 2f)));
+            }
+        }
+        line.Aura = Moa(line.gameObject, "Aura");
+        line.Aura.AddAnimators = aura.ToArray();
+        line.Aura.Sprites = new[] { Sprite(line.Aura.gameObject, "ray", false) };
+        line.Portal = Moa(line.gameObject, "Portal", "portalshow", "out", "loop", "portalhide");
+        line.LinePivots = new Transform[3];
+        line.LineTapZones = new GameObject[3];
+        for (int i = 0; i < 3; i++)
+        {
+            line.LinePivots[i] = Child(line.gameObject, "LinePivot" + (i + 1)).transform;
+            line.LinePivots[i].position = new Vector3(10f - i * 3f, 0f, 0f);
+            line.LineTapZones[i] = Child(line.gameObject, "LineTapZone" + (i + 1));
+        }
+        line.VerdictPoint = Child(line.gameObject, "VerdictPoint").transform;
+        line.VerdictPoint.position = new Vector3(13f, 0f, 0f);
+        line.ResultPoint = Child(line.gameObject, "ResultPoint").transform;
+        line.ResultPoint.position = new Vector3(16f, 0f, 0f);
+        line.EndLineTapZone = Child(line.gameObject, "EndLineTapZone");
+        line.EndLineTapZone.SetActive(false);
+        line.AuraCB = Child(line.gameObject, "AuraCB").AddComponent<ClickBubble>();
+
+        string[] names = { "Shaman", "Gop", "Shipastik" };
+        int[] events = { WorldEventsList.KILL_SHAMAN, WorldEventsList.KILL_GOP1, WorldEventsList.KILL_SHIPASTIK };
+        line.AnimAndEvents = new SO_loc8_Line.PairMultiAnimationName[3];
+        line.AnimList = new SO_loc8_Line.PairAnimList[3];
+        for (int i = 0; i < 3; i++)
+        {
+            bool toHell = i != 1;
+            string last = toHell ? "tohell" : "fly";
+            MultiObjectAnimation killed = Moa(line.gameObject, names[i], "idle", "walk");
+            var animators = new List<tk2dSpriteAnimator>(killed.Animators);
+            animators.Add(Hidden(Animator(killed.gameObject, last, 0f, 0f, Clip(last, 10, tk2dSpriteAnimationClip.WrapMode.Once))));
+            killed.Animators = animators.ToArray();
+            line.AnimAndEvents[i].Anim = killed;
+            line.AnimAndEvents[i].EventName = events[i];
+            line.AnimList[i].Anim = killed;
+            line.AnimList[i].AnimName = new[] { last };
+            line.AnimList[i].ToHell = toHell;
+            line.AnimList[i].Speed = 2f;
+            line.AnimList[i].ToHellPos = 14f;
+            line.AnimList[i].Sfx = "l08d_" + names[i].ToLower();
+        }
+    }
+
+    /// <summary>
+    /// location4's palm at (10, 0): its clips (the bend clip with its 59 frames), the pivot the
+    /// bend is measured to (3 units below the top), the drag area on its top wired to the bend's
+    /// start, update and end and to the tap, its bubbles, and the fly cutscene that throws Pip
+    /// onto the shaman's house (its black cover, borders and floor zones). The "hurt" state.
+    /// </summary>
+    private static void PalmCatapult()
+    {
+        AddSceneStates("hurt");
+        var palm = new GameObject("Palm").AddComponent<PalmCtrlSM>();
+        palm.Palm = Moa(palm.gameObject, "PalmAnims", "idle", "idle2", "idle2loop", "idle2to1", "hurt", "hurtidle", "onpalmidle", "tap", "release", "fly");
+        var animators = new List<tk2dSpriteAnimator>(palm.Palm.Animators);
+        animators.Add(Hidden(Animator(palm.Palm.gameObject, "indahouse", 10f, 0f, Clip("indahouse", 59, tk2dSpriteAnimationClip.WrapMode.Once))));
+        palm.Palm.Animators = animators.ToArray();
+        palm.Palm.AddAnimators = new[] { Hidden(Animator(palm.Palm.gameObject, "onpalm", 10f, 0f)) };
+        palm.BendPivot = Child(palm.gameObject, "BendPivot").transform;
+        palm.BendPivot.position = new Vector3(10f, -3f, 0f);
+        palm.BubblesCollider = Child(palm.gameObject, "BubblesCollider");
+        palm.BubblesCollider.SetActive(false);
+        palm.JumpCB = Child(palm.gameObject, "JumpCB").AddComponent<ClickBubble>();
+        palm.RoarBubblemanCB = Child(palm.gameObject, "RoarBubblemanCB").AddComponent<ClickBubble>();
+        palm.JumpFailCB = Child(palm.gameObject, "JumpFailCB").AddComponent<ClickBubble>();
+        var top = Area<DragArea>(palm.gameObject, "PalmTop", new Vector3(10f, 0f, -1f), 2f);
+        Listen(top, palm.DragStart, palm.DragEnd, palm.DragUpdate);
+        ((DragArea.TapEvent)Field<DragArea>("_onClick").GetValue(top)).AddListener(palm.Tap);
+
+        var fly = Child(palm.gameObject, "CS_loc4_PalmFly").AddComponent<CS_loc4_PalmFly>();
+        palm.PalmFlyCS = fly;
+        fly.Palm = palm.Palm;
+        fly.ShamanHouse = Moa(fly.gameObject, "ShamanHouse");
+        fly.ShamanHouse.Sprites = new[] { Sprite(fly.ShamanHouse.gameObject, "black", true) };
+        fly.JumpClickBubble = palm.JumpCB;
+        fly.FloorTapZones = Child(fly.gameObject, "FloorTapZones").AddComponent<RadioObjects>();
+        fly.FloorTapZones.Objects.Add(Child(fly.FloorTapZones.gameObject, "HouseOut"));
+    }
+
+    /// <summary>
+    /// The camera's soft borders (the tough ones 2 units outside), where the location's data has
+    /// none yet: the free view keeps the camera inside them.
+    /// </summary>
+    private static void CameraBorders(float left, float right, float bottom, float top)
+    {
+        FollowingCamera camera = Object.FindObjectOfType<FollowingCamera>();
+        if (camera.LeftBorder != null)
+        {
+            return;
+        }
+        camera.LeftBorder = Border("CameraLeftBorder", left, 0f);
+        camera.RightBorder = Border("CameraRightBorder", right, 0f);
+        camera.BottomBorder = Border("CameraBottomBorder", 0f, bottom);
+        camera.TopBorder = Border("CameraTopBorder", 0f, top);
+        camera.ToughLeftBorder = Border("CameraToughLeftBorder", left - 2f, 0f);
+        camera.ToughRightBorder = Border("CameraToughRightBorder", right + 2f, 0f);
+        camera.ToughBottomBorder = Border("CameraToughBottomBorder", 0f, bottom - 2f);
+        camera.ToughTopBorder = Border("CameraToughTopBorder", 0f, top + 2f);
+        camera.LevelBorders = new Vector4(left - 2f, bottom - 2f, right + 2f, top + 2f);
+    }
+
+    private static Transform Border(string name, float x, float y)
+    {
+        var border = new GameObject(name);
+        border.transform.position = new Vector3(x, y, 0f);
+        return border.transform;
+    }
+
+    /// <summary>Adds scene states (false) that the puzzle's scripts read and set by name, where missing.</summary>
+    private static void AddSceneStates(params string[] states)
+    {
+        SceneEventsManager events = Object.FindObjectOfType<SceneEventsManager>();
+        foreach (string state in states)
+        {
+            if (events.Events.Contains(state))
+            {
+                continue;
+            }
+            events.Events.Add(state);
+            events.EventStates.Add(false);
+        }
+    }
+
+    /// <summary>The UnityEvent a click area or bubble raises when tapped (its serialized _onClick).</summary>
+    private static UnityEvent OnClick(Component clickable, System.Type type)
+    {
+        return (UnityEvent)type.GetField("_onClick", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(clickable);
+    }
+
+    /// <summary>A MultiObjectAnimation with one inactive child animator per name (blank clips).</summary>
+    private static MultiObjectAnimation Moa(GameObject parent, string name, params string[] animations)
+    {
+        GameObject go = Child(parent, name);
+        var moa = go.AddComponent<MultiObjectAnimation>();
+        var animators = new tk2dSpriteAnimator[animations.Length];
+        for (int i = 0; i < animations.Length; i++)
+        {
+            animators[i] = Animator(go, animations[i], 0f, 0f);
+            animators[i].gameObject.SetActive(false);
+        }
+        moa.Animators = animators;
+        return moa;
+    }
+
+    /// <summary>A sprite animator at (x, y) with the given clips (none: every clip it plays is blank).</summary>
+    private static tk2dSpriteAnimator Animator(GameObject parent, string name, float x, float y, params tk2dSpriteAnimationClip[] clips)
+    {
+        GameObject go = Child(parent, name);
+        go.transform.position = new Vector3(x, y, 0f);
+        var animator = (tk2dSpriteAnimator)SceneFiller.AddWithRequired(go, typeof(tk2dSpriteAnimator));
+        if (clips.Length > 0)
+        {
+            var library = go.AddComponent<tk2dSpriteAnimation>();
+            library.clips = clips;
+            animator.Library = library;
+        }
+        return animator;
+    }
+
+    private static tk2dSpriteAnimationClip Clip(string name, int frames, tk2dSpriteAnimationClip.WrapMode wrap)
+    {
+        var clip = new tk2dSpriteAnimationClip();
+        clip.name = name;
+        clip.fps = 30f;
+        clip.wrapMode = wrap;
+        clip.frames = new tk2dSpriteAnimationFrame[frames];
+        for (int i = 0; i < frames; i++)
+        {
+            clip.frames[i] = new tk2dSpriteAnimationFrame();
+        }
+        return clip;
+    }
+
+    private static GameObject Child(GameObject parent, string name)
+    {
+        var go = new GameObject(name);
+        go.transform.SetParent(parent.transform);
+        return go;
+    }
+}

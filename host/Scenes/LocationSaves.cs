@@ -1,0 +1,66 @@
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+
+/// <summary>
+/// A location's save data as its scene file holds it: SaveManager with saves and loads enabled,
+/// and the SaveObserver's lists of what the saves keep: the scene's click bubbles and click areas,
+/// and by name the multi-animations whose state the location's cutscenes leave (location1: the
+/// dragon and the egg). Scenes.Build calls Observe after the scene is filled.
+/// </summary>
+public static class LocationSaves
+{
+    private static readonly Dictionary<string, string[]> MultiAnimations = new Dictionary<string, string[]>
+    {
+        { "location1", new[] { "Dragon", "PipEgg" } }
+    };
+
+    public static void Observe(string name)
+    {
+        SaveManager saves = Find<SaveManager>();
+        SaveObserver observer = Find<SaveObserver>();
+        if (saves == null || observer == null)
+        {
+            return;
+        }
+        const BindingFlags flags = BindingFlags.Instance | BindingFlags.NonPublic;
+        typeof(SaveManager).GetField("_savesEnabled", flags).SetValue(saves, true);
+        typeof(SaveManager).GetField("_loadsEnabled", flags).SetValue(saves, true);
+
+        observer.ClickBubbles = All<ClickBubble>().ToArray();
+        observer.ClickAreas = All<ClickArea>().ToArray();
+        var multi = new List<MultiObjectAnimation>();
+        string[] names;
+        if (MultiAnimations.TryGetValue(name, out names))
+        {
+            foreach (MultiObjectAnimation animation in All<MultiObjectAnimation>())
+            {
+                if (System.Array.IndexOf(names, animation.name) >= 0)
+                {
+                    multi.Add(animation);
+                }
+            }
+        }
+        observer.MultiAnimations = multi.ToArray();
+    }
+
+    private static T Find<T>() where T : Component
+    {
+        List<T> all = All<T>();
+        return all.Count > 0 ? all[0] : null;
+    }
+
+    private static List<T> All<T>() where T : Component
+    {
+        var list = new List<T>();
+        foreach (GameObject go in Simulation.AllObjects())
+        {
+            T component = go.GetComponent<T>();
+            if (component != null)
+            {
+                list.Add(component);
+            }
+        }
+        return list;
+    }
+}

@@ -1,0 +1,499 @@
+using System.Globalization;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The puzzles, each in its location's scene as the host builds it, played by taps and drags.
+/// </summary>
+public class PuzzleTests
+{
+    private static void Load(string location)
+    {
+        TestWorld.Start();
+        Simulation.LoadScene(location);
+        TestWorld.RunUntil(() => Globals.Instance.AllLoaded, 40, location + " loaded");
+        Simulation.RunSeconds(3);
+    }
+
+    /// <summary>Taps the world point through the host's tap command.</summary>
+    private static void Tap(Vector3 world)
+    {
+        Vector3 screen = Camera.main.WorldToScreenPoint(world);
+        Program.Run("tap " + screen.x.ToString(CultureInfo.InvariantCulture) + " " + screen.y.ToString(CultureInfo.InvariantCulture));
+    }
+
+    private static bool IsOpen(GuruPuzzleController puzzle, int id)
+    {
+        return puzzle.ButtonAnim[id].GetComponent<Tag>().GetFirstTag() == "active";
+    }
+
+    [Fact]
+    public void GuruEyesAdvanceTheirPartsClosedEyesIgnoreTapsAndAllPartsInPlaceSummonTheGuru()
+    {
+        Load("location2");
+        var puzzle = Object.FindObjectOfType<GuruPuzzleController>();
+        puzzle.GuruPuzzleCutscene.Play();
+        TestWorld.RunUntil(() => SceneEventsManager.Instance.GetState("GuruPuzzleReady") && Globals.Instance.GameMode == Globals.GameModes.Game, 40, "the puzzle shown");
+        Simulation.RunSeconds(1);
+
+        // A closed eye has no collider: its tap changes nothing.
+        int closed = IsOpen(puzzle, 0) ? 1 : 0;
+        int before = puzzle.GetState(closed);
+        Tap(puzzle.Button[closed].transform.position);
+        Simulation.RunSeconds(1.5f);
+        Assert.Equal(before, puzzle.GetState(closed));
+        Assert.True(IsOpen(puzzle, 1 - closed));
+
+        // Each open eye moves its part one state on and swaps which eyes are open; the puzzle is
+        // solved when every part's next state is 1.
+        var steps = new int[6];
+        bool solved = true;
+        for (int i = 0; i < 6; i++)
+        {
+            steps[i] = (5 - puzzle.GetState(i)) % 4;
+            solved &= steps[i] == 0;
+        }
+        if (solved)
+        {
+            steps = new[] { 4, 4, 4, 4, 4, 4 };
+        }
+        for (int tap = 0; tap < 30 && System.Array.Exists(steps, n => n > 0); tap++)
+        {
+            int id = -1;
+            for (int i = 0; i < 6; i++)
+            {
+                if (IsOpen(puzzle, i) && steps[i] > 0 && (id < 0 || steps[i] > steps[id]))
+                {
+                    id = i;
+                }
+            }
+            Assert.True(id >= 0, "an open eye whose part is not in place " + string.Join(",", steps) + " open " + IsOpen(puzzle, 0) + IsOpen(puzzle, 1) + " tap " + tap);
+            int state = puzzle.GetState(id);
+            Tap(puzzle.Button[id].transform.position);
+            Simulation.RunSeconds(1.5f);
+            Assert.Equal(state % 4 + 1, puzzle.GetState(id));
+            steps[id]--;
+        }
+        TestWorld.RunUntil(() => SceneEventsManager.Instance.GetState("GuruPuzzleFinished"), 20, "the guru summoned");
+        Assert.Contains(UnityEngine.Analytics.Analytics.SentEvents, e => e.Name == AnalyticsEvents.EVENT_SUMMON_GURU);
+    }
+
+    [Fact]
+    public void RocksPressedInTurnDropTheFirstRopeALateOneResetsTheChainAndTheRopeGetsUsed()
+    {
+        Load("location2");
+        var puzzle = Object.FindObjectOfType<PuzzleRockController>();
+        ButtonRockController[] rocks = puzzle.Part1;
+        FollowingCamera.Instance.transform.position = new Vector3(6f, 0f, -500f);
+        TestWorld.RunUntil(() => rocks[0].State == ButtonRockController.States.active, 5, "the first rock up");
+        Assert.Equal(ButtonRockController.States.hiden, rocks[1].State);
+
+        // Too slow: the pressed rock comes back up and its follower sinks again.
+        Press(rocks[0]);
+        TestWorld.RunUntil(() => rocks[1].State == ButtonRockController.States.active, 5, "the second rock up");
+        Simulation.RunSeconds(5);
+        Assert.Equal(ButtonRockController.States.active, rocks[0].State);
+        Assert.Equal(ButtonRockController.States.hiden, rocks[1].State);
+
+        for (int i = 0; i < 3; i++)
+        {
+            TestWorld.RunUntil(() => rocks[i].State == ButtonRockController.States.active, 5, "rock " + (i + 1) + " up");
+            Press(rocks[i]);
+        }
+        TestWorld.RunUntil(() => SceneEventsManager.Instance.GetState("RockPuzzlePart1"), 5, "the first part solved");
+        Assert.False(puzzle.Part1Holder.activeSelf);
+        ClickBubble useRope = puzzle.RopeFall1.UseRope1ClickBubble;
+        Assert.True(useRope.Enabled);
+
+        Simulation.RunSeconds(1);
+        Tap(useRope.transform.position);
+        TestWorld.RunUntil(() => SceneEventsManager.Instance.GetState("Rope1Used"), 15, "the rope used");
+        Assert.False(useRope.Enabled);
+    }
+
+    private static void Press(ButtonRockController rock)
+    {
+        Tap(rock.Button.transform.position);
+        Simulation.RunSeconds(0.5f);
+    }
+
+    [Fact]
+    public void TheTentacleThrowsPipBackIfHeJumpsEarlyAndFerriesHimAcrossIfHeJumpsAtTheStretch()
+    {
+        // Pip comes back to location1 by the hand and stands idle.
+        TestWorld.Start();
+        Simulation.LoadScene("location1");
+        TestWorld.RunUntil(() => SaveManager.Instance.HasSave && Globals.Instance.GameMode == Globals.GameModes.Game, 40, "the birth's end");
+        Object.FindObjectOfType<Enter_Location1>().Cutscene_ToScene.Play();
+        TestWorld.RunUntil(() => Pip.Instance.isActive && Pip.Instance.State == Pip.States.Idle && Globals.Instance.GameMode == Globals.GameModes.Game, 20, "Pip placed");
+        var tentacle = Object.FindObjectOfType<TentakleController>();
+        // The player has moved the view onto the tentacle and the walk hint is over; the dragon's
+        // second speech wakes the tentacle.
+        FollowingCamera.Instance.transform.position = new Vector3(-4f, 0f, -500f);
+        SceneEventsManager.Instance.SetState("walkhelp", true);
+        SceneEventsManager.Instance.SetState("DragonSecondSpeak", true);
+        Simulation.RunSeconds(2);
+
+        Tease(tentacle);
+        TestWorld.RunUntil(() => tentacle.ClickBubbleFalse.Enabled, 10, "the early jump offered");
+        Simulation.RunSeconds(0.8f);
+        Tap(tentacle.ClickBubbleFalse.transform.position);
+        TestWorld.RunUntil(() => SceneEventsManager.Instance.GetState("TintakleFalse"), 15, "Pip thrown back");
+        Assert.Equal(-7.68f, Pip.Instance.transform.localPosition.x, 2);
+        Assert.False(SceneEventsManager.Instance.GetState("TentakleFinished"));
+        TestWorld.RunUntil(() => tentacle.ClickBubbleTease.Enabled || Pip.Instance.State == Pip.States.Idle, 10, "Pip back");
+        Simulation.RunSeconds(2);
+
+        Tease(tentacle);
+        TestWorld.RunUntil(() => tentacle.ClickBubbleTrue.Enabled, 10, "the jump offered");
+        Simulation.RunSeconds(0.8f);
+        Tap(tentacle.ClickBubbleTrue.transform.position);
+        TestWorld.RunUntil(() => SceneEventsManager.Instance.GetState("TentakleFinished"), 15, "Pip across");
+        Assert.True(tentacle.isFinish);
+        Assert.Equal(5.786f, Pip.Instance.transform.position.x, 2);
+        Assert.Contains(UnityEngine.Analytics.Analytics.SentEvents, e => e.Name == AnalyticsEvents.EVENT_OTHER_SIDE);
+    }
+
+    /// <summary>Taps the tease bubble and waits for Pip to stand teasing the tentacle.</summary>
+    private static void Tease(TentakleController tentacle)
+    {
+        TestWorld.RunUntil(() => tentacle.ClickBubbleTease.Enabled, 10, "the tease offered");
+        Simulation.RunSeconds(0.5f);
+        Tap(tentacle.ClickBubbleTease.transform.position);
+        TestWorld.RunUntil(() => tentacle.isTease, 10, "Pip teasing");
+    }
+
+    [Fact]
+    public void PearlGame1TakesFiveTapsEachAfterTheLastStepEndsThenOffersThePearl()
+    {
+        Load("location7");
+        var game = Object.FindObjectOfType<GameCtrl1>();
+        Vector3 bug = game.Gam1ClickArea.transform.position;
+        for (int step = 1; step <= 5; step++)
+        {
+            Assert.Equal("step" + step, game.Gam1.GetActiveAnimation().name);
+            Tap(bug);
+            Simulation.RunSeconds(0.5f);
+            // A tap while the step still plays is not counted.
+            Tap(bug);
+            Simulation.RunSeconds(1f);
+        }
+        Assert.True(game.Gam1TakePearl.Enabled);
+        Assert.False(game.Gam1ClickArea.gameObject.activeSelf);
+        Assert.Null(game.Gam1.GetActiveAnimation());
+    }
+
+    [Fact]
+    public void PearlGame2TheFlyKnockedDownAndTappedDropsAPearlWhichItEatsIfLeftLying()
+    {
+        Load("location7");
+        var game = Object.FindObjectOfType<GameCtrl2>();
+        Transform fly = game.Gam2.GetMainAnimator("fly").transform;
+        FollowingCamera.Instance.transform.position = new Vector3(-3f, -16f, -500f);
+        Simulation.RunSeconds(1);
+        Tap(game.FlyClickArea.transform.position);
+        TestWorld.RunUntil(() => game.Gam2.CurrentAnimation.name == "down", 5, "the fly fallen");
+        Assert.Equal(-22f, fly.position.y, 1);
+        Simulation.RunSeconds(1);
+        Tap(Camera.main.transform.position);
+        TestWorld.RunUntil(() => game.Gam2TakePearl.Enabled, 3, "the pearl dropped");
+        tk2dSprite pearl = game.Gam2.GetSprite("pearl");
+        Assert.True(pearl.gameObject.activeSelf);
+
+        // Left lying, the pearl is eaten once the fly comes back for it.
+        TestWorld.RunUntil(() => !pearl.gameObject.activeSelf, 120, "the pearl eaten");
+        Assert.False(game.Gam2TakePearl.Enabled);
+        Assert.False(SceneEventsManager.Instance.GetState("gam2"));
+        Assert.True(game.FlyClickArea.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void PearlGame4ShortPullLetsTheSpiderHoldOnALongPullReleasesThePearl()
+    {
+        Load("location7");
+        var game = Object.FindObjectOfType<GameCtrl4>();
+        Object.FindObjectOfType<CS_loc7_game4_tap1>().Play();
+        var tap2 = Object.FindObjectOfType<CS_loc7_game4_tap2>();
+        TestWorld.RunUntil(() => tap2.Tap2ClickArea.gameObject.activeInHierarchy, 5, "the second tap offered");
+        Simulation.RunSeconds(2);
+        Tap(tap2.Tap2ClickArea.transform.position);
+        TestWorld.RunUntil(() => tap2.PullArea.gameObject.activeInHierarchy && Globals.Instance.GameMode == Globals.GameModes.ActionScene, 5, "the pull offered");
+        Simulation.RunSeconds(1);
+
+        Vector3 area = Camera.main.WorldToScreenPoint(tap2.PullArea.transform.position);
+        Drag(area, area - new Vector3(0f, 30f, 0f));
+        Assert.Equal(2, game.Gam4.GetMainAnimator("swipe").CurrentFrame);
+        Assert.Equal("tap2loop", game.Gam4.CurrentAnimation.name);
+        Assert.False(SceneEventsManager.Instance.GetState("gam4"));
+
+        Drag(area, area - new Vector3(0f, 200f, 0f));
+        TestWorld.RunUntil(() => SceneEventsManager.Instance.GetState("gam4"), 10, "the release");
+        Assert.True(InventoryController.Instance.HasItem(InventoryController.InventoryItem.ItemTypes.Pearl));
+        Assert.False(game.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void TheSproutDropsBackFromAShortPullWindsUpFromAFullOneAndShakingDropsTheFruit()
+    {
+        Load("location7");
+        var sprout = Object.FindObjectOfType<SO_loc7_RostokNamotka>();
+        // Pip has walked to the sprout; the view is on it.
+        Pip.Instance.PlacePip(72f, -31f, Directions.RIGHT);
+        FollowingCamera.Instance.transform.position = new Vector3(75f, -30f, -500f);
+        Simulation.RunSeconds(1);
+        Assert.Equal(-32.5f, sprout.RostokHandler.localPosition.y, 2);
+
+        Vector3 pull = Camera.main.WorldToScreenPoint(sprout.RostokDragAreaPull.transform.position);
+        Vector3 unit = Camera.main.WorldToScreenPoint(sprout.RostokDragAreaPull.transform.position + new Vector3(0f, 1f, 0f)) - pull;
+        Drag(pull, pull + unit * 2f);
+        Simulation.RunSeconds(1);
+        Assert.Equal(-32.5f, sprout.RostokHandler.localPosition.y, 2);
+        Assert.False(sprout.RostokDragAreaShake.gameObject.activeSelf);
+
+        Drag(pull, pull + unit * 5f);
+        Simulation.RunSeconds(1);
+        Assert.True(sprout.RostokDragAreaShake.gameObject.activeSelf);
+        Assert.False(sprout.RostokDragAreaPull.gameObject.activeInHierarchy);
+
+        for (int i = 0; i < 8 && !SceneEventsManager.Instance.GetState("rostok"); i++)
+        {
+            Vector3 shake = Camera.main.WorldToScreenPoint(sprout.RostokDragAreaShake.transform.position);
+            Drag(shake, shake + unit * (i % 2 == 0 ? -1f : 1f));
+        }
+        Assert.True(SceneEventsManager.Instance.GetState("rostok"));
+        Assert.True(sprout.TakeFruitClickBubble.Enabled);
+        Assert.False(sprout.RostokDragAreaShake.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void TheAntennasTurnAStepATapAndBothOnTheLastStateStartTheDisco()
+    {
+        Load("location5");
+        var radio = Object.FindObjectOfType<SO_loc5_Radio>();
+        Turn(radio.AntLClickArea, 5);
+        Assert.True(radio.Radio.GetAdditional("ant_l_to6").gameObject.activeSelf);
+        Assert.False(SceneEventsManager.Instance.GetState("disco"));
+        // A turn past the last state wraps to the first; one antenna alone starts nothing.
+        Turn(radio.AntLClickArea, 1);
+        Assert.True(radio.Radio.GetAdditional("ant_l_to1").gameObject.activeSelf);
+        Assert.False(radio.Radio.GetAdditional("ant_l_to6").gameObject.activeSelf);
+        Turn(radio.AntRClickArea, 5);
+        Assert.False(SceneEventsManager.Instance.GetState("disco"));
+
+        Turn(radio.AntLClickArea, 5);
+        Assert.True(SceneEventsManager.Instance.GetState("disco"));
+        Assert.Equal("change", radio.Aqua.CurrentAnimation.name);
+        Assert.False(radio.AntLClickArea.gameObject.activeSelf || radio.AntRClickArea.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void PushedFromTheRightTheCrystalGoesDeeperFromTheLeftItComesOutOfTheIce()
+    {
+        Load("location5");
+        var pull = Object.FindObjectOfType<CS_loc5_PullCristal>();
+        // Pip stands right of the crystal: his push sends it further in.
+        Pip.Instance.PlacePip(62f, 0f, Directions.LEFT);
+        PullCrystal(pull);
+        Assert.Equal(7.2f, pull.CristalHolder.position.x, 2);
+        Assert.True(pull.PullClickBubble.Enabled);
+
+        for (int i = 0; i < 3; i++)
+        {
+            Pip.Instance.PlacePip(57f, 0f, Directions.RIGHT);
+            PullCrystal(pull);
+        }
+        Assert.Equal(0f, pull.CristalHolder.position.x, 2);
+        Assert.False(pull.PullClickBubble.Enabled);
+        Assert.True(pull.Cristal.GetAdditional("bliks").Playing);
+        TestWorld.RunUntil(() => SaveManager.Instance.HasSave, 5, "the save");
+    }
+
+    /// <summary>Taps the pull bubble and waits for the push to end.</summary>
+    private static void PullCrystal(CS_loc5_PullCristal pull)
+    {
+        FollowingCamera.Instance.transform.position = new Vector3(59f, 0f, -500f);
+        Simulation.RunSeconds(1);
+        float before = pull.CristalHolder.position.x;
+        Tap(pull.PullClickBubble.transform.position);
+        TestWorld.RunUntil(() => Globals.Instance.GameMode == Globals.GameModes.Cutscene, 15, "the push begun");
+        TestWorld.RunUntil(() => Globals.Instance.GameMode == Globals.GameModes.Game, 15, "the push ended");
+        Assert.NotEqual(before, pull.CristalHolder.position.x);
+    }
+
+    [Fact]
+    public void TheKilledQueueUpWhenPipJoinsTheLineAndAreJudgedOneByOne()
+    {
+        TestWorld.Start();
+        Simulation.LoadScene("location8");
+        // Pip killed the shaman and then the shipastik, not the gopnik; he has passed the gate.
+        WorldEvents.Instance.AddEvent(WorldEventsList.KILL_SHAMAN, "kill");
+        WorldEvents.Instance.AddEvent(WorldEventsList.KILL_SHIPASTIK, "kill");
+        SceneEventsManager.Instance.Events.Add("pass");
+        SceneEventsManager.Instance.EventStates.Add(true);
+        TestWorld.RunUntil(() => Globals.Instance.AllLoaded, 10, "location8 loaded");
+        var line = Object.FindObjectOfType<SO_loc8_Line>();
+        Simulation.RunSeconds(1);
+        MultiObjectAnimation shaman = line.AnimAndEvents[0].Anim, gop = line.AnimAndEvents[1].Anim, shipastik = line.AnimAndEvents[2].Anim;
+        Assert.Equal(10f, shaman.transform.position.x, 2);
+        Assert.Equal(7f, shipastik.transform.position.x, 2);
+        Assert.Null(gop.CurrentAnimation);
+        Assert.False(line.LineTapZones[0].activeSelf || line.LineTapZones[1].activeSelf);
+
+        // The queue waits for Pip at the first free place.
+        Simulation.RunSeconds(3);
+        Assert.Equal(7f, shipastik.transform.position.x, 2);
+        Pip.Instance.PlacePip(4.5f, 0f, Directions.RIGHT);
+        TestWorld.RunUntil(() => line.EndLineTapZone.activeSelf, 90, "the queue judged");
+        Assert.Equal(14f, shaman.transform.position.x, 2);
+        Assert.Equal(14f, shipastik.transform.position.x, 2);
+        Assert.Null(shaman.CurrentAnimation);
+        Assert.True(line.AuraCB.Enabled);
+    }
+
+    private static void Turn(ClickArea antenna, int taps)
+    {
+        for (int i = 0; i < taps; i++)
+        {
+            Tap(antenna.transform.position);
+            Simulation.RunSeconds(0.5f);
+        }
+    }
+
+    [Fact]
+    public void APalmBentNotQuiteFullySpringsBackAndBentFullyThrowsPipOntoTheHouse()
+    {
+        TestWorld.Start();
+        Simulation.LoadScene("location4");
+        // The palm was hurt by a bubble earlier (its saved state).
+        SceneEventsManager.Instance.SetState("hurt", true);
+        TestWorld.RunUntil(() => Globals.Instance.AllLoaded && Globals.Instance.GameMode == Globals.GameModes.Game, 20, "location4 in Game mode");
+        var palm = Object.FindObjectOfType<PalmCtrlSM>();
+        TestWorld.RunUntil(() => palm.State == PalmCtrlSM.States.WaitPipHurt, 5, "the palm waiting");
+        // Pip's jump onto the palm lands him there.
+        palm.OnPalm();
+        TestWorld.RunUntil(() => palm.State == PalmCtrlSM.States.PipOnPalm, 5, "Pip on the palm");
+        Bend(palm, 0.7f);
+        TestWorld.RunUntil(() => palm.State == PalmCtrlSM.States.PipOnPalm, 5, "the palm sprung back");
+        Assert.Equal(0, palm.Palm.GetMainAnimator("indahouse").CurrentFrame);
+
+        Bend(palm, 1f);
+        TestWorld.RunUntil(() => palm.State == PalmCtrlSM.States.WaitPipHurt, 20, "Pip thrown");
+        Assert.Equal(27.88f, Pip.Instance.transform.position.x, 2);
+        Assert.True(palm.JumpCB.Enabled);
+        Assert.False(palm.PalmFlyCS.ShamanHouse.GetSprite("black").gameObject.activeSelf);
+    }
+
+    /// <summary>With the view on the palm, drags its top down the given part of the way to the pivot.</summary>
+    private static void Bend(PalmCtrlSM palm, float part)
+    {
+        FollowingCamera.Instance.transform.position = new Vector3(10f, -1f, -500f);
+        Simulation.Frame();
+        Vector3 top = Camera.main.WorldToScreenPoint(new Vector3(10f, 0.5f, 0f));
+        Drag(top, Vector3.Lerp(top, Camera.main.WorldToScreenPoint(palm.BendPivot.position), part));
+    }
+
+    [Fact]
+    public void TheElevatorsDisksPrepareOnlyAFoundLampsPoseAPoseWithNoPlaceFailsToLaunchAndTechLeaves()
+    {
+        Load("location4");
+        var elevator = Object.FindObjectOfType<ElevatorDisks>();
+        var disks = elevator.DisksInterfaceHandler.GetComponent<DisksCtrl>();
+        // Pip has boarded: the boarding cutscene walks him into the elevator, holds the camera on
+        // it and enables the disks. He opens the astral view.
+        Pip.Instance.PlacePip(-30f, -3f, Directions.RIGHT);
+        FollowingCamera.Instance.transform.position = new Vector3(-30f, -3f, -500f);
+        elevator.Enabled = true;
+        AbilityManager.Instance.UseAstral();
+        Simulation.RunSeconds(1);
+
+        // The blitz pose has a lamp but no destination: its start button fails to launch.
+        TurnDisk(elevator, 2f, -135f);
+        Assert.Equal((int)IDisks.DisksStates.Neo, disks.State);
+        GameObject flash = elevator.Button.FindObject("ca_flash");
+        TestWorld.RunUntil(() => flash.activeSelf, 5, "the flash start button");
+        Tap(flash.transform.position);
+        TestWorld.RunUntil(() => !flash.activeSelf && Globals.Instance.GameMode == Globals.GameModes.Game, 10, "the failed launch");
+        Assert.Equal("location4", Application.loadedLevelName);
+        AbilityManager.Instance.UseAstral();
+        Simulation.RunSeconds(1);
+        TurnDisk(elevator, 2f, 135f);
+        Assert.Equal((int)IDisks.DisksStates.Moon, disks.State);
+
+        // The party pose without its lamp: the pose is read, nothing is prepared.
+        TurnSmallDisk(elevator, 135f);
+        Assert.Equal((int)IDisks.DisksStates.Party, disks.State);
+        Assert.False(elevator.Button.FindObject("ca_party").activeSelf);
+
+        TurnSmallDisk(elevator, -75f);
+        Assert.Equal((int)IDisks.DisksStates.Tech, disks.State);
+        GameObject start = elevator.Button.FindObject("ca_tech");
+        TestWorld.RunUntil(() => start.activeSelf && Globals.Instance.GameMode == Globals.GameModes.Game, 10, "the tech start button");
+        Tap(start.transform.position);
+        TestWorld.RunUntil(() => Application.loadedLevelName == "location6", 20, "the elevator in location6");
+    }
+
+    [Fact]
+    public void APearlGoesIntoTheNextFreeSlotAndTheFifthReleasesTheEnergon()
+    {
+        CS_loc7_InputPearls input = PutPearlIn(0);
+        TestWorld.RunUntil(() => input.QuestCB.Enabled, 30, "the pearl in");
+        Assert.True(SceneEventsManager.Instance.GetState("pearl1"));
+        Assert.False(SceneEventsManager.Instance.GetState("pearl2"));
+        Assert.True(input.InputAnims.GetSprite("pearl1").gameObject.activeSelf);
+        Assert.False(input.InputCB.Enabled || input.TakeEnergonCB.Enabled);
+        Assert.False(InventoryController.Instance.HasItem(InventoryController.InventoryItem.ItemTypes.Pearl));
+
+        input = PutPearlIn(4);
+        TestWorld.RunUntil(() => input.TakeEnergonCB.Enabled, 30, "the energon released");
+        Assert.True(SceneEventsManager.Instance.GetState("pearl5"));
+        Assert.True(input.InputAnims.GetSprite("pearl5").gameObject.activeSelf);
+        Assert.False(input.InputCB.Enabled || input.QuestCB.Enabled);
+        Assert.False(input.Misc.GetObject("energhon").activeSelf);
+    }
+
+    /// <summary>
+    /// location7 with the given slots filled before (as a save brings them) and a pearl from a
+    /// game in the inventory; the machine's input bubble tapped.
+    /// </summary>
+    private static CS_loc7_InputPearls PutPearlIn(int filled)
+    {
+        Load("location7");
+        TestWorld.RunUntil(() => Globals.Instance.GameMode == Globals.GameModes.Game, 20, "location7 in Game mode");
+        for (int i = 1; i <= filled; i++)
+        {
+            SceneEventsManager.Instance.SetState("pearl" + i, true);
+        }
+        // The inventory, found in location2, is on by now.
+        InventoryController.Instance.Enabled = true;
+        InventoryController.Instance.Add(InventoryController.InventoryItem.ItemTypes.Pearl);
+        TestWorld.RunUntil(() => InventoryController.Instance.AddQueue.Count == 0 && InventoryController.Instance.CurrentState == InventoryController.States.Hiden, 20, "the pearl added");
+        Simulation.RunSeconds(1);
+        var input = Object.FindObjectOfType<CS_loc7_InputPearls>();
+        Tap(input.InputCB.transform.position);
+        return input;
+    }
+
+    private static void TurnSmallDisk(ElevatorDisks elevator, float degrees)
+    {
+        TurnDisk(elevator, 0.8f, degrees);
+    }
+
+    /// <summary>
+    /// Drags from the right of the centre (on the small disk within 1 unit, else on the big one)
+    /// round the centre to the given angle.
+    /// </summary>
+    private static void TurnDisk(ElevatorDisks elevator, float radius, float degrees)
+    {
+        Vector3 centre = elevator.Centre.position;
+        float radians = degrees * Mathf.Deg2Rad;
+        Vector3 from = Camera.main.WorldToScreenPoint(centre + new Vector3(radius, 0f, 0f));
+        Vector3 to = Camera.main.WorldToScreenPoint(centre + new Vector3(radius * (float)System.Math.Cos(radians), radius * (float)System.Math.Sin(radians), 0f));
+        Drag(from, to);
+        Simulation.RunSeconds(2);
+    }
+
+    private static void Drag(Vector3 from, Vector3 to)
+    {
+        Program.Run(string.Format(CultureInfo.InvariantCulture, "drag {0} {1} {2} {3}", from.x, from.y, to.x, to.y));
+    }
+}
