@@ -20,16 +20,16 @@ public static class IngameMainMenuPrefab
             menu.Music = prefab.AddComponent<AudioSource>();
             menu.FadeDuration = 0.5f;
 
-            menu.Canva = Child(prefab, "Canva");
+            menu.Canva = SceneData.Child(prefab, "Canva");
             menu.Canva.AddComponent<Canvas>();
             menu.Canva.SetActive(false);
-            menu.Back = Child(prefab, "Back");
+            menu.Back = SceneData.Child(prefab, "Back");
             menu.Back.SetActive(false);
-            menu.MenuCamera = Child(prefab, "MenuCamera");
+            menu.MenuCamera = SceneData.Child(prefab, "MenuCamera");
             menu.MenuCamera.AddComponent<Camera>();
             menu.MenuCamera.SetActive(false);
 
-            GameObject holder = Child(menu.Canva, "MainHolder");
+            GameObject holder = SceneData.Child(menu.Canva, "MainHolder");
             menu.MainHolder = holder.AddComponent<RectTransform>();
             menu.ResumeGameButton = MenuButton(holder, "Resume", "Resume");
             menu.ResumeGameButton.GetComponent<Button>().onClick.AddListener(menu.Resume);
@@ -38,7 +38,7 @@ public static class IngameMainMenuPrefab
             menu.LoadButton = MenuButton(holder, "Load", "Load");
             menu.LoadButton.GetComponent<Button>().onClick.AddListener(menu.ShowLoad);
 
-            GameObject bottom = Child(holder, "BottomButtons");
+            GameObject bottom = SceneData.Child(holder, "BottomButtons");
             menu.BottomButtons = bottom.AddComponent<RectTransform>();
             menu.CreditsButton = MenuButton(bottom, "Credits", "Credits");
             menu.FacebookButton = MenuButton(bottom, "Facebook", "Facebook");
@@ -47,7 +47,7 @@ public static class IngameMainMenuPrefab
             menu.FacebookButton.GetComponent<Button>().onClick.AddListener(menu.OpenFacebook);
             menu.ExitButton.GetComponent<Button>().onClick.AddListener(menu.Exit);
 
-            GameObject cards = Child(holder, "LoadCards");
+            GameObject cards = SceneData.Child(holder, "LoadCards");
             menu.LoadCards = new GameObject[7];
             menu.LoadCardsScreenshots = new RawImage[7];
             for (int i = 0; i < 7; i++)
@@ -55,7 +55,7 @@ public static class IngameMainMenuPrefab
                 int branch = i + 1;
                 menu.LoadCards[i] = MenuButton(cards, "LoadCard" + branch, "Card " + branch);
                 menu.LoadCards[i].GetComponent<Button>().onClick.AddListener(() => menu.LoadCard(branch));
-                menu.LoadCardsScreenshots[i] = (RawImage)SceneFiller.AddWithRequired(Child(menu.LoadCards[i], "Screenshot"), typeof(RawImage));
+                menu.LoadCardsScreenshots[i] = (RawImage)SceneFiller.AddWithRequired(SceneData.Child(menu.LoadCards[i], "Screenshot"), typeof(RawImage));
                 menu.LoadCards[i].SetActive(false);
             }
             menu.Animators = new tk2dSpriteAnimator[0];
@@ -64,18 +64,11 @@ public static class IngameMainMenuPrefab
         return prefab;
     }
 
-    private static GameObject Child(GameObject parent, string name)
-    {
-        var go = new GameObject(name);
-        go.transform.SetParent(parent.transform);
-        return go;
-    }
-
     private static GameObject MenuButton(GameObject parent, string name, string label)
     {
-        GameObject go = Child(parent, name);
+        GameObject go = SceneData.Child(parent, name);
         SceneFiller.AddWithRequired(go, typeof(Button));
-        var text = (Text)SceneFiller.AddWithRequired(Child(go, "Text"), typeof(Text));
+        var text = (Text)SceneFiller.AddWithRequired(SceneData.Child(go, "Text"), typeof(Text));
         text.text = label;
         go.SetActive(false);
         return go;

@@ -21,7 +21,7 @@ public static class LocationAstral
         abilities.AbilityGray[(int)AbilityManager.Abilities.Mashroom].GetComponent<Button>().onClick.AddListener(() => AbilityManager.Instance.UseMashroom());
 
         AstralController astral = Object.FindObjectOfType<AstralController>();
-        GameObject layer = Child(astral.gameObject, "AstralLayer");
+        GameObject layer = SceneData.Child(astral.gameObject, "AstralLayer");
         astral.AstralLayerHolders = new[] { layer };
         Creature(layer);
         layer.SetActive(false);
@@ -31,7 +31,7 @@ public static class LocationAstral
             GameObject holder = new GameObject("AstralTone");
             var tone = holder.AddComponent<AstralToneCtrl>();
             var sprite = new AstralToneCtrl.SpriteCtrl();
-            sprite.Sprite = Child(holder, "Rock").AddComponent<tk2dSprite>();
+            sprite.Sprite = SceneData.Child(holder, "Rock").AddComponent<tk2dSprite>();
             sprite.NormColor = Color.white;
             sprite.AstralColor = AstralTone;
             tone.Sprites = new[] { sprite };
@@ -47,15 +47,15 @@ public static class LocationAstral
     /// <summary>A creature in the astral layer: a core and one satellite, with its trail.</summary>
     private static void Creature(GameObject layer)
     {
-        GameObject go = Child(layer, "AstralCreature");
+        GameObject go = SceneData.Child(layer, "AstralCreature");
         go.AddComponent<TrailRenderer>();
         var creature = go.AddComponent<AstralCreature>();
-        creature.Core = Child(go, "Core").transform;
+        creature.Core = SceneData.Child(go, "Core").transform;
         creature.Core.gameObject.AddComponent<tk2dSprite>();
         var satellite = new AstralCreature.AstralCreatureSattelite();
-        satellite.Pivot = Child(go, "Pivot").transform;
+        satellite.Pivot = SceneData.Child(go, "Pivot").transform;
         satellite.SatteliteTransform = satellite.Pivot;
-        satellite.Sprite = Child(satellite.Pivot.gameObject, "Satellite").AddComponent<tk2dSprite>();
+        satellite.Sprite = SceneData.Child(satellite.Pivot.gameObject, "Satellite").AddComponent<tk2dSprite>();
         satellite.RotateSpeed = new Vector2(30f, 60f);
         creature.Sattelites = new[] { satellite };
         creature.XspeedCoef = 2f;
@@ -74,7 +74,7 @@ public static class LocationAstral
         }
         creatures.ArrowCreature = Animation(creatures.gameObject, "Arrow", "sprite");
         creatures.RoketCreature = Animation(creatures.gameObject, "Roket", "sprite");
-        creatures.AroundEyeHolder = Child(creatures.gameObject, "AroundEye").transform;
+        creatures.AroundEyeHolder = SceneData.Child(creatures.gameObject, "AroundEye").transform;
         creatures.AroundEyeGroup = creatures.AroundEyeHolder.gameObject.AddComponent<MultiObjectGroup>();
         creatures.AroundEyeGroup.MultiObjects.Add(Animation(creatures.gameObject, "EyeRing", "sprite"));
         creatures.FlySpeed = 3f;
@@ -89,11 +89,11 @@ public static class LocationAstral
     private static void Portal(SO_loc3_AstralCreatures creatures)
     {
         Enter_Location3 enter = Object.FindObjectOfType<Enter_Location3>();
-        var portal = Child(enter.gameObject, "FromPortal").AddComponent<CS_loc3_portal>();
+        var portal = SceneData.Child(enter.gameObject, "FromPortal").AddComponent<CS_loc3_portal>();
         enter.FromPortal = portal;
         portal.Animations = Animation(portal.gameObject, "PortalAnimations", "portal");
-        portal.Main = Child(portal.gameObject, "Main").AddComponent<MultiObjectAnimation>();
-        portal.Main.Objects = new[] { Child(portal.Main.gameObject, "Astral"), Child(portal.Main.gameObject, "Black") };
+        portal.Main = SceneData.Child(portal.gameObject, "Main").AddComponent<MultiObjectAnimation>();
+        portal.Main.Objects = new[] { SceneData.Child(portal.Main.gameObject, "Astral"), SceneData.Child(portal.Main.gameObject, "Black") };
         portal.AstralCreaturesHolder = creatures.transform;
         portal.FlyCreatures = creatures.FlyCreatures;
         portal.JumpCreatures = creatures.JumpCreatures;
@@ -103,11 +103,11 @@ public static class LocationAstral
     /// <summary>A MultiObjectAnimation with one hidden animator a clip: "sprite" loops, the others play once.</summary>
     private static MultiObjectAnimation Animation(GameObject parent, string name, params string[] clips)
     {
-        var animation = Child(parent, name).AddComponent<MultiObjectAnimation>();
+        var animation = SceneData.Child(parent, name).AddComponent<MultiObjectAnimation>();
         animation.Animators = new tk2dSpriteAnimator[clips.Length];
         for (int i = 0; i < clips.Length; i++)
         {
-            GameObject go = Child(animation.gameObject, clips[i]);
+            GameObject go = SceneData.Child(animation.gameObject, clips[i]);
             var clip = new tk2dSpriteAnimationClip();
             clip.name = clips[i];
             clip.fps = 10f;
@@ -135,7 +135,7 @@ public static class LocationAstral
         for (int i = 0; i < rays.Rays.Length; i++)
         {
             var ray = new UfoRays.Ray();
-            ray.RaySprite = Child(rays.gameObject, "ray" + (i + 1)).AddComponent<tk2dSprite>();
+            ray.RaySprite = SceneData.Child(rays.gameObject, "ray" + (i + 1)).AddComponent<tk2dSprite>();
             ray.RayTransform = ray.RaySprite.transform;
             ray.AngleRange = new Vector2(-30f, 30f);
             ray.StayRange = new Vector2(0.5f, 1f);
@@ -143,12 +143,5 @@ public static class LocationAstral
             rays.Rays[i] = ray;
         }
         rays.AstralColor = new Color(0.6f, 0.8f, 1f, 1f);
-    }
-
-    private static GameObject Child(GameObject parent, string name)
-    {
-        var go = new GameObject(name);
-        go.transform.SetParent(parent.transform);
-        return go;
     }
 }

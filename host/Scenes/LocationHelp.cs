@@ -81,7 +81,7 @@ public static class LocationHelp
     /// <summary>"na": Pip's thought bubble, three parts and a once-played clip that closes it.</summary>
     private static HelpBubble Bubble(HelpManager help)
     {
-        GameObject go = Child(help.gameObject, "Help_na");
+        GameObject go = SceneData.Child(help.gameObject, "Help_na");
         var bubble = go.AddComponent<HelpBubble>();
         bubble.PartS = Hidden<tk2dSprite>(go, "PartS");
         bubble.PartM = Hidden<tk2dSprite>(go, "PartM");
@@ -93,9 +93,9 @@ public static class LocationHelp
     /// <summary>A finger that taps at the thing to use, looping until hidden.</summary>
     private static HelpArrow2 Finger(HelpManager help, string tag)
     {
-        GameObject go = Child(help.gameObject, "Help_" + tag);
+        GameObject go = SceneData.Child(help.gameObject, "Help_" + tag);
         var arrow = go.AddComponent<HelpArrow2>();
-        arrow.Finger = Animator(Child(go, "Finger"), "Finger", tk2dSpriteAnimationClip.WrapMode.Loop);
+        arrow.Finger = Animator(SceneData.Child(go, "Finger"), "Finger", tk2dSpriteAnimationClip.WrapMode.Loop);
         arrow.Finger.gameObject.SetActive(false);
         arrow.CutsceneShow = true;
         arrow.ActiveCutsceneShow = true;
@@ -105,9 +105,9 @@ public static class LocationHelp
     /// <summary>A UI finger over the ability's icon.</summary>
     private static HelpUIanim UiFinger(HelpManager help, string tag)
     {
-        GameObject go = Child(help.gameObject, "Help_" + tag);
+        GameObject go = SceneData.Child(help.gameObject, "Help_" + tag);
         var finger = go.AddComponent<HelpUIanim>();
-        finger.Anim = Child(go, "FingerHelp");
+        finger.Anim = SceneData.Child(go, "FingerHelp");
         finger.Anim.AddComponent<Animator>().AddState("FingerHelp");
         finger.Anim.SetActive(false);
         return finger;
@@ -116,16 +116,16 @@ public static class LocationHelp
     /// <summary>Pip shows the way himself, once.</summary>
     private static HelpAnimation PipAnimation(HelpManager help, string tag)
     {
-        GameObject go = Child(help.gameObject, "Help_" + tag);
+        GameObject go = SceneData.Child(help.gameObject, "Help_" + tag);
         var animation = go.AddComponent<HelpAnimation>();
-        animation.Animator = Animator(Child(go, "Pip_" + tag), "Pip_" + tag, tk2dSpriteAnimationClip.WrapMode.Once);
+        animation.Animator = Animator(SceneData.Child(go, "Pip_" + tag), "Pip_" + tag, tk2dSpriteAnimationClip.WrapMode.Once);
         animation.Animator.gameObject.SetActive(false);
         return animation;
     }
 
     private static T Hidden<T>(GameObject parent, string name) where T : Component
     {
-        GameObject go = Child(parent, name);
+        GameObject go = SceneData.Child(parent, name);
         var component = (T)SceneFiller.AddWithRequired(go, typeof(T));
         go.SetActive(false);
         return component;
@@ -155,12 +155,5 @@ public static class LocationHelp
             clip.frames[i] = new tk2dSpriteAnimationFrame();
         }
         return clip;
-    }
-
-    private static GameObject Child(GameObject parent, string name)
-    {
-        var go = new GameObject(name);
-        go.transform.SetParent(parent.transform);
-        return go;
     }
 }

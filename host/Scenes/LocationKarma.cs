@@ -21,7 +21,7 @@ public static class LocationKarma
     public static void Add(string name)
     {
         Pip pip = Object.FindObjectOfType<Pip>();
-        pip.SpikesHandler = Child(pip.gameObject, "Spikes");
+        pip.SpikesHandler = SceneData.Child(pip.gameObject, "Spikes");
         pip.Spikes = new tk2dSpriteAnimator[13];
         for (int i = 0; i < pip.Spikes.Length; i++)
         {
@@ -80,7 +80,7 @@ public static class LocationKarma
 
     private static ClickBubble Bubble(GameObject parent, string name)
     {
-        GameObject go = Child(parent, name);
+        GameObject go = SceneData.Child(parent, name);
         go.AddComponent<BoxCollider2D>();
         return go.AddComponent<ClickBubble>();
     }
@@ -93,7 +93,7 @@ public static class LocationKarma
     /// <summary>A MultiObjectAnimation with one hidden animator a clip.</summary>
     private static MultiObjectAnimation Animation(GameObject parent, string name, params string[] clips)
     {
-        var animation = Child(parent, name).AddComponent<MultiObjectAnimation>();
+        var animation = SceneData.Child(parent, name).AddComponent<MultiObjectAnimation>();
         animation.Animators = new tk2dSpriteAnimator[clips.Length];
         for (int i = 0; i < clips.Length; i++)
         {
@@ -109,7 +109,7 @@ public static class LocationKarma
     /// </summary>
     private static tk2dSpriteAnimator Animator(GameObject parent, string name, params string[] clipNames)
     {
-        GameObject go = Child(parent, name);
+        GameObject go = SceneData.Child(parent, name);
         var clips = new tk2dSpriteAnimationClip[clipNames.Length];
         for (int i = 0; i < clips.Length; i++)
         {
@@ -131,12 +131,5 @@ public static class LocationKarma
         animator.Library = library;
         animator.DefaultClipId = 0;
         return animator;
-    }
-
-    private static GameObject Child(GameObject parent, string name)
-    {
-        var go = new GameObject(name);
-        go.transform.SetParent(parent.transform);
-        return go;
     }
 }

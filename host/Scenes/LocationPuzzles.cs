@@ -111,9 +111,9 @@ public static class LocationPuzzles
         puzzle.GuruFigure = figure.AddComponent<tk2dSprite>();
         figure.SetActive(false);
 
-        puzzle.GuruPuzzleCutscene = Child(root, "CS_ShowGuruPuzzle").AddComponent<CS_ShowGuruPuzzle>();
+        puzzle.GuruPuzzleCutscene = SceneData.Child(root, "CS_ShowGuruPuzzle").AddComponent<CS_ShowGuruPuzzle>();
         puzzle.GuruPuzzleCutscene.GuruPuzzle = puzzle;
-        puzzle.ShowGuruCutscene = Child(root, "CS_ShowGuruHidePuzzle").AddComponent<CS_ShowGuruHidePuzzle>();
+        puzzle.ShowGuruCutscene = SceneData.Child(root, "CS_ShowGuruHidePuzzle").AddComponent<CS_ShowGuruHidePuzzle>();
         puzzle.ShowGuruCutscene.GuruPuzzle = puzzle;
         puzzle.ShowGuruCutscene.Guru = Moa(puzzle.ShowGuruCutscene.gameObject, "Guru", "GuruAppear", "GuruWave");
     }
@@ -135,17 +135,17 @@ public static class LocationPuzzles
             steps[i].gameObject.SetActive(i == 0);
         }
         game.Gam1.Animators = steps;
-        GameObject bugeye = Child(game.Gam1.gameObject, "bugeye");
+        GameObject bugeye = SceneData.Child(game.Gam1.gameObject, "bugeye");
         bugeye.AddComponent<Rigidbody2D>().isKinematic = true;
         game.Gam1.Sprites = new[] { bugeye.AddComponent<tk2dSprite>() };
         bugeye.SetActive(false);
 
-        GameObject click = Child(game.gameObject, "Gam1ClickArea");
+        GameObject click = SceneData.Child(game.gameObject, "Gam1ClickArea");
         click.transform.position = new Vector3(2f, 0f, -1f);
         click.AddComponent<BoxCollider2D>().size = new Vector2(2f, 2f);
         game.Gam1ClickArea = click.AddComponent<ClickArea>();
         OnClick(game.Gam1ClickArea, typeof(ClickArea)).AddListener(game.Tap);
-        game.Gam1TakePearl = Child(game.gameObject, "Gam1TakePearl").AddComponent<ClickBubble>();
+        game.Gam1TakePearl = SceneData.Child(game.gameObject, "Gam1TakePearl").AddComponent<ClickBubble>();
     }
 
     /// <summary>
@@ -173,7 +173,7 @@ public static class LocationPuzzles
         GameObject ground = Box(game.gameObject, "Gam2Ground", new Vector3(-3f, -23f, 0f), 2f);
         ground.GetComponent<BoxCollider2D>().size = new Vector2(40f, 2f);
         Physics2D.SetLayer(ground, 8);
-        game.Gam2TakePearl = Child(game.gameObject, "Gam2TakePearl").AddComponent<ClickBubble>();
+        game.Gam2TakePearl = SceneData.Child(game.gameObject, "Gam2TakePearl").AddComponent<ClickBubble>();
     }
 
     /// <summary>
@@ -203,9 +203,9 @@ public static class LocationPuzzles
         game.SpiderClickArea = Area<ClickArea>(scenery, "SpiderClickArea", new Vector3(24f, -25f, -1f), 2f);
         OnClick(game.SpiderClickArea, typeof(ClickArea)).AddListener(game.TapSpider);
 
-        var tap1 = Child(scenery, "CS_loc7_game4_tap1").AddComponent<CS_loc7_game4_tap1>();
-        var tap2 = Child(scenery, "CS_loc7_game4_tap2").AddComponent<CS_loc7_game4_tap2>();
-        game.Release = Child(scenery, "CS_loc7_game4_release").AddComponent<CS_loc7_game4_release>();
+        var tap1 = SceneData.Child(scenery, "CS_loc7_game4_tap1").AddComponent<CS_loc7_game4_tap1>();
+        var tap2 = SceneData.Child(scenery, "CS_loc7_game4_tap2").AddComponent<CS_loc7_game4_tap2>();
+        game.Release = SceneData.Child(scenery, "CS_loc7_game4_release").AddComponent<CS_loc7_game4_release>();
         tap1.Gam4 = tap2.Gam4 = game.Release.Gam4 = game.Gam4;
         game.Release.Spider = game.Spider;
         tap2.GameCtrl = game;
@@ -228,18 +228,18 @@ public static class LocationPuzzles
     {
         AddSceneStates("earthquake", "shield", "rostok");
         var sprout = new GameObject("Rostok").AddComponent<SO_loc7_RostokNamotka>();
-        sprout.RostokHandler = Child(sprout.gameObject, "RostokHandler").transform;
+        sprout.RostokHandler = SceneData.Child(sprout.gameObject, "RostokHandler").transform;
         sprout.RostokHandler.position = new Vector3(75f, -33.3f, 0f);
         sprout.RostokDragAreaPull = Area<DragArea>(sprout.RostokHandler.gameObject, "RostokDragAreaPull", new Vector3(75f, -31f, -1f), 3f);
-        sprout.BranchHandler = Child(sprout.gameObject, "BranchHandler").transform;
+        sprout.BranchHandler = SceneData.Child(sprout.gameObject, "BranchHandler").transform;
         sprout.BranchHandler.position = new Vector3(75f, 0f, 0f);
-        GameObject fruit = Child(sprout.BranchHandler.gameObject, "Fruit");
+        GameObject fruit = SceneData.Child(sprout.BranchHandler.gameObject, "Fruit");
         fruit.transform.position = new Vector3(73f, -27f, 0f);
         sprout.Fruit = fruit.AddComponent<Rigidbody2D>();
         fruit.AddComponent<HingeJoint2D>();
         sprout.RostokDragAreaShake = Area<DragArea>(sprout.gameObject, "RostokDragAreaShake", new Vector3(75f, -27f, -1f), 4f);
         sprout.RostokDragAreaShake.gameObject.SetActive(false);
-        sprout.TakeFruitClickBubble = Child(sprout.gameObject, "TakeFruitClickBubble").AddComponent<ClickBubble>();
+        sprout.TakeFruitClickBubble = SceneData.Child(sprout.gameObject, "TakeFruitClickBubble").AddComponent<ClickBubble>();
         sprout.Fools = Moa(sprout.gameObject, "Fools", "idle", "dead");
         sprout.EyesPlant = Moa(sprout.gameObject, "EyesPlant", "idle");
         sprout.RostokAnims = Moa(sprout.gameObject, "RostokAnims");
@@ -275,8 +275,8 @@ public static class LocationPuzzles
         radio.Radio.AddAnimators = antennas.ToArray();
         radio.Aqua = Moa(radio.gameObject, "Aqua", "disco", "change");
         radio.StateSounds = new[] { "radio_state1", "radio_state2", "radio_state3", "radio_state4", "radio_state5", "radio_state6" };
-        radio.AntLeftClickBubble = Child(radio.gameObject, "AntLeftClickBubble").AddComponent<ClickBubble>();
-        radio.AntRightClickBubble = Child(radio.gameObject, "AntRightClickBubble").AddComponent<ClickBubble>();
+        radio.AntLeftClickBubble = SceneData.Child(radio.gameObject, "AntLeftClickBubble").AddComponent<ClickBubble>();
+        radio.AntRightClickBubble = SceneData.Child(radio.gameObject, "AntRightClickBubble").AddComponent<ClickBubble>();
         radio.AntLClickArea = Area<ClickArea>(radio.gameObject, "AntLClickArea", new Vector3(-1.5f, 0f, -1f), 1.5f);
         radio.AntRClickArea = Area<ClickArea>(radio.gameObject, "AntRClickArea", new Vector3(1.5f, 0f, -1f), 1.5f);
         OnClick(radio.AntLClickArea, typeof(ClickArea)).AddListener(radio.TurnLeft);
@@ -305,7 +305,7 @@ public static class LocationPuzzles
         tentacle.AnimatorIdleBlack = Hidden(Animator(root, "IdleBlack", -2f, 0f, Clip("idle", 140, tk2dSpriteAnimationClip.WrapMode.Once)));
         tentacle.MovTrue = Hidden(Animator(root, "MovTrue", -2f, 0f));
         tentacle.MovFalse = Hidden(Animator(root, "MovFalse", -2f, 0f));
-        GameObject tease = Child(root, "PipTeaseHolder");
+        GameObject tease = SceneData.Child(root, "PipTeaseHolder");
         tentacle.PipTease = Animator(tease, "PipTease", -4.94f, 0f, Clip("tease", 24, tk2dSpriteAnimationClip.WrapMode.Once));
         tease.SetActive(false);
         tentacle.Timer = Hidden(Animator(root, "Timer", -3f, 1f));
@@ -345,24 +345,24 @@ public static class LocationPuzzles
         var elevator = root.AddComponent<ElevatorDisks>();
         elevator.Centre = root.transform;
         elevator.BigDisk = Box(root, "BigDisk", new Vector3(-30f, -3f, -1f), 5f);
-        elevator.SmallDisk = Child(root, "SmallDisk");
+        elevator.SmallDisk = SceneData.Child(root, "SmallDisk");
         elevator.MobileCollider = Box(root, "MobileCollider", new Vector3(-30f, -3f, -2f), 2f);
-        elevator.BigDiskSpriteAstral = Child(root, "BigDiskSpriteAstral").transform;
-        elevator.BigDiskSpritePhys = Child(root, "BigDiskSpritePhys").transform;
-        elevator.SmallDiskSpriteAstral = Child(root, "SmallDiskSpriteAstral").transform;
-        elevator.SmallDiskSpritePhys = Child(root, "SmallDiskSpritePhys").transform;
+        elevator.BigDiskSpriteAstral = SceneData.Child(root, "BigDiskSpriteAstral").transform;
+        elevator.BigDiskSpritePhys = SceneData.Child(root, "BigDiskSpritePhys").transform;
+        elevator.SmallDiskSpriteAstral = SceneData.Child(root, "SmallDiskSpriteAstral").transform;
+        elevator.SmallDiskSpritePhys = SceneData.Child(root, "SmallDiskSpritePhys").transform;
         elevator.Elevator = Moa(root, "ElevatorAnims", "out");
         elevator.Elevator.AddAnimators = new[] { Hidden(Animator(elevator.Elevator.gameObject, "btnstartapp", -30f, -3f)), Hidden(Animator(elevator.Elevator.gameObject, "btnstartdis", -30f, -3f)) };
         elevator.Elevator.Sprites = new[] { Sprite(elevator.Elevator.gameObject, "open", false) };
-        GameObject cabin = Child(elevator.Elevator.gameObject, "Elevator");
+        GameObject cabin = SceneData.Child(elevator.Elevator.gameObject, "Elevator");
         cabin.AddComponent<Animator>();
         elevator.Elevator.Objects = new[] { cabin };
         elevator.MobileUI = Moa(root, "MobileUI");
         elevator.MobileUI.Sprites = new[] { Sprite(elevator.MobileUI.gameObject, "ui_big", false), Sprite(elevator.MobileUI.gameObject, "ui_small", false) };
-        elevator.MobileUI.Objects = new[] { Child(elevator.MobileUI.gameObject, "collider") };
+        elevator.MobileUI.Objects = new[] { SceneData.Child(elevator.MobileUI.gameObject, "collider") };
         elevator.Eye1 = Moa(root, "Eye1", "up", "idle");
 
-        var disks = Child(root, "Disks").AddComponent<DisksCtrl>();
+        var disks = SceneData.Child(root, "Disks").AddComponent<DisksCtrl>();
         elevator.DisksInterfaceHandler = disks.gameObject;
         disks.BigDiskHandler = elevator.BigDiskSpriteAstral;
         disks.SmallDiskHandler = elevator.SmallDiskSpriteAstral;
@@ -370,7 +370,7 @@ public static class LocationPuzzles
         var sectors = new List<GameObject>();
         foreach (string sector in new[] { "sector_blitz", "sector_tech", "sector_party", "sector_fish", "sector_snow", "sector_tree" })
         {
-            sectors.Add(Child(disks.Sectors.gameObject, sector));
+            sectors.Add(SceneData.Child(disks.Sectors.gameObject, sector));
         }
         disks.Sectors.Objects = sectors.ToArray();
         disks.Lamps = Moa(disks.gameObject, "Lamps");
@@ -385,9 +385,9 @@ public static class LocationPuzzles
         }
         disks.Lamps.Sprites = lamps.ToArray();
 
-        var buttons = Child(root, "Buttons").AddComponent<RadioObjects>();
+        var buttons = SceneData.Child(root, "Buttons").AddComponent<RadioObjects>();
         elevator.Button = buttons;
-        var error = Child(root, "OutError").AddComponent<CS_com_ElevatorOutError>();
+        var error = SceneData.Child(root, "OutError").AddComponent<CS_com_ElevatorOutError>();
         error.Elevator = elevator.Elevator;
         error.Eye1 = elevator.Eye1;
         error.Button = buttons;
@@ -399,20 +399,20 @@ public static class LocationPuzzles
             buttons.Objects.Add(button.gameObject);
             if (destinations[i, 1] != "")
             {
-                var departure = Child(root, "Out_" + destination).AddComponent<CS_com_EleavtorOut>();
+                var departure = SceneData.Child(root, "Out_" + destination).AddComponent<CS_com_EleavtorOut>();
                 departure.Elevator = elevator.Elevator;
                 departure.Eye1 = elevator.Eye1;
                 departure.Button = buttons;
                 departure.NextLocation = destinations[i, 1];
                 departure.CameraPosition = new Vector2(-30f, -3f);
                 OnClick(button, typeof(ClickArea)).AddListener(departure.Play);
-                var prepare = Child(root, destination + "On").AddComponent<CS_com_ElevatorPrepare>();
+                var prepare = SceneData.Child(root, destination + "On").AddComponent<CS_com_ElevatorPrepare>();
                 prepare.Elevator = elevator.Elevator;
                 prepare.Eye1 = elevator.Eye1;
                 prepare.Button = buttons;
                 prepare.ActivateButton = "ca_" + destination;
                 prepare.CameraPosition = new Vector2(-30f, -3f);
-                var cancel = Child(root, destination + "Off").AddComponent<CS_com_ElevatorPrepareCancel>();
+                var cancel = SceneData.Child(root, destination + "Off").AddComponent<CS_com_ElevatorPrepareCancel>();
                 cancel.Elevator = elevator.Elevator;
                 cancel.Eye1 = elevator.Eye1;
                 typeof(ElevatorDisks).GetField(char.ToUpper(destination[0]) + destination.Substring(1) + "On").SetValue(elevator, prepare.gameObject);
@@ -442,7 +442,7 @@ public static class LocationPuzzles
     {
         AddSceneStates("pearl1", "pearl2", "pearl3", "pearl4", "pearl5");
         var machine = new GameObject("PearlMachine");
-        var input = Child(machine, "CS_loc7_InputPearls").AddComponent<CS_loc7_InputPearls>();
+        var input = SceneData.Child(machine, "CS_loc7_InputPearls").AddComponent<CS_loc7_InputPearls>();
         input.InputAnims = Moa(machine, "InputAnims", "in1", "in2", "in3", "in4", "in5");
         var pearls = new List<tk2dSprite>();
         for (int i = 1; i <= 5; i++)
@@ -459,10 +459,10 @@ public static class LocationPuzzles
         input.InputCtrl.InputCB = input.InputCB;
         input.InputCtrl.QuestCB = input.QuestCB;
         input.Misc = Moa(machine, "Misc");
-        input.Misc.Objects = new[] { Child(input.Misc.gameObject, "energhon") };
+        input.Misc.Objects = new[] { SceneData.Child(input.Misc.gameObject, "energhon") };
         OnClick(input.InputCB, typeof(ClickBubble)).AddListener(input.Play);
 
-        var energon = Child(machine, "CS_loc7_EnergonOut").AddComponent<CS_loc7_EnergonOut>();
+        var energon = SceneData.Child(machine, "CS_loc7_EnergonOut").AddComponent<CS_loc7_EnergonOut>();
         energon.Take = Moa(machine, "Take");
         energon.Take.AddAnimators = new[] { Hidden(Animator(energon.Take.gameObject, "energon", -3f, 3f)), Hidden(Animator(energon.Take.gameObject, "edown", -3f, 3f)), Hidden(Animator(energon.Take.gameObject, "edownloop", -3f, 3f)) };
         energon.Take.Sprites = new[] { Sprite(energon.Take.gameObject, "leaf", true) };
@@ -497,7 +497,7 @@ public static class LocationPuzzles
 
     private static GameObject Box(GameObject parent, string name, Vector3 position, float size)
     {
-        GameObject go = Child(parent, name);
+        GameObject go = SceneData.Child(parent, name);
         go.transform.position = position;
         go.AddComponent<BoxCollider2D>().size = new Vector2(size, size);
         return go;
@@ -510,7 +510,7 @@ public static class LocationPuzzles
 
     private static tk2dSprite Sprite(GameObject parent, string name, bool active)
     {
-        GameObject go = Child(parent, name);
+        GameObject go = SceneData.Child(parent, name);
         var sprite = go.AddComponent<tk2dSprite>();
         go.SetActive(active);
         return sprite;
@@ -527,11 +527,11 @@ public static class LocationPuzzles
     {
         AddSceneStates("RockPuzzlePart1", "RockPuzzlePart2", "RockPuzzlePart3", "RockPuzzlePart4", "TubesWork", "Rope1Used", "Rope4Used");
         var puzzle = new GameObject("PuzzleRocks").AddComponent<PuzzleRockController>();
-        puzzle.Part1Holder = Child(puzzle.gameObject, "Part1");
+        puzzle.Part1Holder = SceneData.Child(puzzle.gameObject, "Part1");
         puzzle.Part1 = new ButtonRockController[3];
         for (int i = 0; i < 3; i++)
         {
-            GameObject go = Child(puzzle.Part1Holder, "Rock" + (i + 1));
+            GameObject go = SceneData.Child(puzzle.Part1Holder, "Rock" + (i + 1));
             go.transform.position = new Vector3(4f + i * 2f, 1f, 0f);
             go.AddComponent<Animator>();
             SceneFiller.AddWithRequired(go, typeof(tk2dSpriteAnimator));
@@ -557,10 +557,10 @@ public static class LocationPuzzles
 
         var platform = Moa(puzzle.gameObject, "Platform1", "RopeFall", "RopeUse");
         platform.Sprites = new[] { Sprite(platform.gameObject, "RopeIdle", false), Sprite(platform.gameObject, "Plug", false), Sprite(platform.gameObject, "Fruit", true) };
-        puzzle.RopeFall1 = Child(puzzle.gameObject, "CS_RopeFall1").AddComponent<CS_RopeFall1>();
+        puzzle.RopeFall1 = SceneData.Child(puzzle.gameObject, "CS_RopeFall1").AddComponent<CS_RopeFall1>();
         puzzle.RopeFall1.Platform1 = platform;
         puzzle.RopeFall1.UseRope1ClickBubble = Bubble(puzzle.gameObject, "UseRope1ClickBubble", new Vector3(6f, -0.5f, -1f));
-        var useRope = Child(puzzle.gameObject, "CS_UseRope1").AddComponent<CS_UseRope1>();
+        var useRope = SceneData.Child(puzzle.gameObject, "CS_UseRope1").AddComponent<CS_UseRope1>();
         useRope.Platform1 = platform;
         useRope.UseRope1ClickBubble = puzzle.RopeFall1.UseRope1ClickBubble;
         OnClick(useRope.UseRope1ClickBubble, typeof(ClickBubble)).AddListener(useRope.Play);
@@ -583,7 +583,7 @@ public static class LocationPuzzles
     private static void IceCrystal()
     {
         var pull = new GameObject("CS_loc5_PullCristal").AddComponent<CS_loc5_PullCristal>();
-        pull.CristalHolder = Child(pull.gameObject, "CristalHolder").transform;
+        pull.CristalHolder = SceneData.Child(pull.gameObject, "CristalHolder").transform;
         pull.CristalHolder.position = new Vector3(4.8f, 0f, 0f);
         pull.Cristal = Moa(pull.gameObject, "Cristal");
         pull.Cristal.AddAnimators = new[]
@@ -635,17 +635,17 @@ public static class LocationPuzzles
         line.LineTapZones = new GameObject[3];
         for (int i = 0; i < 3; i++)
         {
-            line.LinePivots[i] = Child(line.gameObject, "LinePivot" + (i + 1)).transform;
+            line.LinePivots[i] = SceneData.Child(line.gameObject, "LinePivot" + (i + 1)).transform;
             line.LinePivots[i].position = new Vector3(10f - i * 3f, 0f, 0f);
-            line.LineTapZones[i] = Child(line.gameObject, "LineTapZone" + (i + 1));
+            line.LineTapZones[i] = SceneData.Child(line.gameObject, "LineTapZone" + (i + 1));
         }
-        line.VerdictPoint = Child(line.gameObject, "VerdictPoint").transform;
+        line.VerdictPoint = SceneData.Child(line.gameObject, "VerdictPoint").transform;
         line.VerdictPoint.position = new Vector3(13f, 0f, 0f);
-        line.ResultPoint = Child(line.gameObject, "ResultPoint").transform;
+        line.ResultPoint = SceneData.Child(line.gameObject, "ResultPoint").transform;
         line.ResultPoint.position = new Vector3(16f, 0f, 0f);
-        line.EndLineTapZone = Child(line.gameObject, "EndLineTapZone");
+        line.EndLineTapZone = SceneData.Child(line.gameObject, "EndLineTapZone");
         line.EndLineTapZone.SetActive(false);
-        line.AuraCB = Child(line.gameObject, "AuraCB").AddComponent<ClickBubble>();
+        line.AuraCB = SceneData.Child(line.gameObject, "AuraCB").AddComponent<ClickBubble>();
 
         string[] names = { "Shaman", "Gop", "Shipastik" };
         int[] events = { WorldEventsList.KILL_SHAMAN, WorldEventsList.KILL_GOP1, WorldEventsList.KILL_SHIPASTIK };
@@ -685,25 +685,25 @@ public static class LocationPuzzles
         animators.Add(Hidden(Animator(palm.Palm.gameObject, "indahouse", 10f, 0f, Clip("indahouse", 59, tk2dSpriteAnimationClip.WrapMode.Once))));
         palm.Palm.Animators = animators.ToArray();
         palm.Palm.AddAnimators = new[] { Hidden(Animator(palm.Palm.gameObject, "onpalm", 10f, 0f)) };
-        palm.BendPivot = Child(palm.gameObject, "BendPivot").transform;
+        palm.BendPivot = SceneData.Child(palm.gameObject, "BendPivot").transform;
         palm.BendPivot.position = new Vector3(10f, -3f, 0f);
-        palm.BubblesCollider = Child(palm.gameObject, "BubblesCollider");
+        palm.BubblesCollider = SceneData.Child(palm.gameObject, "BubblesCollider");
         palm.BubblesCollider.SetActive(false);
-        palm.JumpCB = Child(palm.gameObject, "JumpCB").AddComponent<ClickBubble>();
-        palm.RoarBubblemanCB = Child(palm.gameObject, "RoarBubblemanCB").AddComponent<ClickBubble>();
-        palm.JumpFailCB = Child(palm.gameObject, "JumpFailCB").AddComponent<ClickBubble>();
+        palm.JumpCB = SceneData.Child(palm.gameObject, "JumpCB").AddComponent<ClickBubble>();
+        palm.RoarBubblemanCB = SceneData.Child(palm.gameObject, "RoarBubblemanCB").AddComponent<ClickBubble>();
+        palm.JumpFailCB = SceneData.Child(palm.gameObject, "JumpFailCB").AddComponent<ClickBubble>();
         var top = Area<DragArea>(palm.gameObject, "PalmTop", new Vector3(10f, 0f, -1f), 2f);
         Listen(top, palm.DragStart, palm.DragEnd, palm.DragUpdate);
         ((DragArea.TapEvent)Field<DragArea>("_onClick").GetValue(top)).AddListener(palm.Tap);
 
-        var fly = Child(palm.gameObject, "CS_loc4_PalmFly").AddComponent<CS_loc4_PalmFly>();
+        var fly = SceneData.Child(palm.gameObject, "CS_loc4_PalmFly").AddComponent<CS_loc4_PalmFly>();
         palm.PalmFlyCS = fly;
         fly.Palm = palm.Palm;
         fly.ShamanHouse = Moa(fly.gameObject, "ShamanHouse");
         fly.ShamanHouse.Sprites = new[] { Sprite(fly.ShamanHouse.gameObject, "black", true) };
         fly.JumpClickBubble = palm.JumpCB;
-        fly.FloorTapZones = Child(fly.gameObject, "FloorTapZones").AddComponent<RadioObjects>();
-        fly.FloorTapZones.Objects.Add(Child(fly.FloorTapZones.gameObject, "HouseOut"));
+        fly.FloorTapZones = SceneData.Child(fly.gameObject, "FloorTapZones").AddComponent<RadioObjects>();
+        fly.FloorTapZones.Objects.Add(SceneData.Child(fly.FloorTapZones.gameObject, "HouseOut"));
     }
 
     /// <summary>
@@ -759,7 +759,7 @@ public static class LocationPuzzles
     /// <summary>A MultiObjectAnimation with one inactive child animator per name (blank clips).</summary>
     private static MultiObjectAnimation Moa(GameObject parent, string name, params string[] animations)
     {
-        GameObject go = Child(parent, name);
+        GameObject go = SceneData.Child(parent, name);
         var moa = go.AddComponent<MultiObjectAnimation>();
         var animators = new tk2dSpriteAnimator[animations.Length];
         for (int i = 0; i < animations.Length; i++)
@@ -774,7 +774,7 @@ public static class LocationPuzzles
     /// <summary>A sprite animator at (x, y) with the given clips (none: every clip it plays is blank).</summary>
     private static tk2dSpriteAnimator Animator(GameObject parent, string name, float x, float y, params tk2dSpriteAnimationClip[] clips)
     {
-        GameObject go = Child(parent, name);
+        GameObject go = SceneData.Child(parent, name);
         go.transform.position = new Vector3(x, y, 0f);
         var animator = (tk2dSpriteAnimator)SceneFiller.AddWithRequired(go, typeof(tk2dSpriteAnimator));
         if (clips.Length > 0)
@@ -798,12 +798,5 @@ public static class LocationPuzzles
             clip.frames[i] = new tk2dSpriteAnimationFrame();
         }
         return clip;
-    }
-
-    private static GameObject Child(GameObject parent, string name)
-    {
-        var go = new GameObject(name);
-        go.transform.SetParent(parent.transform);
-        return go;
     }
 }

@@ -96,7 +96,7 @@ public static class LocationScenes
         var pip = new GameObject("Pip");
         pip.AddComponent<Animator>();
         pip.AddComponent<Rigidbody2D>();
-        var idea = Child(pip, "IdeaBubble");
+        var idea = SceneData.Child(pip, "IdeaBubble");
         idea.AddComponent<BoxCollider2D>();
         pip.AddComponent<Pip>().IdeaBubble = idea.AddComponent<ClickBubble>();
 
@@ -143,9 +143,9 @@ public static class LocationScenes
     /// </summary>
     private static void DragonBirth(GameObject enter)
     {
-        var cutscene = Child(enter, "Cutscene_DragonBirth").AddComponent<CS_DragonBirth>();
+        var cutscene = SceneData.Child(enter, "Cutscene_DragonBirth").AddComponent<CS_DragonBirth>();
         enter.GetComponent<Enter_Location1>().Cutscene_DragonBirth = cutscene;
-        cutscene.Dragon = Child(cutscene.gameObject, "Dragon").AddComponent<MultiObjectAnimation>();
+        cutscene.Dragon = SceneData.Child(cutscene.gameObject, "Dragon").AddComponent<MultiObjectAnimation>();
         cutscene.Dragon.Animators = new[]
         {
             Clip(cutscene.Dragon, "DragonBirth", 60, tk2dSpriteAnimationClip.WrapMode.Once, 30),
@@ -153,7 +153,7 @@ public static class LocationScenes
             Clip(cutscene.Dragon, "DragonIdle", 30, tk2dSpriteAnimationClip.WrapMode.Loop, -1)
         };
         cutscene.Dragon.AddAnimators = new[] { Clip(cutscene.Dragon, "SoulMovie", 30, tk2dSpriteAnimationClip.WrapMode.Once, -1) };
-        cutscene.PipEgg = Child(cutscene.gameObject, "PipEgg").AddComponent<MultiObjectAnimation>();
+        cutscene.PipEgg = SceneData.Child(cutscene.gameObject, "PipEgg").AddComponent<MultiObjectAnimation>();
         cutscene.PipEgg.Animators = new[] { Clip(cutscene.PipEgg, "EggWait", 30, tk2dSpriteAnimationClip.WrapMode.Loop, -1) };
     }
 
@@ -163,7 +163,7 @@ public static class LocationScenes
     /// </summary>
     private static tk2dSpriteAnimator Clip(MultiObjectAnimation owner, string name, int frames, tk2dSpriteAnimationClip.WrapMode wrap, int triggerFrame)
     {
-        GameObject go = Child(owner.gameObject, name);
+        GameObject go = SceneData.Child(owner.gameObject, name);
         var clip = new tk2dSpriteAnimationClip();
         clip.name = name;
         clip.wrapMode = wrap;
@@ -179,13 +179,6 @@ public static class LocationScenes
         animator.Library = library;
         go.SetActive(false);
         return animator;
-    }
-
-    private static GameObject Child(GameObject parent, string name)
-    {
-        var go = new GameObject(name);
-        go.transform.SetParent(parent.transform);
-        return go;
     }
 
     /// <summary>

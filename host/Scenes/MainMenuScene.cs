@@ -21,40 +21,40 @@ public static class MainMenuScene
         var menuObject = new GameObject("MainMenu");
         MainMenuStart menu = menuObject.AddComponent<MainMenuStart>();
 
-        GameObject holder = Child(menuObject, "MainHolder");
+        GameObject holder = SceneData.Child(menuObject, "MainHolder");
         menu.MainHolder = holder.AddComponent<RectTransform>();
         menu.ButtonNewGame = MenuButton(holder, "ButtonNewGame", "New game", menu.NewGame);
         menu.ButtonContinue = MenuButton(holder, "ButtonContinue", "Continue", menu.Continue);
         menu.ButtonLoad = MenuButton(holder, "ButtonLoad", "Load", menu.ShowLoad);
-        GameObject bottom = Child(holder, "BottomButtons");
+        GameObject bottom = SceneData.Child(holder, "BottomButtons");
         menu.BottomButtons = bottom.AddComponent<RectTransform>();
         menu.ButtonCredits = MenuButton(bottom, "ButtonCredits", "Credits", menu.ShowCredits);
         menu.ButtonFB = MenuButton(bottom, "ButtonFB", "Facebook", menu.OpenFacebook);
         menu.ButtonExit = MenuButton(bottom, "ButtonExit", "Exit", menu.Exit);
 
-        GameObject cards = Child(holder, "LoadCards");
+        GameObject cards = SceneData.Child(holder, "LoadCards");
         menu.LoadCards = new GameObject[7];
         menu.LoadCardsScreenshots = new RawImage[7];
         for (int i = 0; i < 7; i++)
         {
             int branch = i + 1;
             menu.LoadCards[i] = MenuButton(cards, "LoadCard" + branch, "Card " + branch, () => menu.LoadCard(branch));
-            menu.LoadCardsScreenshots[i] = (RawImage)SceneFiller.AddWithRequired(Child(menu.LoadCards[i], "Screenshot"), typeof(RawImage));
+            menu.LoadCardsScreenshots[i] = (RawImage)SceneFiller.AddWithRequired(SceneData.Child(menu.LoadCards[i], "Screenshot"), typeof(RawImage));
         }
 
-        GameObject bar = Child(menuObject, "ProgressBarHolder");
+        GameObject bar = SceneData.Child(menuObject, "ProgressBarHolder");
         menu.ProgressBarHolder = bar.transform;
-        menu.ProgressBar = (Image)SceneFiller.AddWithRequired(Child(bar, "ProgressBar"), typeof(Image));
-        menu.ProgressLabel = (Text)SceneFiller.AddWithRequired(Child(bar, "ProgressLabel"), typeof(Text));
-        menu.Fade = (Image)SceneFiller.AddWithRequired(Child(menuObject, "Fade"), typeof(Image));
-        menu.Music = Child(menuObject, "Music").AddComponent<AudioSource>();
-        menu.Animators = new[] { SceneFiller.AddWithRequired(Child(menuObject, "Animator"), typeof(tk2dSpriteAnimator)) as tk2dSpriteAnimator };
+        menu.ProgressBar = (Image)SceneFiller.AddWithRequired(SceneData.Child(bar, "ProgressBar"), typeof(Image));
+        menu.ProgressLabel = (Text)SceneFiller.AddWithRequired(SceneData.Child(bar, "ProgressLabel"), typeof(Text));
+        menu.Fade = (Image)SceneFiller.AddWithRequired(SceneData.Child(menuObject, "Fade"), typeof(Image));
+        menu.Music = SceneData.Child(menuObject, "Music").AddComponent<AudioSource>();
+        menu.Animators = new[] { SceneFiller.AddWithRequired(SceneData.Child(menuObject, "Animator"), typeof(tk2dSpriteAnimator)) as tk2dSpriteAnimator };
 
-        menu.GPButtonCtrl = Child(menuObject, "GPButtonCtrl").AddComponent<GooglePlayButtonCtrl>();
+        menu.GPButtonCtrl = SceneData.Child(menuObject, "GPButtonCtrl").AddComponent<GooglePlayButtonCtrl>();
         menu.GPButtonCtrl.GPButton = IconButton(menu.GPButtonCtrl.gameObject, "GPButton", menu.GPButtonCtrl.ConnectDisconnect);
         menu.GPButtonCtrl.ButtonT = menu.GPButtonCtrl.GPButton.GetComponent<RectTransform>();
         menu.GPButtonCtrl.ButtonImg = menu.GPButtonCtrl.GPButton.GetComponent<Image>();
-        GameObject saves = Child(menuObject, "GoogleSaves");
+        GameObject saves = SceneData.Child(menuObject, "GoogleSaves");
         menu.GoogleSaves = saves.AddComponent<GoogleSavesButton>();
         menu.GoogleSaves.ButtonT = saves.AddComponent<RectTransform>();
         menu.GPButtonCtrl.GoogleSavesButton = IconButton(saves, "GoogleSavesButton", menu.GoogleSaves.ShowGoogleSavesUI);
@@ -67,18 +67,11 @@ public static class MainMenuScene
         AtlasLoader atlasLoader = new GameObject("AtlasLoader").AddComponent<AtlasLoader>();
         atlasLoader.LoadBundles = new[] { Bundle };
         atlasLoader.BundlesMatch = new[] { 0 };
-        var collection = Child(atlasLoader.gameObject, Collection).AddComponent<tk2dSpriteCollectionData>();
+        var collection = SceneData.Child(atlasLoader.gameObject, Collection).AddComponent<tk2dSpriteCollectionData>();
         collection.materials = new[] { new Material(Shader.Find("Placeholder")) };
         atlasLoader.LoadableCollections.Add(collection);
         Simulation.RegisterAssetBundle(Path.Combine(Application.streamingAssetsPath, Bundle), Bundle,
             new Dictionary<string, Object> { { "atlas0_" + Collection, new Texture2D(2, 2) } });
-    }
-
-    private static GameObject Child(GameObject parent, string name)
-    {
-        var go = new GameObject(name);
-        go.transform.SetParent(parent.transform);
-        return go;
     }
 
     /// <summary>
@@ -87,14 +80,14 @@ public static class MainMenuScene
     private static GameObject MenuButton(GameObject parent, string name, string label, UnityEngine.Events.UnityAction onClick)
     {
         GameObject go = IconButton(parent, name, onClick).gameObject;
-        ((Text)SceneFiller.AddWithRequired(Child(go, "Text"), typeof(Text))).text = label;
+        ((Text)SceneFiller.AddWithRequired(SceneData.Child(go, "Text"), typeof(Text))).text = label;
         go.SetActive(false);
         return go;
     }
 
     private static Button IconButton(GameObject parent, string name, UnityEngine.Events.UnityAction onClick)
     {
-        var button = (Button)SceneFiller.AddWithRequired(Child(parent, name), typeof(Button));
+        var button = (Button)SceneFiller.AddWithRequired(SceneData.Child(parent, name), typeof(Button));
         button.onClick.AddListener(onClick);
         return button;
     }
