@@ -11,7 +11,8 @@ using Object = UnityEngine.Object;
 /// to an object that the builder left null gets an object of the field's type: the scene's
 /// existing one for a manager (a type with a static Instance), else a new child object named after
 /// the field; assets (textures, sprites, clips, materials, collections) get blank placeholders.
-/// Interfaces, abstract types and the engine's base classes stay null.
+/// Interfaces, abstract types and the engine's base classes stay null, and so do the references of
+/// objects made more than MaxDepth links away from the builder's own.
 /// </summary>
 public static class SceneFiller
 {
@@ -20,9 +21,9 @@ public static class SceneFiller
 
     /// <summary>
     /// Types a scene holds one of, that are no managers: a reference to one gets the scene's own
-    /// (the location's one elevator), as a manager's does.
+    /// (the location's one elevator, its one rock puzzle), as a manager's does.
     /// </summary>
-    private static readonly HashSet<Type> SceneOnes = new HashSet<Type> { typeof(ElevatorDisks), typeof(DisksCtrl) };
+    private static readonly HashSet<Type> SceneOnes = new HashSet<Type> { typeof(ElevatorDisks), typeof(DisksCtrl), typeof(PuzzleRockController) };
 
     private static readonly Type[] BaseTypes =
     {
@@ -152,13 +153,17 @@ public static class SceneFiller
         {
             return Placeholder(type);
         }
-        if (IsManager(type) || SceneOnes.Contains(type) || depth >= MaxDepth)
+        if (IsManager(type) || SceneOnes.Contains(type))
         {
             Object existing = Existing(type);
-            if (existing != null || depth >= MaxDepth)
+            if (existing != null)
             {
                 return existing;
             }
+        }
+        else if (depth > MaxDepth)
+        {
+            return null;
         }
         Transform child = NewChild(owner, name);
         Component component = typeof(Transform).IsAssignableFrom(type) ? child.gameObject.AddComponent(type) : AddWithRequired(child.gameObject, type);

@@ -31,7 +31,7 @@ public static class Location1Cutscenes
         speak.EggRoarClickBubble = new GameObject("EggRoarClickBubble").AddComponent<ClickBubble>();
     }
 
-    private static tk2dSpriteAnimator[] Add(tk2dSpriteAnimator[] first, tk2dSpriteAnimator[] more)
+    public static tk2dSpriteAnimator[] Add(tk2dSpriteAnimator[] first, tk2dSpriteAnimator[] more)
     {
         var all = new List<tk2dSpriteAnimator>();
         if (first != null)

@@ -30,10 +30,10 @@ public static class LocationPuzzles
         if (name == "location5")
         {
             Radio();
-            IceCrystal();
+            FireGame(IceCrystal());
             Elevator();
         }
-        if (name == "location6")
+        if (name == "location6" || name == "location6_2" || name == "location7_2")
         {
             Elevator();
         }
@@ -517,9 +517,8 @@ public static class LocationPuzzles
     }
 
     /// <summary>
-    /// location2's rock-button puzzle, its first part at (4 to 8, 1): three rocks in a chain, each
-    /// (its animator with the rock states, its clips, its button as first child) linked to the
-    /// next and waiting four seconds for it; the last rock's button also finishes the part. The
+    /// location2's rock-button puzzle, its first part at (4 to 8, 1): three rocks in a chain, up
+    /// from the start; the last rock's button also finishes the part. The
     /// first rope falls from the first platform (its clips and sprites) and its bubble, wired to
     /// using the rope, comes up. The puzzle's scene states.
     /// </summary>
@@ -528,35 +527,10 @@ public static class LocationPuzzles
         AddSceneStates("RockPuzzlePart1", "RockPuzzlePart2", "RockPuzzlePart3", "RockPuzzlePart4", "TubesWork", "Rope1Used", "Rope4Used");
         var puzzle = new GameObject("PuzzleRocks").AddComponent<PuzzleRockController>();
         puzzle.Part1Holder = SceneData.Child(puzzle.gameObject, "Part1");
-        puzzle.Part1 = new ButtonRockController[3];
-        for (int i = 0; i < 3; i++)
-        {
-            GameObject go = SceneData.Child(puzzle.Part1Holder, "Rock" + (i + 1));
-            go.transform.position = new Vector3(4f + i * 2f, 1f, 0f);
-            go.AddComponent<Animator>();
-            SceneFiller.AddWithRequired(go, typeof(tk2dSpriteAnimator));
-            Area<ClickArea>(go, "Button", new Vector3(4f + i * 2f, 1f, -1f), 1.5f);
-            var rock = go.AddComponent<ButtonRockController>();
-            rock.Id = i + 1;
-            rock.WaitTime = 4f;
-            rock.Enabled = true;
-            puzzle.Part1[i] = rock;
-        }
-        for (int i = 0; i < 3; i++)
-        {
-            ButtonRockController rock = puzzle.Part1[i];
-            rock.Links = i < 2 ? new[] { Link(puzzle.Part1[i + 1]) } : new ButtonRockController.RockLink[0];
-            rock.PrevLinks = i > 0 ? new[] { Link(puzzle.Part1[i - 1]) } : new ButtonRockController.RockLink[0];
-            ClickArea button = rock.transform.GetChild(0).GetComponent<ClickArea>();
-            OnClick(button, typeof(ClickArea)).AddListener(rock.Press);
-            if (i == 2)
-            {
-                OnClick(button, typeof(ClickArea)).AddListener(puzzle.Part1Finish);
-            }
-        }
+        puzzle.Part1 = Rocks(puzzle.Part1Holder, new Vector3(4f, 1f, 0f), 3, true, true);
+        OnClick(puzzle.Part1[2].transform.GetChild(0).GetComponent<ClickArea>(), typeof(ClickArea)).AddListener(puzzle.Part1Finish);
 
-        var platform = Moa(puzzle.gameObject, "Platform1", "RopeFall", "RopeUse");
-        platform.Sprites = new[] { Sprite(platform.gameObject, "RopeIdle", false), Sprite(platform.gameObject, "Plug", false), Sprite(platform.gameObject, "Fruit", true) };
+        var platform = Platform(puzzle.gameObject, "Platform1", "RopeIdle", "Plug", "Fruit");
         puzzle.RopeFall1 = SceneData.Child(puzzle.gameObject, "CS_RopeFall1").AddComponent<CS_RopeFall1>();
         puzzle.RopeFall1.Platform1 = platform;
         puzzle.RopeFall1.UseRope1ClickBubble = Bubble(puzzle.gameObject, "UseRope1ClickBubble", new Vector3(6f, -0.5f, -1f));
@@ -564,6 +538,115 @@ public static class LocationPuzzles
         useRope.Platform1 = platform;
         useRope.UseRope1ClickBubble = puzzle.RopeFall1.UseRope1ClickBubble;
         OnClick(useRope.UseRope1ClickBubble, typeof(ClickBubble)).AddListener(useRope.Play);
+        RopeChain(puzzle, useRope);
+    }
+
+    /// <summary>
+    /// The rest of location2's rock puzzle, as the ropes hand on to each other: using rope 1 drops
+    /// rope 2, using rope 2 (the eye grows on the ridge) drops rope 4, using rope 4 (its bubble)
+    /// brings up the third part's rocks at (2 to 6, -3), whose last button finishes the part:
+    /// rope 3 falls and Pip leaves the eye on the rope, which brings up the big tube button. Each
+    /// platform has its clips and sprites, each rope its bubble wired to using it; the cutscene
+    /// finishing the rock puzzle points at rope 3, the eye and the pull bubble.
+    /// </summary>
+    private static void RopeChain(PuzzleRockController puzzle, CS_UseRope1 useRope1)
+    {
+        AddSceneStates("Rope2Used", "Rope3Used");
+        GameObject root = puzzle.gameObject;
+        puzzle.Part3Holder = SceneData.Child(root, "Part3");
+        puzzle.Part3 = Rocks(puzzle.Part3Holder, new Vector3(2f, -3f, 0f), 3, true, false);
+        OnClick(puzzle.Part3[2].transform.GetChild(0).GetComponent<ClickArea>(), typeof(ClickArea)).AddListener(puzzle.Part3Finish);
+        puzzle.PartTubesHolder = SceneData.Child(root, "PartTubes");
+        puzzle.PartTubes = Rocks(puzzle.PartTubesHolder, new Vector3(-4f, -3f, 0f), 2, false, false);
+
+        var platform2 = Platform(root, "Platform2", "RopeIdle", "Plug");
+        platform2.AddAnimators = new[] { Animator(platform2.gameObject, "Fruit", 3f, 1f) };
+        var fall2 = SceneData.Child(root, "CS_RopeFall2").AddComponent<CS_RopeFall2>();
+        useRope1.RopeFall2 = fall2;
+        fall2.Platform2 = platform2;
+        fall2.UseRope2ClickBubble = Bubble(root, "UseRope2ClickBubble", new Vector3(3f, -1.5f, -1f));
+        var use2 = SceneData.Child(root, "CS_UseRope2").AddComponent<CS_UseRope2>();
+        use2.Platform2 = platform2;
+        use2.UseRope2ClickBubble = fall2.UseRope2ClickBubble;
+        use2.EyeRidge = Moa(root, "EyeRidge");
+        use2.EyeRidge.AddAnimators = new[] { Hidden(Animator(use2.EyeRidge.gameObject, "OpenEyes", 3f, 3f)), Hidden(Animator(use2.EyeRidge.gameObject, "EyesOpened", 3f, 3f)) };
+        OnClick(use2.UseRope2ClickBubble, typeof(ClickBubble)).AddListener(use2.Play);
+
+        var platform4 = Platform(root, "Platform4", "RopeIdle", "Plug", "Fruit", "RopeIdle2");
+        var fall4 = SceneData.Child(root, "CS_RopeFall4").AddComponent<CS_RopeFall4>();
+        use2.RopeFall4 = fall4;
+        fall4.Platform4 = platform4;
+        var use4 = SceneData.Child(root, "CS_UseRope4").AddComponent<CS_UseRope4>();
+        use4.Platform4 = platform4;
+        use4.UseRope4ClickBubble = Bubble(root, "UseRope4ClickBubble", new Vector3(5.4f, -1.5f, -1f));
+        use4.Totem = Moa(root, "Totem");
+        use4.Totem.Sprites = new[] { Sprite(use4.Totem.gameObject, "BugForEat", false) };
+        use4.PuzzleRock = puzzle;
+        OnClick(use4.UseRope4ClickBubble, typeof(ClickBubble)).AddListener(use4.Play);
+
+        var platform3 = Platform(root, "Platform3", "RopeIdle", "Plug", "FruitRope");
+        platform3.AddAnimators = new[] { Animator(platform3.gameObject, "Fruit", 7.5f, 1f) };
+        puzzle.RopeFall3 = SceneData.Child(root, "CS_RopeFall3").AddComponent<CS_RopeFall3>();
+        puzzle.RopeFall3.Platform3 = platform3;
+        puzzle.RopeFall3.UseRope3ClickBubble = Bubble(root, "UseRope3ClickBubble", new Vector3(7.5f, -1.5f, -1f));
+        var use3 = SceneData.Child(root, "CS_UseRope3").AddComponent<CS_UseRope3>();
+        use3.Platform3 = platform3;
+        use3.UseRope3ClickBubble = puzzle.RopeFall3.UseRope3ClickBubble;
+        use3.Shroom = Moa(root, "Shroom", "shroom");
+        OnClick(use3.UseRope3ClickBubble, typeof(ClickBubble)).AddListener(use3.Play);
+
+        puzzle.LeaveEye = SceneData.Child(root, "CS_LeaveEye").AddComponent<CS_LeaveEye>();
+        puzzle.LeaveEye.PuzzleRock = puzzle;
+        puzzle.LeaveEye.EyeOnTheRope = Moa(root, "EyeOnTheRope", "Leave", "Swirlback");
+        var finish = SceneData.Child(root, "CS_Loc2_FinishRockPuzzle").AddComponent<CS_Loc2_FinishRockPuzzle>();
+        finish.LeaveEye = puzzle.LeaveEye;
+        finish.RopeFall3 = puzzle.RopeFall3;
+        puzzle.PullEyeClickBubble = puzzle.LeaveEye.PullClickBubble = finish.PullEyeClickBubble = Bubble(root, "PullEyeClickBubble", new Vector3(-1f, -1.5f, -1f));
+    }
+
+    /// <summary>A platform a rope falls from: its fall and use clips and the sprites named.</summary>
+    private static MultiObjectAnimation Platform(GameObject parent, string name, params string[] sprites)
+    {
+        MultiObjectAnimation platform = Moa(parent, name, "RopeFall", "RopeUse");
+        var list = new List<tk2dSprite>();
+        foreach (string sprite in sprites)
+        {
+            list.Add(Sprite(platform.gameObject, sprite, sprite == "Fruit" || sprite == "FruitRope"));
+        }
+        platform.Sprites = list.ToArray();
+        return platform;
+    }
+
+    /// <summary>
+    /// Rocks two units apart from the given place, each with its animator (the rock states), its
+    /// clips and its button as first child wired to the press; chained, each is linked to the
+    /// next and waits four seconds for it; enabled, they come up by themselves.
+    /// </summary>
+    private static ButtonRockController[] Rocks(GameObject holder, Vector3 first, int count, bool chained, bool enabled)
+    {
+        var rocks = new ButtonRockController[count];
+        for (int i = 0; i < count; i++)
+        {
+            Vector3 position = first + new Vector3(i * 2f, 0f, 0f);
+            GameObject go = SceneData.Child(holder, "Rock" + (i + 1));
+            go.transform.position = position;
+            go.AddComponent<Animator>();
+            SceneFiller.AddWithRequired(go, typeof(tk2dSpriteAnimator));
+            Area<ClickArea>(go, "Button", position + new Vector3(0f, 0f, -1f), 1.5f);
+            var rock = go.AddComponent<ButtonRockController>();
+            rock.Id = i + 1;
+            rock.WaitTime = 4f;
+            rock.Enabled = enabled;
+            rocks[i] = rock;
+        }
+        for (int i = 0; i < count; i++)
+        {
+            ButtonRockController rock = rocks[i];
+            rock.Links = chained && i < count - 1 ? new[] { Link(rocks[i + 1]) } : new ButtonRockController.RockLink[0];
+            rock.PrevLinks = chained && i > 0 ? new[] { Link(rocks[i - 1]) } : new ButtonRockController.RockLink[0];
+            OnClick(rock.transform.GetChild(0).GetComponent<ClickArea>(), typeof(ClickArea)).AddListener(rock.Press);
+        }
+        return rocks;
     }
 
     private static ButtonRockController.RockLink Link(ButtonRockController rock)
@@ -578,22 +661,30 @@ public static class LocationPuzzles
     /// location5's crystal in the ice: its holder at x 4.8 (two pushes of 2.4 from its place at
     /// 0), the crystal's extra clips (the yellow glow, off; the sparkle, a loop), the horn, the
     /// lick clips (a slow and a fast one, each with the frame that pushes), and the pull bubble
-    /// by Pip's standing place left of it, wired to the pull.
+    /// by Pip's standing place left of it, wired to the pull. The fire's melting clips, water and
+    /// sprites (the base in three stages, the astral one in two).
     /// </summary>
-    private static void IceCrystal()
+    private static CS_loc5_PullCristal IceCrystal()
     {
         var pull = new GameObject("CS_loc5_PullCristal").AddComponent<CS_loc5_PullCristal>();
         pull.CristalHolder = SceneData.Child(pull.gameObject, "CristalHolder").transform;
         pull.CristalHolder.position = new Vector3(4.8f, 0f, 0f);
-        pull.Cristal = Moa(pull.gameObject, "Cristal");
+        pull.Cristal = Moa(pull.gameObject, "Cristal", "melt1", "melt2", "melt3");
         pull.Cristal.AddAnimators = new[]
         {
             Hidden(Animator(pull.Cristal.gameObject, "yellow", 60f, 1f)),
             Hidden(Animator(pull.Cristal.gameObject, "bliks", 60f, 1f, Clip("bliks", 10, tk2dSpriteAnimationClip.WrapMode.Loop))),
             Hidden(Animator(pull.Cristal.gameObject, "birdidle", 60f, 3f)),
-            Hidden(Animator(pull.Cristal.gameObject, "birdfly", 60f, 3f))
+            Hidden(Animator(pull.Cristal.gameObject, "birdfly", 60f, 3f)),
+            Hidden(Animator(pull.Cristal.gameObject, "water1", 60f, 0f)),
+            Hidden(Animator(pull.Cristal.gameObject, "water2", 60f, 0f)),
+            Hidden(Animator(pull.Cristal.gameObject, "water3", 60f, 0f))
         };
-        pull.Cristal.Sprites = new[] { Sprite(pull.Cristal.gameObject, "horn", false) };
+        pull.Cristal.Sprites = new[]
+        {
+            Sprite(pull.Cristal.gameObject, "horn", false), Sprite(pull.Cristal.gameObject, "base1", true), Sprite(pull.Cristal.gameObject, "base2", true),
+            Sprite(pull.Cristal.gameObject, "base3", false), Sprite(pull.Cristal.gameObject, "astral", true), Sprite(pull.Cristal.gameObject, "astral2", false)
+        };
         pull.Lick = Moa(pull.gameObject, "Lick");
         var licks = new List<tk2dSpriteAnimator>();
         foreach (string lick in new[] { "lickslow", "lickfast" })
@@ -606,6 +697,95 @@ public static class LocationPuzzles
         pull.PullClickBubble = Bubble(pull.gameObject, "PullClickBubble", new Vector3(59f, 1.5f, -1f));
         pull.PullClickBubble.Enabled = true;
         OnClick(pull.PullClickBubble, typeof(ClickBubble)).AddListener(pull.Play);
+        return pull;
+    }
+
+    /// <summary>
+    /// location5's drum fire game by the drum at (53.3, 0), before the crystal (its holder and
+    /// clips are the ice crystal's): the fire (its flame, the two fire clips, the first a one
+    /// second loop whose first frame beats, opening a 0.4 s tap window once the second plays; the
+    /// drum clip and glows), Pip at the drum, the release of the crystal's creature in four
+    /// stages, the three shamans, the cave light, the drum's click area wired to the game's tap,
+    /// the leave areas on both sides wired to leaving the drum, and the drum bubble (the drum is
+    /// installed in the story) wired to using it. Both cutscenes move the camera's soft borders.
+    /// The location's sound bank holds the shamans' long sounds (their hands' loops, which the
+    /// arrival gives channels of their own, and their drum tune).
+    /// </summary>
+    private static void FireGame(CS_loc5_PullCristal crystal)
+    {
+        AddSceneStates("choo3", "cave");
+        SoundBank bank = Object.FindObjectOfType<SoundBank>();
+        foreach (string sound in new[] { "l05_s8a_right_shaman_potiraet ruki", "l05_s8b_left_shaman_potiraet ruki", "5loc_sham_play" })
+        {
+            bank.LocationSounds.Add(AudioClip.Create(sound, 441000, 1, 44100, false));
+        }
+        var root = new GameObject("FireGame");
+        var game = SceneData.Child(root, "SO_loc5_FireGame").AddComponent<SO_loc5_FireGame>();
+        game.TapTime = 0.4f;
+        game.Fire = Moa(root, "Fire");
+        tk2dSpriteAnimationClip beat = Clip("fx1", 30, tk2dSpriteAnimationClip.WrapMode.Loop);
+        beat.frames[0].triggerEvent = true;
+        game.Fire.AddAnimators = new[]
+        {
+            Animator(game.Fire.gameObject, "fire", 53.3f, -4.6f),
+            Hidden(Animator(game.Fire.gameObject, "fx1", 53.3f, 0f, beat)),
+            Hidden(Animator(game.Fire.gameObject, "fx2", 53.3f, 0f, Clip("fx2", 30, tk2dSpriteAnimationClip.WrapMode.Loop))),
+            Hidden(Animator(game.Fire.gameObject, "drum", 53.3f, 0f))
+        };
+        game.Fire.Sprites = new[] { Sprite(game.Fire.gameObject, "glow", false), Sprite(game.Fire.gameObject, "glow2", false) };
+        game.StayFace = Moa(root, "StayFace", "stayface", "sfloop", "sfhead", "sfhit1", "sfhit2", "sfhide");
+        game.Cristal = crystal.Cristal;
+        game.CristalHolder = crystal.CristalHolder;
+        game.Release = Moa(root, "Release", "rel2", "rel2loop", "rel3", "rel3loop", "rel4");
+        game.Release.Sprites = new[] { Sprite(game.Release.gameObject, "rel1", true) };
+        game.Choo1 = Moa(root, "Choo1", "idle1", "up", "play", "down");
+        game.Choo2 = Moa(root, "Choo2", "idle1", "up", "play", "down");
+        game.Choo3 = Moa(root, "Choo3", "idle1", "incave2", "warm", "warmloop", "warmback");
+        game.CaveLight = SceneData.Child(root, "CaveLight").AddComponent<SO_loc5_CaveLight>();
+        game.CaveLight.Freq = new Vector2(0.1f, 0.3f);
+        game.CaveLight.Ampl = new Vector2(0.02f, 0.08f);
+        game.Choo1ClickBubble = Bubble(root, "Choo1ClickBubble", new Vector3(50f, 1.5f, -1f));
+        game.Choo2ClickBubble = Bubble(root, "Choo2ClickBubble", new Vector3(56f, 1.5f, -1f));
+        game.Choo3iceClickArea = Area<ClickArea>(root, "Choo3iceClickArea", new Vector3(62f, 0f, -1f), 1.5f);
+        game.LeaveDrumLeft = Area<ClickArea>(root, "LeaveDrumLeft", new Vector3(43f, 0f, -1f), 2f);
+        game.LeaveDrumRight = Area<ClickArea>(root, "LeaveDrumRight", new Vector3(64f, 0f, -1f), 2f);
+        game.LeaveDrumLeft.gameObject.SetActive(false);
+        game.LeaveDrumRight.gameObject.SetActive(false);
+        game.DrumCA = Area<ClickArea>(root, "DrumCA", new Vector3(53.3f, 0f, -1f), 2f);
+        OnClick(game.DrumCA, typeof(ClickArea)).AddListener(game.TapDrum);
+        game.FireSfxArea = SceneData.Child(root, "FireSfxArea").AddComponent<CircleArea>();
+        game.FireSfxArea.transform.position = new Vector3(53.3f, 0f, 0f);
+        game.FireSfxArea.Radius = 20f;
+        FollowingCamera camera = Object.FindObjectOfType<FollowingCamera>();
+        game.BorderLeft = camera.LeftBorder;
+        game.BorderRight = camera.RightBorder;
+
+        var leave = SceneData.Child(root, "CS_loc5_LeaveDrum").AddComponent<CS_loc5_LeaveDrum>();
+        game.LeaveDrum = leave;
+        var use = SceneData.Child(root, "CS_loc5_UseDrum").AddComponent<CS_loc5_UseDrum>();
+        use.UseDrumClickBubble = leave.UseDrumClickBubble = Bubble(root, "UseDrumClickBubble", new Vector3(53.3f, 1.5f, -1f));
+        use.CristalClickBubble = leave.CristalClickBubble = crystal.PullClickBubble;
+        use.Fire = leave.Fire = game.Fire;
+        use.StayFace = leave.StayFace = game.StayFace;
+        use.Choo1 = leave.Choo1 = game.Choo1;
+        use.Choo2 = leave.Choo2 = game.Choo2;
+        leave.Choo3 = game.Choo3;
+        leave.Cristall = game.Cristal;
+        leave.CristalHolder = game.CristalHolder;
+        use.BorderLeft = leave.BorderLeft = game.BorderLeft;
+        use.BorderRight = leave.BorderRight = game.BorderRight;
+        use.Choo1ClickBubble = leave.Choo1ClickBubble = game.Choo1ClickBubble;
+        use.Choo2ClickBubble = leave.Choo2ClickBubble = game.Choo2ClickBubble;
+        use.LeaveDrumLeft = leave.LeaveDrumLeft = game.LeaveDrumLeft;
+        use.LeaveDrumRight = leave.LeaveDrumRight = game.LeaveDrumRight;
+        leave.Choo3iceCA = game.Choo3iceClickArea;
+        use.FireGame = leave.FireGame = game.gameObject;
+        leave.FireSfxArea = game.FireSfxArea;
+        use.FireGameMusicArea = game.FireSfxArea;
+        use.CaveLight = game.CaveLight;
+        OnClick(use.UseDrumClickBubble, typeof(ClickBubble)).AddListener(use.Play);
+        OnClick(game.LeaveDrumLeft, typeof(ClickArea)).AddListener(leave.Play);
+        OnClick(game.LeaveDrumRight, typeof(ClickArea)).AddListener(leave.Play);
     }
 
     /// <summary>

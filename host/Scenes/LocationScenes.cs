@@ -43,10 +43,11 @@ public static class LocationScenes
         { "location3", new[] { "inside", "portal", "ruchka" } },
         { "location4", new[] { "inside", "kill", "hand", "angry", "speak_good" } },
         { "location5", new[] { "inside" } },
-        { "location6", new[] { "inside" } },
-        { "location6_2", new[] { "inside" } },
+        { "location6", new[] { "inside", "outside" } },
+        { "location6_2", new[] { "inside", "outside" } },
         { "location7", new[] { "inside" } },
-        { "location7_2", new[] { "inside" } }
+        { "location7_2", new[] { "inside" } },
+        { "location8", new[] { "pass" } }
     };
 
     public static void Build(string name)
@@ -127,6 +128,8 @@ public static class LocationScenes
         LocationHelp.Add(name);
         LocationAstral.Add(name);
         LocationKarma.Add(name);
+        LocationIntros.Add(name, enter);
+        LocationIntrosLate.Add(name, enter);
     }
 
     /// <summary>
@@ -134,7 +137,7 @@ public static class LocationScenes
     /// </summary>
     private static readonly Dictionary<string, Action<GameObject>> Cutscenes = new Dictionary<string, Action<GameObject>>
     {
-        { "location1", enter => { DragonBirth(enter); Location1Cutscenes.Build(enter); } }
+        { "location1", enter => { DragonBirth(enter); Location1Cutscenes.Build(enter); Location1Story.Build(enter); } }
     };
 
     /// <summary>
@@ -161,7 +164,7 @@ public static class LocationScenes
     /// An inactive animator object named after its one clip: frames at 30 fps, one of them
     /// (triggerFrame, unless -1) raising the clip's event.
     /// </summary>
-    private static tk2dSpriteAnimator Clip(MultiObjectAnimation owner, string name, int frames, tk2dSpriteAnimationClip.WrapMode wrap, int triggerFrame)
+    public static tk2dSpriteAnimator Clip(MultiObjectAnimation owner, string name, int frames, tk2dSpriteAnimationClip.WrapMode wrap, int triggerFrame)
     {
         GameObject go = SceneData.Child(owner.gameObject, name);
         var clip = new tk2dSpriteAnimationClip();

@@ -1,8 +1,8 @@
 // Stand-in for the Scaling library's ScaleImage: resamples an SColor image to a new size.
 // The resampling itself is done by SixLabors.ImageSharp (Triangle for linear, Lanczos3, NearestNeighbor).
 // Pixels are a flat array, row after row, each row `width` long. The row order is kept as it comes:
-// row 0 of the input stays row 0 of the output (ScaleUnityTexture passes Unity's GetPixels order,
-// bottom row first, and gets the same order back).
+// row 0 of the input stays row 0 of the output (a caller that passes Unity's GetPixels order,
+// bottom row first, gets the same order back).
 using System;
 using SixLabors.ImageSharp;
 using SixLabors.ImageSharp.PixelFormats;

@@ -14,9 +14,9 @@ public class tk2dSpriteAnimator : MonoBehaviour
 
     public Action<tk2dSpriteAnimator, tk2dSpriteAnimationClip> AnimationCompleted;
     public Action<tk2dSpriteAnimator, tk2dSpriteAnimationClip, int> AnimationEventTriggered;
-    /// <summary>Name of the asset bundle entry holding this animator's library (AtlasMovieFromBundle).</summary>
+    /// <summary>Name of the asset bundle entry holding this animator's library.</summary>
     public string flAssetName;
-    /// <summary>Default clip id to use once the bundle's library is set (AtlasMovieFromBundle).</summary>
+    /// <summary>Default clip id to use once the bundle's library is set.</summary>
     public int flClipId;
 
     private tk2dSpriteAnimation _library;

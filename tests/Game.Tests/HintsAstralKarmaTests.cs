@@ -77,9 +77,9 @@ public class HintsAstralKarmaTests
         Assert.False(creatures.FlyCreatures[0].gameObject.activeInHierarchy && creatures.FlyCreatures[0].CurrentAnimation != null
             && creatures.FlyCreatures[0].CurrentAnimation.gameObject.activeSelf);
 
-        // The UFO's rays in location4 hear it too.
+        // The UFO's rays in location4 hear it too, once its intro is over.
         Globals.Instance.LoadScene("location4");
-        TestWorld.RunUntil(() => Application.loadedLevelName == "location4" && Globals.Instance.AllLoaded, 10, "location4");
+        TestWorld.RunUntil(() => Application.loadedLevelName == "location4" && Globals.Instance.AllLoaded && Globals.Instance.GameMode == Globals.GameModes.Game, 40, "location4");
         UfoRays rays = Object.FindObjectOfType<UfoRays>();
         Simulation.RunSeconds(2f);
         AstralController.Instance.EnableAstral = true;

@@ -45,14 +45,23 @@ public class LocationEntryTests
     }
 
     [Fact]
-    public void EveryLocationBuildsAndItsFirstVisitEndsLoaded()
+    public void EveryLocationBuildsAndItsFirstVisitPlaysItsIntroWithoutAnError()
     {
         foreach (string name in LocationScenes.Entries.Keys)
         {
             TestWorld.Start();
+            if (name == "location5")
+            {
+                // The elevator comes to location5 from location4, whose first visit made the auto
+                // save that location5's arrival copies to its card.
+                Simulation.LoadScene("location4");
+                Simulation.RunSeconds(60);
+            }
             Simulation.LoadScene(name);
             TestWorld.RunUntil(() => Globals.Instance.AllLoaded, 10, name + " loaded");
             Assert.Equal(name, Globals.Instance.CurrentLocation.ToString());
+            Simulation.RunSeconds(60);
+            Assert.True(Simulation.Exceptions.Count == 0, name + ": " + string.Join("\n", Simulation.Exceptions));
         }
     }
 

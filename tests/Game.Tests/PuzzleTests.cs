@@ -111,6 +111,68 @@ public class PuzzleTests
         Assert.False(useRope.Enabled);
     }
 
+    [Fact]
+    public void EachUsedRopeDropsTheNextAndTheFourthBringsUpThePartThreeRocksWhichDropTheThird()
+    {
+        Load("location2");
+        var puzzle = Object.FindObjectOfType<PuzzleRockController>();
+        // The first part is solved: its rope falls.
+        puzzle.RopeFall1.Play();
+        UseRope(puzzle.RopeFall1.UseRope1ClickBubble);
+        var use2 = Object.FindObjectOfType<CS_UseRope2>();
+        Assert.True(use2.UseRope2ClickBubble.Enabled);
+
+        UseRope(use2.UseRope2ClickBubble);
+        Assert.True(SceneEventsManager.Instance.GetState("Rope2Used"));
+        Assert.True(InventoryController.Instance.HasItem(InventoryController.InventoryItem.ItemTypes.Eye));
+        Assert.True(use2.EyeRidge.GetAdditional("EyesOpened").gameObject.activeSelf);
+        Assert.True(use2.RopeFall4.JumpRope4ClickBubble.Enabled);
+        ButtonRockController[] rocks = puzzle.Part3;
+        Assert.Equal(ButtonRockController.States.hiden, rocks[0].State);
+
+        // Rope 4's bubble is on (nothing in the code turns it on).
+        var use4 = Object.FindObjectOfType<CS_UseRope4>();
+        use4.UseRope4ClickBubble.Enabled = true;
+        UseRope(use4.UseRope4ClickBubble);
+        Assert.True(SceneEventsManager.Instance.GetState("Rope4Used"));
+        Assert.True(use4.Totem.GetSprite("BugForEat").gameObject.activeSelf && use4.BugForEatClickBubble.Enabled);
+        TestWorld.RunUntil(() => rocks[0].State == ButtonRockController.States.active, 5, "the first rock of part 3 up");
+
+        // A rock out of turn is still down: its tap does nothing.
+        FollowingCamera.Instance.transform.position = new Vector3(4f, -2f, -500f);
+        Press(rocks[2]);
+        Assert.Equal(ButtonRockController.States.hiden, rocks[2].State);
+        for (int i = 0; i < 3; i++)
+        {
+            TestWorld.RunUntil(() => rocks[i].State == ButtonRockController.States.active, 5, "rock " + (i + 1) + " up");
+            Press(rocks[i]);
+        }
+        TestWorld.RunUntil(() => SceneEventsManager.Instance.GetState("RockPuzzlePart3"), 5, "the third part solved");
+        Assert.False(puzzle.Part3Holder.activeSelf);
+        // Pip leaves the eye on the rope and the big tube button comes up.
+        TestWorld.RunUntil(() => puzzle.PartTubes[1].State == ButtonRockController.States.active && Globals.Instance.GameMode == Globals.GameModes.Game, 20, "the big tube button up");
+        Assert.Equal(ButtonRockController.States.hiden, puzzle.PartTubes[0].State);
+
+        var use3 = Object.FindObjectOfType<CS_UseRope3>();
+        Assert.True(use3.UseRope3ClickBubble.Enabled);
+        UseRope(use3.UseRope3ClickBubble);
+        Assert.True(SceneEventsManager.Instance.GetState("Rope3Used"));
+        Assert.True(use3.EatShroomClickBubble.Enabled);
+        Assert.Equal("shroom", use3.Shroom.CurrentAnimation.name);
+    }
+
+    /// <summary>Taps a rope's bubble with the view on it and waits for the rope's cutscene to end.</summary>
+    private static void UseRope(ClickBubble bubble)
+    {
+        TestWorld.RunUntil(() => Globals.Instance.GameMode == Globals.GameModes.Game, 20, "Game mode");
+        FollowingCamera.Instance.transform.position = new Vector3(bubble.transform.position.x, 0f, -500f);
+        Simulation.RunSeconds(1);
+        Tap(bubble.transform.position);
+        TestWorld.RunUntil(() => Globals.Instance.GameMode == Globals.GameModes.Cutscene, 5, "the rope's cutscene begun");
+        TestWorld.RunUntil(() => Globals.Instance.GameMode == Globals.GameModes.Game, 20, "the rope's cutscene ended");
+        Assert.False(bubble.Enabled);
+    }
+
     private static void Press(ButtonRockController rock)
     {
         Tap(rock.Button.transform.position);
@@ -308,6 +370,54 @@ public class PuzzleTests
         TestWorld.RunUntil(() => SaveManager.Instance.HasSave, 5, "the save");
     }
 
+    [Fact]
+    public void DrumTapsOnTheBeatRaiseTheFireOffBeatOnesLowerItAndFullFireMeltsTheCrystal()
+    {
+        Load("location5");
+        TestWorld.RunUntil(() => Globals.Instance.GameMode == Globals.GameModes.Game, 20, "location5 in Game mode");
+        var use = Object.FindObjectOfType<CS_loc5_UseDrum>();
+        var game = use.FireGame.GetComponent<SO_loc5_FireGame>();
+        // The crystal is out of the ice in front of the fire, the drum installed.
+        game.CristalHolder.position = Vector3.zero;
+        game.Cristal.GetSprite("horn").gameObject.SetActive(true);
+        use.UseDrumClickBubble.Enabled = true;
+        FollowingCamera.Instance.transform.position = new Vector3(53.3f, 0f, -500f);
+        Simulation.RunSeconds(1);
+        Tap(use.UseDrumClickBubble.transform.position);
+        TestWorld.RunUntil(() => Globals.Instance.GameMode == Globals.GameModes.ActionScene && game.gameObject.activeSelf, 20, "Pip at the drum");
+        Assert.False(use.UseDrumClickBubble.Enabled || use.CristalClickBubble.Enabled);
+        TestWorld.RunUntil(() => game.Fire.GetAdditional("fx2").Playing, 10, "the shamans' beat");
+        Simulation.RunSeconds(0.5f);
+
+        Transform fire = game.Fire.GetAdditional("fire").transform;
+        Drum(game, false);
+        Assert.Equal(-4.6f, fire.localPosition.y, 2);
+        Drum(game, true);
+        Assert.Equal(-2.6f, fire.localPosition.y, 2);
+        Drum(game, false);
+        Assert.Equal(-4.6f, fire.localPosition.y, 2);
+
+        for (int i = 0; i < 5; i++)
+        {
+            Drum(game, true);
+        }
+        TestWorld.RunUntil(() => !game.gameObject.activeSelf, 5, "the game finished");
+        Assert.False(game.Cristal.GetSprite("horn").gameObject.activeSelf);
+        Assert.True(game.Cristal.GetSprite("base3").gameObject.activeSelf && game.Cristal.GetSprite("astral2").gameObject.activeSelf);
+        Assert.False(game.DrumCA.gameObject.activeSelf || game.LeaveDrumLeft.gameObject.activeSelf || game.Choo1ClickBubble.Enabled);
+        Assert.Equal(-37.28f, game.BorderLeft.position.x, 2);
+        Assert.Equal(149.6f, game.BorderRight.position.x, 2);
+    }
+
+    /// <summary>Taps the drum just after the fire's beat, or halfway between two, and lets the flame settle.</summary>
+    private static void Drum(SO_loc5_FireGame game, bool onBeat)
+    {
+        tk2dSpriteAnimator beat = game.Fire.GetAdditional("fx1");
+        TestWorld.RunUntil(() => beat.CurrentFrame == (onBeat ? 1 : 15), 2, "the beat");
+        Tap(game.DrumCA.transform.position);
+        Simulation.RunSeconds(1.2f);
+    }
+
     /// <summary>Taps the pull bubble and waits for the push to end.</summary>
     private static void PullCrystal(CS_loc5_PullCristal pull)
     {
@@ -328,8 +438,7 @@ public class PuzzleTests
         // Pip killed the shaman and then the shipastik, not the gopnik; he has passed the gate.
         WorldEvents.Instance.AddEvent(WorldEventsList.KILL_SHAMAN, "kill");
         WorldEvents.Instance.AddEvent(WorldEventsList.KILL_SHIPASTIK, "kill");
-        SceneEventsManager.Instance.Events.Add("pass");
-        SceneEventsManager.Instance.EventStates.Add(true);
+        SceneEventsManager.Instance.SetState("pass", true);
         TestWorld.RunUntil(() => Globals.Instance.AllLoaded, 10, "location8 loaded");
         var line = Object.FindObjectOfType<SO_loc8_Line>();
         Simulation.RunSeconds(1);
@@ -366,7 +475,7 @@ public class PuzzleTests
         Simulation.LoadScene("location4");
         // The palm was hurt by a bubble earlier (its saved state).
         SceneEventsManager.Instance.SetState("hurt", true);
-        TestWorld.RunUntil(() => Globals.Instance.AllLoaded && Globals.Instance.GameMode == Globals.GameModes.Game, 20, "location4 in Game mode");
+        TestWorld.RunUntil(() => Globals.Instance.AllLoaded && Globals.Instance.GameMode == Globals.GameModes.Game, 40, "location4 in Game mode");
         var palm = Object.FindObjectOfType<PalmCtrlSM>();
         TestWorld.RunUntil(() => palm.State == PalmCtrlSM.States.WaitPipHurt, 5, "the palm waiting");
         // Pip's jump onto the palm lands him there.
@@ -396,6 +505,7 @@ public class PuzzleTests
     public void TheElevatorsDisksPrepareOnlyAFoundLampsPoseAPoseWithNoPlaceFailsToLaunchAndTechLeaves()
     {
         Load("location4");
+        TestWorld.RunUntil(() => Globals.Instance.GameMode == Globals.GameModes.Game, 30, "the arrival's end");
         var elevator = Object.FindObjectOfType<ElevatorDisks>();
         var disks = elevator.DisksInterfaceHandler.GetComponent<DisksCtrl>();
         // Pip has boarded: the boarding cutscene walks him into the elevator, holds the camera on
@@ -405,6 +515,8 @@ public class PuzzleTests
         elevator.Enabled = true;
         AbilityManager.Instance.UseAstral();
         Simulation.RunSeconds(1);
+        // The elevator arrived in the party pose; the small disk turns back by two steps.
+        TurnSmallDisk(elevator, -135f);
 
         // The blitz pose has a lamp but no destination: its start button fails to launch.
         TurnDisk(elevator, 2f, -135f);

@@ -15,14 +15,20 @@ public static class TestWorld
     {
         string folder = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
         DG.Tweening.DOTween.Clear(true);
-        // A fresh process: nothing is asked of the next scene yet (Depo's requests are static).
+        // A fresh process: Depo's static fields start as they are declared.
         Depo.NextLevel = null;
-        Depo.LoadCard = false;
         Depo.LoadCardBranchId = 0;
+        Depo.LoadCard = false;
         Depo.ClearCardsOnSave = 0;
         Depo.DebugLoad = false;
-        Depo.AfterLoc2_2 = false;
+        Depo.DebugLoadId = 0;
         Depo.TimeLevelTransition = 0f;
+        Depo.AfterLoc2_2 = false;
+        Depo.CanSkipIntro = false;
+        Depo.MusicOff = false;
+        Depo.Purchased = false;
+        Depo.CurrentSettings = null;
+        Depo.StoreType = Depo.StoreTypes.MacStore;
         Program.Start(folder);
         return folder;
     }
