@@ -22,6 +22,7 @@ public class DoorController : MonoBehaviour {
 
     void OnEnable()
     {
+        StartCoroutine(DoorUpdate());
     }
 
     void OnDisable()

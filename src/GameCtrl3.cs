@@ -50,6 +50,7 @@ public class GameCtrl3 : MonoBehaviour
             return;
 
         _checkProcess = true;
+        StartCoroutine(CheckHole2());
     }
 
     private IEnumerator CheckHole2()
@@ -63,6 +64,7 @@ public class GameCtrl3 : MonoBehaviour
             return;
 
         _checkProcess = true;
+        StartCoroutine(CheckHole3());
     }
 
     private IEnumerator CheckHole3()
@@ -76,6 +78,7 @@ public class GameCtrl3 : MonoBehaviour
             return;
 
         _checkProcess = true;
+        StartCoroutine(CheckHole4());
     }
 
     private IEnumerator CheckHole4()
@@ -89,6 +92,7 @@ public class GameCtrl3 : MonoBehaviour
             return;
 
         _checkProcess = true;
+        StartCoroutine(CheckHole5());
     }
 
     private IEnumerator CheckHole5()
@@ -102,6 +106,7 @@ public class GameCtrl3 : MonoBehaviour
             return;
 
         _checkProcess = true;
+        StartCoroutine(CheckHole6());
     }
 
     private IEnumerator CheckHole6()

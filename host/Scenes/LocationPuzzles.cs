@@ -26,6 +26,7 @@ public static class LocationPuzzles
         {
             PalmCatapult();
             Elevator("tech", "fun1");
+            House();
         }
         if (name == "location5")
         {
@@ -848,6 +849,15 @@ public static class LocationPuzzles
             line.AnimList[i].ToHellPos = 14f;
             line.AnimList[i].Sfx = "l08d_" + names[i].ToLower();
         }
+    }
+
+    /// <summary>
+    /// location4's house, whose door opens while Pip stands between its borders.
+    /// </summary>
+    private static void House()
+    {
+        var door = new GameObject("Door").AddComponent<DoorController>();
+        door.House = Moa(door.gameObject, "House", "open", "close");
     }
 
     /// <summary>
