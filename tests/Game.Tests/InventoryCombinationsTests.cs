@@ -13,24 +13,16 @@ public class InventoryCombinationsTests
     }
 
     [Fact]
-    public void TwoPearlsMakePearl2xButOneDoesNot()
+    public void TwoPearlsMakePearl2xButOneDoesNotAndTheFirstCompleteRecipeWins()
     {
         var data = Load();
 
         int index = data.HasItemsForCombination(new[] { Item.Eye, Item.Pearl, Item.Pearl });
+        int first = data.HasItemsForCombination(new[] { Item.Bugeye, Item.Pearl2x, Item.Pearl, Item.Bugeye });
 
         Assert.Equal(Item.Pearl2x, data.Combinations[index].ResultItem);
         Assert.Equal(-1, data.HasItemsForCombination(new[] { Item.Eye, Item.Pearl }));
-    }
-
-    [Fact]
-    public void RecipeOrderDecidesBetweenTwoCompleteRecipes()
-    {
-        var data = Load();
-
-        int index = data.HasItemsForCombination(new[] { Item.Bugeye, Item.Pearl2x, Item.Pearl, Item.Bugeye });
-
-        Assert.Equal(Item.Pearl3x, data.Combinations[index].ResultItem);
+        Assert.Equal(Item.Pearl3x, data.Combinations[first].ResultItem);
     }
 
     [Fact]
