@@ -80,6 +80,37 @@ public class InputTests
     }
 
     [Fact]
+    public void HoverLightsTheBubbleUnderThePointerAndRightClickOpensAndClosesTheInventory()
+    {
+        EnterLocation1();
+        ClickBubble bubble = Object.FindObjectOfType<CS_FirstSpeak>().FirstSpeakClickBubble;
+        bubble.Enabled = true;
+        InventoryController inventory = InventoryController.Instance;
+        inventory.Enabled = true;
+        TestWorld.RunUntil(() => inventory.CurrentState == InventoryController.States.Hiden, 5, "the inventory enabled");
+        Simulation.RunSeconds(1);
+
+        Vector2 over = Screen(bubble.transform.position.x, bubble.transform.position.y);
+        Simulation.SetMousePosition(new Vector3(over.x, over.y, 0f));
+        Simulation.RunSeconds(0.1f);
+        Assert.True(bubble.BubbleLight.gameObject.activeSelf);
+        Assert.False(bubble.BubbleBack.gameObject.activeSelf);
+        Simulation.SetMousePosition(new Vector3(over.x + 300f, over.y, 0f));
+        Simulation.RunSeconds(0.1f);
+        Assert.False(bubble.BubbleLight.gameObject.activeSelf);
+        Assert.True(bubble.BubbleBack.gameObject.activeSelf);
+
+        Simulation.RunSeconds(1);
+        Assert.Equal(InventoryController.States.Hiden, inventory.CurrentState);
+        Simulation.QueueKey(KeyCode.Mouse1);
+        Simulation.RunSeconds(0.2f);
+        Assert.Equal(InventoryController.States.Opened, inventory.CurrentState);
+        Simulation.QueueKey(KeyCode.Mouse1);
+        Simulation.RunSeconds(0.2f);
+        Assert.Equal(InventoryController.States.Hiden, inventory.CurrentState);
+    }
+
+    [Fact]
     public void HoldingTheRightKeyWalksPipRightUntilLetGo()
     {
         PipReturns();
