@@ -47,15 +47,8 @@ public static class Location1Cutscenes
         var animators = new List<tk2dSpriteAnimator>();
         foreach (string clipName in names)
         {
-            var go = new GameObject(clipName);
-            go.transform.SetParent(holder.transform);
-            go.AddComponent<tk2dSprite>();
-            var library = go.AddComponent<tk2dSpriteAnimation>();
-            library.clips = new[] { Clip(clipName) };
-            var animator = go.AddComponent<tk2dSpriteAnimator>();
-            animator.Library = library;
-            animator.DefaultClipId = 0;
-            go.SetActive(false);
+            tk2dSpriteAnimator animator = SceneData.Animator(holder, clipName, Clip(clipName));
+            animator.gameObject.SetActive(false);
             animators.Add(animator);
         }
         return animators.ToArray();
@@ -67,14 +60,9 @@ public static class Location1Cutscenes
     /// </summary>
     private static tk2dSpriteAnimationClip Clip(string clipName)
     {
-        var clip = new tk2dSpriteAnimationClip();
-        clip.name = clipName;
-        clip.fps = Fps;
-        clip.wrapMode = clipName.StartsWith("EggIdle") ? tk2dSpriteAnimationClip.WrapMode.Loop : tk2dSpriteAnimationClip.WrapMode.Once;
-        clip.frames = new tk2dSpriteAnimationFrame[Frames];
+        tk2dSpriteAnimationClip clip = SceneData.Clip(clipName, Frames, Fps, clipName.StartsWith("EggIdle") ? tk2dSpriteAnimationClip.WrapMode.Loop : tk2dSpriteAnimationClip.WrapMode.Once);
         for (int i = 0; i < Frames; i++)
         {
-            clip.frames[i] = new tk2dSpriteAnimationFrame();
             clip.frames[i].spriteId = i;
         }
         if (clipName.Contains("Speak"))

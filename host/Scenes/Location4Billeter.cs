@@ -48,25 +48,10 @@ public static class Location4Billeter
     /// </summary>
     public static tk2dSpriteAnimator Animator(Transform parent, string name)
     {
-        var go = new GameObject(name);
-        go.transform.SetParent(parent);
-        go.AddComponent<tk2dSprite>();
-        var clip = new tk2dSpriteAnimationClip();
-        clip.name = name;
-        clip.fps = 24f;
-        clip.wrapMode = name.StartsWith("idle") || name.EndsWith("loop") ? tk2dSpriteAnimationClip.WrapMode.Loop : tk2dSpriteAnimationClip.WrapMode.Once;
-        clip.frames = new tk2dSpriteAnimationFrame[12];
-        for (int i = 0; i < clip.frames.Length; i++)
-        {
-            clip.frames[i] = new tk2dSpriteAnimationFrame();
-        }
-        var library = go.AddComponent<tk2dSpriteAnimation>();
-        library.clips = new[] { clip };
-        var animator = go.AddComponent<tk2dSpriteAnimator>();
-        animator.Library = library;
-        animator.DefaultClipId = 0;
-        go.AddComponent<AtlasMoviePreloaded>();
-        go.SetActive(false);
+        tk2dSpriteAnimationClip.WrapMode wrap = name.StartsWith("idle") || name.EndsWith("loop") ? tk2dSpriteAnimationClip.WrapMode.Loop : tk2dSpriteAnimationClip.WrapMode.Once;
+        tk2dSpriteAnimator animator = SceneData.Animator(parent.gameObject, name, SceneData.Clip(name, 12, 24f, wrap));
+        animator.gameObject.AddComponent<AtlasMoviePreloaded>();
+        animator.gameObject.SetActive(false);
         return animator;
     }
 }

@@ -107,22 +107,10 @@ public static class LocationAstral
         animation.Animators = new tk2dSpriteAnimator[clips.Length];
         for (int i = 0; i < clips.Length; i++)
         {
-            GameObject go = SceneData.Child(animation.gameObject, clips[i]);
-            var clip = new tk2dSpriteAnimationClip();
-            clip.name = clips[i];
-            clip.fps = 10f;
-            clip.wrapMode = clips[i] == "sprite" ? tk2dSpriteAnimationClip.WrapMode.Loop : tk2dSpriteAnimationClip.WrapMode.Once;
+            tk2dSpriteAnimationClip.WrapMode wrap = clips[i] == "sprite" ? tk2dSpriteAnimationClip.WrapMode.Loop : tk2dSpriteAnimationClip.WrapMode.Once;
             // The portal plays 5 s: the astral view opens 2 s into it and closes at its end.
-            clip.frames = new tk2dSpriteAnimationFrame[clips[i] == "portal" ? 50 : 10];
-            for (int f = 0; f < clip.frames.Length; f++)
-            {
-                clip.frames[f] = new tk2dSpriteAnimationFrame();
-            }
-            var library = go.AddComponent<tk2dSpriteAnimation>();
-            library.clips = new[] { clip };
-            animation.Animators[i] = (tk2dSpriteAnimator)SceneFiller.AddWithRequired(go, typeof(tk2dSpriteAnimator));
-            animation.Animators[i].Library = library;
-            go.SetActive(false);
+            animation.Animators[i] = SceneData.Animator(animation.gameObject, clips[i], SceneData.Clip(clips[i], clips[i] == "portal" ? 50 : 10, 10f, wrap));
+            animation.Animators[i].gameObject.SetActive(false);
         }
         return animation;
     }

@@ -59,7 +59,7 @@ public static class LocationHelp
         indicator.HelpButton.onClick.AddListener(() => UIManagerNew.Instance.Help());
 
         Pip pip = Object.FindObjectOfType<Pip>();
-        tk2dSpriteAnimationClip idea = Clip("Idea", tk2dSpriteAnimationClip.WrapMode.Once);
+        tk2dSpriteAnimationClip idea = SceneData.Clip("Idea", 30, 10f, tk2dSpriteAnimationClip.WrapMode.Once);
         idea.frames[10].triggerEvent = true;
         var library = pip.SpriteAnimator.GetComponent<tk2dSpriteAnimation>();
         var clips = new List<tk2dSpriteAnimationClip>(library.clips);
@@ -86,7 +86,10 @@ public static class LocationHelp
         bubble.PartS = Hidden<tk2dSprite>(go, "PartS");
         bubble.PartM = Hidden<tk2dSprite>(go, "PartM");
         bubble.PartL = Hidden<tk2dSprite>(go, "PartL");
-        bubble.Animator = Animator(bubble.PartL.gameObject, "na", tk2dSpriteAnimationClip.WrapMode.Once);
+        var library = bubble.PartL.gameObject.AddComponent<tk2dSpriteAnimation>();
+        library.clips = new[] { SceneData.Clip("na", 30, 10f, tk2dSpriteAnimationClip.WrapMode.Once) };
+        bubble.Animator = (tk2dSpriteAnimator)SceneFiller.AddWithRequired(bubble.PartL.gameObject, typeof(tk2dSpriteAnimator));
+        bubble.Animator.Library = library;
         return bubble;
     }
 
@@ -95,7 +98,7 @@ public static class LocationHelp
     {
         GameObject go = SceneData.Child(help.gameObject, "Help_" + tag);
         var arrow = go.AddComponent<HelpArrow2>();
-        arrow.Finger = Animator(SceneData.Child(go, "Finger"), "Finger", tk2dSpriteAnimationClip.WrapMode.Loop);
+        arrow.Finger = SceneData.Animator(go, "Finger", SceneData.Clip("Finger", 30, 10f, tk2dSpriteAnimationClip.WrapMode.Loop));
         arrow.Finger.gameObject.SetActive(false);
         arrow.CutsceneShow = true;
         arrow.ActiveCutsceneShow = true;
@@ -118,7 +121,7 @@ public static class LocationHelp
     {
         GameObject go = SceneData.Child(help.gameObject, "Help_" + tag);
         var animation = go.AddComponent<HelpAnimation>();
-        animation.Animator = Animator(SceneData.Child(go, "Pip_" + tag), "Pip_" + tag, tk2dSpriteAnimationClip.WrapMode.Once);
+        animation.Animator = SceneData.Animator(go, "Pip_" + tag, SceneData.Clip("Pip_" + tag, 30, 10f, tk2dSpriteAnimationClip.WrapMode.Once));
         animation.Animator.gameObject.SetActive(false);
         return animation;
     }
@@ -129,31 +132,5 @@ public static class LocationHelp
         var component = (T)SceneFiller.AddWithRequired(go, typeof(T));
         go.SetActive(false);
         return component;
-    }
-
-    /// <summary>An animator with its one clip.</summary>
-    private static tk2dSpriteAnimator Animator(GameObject go, string clipName, tk2dSpriteAnimationClip.WrapMode wrap)
-    {
-        var library = go.AddComponent<tk2dSpriteAnimation>();
-        library.clips = new[] { Clip(clipName, wrap) };
-        var animator = (tk2dSpriteAnimator)SceneFiller.AddWithRequired(go, typeof(tk2dSpriteAnimator));
-        animator.Library = library;
-        animator.DefaultClipId = 0;
-        return animator;
-    }
-
-    /// <summary>A 3-second clip of blank frames at 10 fps.</summary>
-    private static tk2dSpriteAnimationClip Clip(string clipName, tk2dSpriteAnimationClip.WrapMode wrap)
-    {
-        var clip = new tk2dSpriteAnimationClip();
-        clip.name = clipName;
-        clip.fps = 10f;
-        clip.wrapMode = wrap;
-        clip.frames = new tk2dSpriteAnimationFrame[30];
-        for (int i = 0; i < clip.frames.Length; i++)
-        {
-            clip.frames[i] = new tk2dSpriteAnimationFrame();
-        }
-        return clip;
     }
 }

@@ -110,12 +110,9 @@ public static class LocationInput
     /// </summary>
     private static tk2dSpriteAnimator PipAnimator(Transform pip)
     {
-        var go = new GameObject("SpriteAnimator");
-        go.transform.SetParent(pip);
-        var library = go.AddComponent<tk2dSpriteAnimation>();
         var clips = new System.Collections.Generic.List<tk2dSpriteAnimationClip>();
-        clips.Add(Clip("Idle", 8, tk2dSpriteAnimationClip.WrapMode.Loop));
-        tk2dSpriteAnimationClip walk = Clip("Walk", 12, tk2dSpriteAnimationClip.WrapMode.Loop);
+        clips.Add(SceneData.Clip("Idle", 8, 24f, tk2dSpriteAnimationClip.WrapMode.Loop));
+        tk2dSpriteAnimationClip walk = SceneData.Clip("Walk", 12, 24f, tk2dSpriteAnimationClip.WrapMode.Loop);
         for (int i = 0; i < walk.frames.Length; i++)
         {
             walk.frames[i].triggerEvent = true;
@@ -123,28 +120,11 @@ public static class LocationInput
             walk.frames[i].eventInt = i % 6 == 0 ? 1 : 0;
         }
         clips.Add(walk);
-        clips.Add(Clip("Turn", 6, tk2dSpriteAnimationClip.WrapMode.Once));
+        clips.Add(SceneData.Clip("Turn", 6, 24f, tk2dSpriteAnimationClip.WrapMode.Once));
         foreach (string idle in new[] { "na_Fly", "na_Jump", "na_Meditation", "na_Sleep", "na_Tongue", "na_Turnaround", "na_Zev" })
         {
-            clips.Add(Clip(idle, 24, tk2dSpriteAnimationClip.WrapMode.Once));
+            clips.Add(SceneData.Clip(idle, 24, 24f, tk2dSpriteAnimationClip.WrapMode.Once));
         }
-        library.clips = clips.ToArray();
-        var animator = (tk2dSpriteAnimator)SceneFiller.AddWithRequired(go, typeof(tk2dSpriteAnimator));
-        animator.Library = library;
-        return animator;
-    }
-
-    private static tk2dSpriteAnimationClip Clip(string name, int frames, tk2dSpriteAnimationClip.WrapMode wrapMode)
-    {
-        var clip = new tk2dSpriteAnimationClip();
-        clip.name = name;
-        clip.fps = 24f;
-        clip.wrapMode = wrapMode;
-        clip.frames = new tk2dSpriteAnimationFrame[frames];
-        for (int i = 0; i < frames; i++)
-        {
-            clip.frames[i] = new tk2dSpriteAnimationFrame();
-        }
-        return clip;
+        return SceneData.Animator(pip.gameObject, "SpriteAnimator", clips.ToArray());
     }
 }

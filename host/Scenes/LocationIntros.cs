@@ -160,22 +160,8 @@ public static class LocationIntros
     /// </summary>
     private static tk2dSpriteAnimator Animator(GameObject parent, string clipName)
     {
-        GameObject go = SceneData.Child(parent, clipName);
-        var clip = new tk2dSpriteAnimationClip();
-        clip.name = clipName;
-        clip.fps = 24f;
-        clip.wrapMode = clipName.Contains("idle") ? tk2dSpriteAnimationClip.WrapMode.Loop : tk2dSpriteAnimationClip.WrapMode.Once;
-        clip.frames = new tk2dSpriteAnimationFrame[12];
-        for (int i = 0; i < clip.frames.Length; i++)
-        {
-            clip.frames[i] = new tk2dSpriteAnimationFrame();
-        }
-        var library = go.AddComponent<tk2dSpriteAnimation>();
-        library.clips = new[] { clip };
-        var animator = (tk2dSpriteAnimator)SceneFiller.AddWithRequired(go, typeof(tk2dSpriteAnimator));
-        animator.Library = library;
-        animator.DefaultClipId = 0;
-        go.SetActive(false);
+        tk2dSpriteAnimator animator = SceneData.Animator(parent, clipName, SceneData.Clip(clipName, 12, 24f, clipName.Contains("idle") ? tk2dSpriteAnimationClip.WrapMode.Loop : tk2dSpriteAnimationClip.WrapMode.Once));
+        animator.gameObject.SetActive(false);
         return animator;
     }
 }

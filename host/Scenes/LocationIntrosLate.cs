@@ -206,24 +206,10 @@ public static class LocationIntrosLate
     /// </summary>
     private static tk2dSpriteAnimator Animator(GameObject parent, string clipName)
     {
-        GameObject go = SceneData.Child(parent, clipName);
-        go.AddComponent<tk2dSprite>();
-        var clip = new tk2dSpriteAnimationClip();
-        clip.name = clipName;
-        clip.fps = 24f;
-        clip.wrapMode = Loops.Contains(clipName) ? tk2dSpriteAnimationClip.WrapMode.Loop : tk2dSpriteAnimationClip.WrapMode.Once;
-        clip.frames = new tk2dSpriteAnimationFrame[Frames];
-        for (int i = 0; i < Frames; i++)
-        {
-            clip.frames[i] = new tk2dSpriteAnimationFrame();
-            clip.frames[i].triggerEvent = clipName == "come" && i == Frames / 2;
-        }
-        var library = go.AddComponent<tk2dSpriteAnimation>();
-        library.clips = new[] { clip };
-        var animator = go.AddComponent<tk2dSpriteAnimator>();
-        animator.Library = library;
-        animator.DefaultClipId = 0;
-        go.SetActive(false);
+        tk2dSpriteAnimationClip clip = SceneData.Clip(clipName, Frames, 24f, Loops.Contains(clipName) ? tk2dSpriteAnimationClip.WrapMode.Loop : tk2dSpriteAnimationClip.WrapMode.Once);
+        clip.frames[Frames / 2].triggerEvent = clipName == "come";
+        tk2dSpriteAnimator animator = SceneData.Animator(parent, clipName, clip);
+        animator.gameObject.SetActive(false);
         return animator;
     }
 }

@@ -109,27 +109,13 @@ public static class LocationKarma
     /// </summary>
     private static tk2dSpriteAnimator Animator(GameObject parent, string name, params string[] clipNames)
     {
-        GameObject go = SceneData.Child(parent, name);
         var clips = new tk2dSpriteAnimationClip[clipNames.Length];
         for (int i = 0; i < clips.Length; i++)
         {
-            clips[i] = new tk2dSpriteAnimationClip();
-            clips[i].name = clipNames[i];
-            clips[i].fps = 10f;
-            clips[i].wrapMode = clipNames[i].ToLower().StartsWith("idle") || clipNames[i] == "scratch"
-                ? tk2dSpriteAnimationClip.WrapMode.Loop : tk2dSpriteAnimationClip.WrapMode.Once;
-            clips[i].frames = new tk2dSpriteAnimationFrame[10];
-            for (int f = 0; f < clips[i].frames.Length; f++)
-            {
-                clips[i].frames[f] = new tk2dSpriteAnimationFrame();
-            }
+            clips[i] = SceneData.Clip(clipNames[i], 10, 10f, clipNames[i].ToLower().StartsWith("idle") || clipNames[i] == "scratch"
+                ? tk2dSpriteAnimationClip.WrapMode.Loop : tk2dSpriteAnimationClip.WrapMode.Once);
             clips[i].frames[5].triggerEvent = clipNames[i].Contains("Eat");
         }
-        var library = go.AddComponent<tk2dSpriteAnimation>();
-        library.clips = clips;
-        var animator = (tk2dSpriteAnimator)SceneFiller.AddWithRequired(go, typeof(tk2dSpriteAnimator));
-        animator.Library = library;
-        animator.DefaultClipId = 0;
-        return animator;
+        return SceneData.Animator(parent, name, clips);
     }
 }

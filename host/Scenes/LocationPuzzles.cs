@@ -83,7 +83,7 @@ public static class LocationPuzzles
             var parts = new List<tk2dSpriteAnimationClip>();
             for (int state = 1; state <= 4; state++)
             {
-                parts.Add(Clip("part" + (i + 1) + "_" + state, 25, tk2dSpriteAnimationClip.WrapMode.Once));
+                parts.Add(SceneData.Clip("part" + (i + 1) + "_" + state, 25, 30f, tk2dSpriteAnimationClip.WrapMode.Once));
             }
             puzzle.Part[i] = Animator(root, "Part" + (i + 1), x, 2f, parts.ToArray());
             puzzle.Part[i].DefaultClipId = 0;
@@ -132,7 +132,7 @@ public static class LocationPuzzles
         var steps = new tk2dSpriteAnimator[5];
         for (int i = 0; i < 5; i++)
         {
-            steps[i] = Animator(game.Gam1.gameObject, "step" + (i + 1), 2f, 0f, Clip("step" + (i + 1), 30, tk2dSpriteAnimationClip.WrapMode.Once));
+            steps[i] = Animator(game.Gam1.gameObject, "step" + (i + 1), 2f, 0f, SceneData.Clip("step" + (i + 1), 30, 30f, tk2dSpriteAnimationClip.WrapMode.Once));
             steps[i].gameObject.SetActive(i == 0);
         }
         game.Gam1.Animators = steps;
@@ -194,7 +194,7 @@ public static class LocationPuzzles
         var scenery = new GameObject("Game4");
         game.Gam4 = Moa(scenery, "Gam4", "tap1", "tap1loop", "tap2", "tap2loop", "release");
         var animators = new List<tk2dSpriteAnimator>(game.Gam4.Animators);
-        tk2dSpriteAnimator swipe = Animator(game.Gam4.gameObject, "swipe", 26f, -25f, Clip("swipe", game.MaxPullFrame + 1, tk2dSpriteAnimationClip.WrapMode.Once));
+        tk2dSpriteAnimator swipe = Animator(game.Gam4.gameObject, "swipe", 26f, -25f, SceneData.Clip("swipe", game.MaxPullFrame + 1, 30f, tk2dSpriteAnimationClip.WrapMode.Once));
         swipe.gameObject.SetActive(false);
         animators.Add(swipe);
         game.Gam4.Animators = animators.ToArray();
@@ -302,12 +302,12 @@ public static class LocationPuzzles
         tentacle.AnimatorWaitBukash = Hidden(Animator(root, "WaitBukash", -2f, 0f));
         tentacle.AnimatorWaitTentakle = Hidden(Animator(root, "WaitTentakle", -2f, 0f));
         tentacle.AnimatorPerehod = Hidden(Animator(root, "Perehod", -2f, 0f));
-        tentacle.AnimatorIdleRed = Hidden(Animator(root, "IdleRed", -2f, 0f, Clip("idle", 140, tk2dSpriteAnimationClip.WrapMode.Once)));
-        tentacle.AnimatorIdleBlack = Hidden(Animator(root, "IdleBlack", -2f, 0f, Clip("idle", 140, tk2dSpriteAnimationClip.WrapMode.Once)));
+        tentacle.AnimatorIdleRed = Hidden(Animator(root, "IdleRed", -2f, 0f, SceneData.Clip("idle", 140, 30f, tk2dSpriteAnimationClip.WrapMode.Once)));
+        tentacle.AnimatorIdleBlack = Hidden(Animator(root, "IdleBlack", -2f, 0f, SceneData.Clip("idle", 140, 30f, tk2dSpriteAnimationClip.WrapMode.Once)));
         tentacle.MovTrue = Hidden(Animator(root, "MovTrue", -2f, 0f));
         tentacle.MovFalse = Hidden(Animator(root, "MovFalse", -2f, 0f));
         GameObject tease = SceneData.Child(root, "PipTeaseHolder");
-        tentacle.PipTease = Animator(tease, "PipTease", -4.94f, 0f, Clip("tease", 24, tk2dSpriteAnimationClip.WrapMode.Once));
+        tentacle.PipTease = Animator(tease, "PipTease", -4.94f, 0f, SceneData.Clip("tease", 24, 30f, tk2dSpriteAnimationClip.WrapMode.Once));
         tease.SetActive(false);
         tentacle.Timer = Hidden(Animator(root, "Timer", -3f, 1f));
         tentacle.ClickBubbleTease = Bubble(root, "ClickBubbleTease", new Vector3(-4f, 1.5f, -1f));
@@ -674,7 +674,7 @@ public static class LocationPuzzles
         pull.Cristal.AddAnimators = new[]
         {
             Hidden(Animator(pull.Cristal.gameObject, "yellow", 60f, 1f)),
-            Hidden(Animator(pull.Cristal.gameObject, "bliks", 60f, 1f, Clip("bliks", 10, tk2dSpriteAnimationClip.WrapMode.Loop))),
+            Hidden(Animator(pull.Cristal.gameObject, "bliks", 60f, 1f, SceneData.Clip("bliks", 10, 30f, tk2dSpriteAnimationClip.WrapMode.Loop))),
             Hidden(Animator(pull.Cristal.gameObject, "birdidle", 60f, 3f)),
             Hidden(Animator(pull.Cristal.gameObject, "birdfly", 60f, 3f)),
             Hidden(Animator(pull.Cristal.gameObject, "water1", 60f, 0f)),
@@ -690,7 +690,7 @@ public static class LocationPuzzles
         var licks = new List<tk2dSpriteAnimator>();
         foreach (string lick in new[] { "lickslow", "lickfast" })
         {
-            tk2dSpriteAnimationClip clip = Clip(lick, 12, tk2dSpriteAnimationClip.WrapMode.Once);
+            tk2dSpriteAnimationClip clip = SceneData.Clip(lick, 12, 30f, tk2dSpriteAnimationClip.WrapMode.Once);
             clip.frames[6].triggerEvent = true;
             licks.Add(Hidden(Animator(pull.Lick.gameObject, lick, 58f, 0f, clip)));
         }
@@ -724,13 +724,13 @@ public static class LocationPuzzles
         var game = SceneData.Child(root, "SO_loc5_FireGame").AddComponent<SO_loc5_FireGame>();
         game.TapTime = 0.4f;
         game.Fire = Moa(root, "Fire");
-        tk2dSpriteAnimationClip beat = Clip("fx1", 30, tk2dSpriteAnimationClip.WrapMode.Loop);
+        tk2dSpriteAnimationClip beat = SceneData.Clip("fx1", 30, 30f, tk2dSpriteAnimationClip.WrapMode.Loop);
         beat.frames[0].triggerEvent = true;
         game.Fire.AddAnimators = new[]
         {
             Animator(game.Fire.gameObject, "fire", 53.3f, -4.6f),
             Hidden(Animator(game.Fire.gameObject, "fx1", 53.3f, 0f, beat)),
-            Hidden(Animator(game.Fire.gameObject, "fx2", 53.3f, 0f, Clip("fx2", 30, tk2dSpriteAnimationClip.WrapMode.Loop))),
+            Hidden(Animator(game.Fire.gameObject, "fx2", 53.3f, 0f, SceneData.Clip("fx2", 30, 30f, tk2dSpriteAnimationClip.WrapMode.Loop))),
             Hidden(Animator(game.Fire.gameObject, "drum", 53.3f, 0f))
         };
         game.Fire.Sprites = new[] { Sprite(game.Fire.gameObject, "glow", false), Sprite(game.Fire.gameObject, "glow2", false) };
@@ -838,7 +838,7 @@ public static class LocationPuzzles
             string last = toHell ? "tohell" : "fly";
             MultiObjectAnimation killed = Moa(line.gameObject, names[i], "idle", "walk");
             var animators = new List<tk2dSpriteAnimator>(killed.Animators);
-            animators.Add(Hidden(Animator(killed.gameObject, last, 0f, 0f, Clip(last, 10, tk2dSpriteAnimationClip.WrapMode.Once))));
+            animators.Add(Hidden(Animator(killed.gameObject, last, 0f, 0f, SceneData.Clip(last, 10, 30f, tk2dSpriteAnimationClip.WrapMode.Once))));
             killed.Animators = animators.ToArray();
             line.AnimAndEvents[i].Anim = killed;
             line.AnimAndEvents[i].EventName = events[i];
@@ -872,7 +872,7 @@ public static class LocationPuzzles
         var palm = new GameObject("Palm").AddComponent<PalmCtrlSM>();
         palm.Palm = Moa(palm.gameObject, "PalmAnims", "idle", "idle2", "idle2loop", "idle2to1", "hurt", "hurtidle", "onpalmidle", "tap", "release", "fly");
         var animators = new List<tk2dSpriteAnimator>(palm.Palm.Animators);
-        animators.Add(Hidden(Animator(palm.Palm.gameObject, "indahouse", 10f, 0f, Clip("indahouse", 59, tk2dSpriteAnimationClip.WrapMode.Once))));
+        animators.Add(Hidden(Animator(palm.Palm.gameObject, "indahouse", 10f, 0f, SceneData.Clip("indahouse", 59, 30f, tk2dSpriteAnimationClip.WrapMode.Once))));
         palm.Palm.Animators = animators.ToArray();
         palm.Palm.AddAnimators = new[] { Hidden(Animator(palm.Palm.gameObject, "onpalm", 10f, 0f)) };
         palm.BendPivot = SceneData.Child(palm.gameObject, "BendPivot").transform;
@@ -974,19 +974,5 @@ public static class LocationPuzzles
             animator.Library = library;
         }
         return animator;
-    }
-
-    private static tk2dSpriteAnimationClip Clip(string name, int frames, tk2dSpriteAnimationClip.WrapMode wrap)
-    {
-        var clip = new tk2dSpriteAnimationClip();
-        clip.name = name;
-        clip.fps = 30f;
-        clip.wrapMode = wrap;
-        clip.frames = new tk2dSpriteAnimationFrame[frames];
-        for (int i = 0; i < frames; i++)
-        {
-            clip.frames[i] = new tk2dSpriteAnimationFrame();
-        }
-        return clip;
     }
 }

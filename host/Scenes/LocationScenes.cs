@@ -166,21 +166,13 @@ public static class LocationScenes
     /// </summary>
     public static tk2dSpriteAnimator Clip(MultiObjectAnimation owner, string name, int frames, tk2dSpriteAnimationClip.WrapMode wrap, int triggerFrame)
     {
-        GameObject go = SceneData.Child(owner.gameObject, name);
-        var clip = new tk2dSpriteAnimationClip();
-        clip.name = name;
-        clip.wrapMode = wrap;
-        clip.frames = new tk2dSpriteAnimationFrame[frames];
-        for (int i = 0; i < frames; i++)
+        tk2dSpriteAnimationClip clip = SceneData.Clip(name, frames, 30f, wrap);
+        if (triggerFrame >= 0)
         {
-            clip.frames[i] = new tk2dSpriteAnimationFrame();
-            clip.frames[i].triggerEvent = i == triggerFrame;
+            clip.frames[triggerFrame].triggerEvent = true;
         }
-        var library = go.AddComponent<tk2dSpriteAnimation>();
-        library.clips = new[] { clip };
-        var animator = (tk2dSpriteAnimator)SceneFiller.AddWithRequired(go, typeof(tk2dSpriteAnimator));
-        animator.Library = library;
-        go.SetActive(false);
+        tk2dSpriteAnimator animator = SceneData.Animator(owner.gameObject, name, clip);
+        animator.gameObject.SetActive(false);
         return animator;
     }
 

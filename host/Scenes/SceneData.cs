@@ -14,4 +14,35 @@ public static class SceneData
         go.transform.SetParent(parent.transform);
         return go;
     }
+
+    /// <summary>
+    /// A tk2d clip of blank frames.
+    /// </summary>
+    public static tk2dSpriteAnimationClip Clip(string name, int frames, float fps, tk2dSpriteAnimationClip.WrapMode wrap)
+    {
+        var clip = new tk2dSpriteAnimationClip();
+        clip.name = name;
+        clip.fps = fps;
+        clip.wrapMode = wrap;
+        clip.frames = new tk2dSpriteAnimationFrame[frames];
+        for (int i = 0; i < frames; i++)
+        {
+            clip.frames[i] = new tk2dSpriteAnimationFrame();
+        }
+        return clip;
+    }
+
+    /// <summary>
+    /// A child object with a tk2d sprite and an animator whose library holds the clips (the first
+    /// is its default).
+    /// </summary>
+    public static tk2dSpriteAnimator Animator(GameObject parent, string name, params tk2dSpriteAnimationClip[] clips)
+    {
+        GameObject go = Child(parent, name);
+        var library = go.AddComponent<tk2dSpriteAnimation>();
+        library.clips = clips;
+        var animator = (tk2dSpriteAnimator)SceneFiller.AddWithRequired(go, typeof(tk2dSpriteAnimator));
+        animator.Library = library;
+        return animator;
+    }
 }
