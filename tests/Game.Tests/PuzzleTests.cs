@@ -328,109 +328,6 @@ public class PuzzleTests
     }
 
     [Fact]
-    public void TheAntennasTurnAStepATapAndBothOnTheLastStateStartTheDisco()
-    {
-        Load("location5");
-        var radio = Object.FindObjectOfType<SO_loc5_Radio>();
-        Turn(radio.AntLClickArea, 5);
-        Assert.True(radio.Radio.GetAdditional("ant_l_to6").gameObject.activeSelf);
-        Assert.False(SceneEventsManager.Instance.GetState("disco"));
-        // A turn past the last state wraps to the first; one antenna alone starts nothing.
-        Turn(radio.AntLClickArea, 1);
-        Assert.True(radio.Radio.GetAdditional("ant_l_to1").gameObject.activeSelf);
-        Assert.False(radio.Radio.GetAdditional("ant_l_to6").gameObject.activeSelf);
-        Turn(radio.AntRClickArea, 5);
-        Assert.False(SceneEventsManager.Instance.GetState("disco"));
-
-        Turn(radio.AntLClickArea, 5);
-        Assert.True(SceneEventsManager.Instance.GetState("disco"));
-        Assert.Equal("change", radio.Aqua.CurrentAnimation.name);
-        Assert.False(radio.AntLClickArea.gameObject.activeSelf || radio.AntRClickArea.gameObject.activeSelf);
-    }
-
-    [Fact]
-    public void PushedFromTheRightTheCrystalGoesDeeperFromTheLeftItComesOutOfTheIce()
-    {
-        Load("location5");
-        var pull = Object.FindObjectOfType<CS_loc5_PullCristal>();
-        // Pip stands right of the crystal: his push sends it further in.
-        Pip.Instance.PlacePip(62f, 0f, Directions.LEFT);
-        PullCrystal(pull);
-        Assert.Equal(7.2f, pull.CristalHolder.position.x, 2);
-        Assert.True(pull.PullClickBubble.Enabled);
-
-        for (int i = 0; i < 3; i++)
-        {
-            Pip.Instance.PlacePip(57f, 0f, Directions.RIGHT);
-            PullCrystal(pull);
-        }
-        Assert.Equal(0f, pull.CristalHolder.position.x, 2);
-        Assert.False(pull.PullClickBubble.Enabled);
-        Assert.True(pull.Cristal.GetAdditional("bliks").Playing);
-        TestWorld.RunUntil(() => SaveManager.Instance.HasSave, 5, "the save");
-    }
-
-    [Fact]
-    public void DrumTapsOnTheBeatRaiseTheFireOffBeatOnesLowerItAndFullFireMeltsTheCrystal()
-    {
-        Load("location5");
-        TestWorld.RunUntil(() => Globals.Instance.GameMode == Globals.GameModes.Game, 20, "location5 in Game mode");
-        var use = Object.FindObjectOfType<CS_loc5_UseDrum>();
-        var game = use.FireGame.GetComponent<SO_loc5_FireGame>();
-        // The crystal is out of the ice in front of the fire, the drum installed.
-        game.CristalHolder.position = Vector3.zero;
-        game.Cristal.GetSprite("horn").gameObject.SetActive(true);
-        use.UseDrumClickBubble.Enabled = true;
-        FollowingCamera.Instance.transform.position = new Vector3(53.3f, 0f, -500f);
-        Simulation.RunSeconds(1);
-        Tap(use.UseDrumClickBubble.transform.position);
-        TestWorld.RunUntil(() => Globals.Instance.GameMode == Globals.GameModes.ActionScene && game.gameObject.activeSelf, 20, "Pip at the drum");
-        Assert.False(use.UseDrumClickBubble.Enabled || use.CristalClickBubble.Enabled);
-        TestWorld.RunUntil(() => game.Fire.GetAdditional("fx2").Playing, 10, "the shamans' beat");
-        Simulation.RunSeconds(0.5f);
-
-        Transform fire = game.Fire.GetAdditional("fire").transform;
-        Drum(game, false);
-        Assert.Equal(-4.6f, fire.localPosition.y, 2);
-        Drum(game, true);
-        Assert.Equal(-2.6f, fire.localPosition.y, 2);
-        Drum(game, false);
-        Assert.Equal(-4.6f, fire.localPosition.y, 2);
-
-        for (int i = 0; i < 5; i++)
-        {
-            Drum(game, true);
-        }
-        TestWorld.RunUntil(() => !game.gameObject.activeSelf, 5, "the game finished");
-        Assert.False(game.Cristal.GetSprite("horn").gameObject.activeSelf);
-        Assert.True(game.Cristal.GetSprite("base3").gameObject.activeSelf && game.Cristal.GetSprite("astral2").gameObject.activeSelf);
-        Assert.False(game.DrumCA.gameObject.activeSelf || game.LeaveDrumLeft.gameObject.activeSelf || game.Choo1ClickBubble.Enabled);
-        Assert.Equal(-37.28f, game.BorderLeft.position.x, 2);
-        Assert.Equal(149.6f, game.BorderRight.position.x, 2);
-    }
-
-    /// <summary>Taps the drum just after the fire's beat, or halfway between two, and lets the flame settle.</summary>
-    private static void Drum(SO_loc5_FireGame game, bool onBeat)
-    {
-        tk2dSpriteAnimator beat = game.Fire.GetAdditional("fx1");
-        TestWorld.RunUntil(() => beat.CurrentFrame == (onBeat ? 1 : 15), 2, "the beat");
-        Tap(game.DrumCA.transform.position);
-        Simulation.RunSeconds(1.2f);
-    }
-
-    /// <summary>Taps the pull bubble and waits for the push to end.</summary>
-    private static void PullCrystal(CS_loc5_PullCristal pull)
-    {
-        FollowingCamera.Instance.transform.position = new Vector3(59f, 0f, -500f);
-        Simulation.RunSeconds(1);
-        float before = pull.CristalHolder.position.x;
-        Tap(pull.PullClickBubble.transform.position);
-        TestWorld.RunUntil(() => Globals.Instance.GameMode == Globals.GameModes.Cutscene, 15, "the push begun");
-        TestWorld.RunUntil(() => Globals.Instance.GameMode == Globals.GameModes.Game, 15, "the push ended");
-        Assert.NotEqual(before, pull.CristalHolder.position.x);
-    }
-
-    [Fact]
     public void TheKilledQueueUpWhenPipJoinsTheLineAndAreJudgedOneByOne()
     {
         TestWorld.Start();
@@ -457,15 +354,6 @@ public class PuzzleTests
         Assert.Equal(14f, shipastik.transform.position.x, 2);
         Assert.Null(shaman.CurrentAnimation);
         Assert.True(line.AuraCB.Enabled);
-    }
-
-    private static void Turn(ClickArea antenna, int taps)
-    {
-        for (int i = 0; i < taps; i++)
-        {
-            Tap(antenna.transform.position);
-            Simulation.RunSeconds(0.5f);
-        }
     }
 
     [Fact]

@@ -1,0 +1,265 @@
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.Events;
+
+/// <summary>
+/// location5 played by taps, as its scene file holds it. The elevator stands with its cab between
+/// x 0 and 16 (the arrival's camera at x 9), Pip in it where the arrival leaves him, the scene
+/// state "inside" set and the camera held to the cab; the cab's exit (Pip walks out right and the
+/// scene turns to its outside state) and entry (the enter area by the door). The snowy floor from
+/// x -37 to 148, the radio's two antennas at x 25 and 27, the shaman Choo3 on the hill at x -23
+/// with his roar bubble (the roar brings the avalanche and leaves the drum to take), the drum
+/// installed by the fire, and the crystal's pull with its camera place. Call it after the
+/// location's puzzles and intro are built.
+/// </summary>
+public static class Location5Play
+{
+    /// <summary>Where the arrival leaves Pip: in the cab, facing right.</summary>
+    public static readonly Vector3 PipPlace = new Vector3(9f, 0f, 0f);
+
+    public static void Build(GameObject enter)
+    {
+        SceneEventsManager events = Object.FindObjectOfType<SceneEventsManager>();
+        events.EventStates[events.Events.IndexOf("inside")] = true;
+        foreach (string state in new[] { "outside", "lamp1" })
+        {
+            events.Events.Add(state);
+            events.EventStates.Add(false);
+        }
+
+        Pip pip = Object.FindObjectOfType<Pip>();
+        pip.transform.position = PipPlace;
+        pip.Direction = Directions.RIGHT;
+        AddClip(pip.SpriteAnimator, "Roar", 24);
+        var floor = new GameObject("Floor");
+        floor.tag = "Floor";
+        floor.transform.position = new Vector3(55.5f, -1.5f, 0f);
+        floor.AddComponent<BoxCollider2D>().size = new Vector2(190f, 2.5f);
+        floor.AddComponent<FloorArea>().Clamp = new Vector2(-36f, 148f);
+        new GameObject("WasdController").AddComponent<WasdController>().FloorTapZones = new[] { floor };
+
+        FollowingCamera camera = Object.FindObjectOfType<FollowingCamera>();
+        camera.transform.position = new Vector3(9f, 0.45f, -500f);
+        camera.ComebackSpeed = 1f;
+        camera.LeftBorder.position = new Vector3(0f, 0f, 0f);
+        camera.RightBorder.position = new Vector3(16f, 0f, 0f);
+        camera.ToughLeftBorder.position = new Vector3(-39.28f, 0f, 0f);
+        camera.ToughRightBorder.position = new Vector3(151.6f, 0f, 0f);
+        camera.LevelBorders = new Vector4(-39.28f, -8f, 151.6f, 8f);
+
+        Elevator(enter, camera);
+        Radio();
+        CS_loc5_InstallDrum install = Drum();
+        Choo3(install);
+        CS_loc5_PullCristal pull = Object.FindObjectOfType<CS_loc5_PullCristal>();
+        pull.CameraPosition = new Vector2(60f, 0.45f);
+        CrystalAndFire(enter.GetComponent<Enter_Location5>().Arrive, pull, install.Fire);
+    }
+
+    /// <summary>
+    /// The arrival starts the bird on the crystal that Pip pulls (its idle a loop of 140 frames,
+    /// which the first pull cuts at frame 136 for its flight) and the fire's flame, branches and
+    /// table of the fire game.
+    /// </summary>
+    private static void CrystalAndFire(CS_loc5_ElevatorArrive arrive, CS_loc5_PullCristal pull, MultiObjectAnimation fire)
+    {
+        arrive.Cristal = pull.Cristal;
+        tk2dSpriteAnimator bird = System.Array.Find(pull.Cristal.AddAnimators, a => a.name == "birdidle");
+        var library = bird.gameObject.AddComponent<tk2dSpriteAnimation>();
+        library.clips = new[] { SceneData.Clip("birdidle", 140, 30f, tk2dSpriteAnimationClip.WrapMode.Loop) };
+        bird.Library = library;
+        arrive.Fire = fire;
+        var additional = new List<tk2dSpriteAnimator>(fire.AddAnimators);
+        additional.Add(Hidden(SceneData.Animator(fire.gameObject, "branches", SceneData.Clip("branches", 12, 24f, tk2dSpriteAnimationClip.WrapMode.Loop))));
+        additional.Add(Hidden(SceneData.Animator(fire.gameObject, "table", SceneData.Clip("table", 12, 24f, tk2dSpriteAnimationClip.WrapMode.Loop))));
+        fire.AddAnimators = additional.ToArray();
+    }
+
+    /// <summary>
+    /// The elevator moved to the cab (its disks and start buttons on screen from inside, the
+    /// departures' camera on it), the astral cabin's animator and the snow sprites, and the exit and
+    /// entry cutscenes: the exit area by the door walks Pip out and plays the exit, the enter area
+    /// plays the entry (which walks him in). The disks' colliders are the ones turned on inside.
+    /// </summary>
+    private static void Elevator(GameObject enter, FollowingCamera camera)
+    {
+        ElevatorDisks elevator = Object.FindObjectOfType<ElevatorDisks>();
+        elevator.transform.position = new Vector3(9f, -1f, 0f);
+        foreach (CutsceneBase cutscene in elevator.gameObject.GetComponentsInChildren<CutsceneBase>(true))
+        {
+            cutscene.CameraPosition = new Vector2(9f, 0.45f);
+        }
+        System.Array.Find(elevator.Elevator.Objects, o => o.name == "ElevatorAstral").AddComponent<Animator>();
+        var sprites = new List<tk2dSprite>(elevator.Elevator.Sprites);
+        sprites.Add(Sprite(elevator.Elevator.gameObject, "snow1"));
+        sprites.Add(Sprite(elevator.Elevator.gameObject, "snow2"));
+        elevator.Elevator.Sprites = sprites.ToArray();
+        var snow = SceneData.Child(elevator.gameObject, "ElevatorSnow").AddComponent<SO_loc5_ElevatorSnow>();
+        snow.Elevator = elevator.Elevator;
+
+        var exit = SceneData.Child(enter, "CS_loc5_EleExit").AddComponent<CS_loc5_EleExit>();
+        var entry = SceneData.Child(enter, "CS_loc5_EleEnter").AddComponent<CS_loc5_EleEnter>();
+        exit.PlayPosition = 17.5f;
+        exit.PlayDirection = Directions.RIGHT;
+        entry.PlayPosition = PipPlace.x;
+        entry.PlayDirection = Directions.RIGHT;
+        GameObject block = SceneData.Child(elevator.gameObject, "EleBlock");
+        block.SetActive(false);
+        ClickArea enterArea = Area(elevator.gameObject, "EnterElevatorClickArea", new Vector3(13.5f, -0.5f, -1f), 1f);
+        enterArea.gameObject.SetActive(false);
+        ClickArea exitArea = Area(elevator.gameObject, "ExitElevatorClickArea", new Vector3(14.6f, -0.5f, -1f), 1f);
+        OnClick(exitArea, typeof(ClickArea)).AddListener(exit.MoveToPlay);
+        OnClick(enterArea, typeof(ClickArea)).AddListener(entry.Play);
+        exit.Elevator = entry.Elevator = elevator.Elevator;
+        exit.EnterElevatorClickArea = entry.EnterElevatorClickArea = enterArea;
+        exit.EleBlock = entry.EleBlock = block;
+        exit.ColliderSmall = entry.ColliderSmall = elevator.MobileCollider;
+        exit.ColliderBig = entry.ColliderBig = elevator.BigDisk;
+        exit.DisksController = entry.DisksController = elevator;
+        exit.BorderLeft = entry.BorderLeft = camera.LeftBorder;
+        exit.BorderRight = entry.BorderRight = camera.RightBorder;
+        exit.EleSnow = entry.EleSnow = snow;
+        exit.TechLamp1ClickBubble = entry.TechLamp1ClickBubble = Bubble(elevator.gameObject, "TechLamp1ClickBubble", new Vector3(6f, 1.5f, -1f));
+        exit.TechLamp2ClickBubble = entry.TechLamp2ClickBubble = Bubble(elevator.gameObject, "TechLamp2ClickBubble", new Vector3(6f, 1.5f, -1.1f));
+        exit.PlugSpaceLamp = entry.PlugSpaceLamp = Bubble(elevator.gameObject, "PlugSpaceLamp", new Vector3(12f, 1.5f, -1f));
+        CS_loc5_ArriveSecond second = enter.GetComponent<Enter_Location5>().ArriveSecond;
+        if (second == null)
+        {
+            second = SceneData.Child(enter, "ArriveSecond").AddComponent<CS_loc5_ArriveSecond>();
+            enter.GetComponent<Enter_Location5>().ArriveSecond = second;
+        }
+        second.PlugSpaceLamp = exit.PlugSpaceLamp;
+    }
+
+    /// <summary>The antennas' click areas and bubbles moved to the radio, at x 25 and 27.</summary>
+    private static void Radio()
+    {
+        SO_loc5_Radio radio = Object.FindObjectOfType<SO_loc5_Radio>();
+        radio.transform.position = new Vector3(26f, 0f, 0f);
+        radio.AntLClickArea.transform.position = new Vector3(25f, 1f, -1f);
+        radio.AntRClickArea.transform.position = new Vector3(27f, 1f, -1f);
+        radio.AntLeftClickBubble.transform.position = new Vector3(25f, 2.5f, -1f);
+        radio.AntRightClickBubble.transform.position = new Vector3(27f, 2.5f, -1f);
+    }
+
+    /// <summary>
+    /// The drum's install by the fire: its bubble at x 51 (Pip walks there), the fire's install
+    /// clip (Pip is hidden from its start to its last frame's event), and the fire game's drum bubble it turns on.
+    /// </summary>
+    private static CS_loc5_InstallDrum Drum()
+    {
+        CS_loc5_UseDrum use = Object.FindObjectOfType<CS_loc5_UseDrum>();
+        var install = SceneData.Child(use.transform.parent.gameObject, "CS_loc5_InstallDrum").AddComponent<CS_loc5_InstallDrum>();
+        install.PlayPosition = 51f;
+        install.PlayDirection = Directions.RIGHT;
+        install.Fire = use.Fire;
+        var additional = new List<tk2dSpriteAnimator>(install.Fire.AddAnimators);
+        tk2dSpriteAnimationClip clip = SceneData.Clip("install", 24, 24f, tk2dSpriteAnimationClip.WrapMode.Once);
+        clip.frames[23].triggerEvent = true;
+        additional.Add(Hidden(SceneData.Animator(install.Fire.gameObject, "install", clip)));
+        install.Fire.AddAnimators = additional.ToArray();
+        install.UseDrumClickBubble = use.UseDrumClickBubble;
+        install.InstallDrumClickBubble = Bubble(install.gameObject, "InstallDrumClickBubble", new Vector3(51f, 1.5f, -1f));
+        OnClick(install.InstallDrumClickBubble, typeof(ClickBubble)).AddListener(install.MoveToPlay);
+        return install;
+    }
+
+    /// <summary>
+    /// Choo3 on the hill at x -23 with the drum in his branches: the roar bubble (on from the
+    /// start; Pip walks to x -19 and roars left), the avalanche and the take-drum clips (the
+    /// latter's two trigger frames swap the branches), the drum, the snow and branch sprites, and
+    /// the take-drum bubble that the roar turns on (Pip walks to x -21 for it).
+    /// </summary>
+    private static void Choo3(CS_loc5_InstallDrum install)
+    {
+        var root = new GameObject("Choo3Hill");
+        var choo = SceneData.Child(root, "Choo3").AddComponent<MultiObjectAnimation>();
+        tk2dSpriteAnimationClip take = SceneData.Clip("getdrum", 24, 24f, tk2dSpriteAnimationClip.WrapMode.Once);
+        take.frames[8].triggerEvent = true;
+        take.frames[16].triggerEvent = true;
+        choo.Animators = new[]
+        {
+            Hidden(SceneData.Animator(choo.gameObject, "lavina", SceneData.Clip("lavina", 24, 24f, tk2dSpriteAnimationClip.WrapMode.Once))),
+            Hidden(SceneData.Animator(choo.gameObject, "getdrum", take))
+        };
+        choo.AddAnimators = new[] { Hidden(SceneData.Animator(choo.gameObject, "drum", SceneData.Clip("drum", 12, 24f, tk2dSpriteAnimationClip.WrapMode.Loop))) };
+        choo.Sprites = new[]
+        {
+            Sprite(choo.gameObject, "snow", true), Sprite(choo.gameObject, "branch1", true), Sprite(choo.gameObject, "branch2"),
+            Sprite(choo.gameObject, "branch3"), Sprite(choo.gameObject, "branch4")
+        };
+        choo.Objects = new GameObject[0];
+        choo.transform.position = new Vector3(-23f, 2f, 0f);
+
+        var roar = SceneData.Child(root, "CS_loc5_RoarChoo3").AddComponent<CS_loc5_RoarChoo3>();
+        roar.PlayPosition = -19f;
+        roar.PlayDirection = Directions.LEFT;
+        roar.Choo3 = choo;
+        roar.Choo3RoarClickBubble = Bubble(root, "Choo3RoarClickBubble", new Vector3(-21f, 3f, -1f));
+        roar.Choo3RoarClickBubble.Enabled = true;
+        roar.Choo3HelpClickBubble = Bubble(root, "Choo3HelpClickBubble", new Vector3(-24f, 3f, -1f));
+        var get = SceneData.Child(root, "CS_loc5_GetDrum").AddComponent<CS_loc5_GetDrum>();
+        get.PlayPosition = -21f;
+        get.PlayDirection = Directions.LEFT;
+        get.Choo3 = choo;
+        get.GetDrumClickBubble = roar.GetDrumClickBubble = Bubble(root, "GetDrumClickBubble", new Vector3(-23f, 4f, -1f));
+        get.InstallDrumClickBubble = install.InstallDrumClickBubble;
+        OnClick(roar.Choo3RoarClickBubble, typeof(ClickBubble)).AddListener(roar.MoveToPlay);
+        OnClick(get.GetDrumClickBubble, typeof(ClickBubble)).AddListener(get.MoveToPlay);
+    }
+
+    /// <summary>Adds a once-played clip of blank frames to an animator's library, if it lacks it.</summary>
+    public static void AddClip(tk2dSpriteAnimator animator, string name, int frames)
+    {
+        if (animator.GetClipByName(name) != null)
+        {
+            return;
+        }
+        var library = animator.GetComponent<tk2dSpriteAnimation>();
+        var clips = new List<tk2dSpriteAnimationClip>(library.clips);
+        clips.Add(SceneData.Clip(name, frames, 24f, tk2dSpriteAnimationClip.WrapMode.Once));
+        library.clips = clips.ToArray();
+    }
+
+    /// <summary>A click bubble at that place, tapped from anywhere (its collider is its own).</summary>
+    public static ClickBubble Bubble(GameObject parent, string name, Vector3 position)
+    {
+        ClickBubble bubble = Box(parent, name, position, 1.5f).AddComponent<ClickBubble>();
+        bubble.AnyDistance = true;
+        return bubble;
+    }
+
+    public static ClickArea Area(GameObject parent, string name, Vector3 position, float size)
+    {
+        return Box(parent, name, position, size).AddComponent<ClickArea>();
+    }
+
+    private static GameObject Box(GameObject parent, string name, Vector3 position, float size)
+    {
+        GameObject go = SceneData.Child(parent, name);
+        go.transform.position = position;
+        go.AddComponent<BoxCollider2D>().size = new Vector2(size, size);
+        return go;
+    }
+
+    public static tk2dSprite Sprite(GameObject parent, string name, bool active = false)
+    {
+        GameObject go = SceneData.Child(parent, name);
+        var sprite = go.AddComponent<tk2dSprite>();
+        go.SetActive(active);
+        return sprite;
+    }
+
+    public static tk2dSpriteAnimator Hidden(tk2dSpriteAnimator animator)
+    {
+        animator.gameObject.SetActive(false);
+        return animator;
+    }
+
+    /// <summary>The UnityEvent a click area or bubble raises when tapped (its serialized _onClick).</summary>
+    public static UnityEvent OnClick(Component clickable, System.Type type)
+    {
+        return (UnityEvent)type.GetField("_onClick", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(clickable);
+    }
+}
