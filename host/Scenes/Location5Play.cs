@@ -55,6 +55,77 @@ public static class Location5Play
         CS_loc5_PullCristal pull = Object.FindObjectOfType<CS_loc5_PullCristal>();
         pull.CameraPosition = new Vector2(60f, 0.45f);
         CrystalAndFire(enter.GetComponent<Enter_Location5>().Arrive, pull, install.Fire);
+        NosorogRun(enter.GetComponent<Enter_Location5>().Arrive, floor, camera);
+    }
+
+    /// <summary>
+    /// The rhino's run that the melted crystal starts: the run's clips (preloaded atlas movies, as
+    /// the rhino's are), the rhino's crack (three
+    /// trigger frames: the cave shows, the branch, Pip under the snow by the cave's door) and its
+    /// final loop, Pip's dig out of the snow, the door and branch sprites, and the cave's outside that the crack shows; the fire's Choo3
+    /// gets his walk into the cave and his ice bubble, which the run unloads. Pip lies under the snow
+    /// at x 98.8 with the floor off until a tap on him (SO_loc5_Fun) digs him out; the snowball
+    /// rolls now and then. The cave's bubble it turns on stays unwired (the cave is not built).
+    /// </summary>
+    private static void NosorogRun(CS_loc5_ElevatorArrive arrive, GameObject floor, FollowingCamera camera)
+    {
+        SO_loc5_FireGame game = Object.FindObjectOfType<SO_loc5_FireGame>();
+        var root = new GameObject("NosorogRun");
+        var run = SceneData.Child(root, "CS_loc5_NosorogRun").AddComponent<CS_loc5_NosorogRun>();
+        game.Run = run;
+        run.Run = Moa(root, "Run", new[] { "start", "loop" }, new string[0], 24);
+        run.Run.transform.position = new Vector3(40f, 0.43f, 0f);
+        run.Nosorog = Moa(root, "Nosorog", new[] { "crack", "final" }, new[] { "pipsnow" }, 24);
+        foreach (tk2dSpriteAnimator animator in new[] { run.Run.Animators[0], run.Run.Animators[1], run.Nosorog.Animators[0], run.Nosorog.Animators[1], run.Nosorog.AddAnimators[0] })
+        {
+            animator.gameObject.AddComponent<AtlasMoviePreloaded>();
+            if (animator.GetComponent<MeshRenderer>() == null)
+            {
+                animator.gameObject.AddComponent<MeshRenderer>();
+            }
+        }
+        System.Array.ForEach(new[] { 6, 12, 18 }, i => run.Nosorog.Animators[0].GetComponent<tk2dSpriteAnimation>().clips[0].frames[i].triggerEvent = true);
+        run.Nosorog.Sprites = new[] { Sprite(run.Nosorog.gameObject, "branchsnow", true), Sprite(run.Nosorog.gameObject, "branch"), Sprite(run.Nosorog.gameObject, "door1"), Sprite(run.Nosorog.gameObject, "door2") };
+        run.Release = game.Release;
+        run.StayFace = game.StayFace;
+        run.Choo1 = game.Choo1;
+        run.Choo2 = game.Choo2;
+        run.Choo3 = game.Choo3;
+        var choo3 = new List<tk2dSpriteAnimator>(game.Choo3.Animators);
+        choo3.Add(Hidden(SceneData.Animator(game.Choo3.gameObject, "incave1", SceneData.Clip("incave1", 24, 24f, tk2dSpriteAnimationClip.WrapMode.Once))));
+        game.Choo3.Animators = choo3.ToArray();
+        var ice = new List<tk2dSpriteAnimator>(game.Choo3.AddAnimators ?? new tk2dSpriteAnimator[0]);
+        ice.Add(Hidden(SceneData.Animator(game.Choo3.gameObject, "ice", SceneData.Clip("ice", 24, 24f, tk2dSpriteAnimationClip.WrapMode.Once))));
+        game.Choo3.AddAnimators = ice.ToArray();
+        run.Fire = game.Fire;
+        run.CaveSprites = new[] { Sprite(root, "CaveOutside") };
+        run.CameraBorderLeft = camera.LeftBorder;
+        run.Ground = floor;
+        run.KnokClickBubble = Bubble(root, "KnokClickBubble", new Vector3(109f, 1.5f, -1f));
+        run.CaveEnterClickBubble = Bubble(root, "CaveEnterClickBubble", new Vector3(111f, 1.5f, -1f));
+        run.PipUnderSnowClickArea = Area(root, "PipUnderSnowClickArea", new Vector3(98.8f, -1f, -2f), 2f);
+        run.PipUnderSnowClickArea.gameObject.SetActive(false);
+
+        var fun = root.AddComponent<SO_loc5_Fun>();
+        fun.Fun = arrive.Fun;
+        fun.Nosorog = run.Nosorog;
+        fun.SnowballDelay = new Vector2(8f, 15f);
+        fun.SnakeDelay = new Vector2(8f, 15f);
+        fun.PipUnderSnowClickArea = run.PipUnderSnowClickArea;
+        fun.Ground = floor;
+        fun.CameraBorderLeft = camera.LeftBorder;
+        OnClick(run.PipUnderSnowClickArea, typeof(ClickArea)).AddListener(fun.TapPipUnderSnow);
+    }
+
+    /// <summary>A multi-animation of hidden animators, each with one clip of blank frames played once.</summary>
+    private static MultiObjectAnimation Moa(GameObject parent, string name, string[] main, string[] additional, int frames)
+    {
+        var moa = SceneData.Child(parent, name).AddComponent<MultiObjectAnimation>();
+        moa.Animators = System.Array.ConvertAll(main, clip => Hidden(SceneData.Animator(moa.gameObject, clip, SceneData.Clip(clip, frames, 24f, tk2dSpriteAnimationClip.WrapMode.Once))));
+        moa.AddAnimators = System.Array.ConvertAll(additional, clip => Hidden(SceneData.Animator(moa.gameObject, clip, SceneData.Clip(clip, frames, 24f, tk2dSpriteAnimationClip.WrapMode.Once))));
+        moa.Sprites = new tk2dSprite[0];
+        moa.Objects = new GameObject[0];
+        return moa;
     }
 
     /// <summary>
