@@ -134,6 +134,10 @@ public static class LocationScenes
         {
             Location5Play.Build(enter);
         }
+        if (name == "location6" || name == "location6_2")
+        {
+            Location6Play.Build(name, enter);
+        }
     }
 
     /// <summary>

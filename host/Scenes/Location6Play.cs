@@ -1,0 +1,188 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// location6 and location6_2 (the same place, the second in the rain) played by taps, as their
+/// scene files hold them. The elevator's cab between x 40.5 and 58.5 (the arrival's camera at
+/// (49.5, -1.5); the start buttons at (51, -3), in the view the camera keeps inside), Pip in it
+/// where the arrival leaves him, the floor from x -65 to 64 (taps up to
+/// y 0 walk him), the camera's outside borders (its top at y 4), the cab's exit (Pip walks out right) and entry (CS_loc6_EleEnter and
+/// CS_loc6_EleExit serve both scenes; the enter area is turned on at the start when Pip stands
+/// left of x 40). location6: the hermit at x -59 whose talk gives the forest lamp, the lamp's plug
+/// in the cab (the tree lamp lit), the forest pose's own prepare and cancel cutscenes, whose start
+/// button ca_arctic ends the public demo (CS_loc6_Pax, back to scene 0 on a key), and the second
+/// arrival. Call it after the location's puzzles and intro are built.
+/// </summary>
+public static class Location6Play
+{
+    /// <summary>Where the arrival leaves Pip: in the cab, facing right.</summary>
+    public static readonly Vector3 PipPlace = new Vector3(49.5f, -3.9f, 0f);
+
+    public static void Build(string name, GameObject enter)
+    {
+        Pip pip = Object.FindObjectOfType<Pip>();
+        pip.transform.position = PipPlace;
+        pip.Direction = Directions.RIGHT;
+        Location5Play.AddClip(pip.SpriteAnimator, "Speak2", 24);
+        var floor = new GameObject("Floor");
+        floor.tag = "Floor";
+        floor.transform.position = new Vector3(-0.5f, -3f, 0f);
+        floor.AddComponent<BoxCollider2D>().size = new Vector2(134f, 6f);
+        floor.AddComponent<FloorArea>().Clamp = new Vector2(-65f, 64f);
+        new GameObject("WasdController").AddComponent<WasdController>().FloorTapZones = new[] { floor };
+
+        FollowingCamera camera = Object.FindObjectOfType<FollowingCamera>();
+        camera.transform.position = new Vector3(49.5f, -1.5f, -500f);
+        camera.ComebackSpeed = 1f;
+        camera.TopBorder.position = new Vector3(0f, 4f, 0f);
+        camera.LeftBorder.position = new Vector3(40.5f, 0f, 0f);
+        camera.RightBorder.position = new Vector3(58.5f, 0f, 0f);
+        camera.ToughLeftBorder.position = new Vector3(-68.7f, 0f, 0f);
+        camera.ToughRightBorder.position = new Vector3(67.1f, 0f, 0f);
+        camera.LevelBorders = new Vector4(-68.7f, -10f, 67.1f, 10f);
+
+        ElevatorDisks elevator = Object.FindObjectOfType<ElevatorDisks>();
+        elevator.transform.position = new Vector3(49.5f, -2.5f, 0f);
+        elevator.Button.transform.position += new Vector3(-1.5f, 1f, 0f);
+        foreach (CutsceneBase cutscene in elevator.gameObject.GetComponentsInChildren<CutsceneBase>(true))
+        {
+            cutscene.CameraPosition = new Vector2(49.5f, -1.5f);
+        }
+        System.Array.Find(elevator.Elevator.Objects, o => o.name == "ElevatorAstral").AddComponent<Animator>();
+        DisksCtrl disks = elevator.DisksInterfaceHandler.GetComponent<DisksCtrl>();
+        disks.LampsAstral = SceneData.Child(disks.gameObject, "LampsAstral").AddComponent<MultiObjectAnimation>();
+        disks.LampsAstral.Sprites = new[] { Location5Play.Sprite(disks.LampsAstral.gameObject, "tech"), Location5Play.Sprite(disks.LampsAstral.gameObject, "tree") };
+        disks.LampsAstral.Objects = new GameObject[0];
+
+        GameObject block = SceneData.Child(elevator.gameObject, "EleBlock");
+        block.SetActive(false);
+        ClickBubble plugForest = Location5Play.Bubble(elevator.gameObject, "PlugForestClickBubble", new Vector3(46f, -1f, -1f));
+        ClickBubble plugSpace = Location5Play.Bubble(elevator.gameObject, "PlugSpaceLamp", new Vector3(53f, -1f, -1f));
+        Cab(enter, elevator, camera, block, plugForest, plugSpace);
+        if (name == "location6")
+        {
+            CS_loc6_Arrive arrive = enter.GetComponent<Enter_Location6>().Arrive;
+            arrive.EleBlock = block;
+            arrive.ColliderSmall = elevator.MobileCollider;
+            arrive.ColliderBig = elevator.BigDisk;
+            var second = SceneData.Child(enter, "ArriveSecond").AddComponent<CS_loc6_ArriveSecond>();
+            enter.GetComponent<Enter_Location6>().ArriveSecond = second;
+            second.Elevator = elevator.Elevator;
+            second.Eye1 = elevator.Eye1;
+            second.Misc = arrive.Misc;
+            second.DisksController = elevator;
+            second.EleBlock = block;
+            second.ColliderSmall = elevator.MobileCollider;
+            second.ColliderBig = elevator.BigDisk;
+            second.PlugSpaceLamp = plugSpace;
+            arrive.Outs = Hermit(disks, elevator, plugForest);
+            DemoEnd(elevator);
+        }
+        else
+        {
+            CS_loc6_2_Arrive arrive = enter.GetComponent<Enter_Location6_2>().Arrive;
+            arrive.EleBlock = block;
+            arrive.ColliderSmall = elevator.MobileCollider;
+            arrive.ColliderBig = elevator.BigDisk;
+            arrive.PlugSpaceLamp = plugSpace;
+        }
+    }
+
+    /// <summary>
+    /// The cab's exit and entry: the exit area by the door walks Pip out to x 60 and plays the
+    /// exit; the enter area (off while Pip is inside) plays the entry, which walks him in. The
+    /// disks' colliders are the ones turned on inside.
+    /// </summary>
+    private static void Cab(GameObject enter, ElevatorDisks elevator, FollowingCamera camera, GameObject block, ClickBubble plugForest, ClickBubble plugSpace)
+    {
+        var exit = SceneData.Child(enter, "CS_loc6_EleExit").AddComponent<CS_loc6_EleExit>();
+        var entry = SceneData.Child(enter, "CS_loc6_EleEnter").AddComponent<CS_loc6_EleEnter>();
+        exit.PlayPosition = 60f;
+        exit.PlayDirection = Directions.RIGHT;
+        entry.PlayPosition = PipPlace.x;
+        entry.PlayDirection = Directions.RIGHT;
+        ClickArea enterArea = Location5Play.Area(elevator.gameObject, "EnterElevatorClickArea", new Vector3(53.5f, -3.5f, -1f), 1f);
+        enterArea.gameObject.SetActive(false);
+        ClickArea exitArea = Location5Play.Area(elevator.gameObject, "ExitElevatorClickArea", new Vector3(54.5f, -3.5f, -1f), 1f);
+        Location5Play.OnClick(exitArea, typeof(ClickArea)).AddListener(exit.MoveToPlay);
+        Location5Play.OnClick(enterArea, typeof(ClickArea)).AddListener(entry.Play);
+        exit.Elevator = entry.Elevator = elevator.Elevator;
+        exit.EnterElevatorClickArea = entry.EnterElevatorClickArea = enterArea;
+        exit.EleBlock = entry.EleBlock = block;
+        exit.ColliderSmall = entry.ColliderSmall = elevator.MobileCollider;
+        exit.ColliderBig = entry.ColliderBig = elevator.BigDisk;
+        exit.DisksController = entry.DisksController = elevator;
+        exit.BorderLeft = entry.BorderLeft = camera.LeftBorder;
+        exit.BorderRight = entry.BorderRight = camera.RightBorder;
+        exit.PlugForestClickBubble = entry.PlugForestClickBubble = plugForest;
+        exit.PlugSpaceLamp = entry.PlugSpaceLamp = plugSpace;
+        new GameObject("PipGroundCtrl").AddComponent<SO_loc6_PipGroundCtrl>().ElevatorEnterCA = enterArea.gameObject;
+    }
+
+    /// <summary>
+    /// The hermit at (-59.25, 3): his talk's clips (speak, the lamp's give-out, his idle loop; Pip's
+    /// and his bubbles, the bubble's pivot), the talk bubble (Pip walks to x -56), and the forest
+    /// lamp's plug in the cab, wired to CS_loc6_PlugToForest (the lamp put in by the toforest clip,
+    /// whose start hides Pip).
+    /// </summary>
+    private static MultiObjectAnimation Hermit(DisksCtrl disks, ElevatorDisks elevator, ClickBubble plugForest)
+    {
+        var root = new GameObject("Hermit");
+        var outs = SceneData.Child(root, "Outs").AddComponent<MultiObjectAnimation>();
+        outs.transform.position = new Vector3(-59.25f, 3f, 0f);
+        outs.Animators = new[] { Clip(outs, "speak", false), Clip(outs, "getlamp", false), Clip(outs, "idle", true) };
+        outs.AddAnimators = new[] { Clip(outs, "bubpip", false), Clip(outs, "bub1", false) };
+        outs.Sprites = new tk2dSprite[0];
+        outs.Objects = new[] { SceneData.Child(outs.gameObject, "bubpivot") };
+        var speak = SceneData.Child(root, "CS_loc6_OutSpeak").AddComponent<CS_loc6_OutSpeak>();
+        speak.PlayPosition = -56f;
+        speak.PlayDirection = Directions.LEFT;
+        speak.Outs = outs;
+        speak.Speak1ClickBubble = Location5Play.Bubble(root, "Speak1ClickBubble", new Vector3(-58f, 2.5f, -1f));
+        speak.Speak1ClickBubble.Enabled = true;
+        Location5Play.OnClick(speak.Speak1ClickBubble, typeof(ClickBubble)).AddListener(speak.MoveToPlay);
+
+        var plug = SceneData.Child(root, "CS_loc6_PlugToForest").AddComponent<CS_loc6_PlugToForest>();
+        plug.LampsPhiz = disks.Lamps;
+        plug.LampsAstral = disks.LampsAstral;
+        plug.Elevator = elevator.Elevator;
+        var additional = new List<tk2dSpriteAnimator>(elevator.Elevator.AddAnimators);
+        additional.Add(Clip(elevator.Elevator, "toforest", false));
+        elevator.Elevator.AddAnimators = additional.ToArray();
+        plug.PlugForestClickBubble = plugForest;
+        Location5Play.OnClick(plugForest, typeof(ClickBubble)).AddListener(plug.Play);
+        return outs;
+    }
+
+    /// <summary>
+    /// The forest pose's prepare and cancel cutscenes of location6 (in place of the elevator's
+    /// common tree ones) and their start button ca_arctic, wired to the end of the public demo:
+    /// its fade and its "october" clip.
+    /// </summary>
+    private static void DemoEnd(ElevatorDisks elevator)
+    {
+        var on = SceneData.Child(elevator.gameObject, "ForestOn").AddComponent<CS_loc6_ForestOn>();
+        var off = SceneData.Child(elevator.gameObject, "ForestOff").AddComponent<CS_loc6_ForestOff>();
+        on.Elevator = off.Elevator = elevator.Elevator;
+        on.Eye1 = off.Eye1 = elevator.Eye1;
+        on.Button = off.Button = elevator.Button;
+        on.ElevatorSprites = off.ElevatorSprites = new tk2dSprite[0];
+        elevator.TreeOn = on.gameObject;
+        elevator.TreeOff = off.gameObject;
+        ClickArea arctic = Location5Play.Area(elevator.Button.gameObject, "ca_arctic", new Vector3(51f, -3f, -3f), 1f);
+        arctic.gameObject.SetActive(false);
+        elevator.Button.Objects.Add(arctic.gameObject);
+        var pax = SceneData.Child(elevator.gameObject, "CS_loc6_Pax").AddComponent<CS_loc6_Pax>();
+        pax.Misc = SceneData.Child(pax.gameObject, "Misc").AddComponent<MultiObjectAnimation>();
+        pax.Misc.AddAnimators = new[] { Clip(pax.Misc, "october", false) };
+        pax.Misc.Sprites = new[] { Location5Play.Sprite(pax.Misc.gameObject, "fade") };
+        pax.Misc.Objects = new GameObject[0];
+        Location5Play.OnClick(arctic, typeof(ClickArea)).AddListener(pax.Play);
+    }
+
+    /// <summary>A hidden animator named after its one clip of 24 blank frames.</summary>
+    private static tk2dSpriteAnimator Clip(MultiObjectAnimation owner, string name, bool loop)
+    {
+        return Location5Play.Hidden(SceneData.Animator(owner.gameObject, name, SceneData.Clip(name, 24, 24f, loop ? tk2dSpriteAnimationClip.WrapMode.Loop : tk2dSpriteAnimationClip.WrapMode.Once)));
+    }
+}
