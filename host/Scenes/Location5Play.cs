@@ -56,6 +56,33 @@ public static class Location5Play
         pull.CameraPosition = new Vector2(60f, 0.45f);
         CrystalAndFire(enter.GetComponent<Enter_Location5>().Arrive, pull, install.Fire);
         NosorogRun(enter.GetComponent<Enter_Location5>().Arrive, floor, camera);
+        SO_loc5_FireGame game = Object.FindObjectOfType<SO_loc5_FireGame>();
+        foreach (MultiObjectAnimation saved in new[] { game.Fire, game.StayFace, game.Release, game.Choo1, game.Choo2, game.Choo3, game.Cristal })
+        {
+            BlankClips(saved);
+        }
+    }
+
+    /// <summary>
+    /// Gives each animator of a multi-animation that the saves keep, and that has no clip, the one
+    /// blank frame it plays as a clip of its own (the saves read its wrap mode).
+    /// </summary>
+    private static void BlankClips(MultiObjectAnimation moa)
+    {
+        var animators = new List<tk2dSpriteAnimator>(moa.Animators);
+        if (moa.AddAnimators != null)
+        {
+            animators.AddRange(moa.AddAnimators);
+        }
+        foreach (tk2dSpriteAnimator animator in animators)
+        {
+            if (animator.GetComponent<tk2dSpriteAnimation>() == null)
+            {
+                var library = animator.gameObject.AddComponent<tk2dSpriteAnimation>();
+                library.clips = new[] { SceneData.Clip(animator.name, 1, 30f, tk2dSpriteAnimationClip.WrapMode.Once) };
+                animator.Library = library;
+            }
+        }
     }
 
     /// <summary>
@@ -129,13 +156,12 @@ public static class Location5Play
     }
 
     /// <summary>
-    /// The arrival starts the bird on the crystal that Pip pulls (its idle a loop of 140 frames,
-    /// which the first pull cuts at frame 136 for its flight) and the fire's flame, branches and
-    /// table of the fire game.
+    /// The bird that the arrival starts on the crystal: its idle a loop of 140 frames, which the
+    /// first pull cuts at frame 136 for its flight. The arrival starts the fire's flame, branches
+    /// and table of the fire game.
     /// </summary>
     private static void CrystalAndFire(CS_loc5_ElevatorArrive arrive, CS_loc5_PullCristal pull, MultiObjectAnimation fire)
     {
-        arrive.Cristal = pull.Cristal;
         tk2dSpriteAnimator bird = System.Array.Find(pull.Cristal.AddAnimators, a => a.name == "birdidle");
         var library = bird.gameObject.AddComponent<tk2dSpriteAnimation>();
         library.clips = new[] { SceneData.Clip("birdidle", 140, 30f, tk2dSpriteAnimationClip.WrapMode.Loop) };
@@ -245,7 +271,7 @@ public static class Location5Play
     private static void Choo3(CS_loc5_InstallDrum install)
     {
         var root = new GameObject("Choo3Hill");
-        var choo = SceneData.Child(root, "Choo3").AddComponent<MultiObjectAnimation>();
+        var choo = SceneData.Child(root, "Choo3OnHill").AddComponent<MultiObjectAnimation>();
         tk2dSpriteAnimationClip take = SceneData.Clip("getdrum", 24, 24f, tk2dSpriteAnimationClip.WrapMode.Once);
         take.frames[8].triggerEvent = true;
         take.frames[16].triggerEvent = true;

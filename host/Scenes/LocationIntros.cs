@@ -109,7 +109,7 @@ public static class LocationIntros
         var objects = new List<GameObject>(elevator.Elevator.Objects);
         objects.Add(SceneData.Child(elevator.Elevator.gameObject, "ElevatorAstral"));
         elevator.Elevator.Objects = objects.ToArray();
-        arrive.Cristal = Moa(arrive.gameObject, "Cristal", new string[0], new[] { "birdidle" });
+        arrive.Cristal = Object.FindObjectOfType<CS_loc5_PullCristal>().Cristal;
         arrive.Fun = Moa(arrive.gameObject, "Fun", new string[0], new[] { "ball" });
         SO_loc5_FireGame game = Object.FindObjectOfType<SO_loc5_FireGame>();
         if (game != null)

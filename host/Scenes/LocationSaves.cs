@@ -12,7 +12,8 @@ public static class LocationSaves
 {
     private static readonly Dictionary<string, string[]> MultiAnimations = new Dictionary<string, string[]>
     {
-        { "location1", new[] { "Dragon", "PipEgg" } }
+        { "location1", new[] { "Dragon", "PipEgg" } },
+        { "location5", new[] { "Cristal", "Fire", "Release", "StayFace", "Choo1", "Choo2", "Choo3", "Choo3OnHill", "Nosorog", "Run" } }
     };
 
     public static void Observe(string name)
