@@ -11,7 +11,9 @@ using UnityEngine;
 /// left of x 40). location6: the hermit at x -59 whose talk gives the forest lamp, the lamp's plug
 /// in the cab (the tree lamp lit), the forest pose's own prepare and cancel cutscenes, whose start
 /// button ca_arctic ends the public demo (CS_loc6_Pax, back to scene 0 on a key), and the second
-/// arrival. Call it after the location's puzzles and intro are built.
+/// arrival. The elevator's lamps are those the story has found on the way here (fun1, tech, snow;
+/// location6_2, reached after location7, the tree lamp too). Call it after the location's puzzles
+/// and intro are built.
 /// </summary>
 public static class Location6Play
 {
@@ -51,8 +53,15 @@ public static class Location6Play
         System.Array.Find(elevator.Elevator.Objects, o => o.name == "ElevatorAstral").AddComponent<Animator>();
         DisksCtrl disks = elevator.DisksInterfaceHandler.GetComponent<DisksCtrl>();
         disks.LampsAstral = SceneData.Child(disks.gameObject, "LampsAstral").AddComponent<MultiObjectAnimation>();
-        disks.LampsAstral.Sprites = new[] { Location5Play.Sprite(disks.LampsAstral.gameObject, "tech"), Location5Play.Sprite(disks.LampsAstral.gameObject, "tree") };
+        disks.LampsAstral.Sprites = System.Array.ConvertAll(new[] { "fun1", "tech", "snow", "tree" }, lamp => Location5Play.Sprite(disks.LampsAstral.gameObject, lamp));
         disks.LampsAstral.Objects = new GameObject[0];
+        disks.Lamps.AddAnimators = disks.LampsAstral.AddAnimators = new tk2dSpriteAnimator[0];
+        disks.Lamps.Objects = new GameObject[0];
+        foreach (string lamp in name == "location6" ? new[] { "fun1", "tech", "snow" } : new[] { "fun1", "tech", "snow", "tree" })
+        {
+            System.Array.Find(disks.Lamps.Sprites, l => l.name == lamp).gameObject.SetActive(true);
+            System.Array.Find(disks.LampsAstral.Sprites, l => l.name == lamp).gameObject.SetActive(true);
+        }
 
         GameObject block = SceneData.Child(elevator.gameObject, "EleBlock");
         block.SetActive(false);
@@ -178,6 +187,46 @@ public static class Location6Play
         pax.Misc.Sprites = new[] { Location5Play.Sprite(pax.Misc.gameObject, "fade") };
         pax.Misc.Objects = new GameObject[0];
         Location5Play.OnClick(arctic, typeof(ClickArea)).AddListener(pax.Play);
+    }
+
+    /// <summary>
+    /// The elevator's levels graph (every elevator's): once the energon is stolen (world event 10)
+    /// the tech pose leads to location6_2 and the tree pose to location7_2, through their own
+    /// prepare cutscenes, start buttons (ca_tech2, ca_tree2, where ca_tech and ca_tree stand) and
+    /// departures. LocationPuzzles calls it for each elevator it builds.
+    /// </summary>
+    public static void LevelsGraph(ElevatorDisks elevator)
+    {
+        var graph = SceneData.Child(elevator.gameObject, "LevelsGraph").AddComponent<SO_Com_ElevatorLevelsGraph>();
+        graph.ElevatorCtrl = elevator;
+        graph.Disks = elevator.DisksInterfaceHandler.GetComponent<DisksCtrl>();
+        graph.TechOn1 = elevator.TechOn;
+        graph.TreeOn1 = elevator.TreeOn;
+        graph.TechOn2 = SecondWay(elevator, elevator.TechOn, "tech2", "location6_2");
+        graph.TreeOn2 = SecondWay(elevator, elevator.TreeOn, "tree2", "location7_2");
+    }
+
+    private static GameObject SecondWay(ElevatorDisks elevator, GameObject first, string name, string location)
+    {
+        var prepare = SceneData.Child(elevator.gameObject, name + "On").AddComponent<CS_com_ElevatorPrepare>();
+        CS_com_ElevatorPrepare firstPrepare = first.GetComponent<CS_com_ElevatorPrepare>();
+        prepare.Elevator = firstPrepare.Elevator;
+        prepare.Eye1 = firstPrepare.Eye1;
+        prepare.Button = firstPrepare.Button;
+        prepare.CameraPosition = firstPrepare.CameraPosition;
+        prepare.ActivateButton = "ca_" + name;
+        GameObject firstButton = prepare.Button.Objects.Find(o => o.name == firstPrepare.ActivateButton);
+        ClickArea button = Location5Play.Area(prepare.Button.gameObject, "ca_" + name, firstButton.transform.position, 1f);
+        button.gameObject.SetActive(false);
+        prepare.Button.Objects.Add(button.gameObject);
+        var departure = SceneData.Child(elevator.gameObject, "Out_" + name).AddComponent<CS_com_EleavtorOut>();
+        departure.Elevator = prepare.Elevator;
+        departure.Eye1 = prepare.Eye1;
+        departure.Button = prepare.Button;
+        departure.NextLocation = location;
+        departure.CameraPosition = prepare.CameraPosition;
+        Location5Play.OnClick(button, typeof(ClickArea)).AddListener(departure.Play);
+        return prepare.gameObject;
     }
 
     /// <summary>A hidden animator named after its one clip of 24 blank frames.</summary>

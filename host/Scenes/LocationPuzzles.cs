@@ -425,6 +425,7 @@ public static class LocationPuzzles
             }
             button.gameObject.SetActive(false);
         }
+        Location6Play.LevelsGraph(elevator);
     }
 
     private static tk2dSpriteAnimator Hidden(tk2dSpriteAnimator animator)

@@ -13,6 +13,8 @@ public static class LocationSaves
     private static readonly Dictionary<string, string[]> MultiAnimations = new Dictionary<string, string[]>
     {
         { "location1", new[] { "Dragon", "PipEgg" } },
+        { "location6", new[] { "Lamps", "LampsAstral", "Outs" } },
+        { "location6_2", new[] { "Lamps", "LampsAstral" } },
         { "location5", new[] { "Cristal", "Fire", "Release", "StayFace", "Choo1", "Choo2", "Choo3", "Choo3OnHill", "Nosorog", "Run" } }
     };
 
