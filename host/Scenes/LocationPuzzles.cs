@@ -790,63 +790,68 @@ public static class LocationPuzzles
     }
 
     /// <summary>
-    /// location8's judging queue: three places (x 10, 7, 4) with their tap zones, the verdict
-    /// (13) and result (16) points, the aura's and the portal's clips, and three of the killed
-    /// (the shaman, the gopnik, the shipastik), each with its kill event, its idle and walk clips
-    /// and its last clip: the shaman and the shipastik go to the portal (to x 14), the gopnik up
-    /// the ray. The tap zone after the queue and the aura's bubble.
+    /// location8's judging queue on the floor (y -31.34), hidden until the guard lets Pip through
+    /// (Location8Play): ten places (x 62 down to 35) with their floor zones, hidden until the
+    /// queue waits for Pip, the verdict (65.5) and result (72) points, the aura's and the portal's
+    /// clips, and the nine whom Pip can kill, each with its kill event, its idle and walk clips and
+    /// its last clip: the shaman, the shipastik, the chukcha and the guard go to the portal (to
+    /// x 69), the others up the ray. The floor zone after the queue, up to the aura, and the
+    /// aura's bubble.
     /// </summary>
     private static void JudgingQueue()
     {
         var line = new GameObject("Line").AddComponent<SO_loc8_Line>();
+        line.transform.position = new Vector3(0f, Location8Play.FloorY, 0f);
         var aura = new List<tk2dSpriteAnimator>();
         foreach (string part in new[] { "idle", "turn", "turn_{0}_loop", "hell_{0}_in", "hell_{0}_loop", "hell_{0}_out", "turn_{0}_back", "haven_{0}_in", "haven_{0}_loop", "haven_{0}_out" })
         {
             foreach (string half in new[] { "up", "down" })
             {
                 string name = part == "idle" ? "idle" + half : part == "turn" ? "turn_" + half : string.Format(part, half);
-                aura.Add(Hidden(Animator(line.gameObject, name, 13f, 2f)));
+                aura.Add(Hidden(Animator(line.gameObject, name, 72f, -28f)));
             }
         }
         line.Aura = Moa(line.gameObject, "Aura");
+        line.Aura.transform.localPosition = new Vector3(72f, 3f, 0f);
         line.Aura.AddAnimators = aura.ToArray();
         line.Aura.Sprites = new[] { Sprite(line.Aura.gameObject, "ray", false) };
         line.Portal = Moa(line.gameObject, "Portal", "portalshow", "out", "loop", "portalhide");
-        line.LinePivots = new Transform[3];
-        line.LineTapZones = new GameObject[3];
-        for (int i = 0; i < 3; i++)
+        line.Portal.transform.localPosition = new Vector3(69f, 0f, 0f);
+        line.LinePivots = new Transform[10];
+        line.LineTapZones = new GameObject[10];
+        for (int i = 0; i < 10; i++)
         {
             line.LinePivots[i] = SceneData.Child(line.gameObject, "LinePivot" + (i + 1)).transform;
-            line.LinePivots[i].position = new Vector3(10f - i * 3f, 0f, 0f);
-            line.LineTapZones[i] = SceneData.Child(line.gameObject, "LineTapZone" + (i + 1));
+            line.LinePivots[i].position = new Vector3(62f - i * 3f, Location8Play.FloorY, 0f);
+            line.LineTapZones[i] = Location8Play.Floor(line.gameObject, "LineTapZone" + (i + 1), 60.5f - i * 3f, 63.5f - i * 3f);
+            line.LineTapZones[i].SetActive(false);
         }
         line.VerdictPoint = SceneData.Child(line.gameObject, "VerdictPoint").transform;
-        line.VerdictPoint.position = new Vector3(13f, 0f, 0f);
+        line.VerdictPoint.position = new Vector3(65.5f, Location8Play.FloorY, 0f);
         line.ResultPoint = SceneData.Child(line.gameObject, "ResultPoint").transform;
-        line.ResultPoint.position = new Vector3(16f, 0f, 0f);
-        line.EndLineTapZone = SceneData.Child(line.gameObject, "EndLineTapZone");
+        line.ResultPoint.position = new Vector3(72f, Location8Play.FloorY, 0f);
+        line.EndLineTapZone = Location8Play.Floor(line.gameObject, "EndLineTapZone", 60.5f, 66f);
         line.EndLineTapZone.SetActive(false);
-        line.AuraCB = SceneData.Child(line.gameObject, "AuraCB").AddComponent<ClickBubble>();
+        line.AuraCB = Location8Play.Bubble(line.gameObject, "AuraCB", 71f);
 
-        string[] names = { "Shaman", "Gop", "Shipastik" };
-        int[] events = { WorldEventsList.KILL_SHAMAN, WorldEventsList.KILL_GOP1, WorldEventsList.KILL_SHIPASTIK };
-        line.AnimAndEvents = new SO_loc8_Line.PairMultiAnimationName[3];
-        line.AnimList = new SO_loc8_Line.PairAnimList[3];
-        for (int i = 0; i < 3; i++)
+        string[] names = { "Shaman", "Gop", "Shipastik", "Chukcha", "Gomer", "MrCap", "King", "Outsider", "Guard" };
+        line.AnimAndEvents = new SO_loc8_Line.PairMultiAnimationName[names.Length];
+        line.AnimList = new SO_loc8_Line.PairAnimList[names.Length];
+        for (int i = 0; i < names.Length; i++)
         {
-            bool toHell = i != 1;
+            bool toHell = i == 0 || i == 2 || i == 3 || i == 8;
             string last = toHell ? "tohell" : "fly";
             MultiObjectAnimation killed = Moa(line.gameObject, names[i], "idle", "walk");
             var animators = new List<tk2dSpriteAnimator>(killed.Animators);
             animators.Add(Hidden(Animator(killed.gameObject, last, 0f, 0f, SceneData.Clip(last, 10, 30f, tk2dSpriteAnimationClip.WrapMode.Once))));
             killed.Animators = animators.ToArray();
             line.AnimAndEvents[i].Anim = killed;
-            line.AnimAndEvents[i].EventName = events[i];
+            line.AnimAndEvents[i].EventName = WorldEventsList.KILL_SHAMAN + i;
             line.AnimList[i].Anim = killed;
             line.AnimList[i].AnimName = new[] { last };
             line.AnimList[i].ToHell = toHell;
             line.AnimList[i].Speed = 2f;
-            line.AnimList[i].ToHellPos = 14f;
+            line.AnimList[i].ToHellPos = 69f;
             line.AnimList[i].Sfx = "l08d_" + names[i].ToLower();
         }
     }

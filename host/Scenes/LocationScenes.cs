@@ -47,7 +47,7 @@ public static class LocationScenes
         { "location6_2", new[] { "inside", "outside" } },
         { "location7", new[] { "inside" } },
         { "location7_2", new[] { "inside" } },
-        { "location8", new[] { "pass" } }
+        { "location8", new[] { "pass", "inside", "outside" } }
     };
 
     public static void Build(string name)
@@ -130,6 +130,10 @@ public static class LocationScenes
         LocationKarma.Add(name);
         LocationIntros.Add(name, enter);
         LocationIntrosLate.Add(name, enter);
+        if (name == "location8")
+        {
+            Location8Play.Build(enter);
+        }
     }
 
     /// <summary>

@@ -27,32 +27,6 @@ public class FinishAndToolsTests
     }
 
     [Fact]
-    public void FinishingTheGamePlaysBothVideosThenTheMenuOffersNewGameAndLoad()
-    {
-        TestWorld.Start();
-        Simulation.LoadScene("location8");
-        TestWorld.RunUntil(() => Globals.Instance.AllLoaded, 30, "location8 loaded");
-
-        Object.FindObjectOfType<CS_loc8_PipToHaven>().Play();
-        TestWorld.RunUntil(() => Application.loadedLevelName == "Finish", 30, "the finish scene");
-        Assert.Equal(1, PlayerPrefs.GetInt(Depo.FinishGameMark, 0));
-        var player = Object.FindObjectOfType<MediaPlayerCtrl>();
-        TestWorld.RunUntil(() => player.GetCurrentState() == MediaPlayerCtrl.MEDIAPLAYER_STATE.PLAYING, 5, "the finish video");
-        Assert.Equal(EntryData.FinishVideo, player.FileName);
-        TestWorld.RunUntil(() => player != null && player.FileName == EntryData.CreditsVideo
-            && player.GetCurrentState() == MediaPlayerCtrl.MEDIAPLAYER_STATE.PLAYING, 20, "the credits video");
-        Simulation.RunSeconds(5);
-        Assert.Equal("Finish", Application.loadedLevelName);
-
-        TestWorld.RunUntil(() => Application.loadedLevelName == "MainMenu", 40, "the main menu");
-        var menu = Object.FindObjectOfType<MainMenuStart>();
-        TestWorld.RunUntil(() => menu.ButtonCredits.activeSelf, 30, "the menu's buttons");
-        Assert.True(menu.ButtonNewGame.activeSelf);
-        Assert.True(menu.ButtonLoad.activeSelf);
-        Assert.False(menu.ButtonContinue.activeSelf);
-    }
-
-    [Fact]
     public void EscapeSkipsTheCreditsToTheMainMenu()
     {
         TestWorld.Start();

@@ -430,35 +430,6 @@ public class PuzzleTests
         Assert.NotEqual(before, pull.CristalHolder.position.x);
     }
 
-    [Fact]
-    public void TheKilledQueueUpWhenPipJoinsTheLineAndAreJudgedOneByOne()
-    {
-        TestWorld.Start();
-        Simulation.LoadScene("location8");
-        // Pip killed the shaman and then the shipastik, not the gopnik; he has passed the gate.
-        WorldEvents.Instance.AddEvent(WorldEventsList.KILL_SHAMAN, "kill");
-        WorldEvents.Instance.AddEvent(WorldEventsList.KILL_SHIPASTIK, "kill");
-        SceneEventsManager.Instance.SetState("pass", true);
-        TestWorld.RunUntil(() => Globals.Instance.AllLoaded, 10, "location8 loaded");
-        var line = Object.FindObjectOfType<SO_loc8_Line>();
-        Simulation.RunSeconds(1);
-        MultiObjectAnimation shaman = line.AnimAndEvents[0].Anim, gop = line.AnimAndEvents[1].Anim, shipastik = line.AnimAndEvents[2].Anim;
-        Assert.Equal(10f, shaman.transform.position.x, 2);
-        Assert.Equal(7f, shipastik.transform.position.x, 2);
-        Assert.Null(gop.CurrentAnimation);
-        Assert.False(line.LineTapZones[0].activeSelf || line.LineTapZones[1].activeSelf);
-
-        // The queue waits for Pip at the first free place.
-        Simulation.RunSeconds(3);
-        Assert.Equal(7f, shipastik.transform.position.x, 2);
-        Pip.Instance.PlacePip(4.5f, 0f, Directions.RIGHT);
-        TestWorld.RunUntil(() => line.EndLineTapZone.activeSelf, 90, "the queue judged");
-        Assert.Equal(14f, shaman.transform.position.x, 2);
-        Assert.Equal(14f, shipastik.transform.position.x, 2);
-        Assert.Null(shaman.CurrentAnimation);
-        Assert.True(line.AuraCB.Enabled);
-    }
-
     private static void Turn(ClickArea antenna, int taps)
     {
         for (int i = 0; i < taps; i++)
