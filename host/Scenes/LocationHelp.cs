@@ -22,6 +22,7 @@ public static class LocationHelp
     {
         { "location1", new[] { "egg", "speak", "roar", "ferry" } },
         { "location2", new[] { "ass", "guru", "astral", "fly" } },
+        { "location2_2", new[] { "fly" } },
         { "location3", new[] { "spin" } },
         { "location4", new[] { "goto", "climb", "palm", "var" } },
         { "location5", new[] { "fish", "antens", "cave", "drum", "fire", "ice" } },

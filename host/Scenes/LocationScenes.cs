@@ -134,6 +134,10 @@ public static class LocationScenes
         {
             Location8Play.Build(enter);
         }
+        if (name == "location2_2")
+        {
+            Location2_2Play.Build(enter);
+        }
     }
 
     /// <summary>
