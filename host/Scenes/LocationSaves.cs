@@ -6,13 +6,25 @@ using UnityEngine;
 /// A location's save data as its scene file holds it: SaveManager with saves and loads enabled,
 /// and the SaveObserver's lists of what the saves keep: the scene's click bubbles and click areas,
 /// and by name the multi-animations whose state the location's cutscenes leave (location1: the
-/// dragon and the egg). Scenes.Build calls Observe after the scene is filled.
+/// dragon and the egg; location8: the elevator and its eye) and the objects they move or switch.
+/// Scenes.Build calls Observe after the scene is filled.
 /// </summary>
 public static class LocationSaves
 {
     private static readonly Dictionary<string, string[]> MultiAnimations = new Dictionary<string, string[]>
     {
-        { "location1", new[] { "Dragon", "PipEgg" } }
+        { "location1", new[] { "Dragon", "PipEgg" } },
+        { "location8", new[] { "Elevator", "Eye1" } }
+    };
+
+    /// <summary>
+    /// By name, the objects whose place and activity the location's cutscenes change (location8:
+    /// the camera borders the arrival and the guard move, the floor zones the exit and the guard
+    /// open, the judging queue).
+    /// </summary>
+    private static readonly Dictionary<string, string[]> SimpleObjects = new Dictionary<string, string[]>
+    {
+        { "location8", new[] { "CameraBottomBorder", "CameraToughBottomBorder", "CameraRightBorder", "TapZoneRight", "TapZoneBegin", "FloorToLine", "Line" } }
     };
 
     public static void Observe(string name)
@@ -42,6 +54,18 @@ public static class LocationSaves
             }
         }
         observer.MultiAnimations = multi.ToArray();
+        var simple = new List<GameObject>();
+        if (SimpleObjects.TryGetValue(name, out names))
+        {
+            foreach (Transform transform in All<Transform>())
+            {
+                if (System.Array.IndexOf(names, transform.name) >= 0)
+                {
+                    simple.Add(transform.gameObject);
+                }
+            }
+        }
+        observer.SimpleObjects = simple.ToArray();
     }
 
     private static T Find<T>() where T : Component
