@@ -19,6 +19,7 @@ public static class IngameMainMenuPrefab
             var menu = prefab.AddComponent<IngameMainMenu>();
             menu.Music = prefab.AddComponent<AudioSource>();
             menu.FadeDuration = 0.5f;
+            menu.FacebookUrl = MainMenuScene.FacebookPage;
 
             menu.Canva = SceneData.Child(prefab, "Canva");
             menu.Canva.AddComponent<Canvas>();

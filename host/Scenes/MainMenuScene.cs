@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// The main menu (scene 0): MainMenuStart with its buttons (hidden until the intro ends), the Load
+/// The main menu (scene 1, after Logo): MainMenuStart with its buttons (hidden until the intro ends), the Load
 /// screen's seven cards, progress bar and label, fade, music, an animator, the Google Play
 /// buttons; SaveManager and the AtlasLoader with the scene's one bundle, registered with a blank
 /// atlas texture. Globals is not placed: nothing makes a scene's Globals the instance, so
@@ -16,10 +16,16 @@ public static class MainMenuScene
     public const string Bundle = "mainmenu";
     public const string Collection = "MainMenuAtlas";
 
+    /// <summary>
+    /// The Facebook buttons' address: a placeholder, as the game's own page is not in the project.
+    /// </summary>
+    public const string FacebookPage = "https://example.com/facebook-page";
+
     public static void Build()
     {
         var menuObject = new GameObject("MainMenu");
         MainMenuStart menu = menuObject.AddComponent<MainMenuStart>();
+        menu.FacebookUrl = FacebookPage;
 
         GameObject holder = SceneData.Child(menuObject, "MainHolder");
         menu.MainHolder = holder.AddComponent<RectTransform>();

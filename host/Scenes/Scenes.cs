@@ -9,7 +9,7 @@ public static class Scenes
 {
     public static readonly string[] Names =
     {
-        "MainMenu", "Logo", "Loader", "Credits", "Finish",
+        "Logo", "MainMenu", "Loader", "Credits", "Finish",
         "location1", "location2", "location3", "location4", "location5", "location6", "location7", "location8",
         "location2_2", "location6_2", "location7_2", "location_eyes", "location_mouth", "location_tonnel"
     };

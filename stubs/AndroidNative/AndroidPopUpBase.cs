@@ -21,6 +21,11 @@ public abstract class AndroidPopUpBase
         get { return _openPopups.AsReadOnly(); }
     }
 
+    internal static void Clear()
+    {
+        _openPopups.Clear();
+    }
+
     protected AndroidPopUpBase(string title, string message)
     {
         Title = title;
@@ -33,7 +38,10 @@ public abstract class AndroidPopUpBase
         Debug.Log(GetType().Name + ": \"" + Title + "\" \"" + Message + "\" " + buttons);
     }
 
-    /// <summary>Host-facing: closes the popup as if the player pressed the button of this result.</summary>
+    /// <summary>
+    /// Host-facing: closes the popup as if the player pressed the button of this result; an
+    /// exception a listener throws is logged and kept (Simulation.Exceptions).
+    /// </summary>
     public void Complete(AndroidDialogResult result)
     {
         if (!_openPopups.Remove(this))
@@ -42,7 +50,14 @@ public abstract class AndroidPopUpBase
         }
         if (ActionComplete != null)
         {
-            ActionComplete(result);
+            try
+            {
+                ActionComplete(result);
+            }
+            catch (Exception e)
+            {
+                Simulation.ReportException(e);
+            }
         }
     }
 }

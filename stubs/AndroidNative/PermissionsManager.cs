@@ -18,6 +18,11 @@ public class PermissionsManager : SA.Common.Pattern.Singleton<PermissionsManager
 
     public static event Action<AN_GrantPermissionsResult> ActionPermissionsRequestCompleted;
 
+    internal static void Clear()
+    {
+        _denied.Clear();
+    }
+
     public static bool IsPermissionGranted(AN_Permission permission)
     {
         return PermissionsGranted;

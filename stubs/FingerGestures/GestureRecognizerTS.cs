@@ -8,12 +8,22 @@ public class GestureRecognizerTS<T> : MonoBehaviour where T : Gesture
 
     public event GestureEventHandler OnGesture;
 
-    /// <summary>Host-facing: reports a gesture the host has recognized to OnGesture's listeners.</summary>
+    /// <summary>
+    /// Host-facing: reports a gesture the host has recognized to OnGesture's listeners; an
+    /// exception one throws is logged and kept (Simulation.Exceptions).
+    /// </summary>
     public void Raise(T gesture)
     {
         if (OnGesture != null)
         {
-            OnGesture(gesture);
+            try
+            {
+                OnGesture(gesture);
+            }
+            catch (System.Exception e)
+            {
+                Simulation.ReportException(e);
+            }
         }
     }
 }

@@ -65,38 +65,27 @@ public class FinishAndToolsTests
     }
 
     [Fact]
-    public void LogoLeadsToTheMainMenuWhenStorageIsReadable()
+    public void LogoGoesOnToTheMenuWhenStorageIsGrantedAndAsksUntilExitQuitsWhenRefused()
     {
         TestWorld.Start();
-        int popups = AndroidPopUpBase.OpenPopups.Count;
-        Simulation.LoadScene("Logo");
+        Assert.Empty(AndroidPopUpBase.OpenPopups);
 
-        TestWorld.RunUntil(() => Application.loadedLevelName == "MainMenu", 5, "the main menu");
-        Assert.Equal(popups, AndroidPopUpBase.OpenPopups.Count);
-    }
+        // Refused: the dialog offers the settings page or exit; settings asks again, by message.
+        TestWorld.Start(true);
+        TestWorld.RunUntil(() => AndroidPopUpBase.OpenPopups.Count == 1, 5, "the permission dialog");
+        Assert.Contains("[SETTINGS] [EXIT]", Program.Show());
+        Assert.Equal("", Program.Run("press SETTINGS"));
+        TestWorld.RunUntil(() => AndroidPopUpBase.OpenPopups.Count == 1, 5, "the permission message");
+        Assert.Contains("AndroidMessage", Program.Show());
+        Assert.Equal("", Program.Run("press CONTINUE"));
+        TestWorld.RunUntil(() => AndroidPopUpBase.OpenPopups.Count == 1, 5, "the message again");
+        Assert.False(Simulation.QuitRequested);
+        Assert.Equal("Logo", Application.loadedLevelName);
 
-    [Fact]
-    public void RefusedStorageAsksThroughTheDialogWhoseExitQuits()
-    {
-        PermissionsManager.PermissionsGranted = false;
-        try
-        {
-            TestWorld.Start();
-            int popups = AndroidPopUpBase.OpenPopups.Count;
-            Simulation.LoadScene("Logo");
-            TestWorld.RunUntil(() => AndroidPopUpBase.OpenPopups.Count > popups, 5, "the permission dialog");
-            var dialog = (AndroidDialog)AndroidPopUpBase.OpenPopups.Last();
-            Assert.Equal("EXIT", dialog.NoText);
-
-            dialog.Complete(AndroidDialogResult.NO);
-
-            Assert.True(Simulation.QuitRequested);
-            Assert.Equal("Logo", Application.loadedLevelName);
-        }
-        finally
-        {
-            PermissionsManager.PermissionsGranted = true;
-        }
+        TestWorld.Start(true);
+        TestWorld.RunUntil(() => AndroidPopUpBase.OpenPopups.Count == 1, 5, "the permission dialog");
+        Assert.Equal("", Program.Run("press EXIT"));
+        Assert.True(Simulation.QuitRequested);
     }
 
     [Fact]
@@ -169,6 +158,21 @@ public class FinishAndToolsTests
         TestWorld.RunUntil(() => Application.loadedLevelName == "location2" && Globals.Instance.AllLoaded, 60, "location2 loaded");
         Assert.False(Depo.DebugLoad);
         Assert.Equal(3, Pip.Instance.SpikesCount);
+    }
+
+    [Fact]
+    public void TheDebugWindowWithNoDebugSavesFolderThrowsButTheRunGoesOnWithTheWindowEmpty()
+    {
+        TestWorld.Start();
+        Simulation.LoadScene("location1");
+        TestWorld.RunUntil(() => Globals.Instance.AllLoaded, 30, "location1 loaded");
+
+        Assert.Equal("", Program.Run("press ButtonDebugLoad"));
+
+        Assert.IsType<System.IO.DirectoryNotFoundException>(Simulation.Exceptions.Single());
+        Assert.Empty(Object.FindObjectOfType<DebugLoadManager>()._debugSaves);
+        Program.Run("wait 1");
+        Assert.Equal("location1", Application.loadedLevelName);
     }
 
     private static tk2dSpriteCollectionData TwoSprites(string name)

@@ -34,9 +34,8 @@ public class LocationEntryTests
         TestWorld.RunUntil(() => dragon.CurrentAnimation != null && dragon.CurrentAnimation.name == "DragonBirth", 5, "the dragon's birth");
         TestWorld.RunUntil(() => SaveManager.Instance.HasSave, 20, "the birth's save");
 
-        // A fresh start on the same data; the menu makes GooglePlayKarma, which the load path reads.
+        // A fresh start on the same data; online, the menu makes GooglePlayKarma, which the load path reads.
         Program.Start(folder);
-        Simulation.SetInternetReachability(NetworkReachability.ReachableViaLocalAreaNetwork);
         Press("ButtonContinue");
         TestWorld.RunUntil(() => Application.loadedLevelName == "location1" && Globals.Instance.AllLoaded, 20, "location1 loaded");
         Assert.Equal(Globals.GameModes.Game, Globals.Instance.GameMode);

@@ -26,10 +26,11 @@ public class MainMenuTests
     public void FirstRunIntroCountsToHundredThenGrowsInNewGameCreditsFacebookExit()
     {
         TestWorld.Start();
+        float start = Time.time;
         MainMenuStart menu = RunIntro();
 
         // 1 s of bundle loading, 101 bar steps of one frame each, then the 0.7 s hide.
-        Assert.InRange(Time.time, 1f + 101f / 30f + 0.7f, 5.5f);
+        Assert.InRange(Time.time - start, 1f + 101f / 30f + 0.7f, 5.5f);
         Assert.Equal("100 %", menu.ProgressLabel.text);
         Assert.Equal(1f, menu.ProgressBar.fillAmount);
         Assert.True(Globals.Instance.BundlesLoaded && Globals.Instance.AtlasesLoaded);

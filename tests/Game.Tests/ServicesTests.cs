@@ -145,12 +145,11 @@ public class ServicesTests
     }
 
     /// <summary>
-    /// The main menu with some network: it makes GooglePlayKarma; returns once its buttons show.
+    /// The main menu online: it makes GooglePlayKarma; returns once its buttons show.
     /// </summary>
     private static MainMenuStart MenuOnline()
     {
         TestWorld.Start();
-        Simulation.SetInternetReachability(NetworkReachability.ReachableViaLocalAreaNetwork);
         MainMenuStart menu = UnityEngine.Object.FindObjectOfType<MainMenuStart>();
         TestWorld.RunUntil(() => GooglePlayKarma.Instance != null && menu.ButtonCredits.activeSelf, 20, "the menu's buttons");
         Simulation.RunSeconds(2);

@@ -7,11 +7,12 @@ using Xunit;
 
 /// <summary>
 /// A fresh simulated world for one test: its own data folder, the host's scenes registered and
-/// scene 0 loaded, as the start does.
+/// scene 0 (Logo) loaded, as the start does; with storage granted, it returns once Logo has gone
+/// on to the main menu.
 /// </summary>
 public static class TestWorld
 {
-    public static string Start()
+    public static string Start(bool refuseStorage = false)
     {
         string folder = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
         DG.Tweening.DOTween.Clear(true);
@@ -29,18 +30,21 @@ public static class TestWorld
         Depo.Purchased = false;
         Depo.CurrentSettings = null;
         Depo.StoreType = Depo.StoreTypes.MacStore;
-        Program.Start(folder);
+        Program.Start(folder, refuseStorage);
+        if (!refuseStorage)
+        {
+            RunUntil(() => Application.loadedLevelName == "MainMenu", 5, "Logo going on to the main menu");
+        }
         return folder;
     }
 
     /// <summary>
-    /// A fresh world with the network reachable, once the menu has made its Google Play
-    /// services object, which entering a location by the load path reads.
+    /// A fresh world once the menu has made its Google Play services object, which entering a
+    /// location by the load path reads.
     /// </summary>
     public static string StartOnline()
     {
         string folder = Start();
-        Simulation.SetInternetReachability(NetworkReachability.ReachableViaLocalAreaNetwork);
         RunUntil(() => GooglePlayKarma.Instance != null, 10, "the menu making its Google Play services");
         return folder;
     }

@@ -1,9 +1,10 @@
 // Stand-in for Unity's Application, Time, Screen, Cursor, SystemInfo, Caching and SceneManager,
 // and the enums RuntimePlatform, NetworkReachability, ThreadPriority and the SleepTimeout constants.
-// The values describe this machine as DESIGN.md fixes it: a Linux player with no network, 30 frames
-// a second of simulated time. Scene loads go through Simulation (at the end of the frame, as Unity).
+// The values describe this machine as DESIGN.md fixes it: a Linux player, online as a player's
+// phone is, 30 frames a second of simulated time. Scene loads go through Simulation (at the end of the frame, as Unity).
 // CaptureScreenshot writes a blank PNG of the screen's size (encoded by SixLabors.ImageSharp).
-// internetReachability is NotReachable unless the host sets it (Simulation.SetInternetReachability);
+// internetReachability is ReachableViaLocalAreaNetwork unless the host sets it
+// (Simulation.SetInternetReachability);
 // OpenURL logs the address and keeps it (Simulation.OpenedUrls).
 using System;
 using System.IO;
@@ -88,7 +89,7 @@ namespace UnityEngine
         internal static int LoadedLevel = -1;
         internal static string LoadedLevelName = "";
         internal static bool QuitRequested;
-        internal static NetworkReachability InternetReachability = NetworkReachability.NotReachable;
+        internal static NetworkReachability InternetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         internal static readonly System.Collections.Generic.List<string> OpenedUrls = new System.Collections.Generic.List<string>();
         private static int _targetFrameRate = 30;
 

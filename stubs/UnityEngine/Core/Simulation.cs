@@ -16,7 +16,8 @@
 //   Reset()                         fresh world: every object destroyed (OnDisable, OnDestroy; static singletons
 //                                   then compare equal to null), clock 0, input, quit flag, loaded
 //                                   Resources, PlayerPrefs cache and Exceptions cleared, analytics'
-//                                   events and opened URLs forgotten, no network, the store unpaid
+//                                   events, opened URLs, Android popups and denied permissions forgotten, online as a player's phone
+//                                   (ReachableViaLocalAreaNetwork), the store unpaid
 //                                   and owning nothing; the registered
 //                                   scenes, prefabs and asset bundles are cleared too (register them
 //                                   again); AfterLateUpdate subscribers and the data paths are kept.
@@ -36,9 +37,9 @@
 //   AllObjects()                    the scene's live GameObjects (active or not), creation order.
 //   SetDataPaths(persistent, streaming), SetScreen(width, height, dpi)
 //   SetInternetReachability(reachability)   what Application.internetReachability answers
-//                                   (NotReachable after Reset).
+//                                   (ReachableViaLocalAreaNetwork after Reset).
 //   OpenedUrls                      the addresses given to Application.OpenURL since Reset.
-//   Exceptions                      exceptions thrown by messages and coroutines since Reset.
+//   Exceptions                      exceptions thrown by messages, coroutines and input handlers since Reset.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -127,10 +128,12 @@ namespace UnityEngine
             Application.LoadedLevel = -1;
             Application.LoadedLevelName = "";
             Application.QuitRequested = false;
-            Application.InternetReachability = NetworkReachability.NotReachable;
+            Application.InternetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
             Application.OpenedUrls.Clear();
             UnityEngine.Purchasing.UnityPurchasing.Clear();
             UnityEngine.Analytics.Analytics.SentEvents.Clear();
+            AndroidPopUpBase.Clear();
+            PermissionsManager.Clear();
             Debug.Logger.logEnabled = true;
         }
 

@@ -168,7 +168,8 @@ namespace UnityEngine.UI
 
         /// <summary>
         /// Host-facing: a click on the button. As Unity, only an active, interactable button
-        /// invokes onClick; the result tells whether it did.
+        /// invokes onClick; the result tells whether it did. An exception a listener throws is logged
+        /// and kept (Simulation.Exceptions), as Unity logs it and goes on.
         /// </summary>
         public bool Press()
         {
@@ -176,7 +177,14 @@ namespace UnityEngine.UI
             {
                 return false;
             }
-            _onClick.Invoke();
+            try
+            {
+                _onClick.Invoke();
+            }
+            catch (System.Exception e)
+            {
+                Simulation.ReportException(e);
+            }
             return true;
         }
     }
