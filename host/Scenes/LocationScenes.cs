@@ -130,6 +130,14 @@ public static class LocationScenes
         LocationKarma.Add(name);
         LocationIntros.Add(name, enter);
         LocationIntrosLate.Add(name, enter);
+        if (name == "location1")
+        {
+            Location1FarBank.Build(enter);
+        }
+        if (name == "location2")
+        {
+            Location2Play.Build(enter);
+        }
     }
 
     /// <summary>
