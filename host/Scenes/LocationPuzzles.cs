@@ -544,8 +544,9 @@ public static class LocationPuzzles
 
     /// <summary>
     /// The rest of location2's rock puzzle, as the ropes hand on to each other: using rope 1 drops
-    /// rope 2, using rope 2 (the eye grows on the ridge) drops rope 4, using rope 4 (its bubble)
-    /// brings up the third part's rocks at (2 to 6, -3), whose last button finishes the part:
+    /// rope 2, using rope 2 (the eye grows on the ridge) drops rope 4, jumping on rope 4 from a
+    /// flying eye (Location2Play) brings up the third part's rocks at (2 to 6, -3), whose last
+    /// button finishes the part:
     /// rope 3 falls and Pip leaves the eye on the rope, which brings up the big tube button. Each
     /// platform has its clips and sprites, each rope its bubble wired to using it; the cutscene
     /// finishing the rock puzzle points at rope 3, the eye and the pull bubble.
