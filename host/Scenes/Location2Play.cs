@@ -60,7 +60,8 @@ public static class Location2Play
     /// <summary>
     /// The pull with the earthquake that the guru's first talk offers: the eye on the rope's pull
     /// and quake clips, the rockfall, the spiders' movie (its holder active, its clip hidden) and
-    /// their black cover; the leave bubble wired to leaving the eye.
+    /// their black cover; the leave bubble wired to leaving the eye, the pull bubble to the pull
+    /// without the earthquake.
     /// </summary>
     private static void Earthquake(GameObject root, MultiObjectAnimation hand, ClickBubble goBack, FollowingCamera camera)
     {
@@ -82,6 +83,13 @@ public static class Location2Play
         pull.CameraRightBorder = camera.RightBorder;
         Wire(pull.PullWithEarthquakeClickBubble, pull);
         On(puzzle.LeaveEye.LeaveClickBubble).AddListener(puzzle.LeaveEye.Play);
+        var pullEye = SceneData.Child(root, "CS_PullEye").AddComponent<CS_PullEye>();
+        pullEye.EyeOnTheRope = puzzle.LeaveEye.EyeOnTheRope;
+        pullEye.LeaveClickBubble = puzzle.LeaveEye.LeaveClickBubble;
+        pullEye.PullClickBubble = puzzle.PullEyeClickBubble;
+        pullEye.LeaveEye = puzzle.LeaveEye;
+        pullEye.PuzzleRock = puzzle;
+        Wire(puzzle.PullEyeClickBubble, pullEye);
     }
 
     /// <summary>
