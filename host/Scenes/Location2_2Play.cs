@@ -4,8 +4,9 @@ using UnityEngine.Events;
 
 /// <summary>
 /// location2_2 (location2's cave, come back to from location8's portal) as a player plays it, as
-/// its scene file holds it: Pip at location2's arrival place (-9.22, -3.71) on the cave's floor,
-/// with the big Pip of the arrival shrinking onto him; the camera's borders; the rope 4 quest
+/// its scene file holds it: Pip at location2's arrival place (-9.22, -3.71) on location2's floor
+/// (x -10 to 9), with the big Pip of the arrival shrinking onto him; location2's camera borders
+/// and drag, its right border where location2's prick leaves it (6); the rope 4 quest
 /// bubble of the rock puzzle, wired to the cave's misc controller (L2MiscController.PlayPipNo),
 /// whose DeleteSavesAfterLoc2 the arrival's end calls, so that location3, reached again, plays
 /// its portal anew and clears the later branches. LocationScenes.Build calls it after the intros.
@@ -22,29 +23,30 @@ public static class Location2_2Play
 
         var floor = new GameObject("Floor");
         floor.tag = "Floor";
-        floor.transform.position = new Vector3(0f, PipPlace.y - 0.5f, 0f);
-        floor.AddComponent<BoxCollider2D>().size = new Vector2(36f, 5f);
-        floor.AddComponent<FloorArea>().Clamp = new Vector2(-18f, 18f);
+        floor.transform.position = new Vector3(0f, -4f, 0f);
+        floor.AddComponent<BoxCollider2D>().size = new Vector2(30f, 1.6f);
+        floor.AddComponent<FloorArea>().Clamp = new Vector2(-10f, 9f);
         new GameObject("WasdController").AddComponent<WasdController>().FloorTapZones = new[] { floor };
 
         FollowingCamera camera = Object.FindObjectOfType<FollowingCamera>();
-        camera.transform.position = new Vector3(PipPlace.x, 0f, -500f);
+        camera.transform.position = new Vector3(-6f, -2f, -500f);
         camera.DragDropEnabled = true;
-        camera.LeftBorder = Border("CameraLeftBorder", -20f, 0f);
-        camera.RightBorder = Border("CameraRightBorder", 20f, 0f);
-        camera.TopBorder = Border("CameraTopBorder", 0f, 6f);
+        camera.ComebackSpeed = 1f;
+        camera.LeftBorder = Border("CameraLeftBorder", -12f, 0f);
+        camera.RightBorder = Border("CameraRightBorder", 6f, 0f);
+        camera.TopBorder = Border("CameraTopBorder", 0f, 3f);
         camera.BottomBorder = Border("CameraBottomBorder", 0f, -6f);
-        camera.ToughLeftBorder = Border("CameraToughLeftBorder", -22f, 0f);
-        camera.ToughRightBorder = Border("CameraToughRightBorder", 22f, 0f);
+        camera.ToughLeftBorder = Border("CameraToughLeftBorder", -14f, 0f);
+        camera.ToughRightBorder = Border("CameraToughRightBorder", 16f, 0f);
         camera.ToughTopBorder = Border("CameraToughTopBorder", 0f, 8f);
         camera.ToughBottomBorder = Border("CameraToughBottomBorder", 0f, -8f);
-        camera.LevelBorders = new Vector4(-22f, -8f, 22f, 8f);
+        camera.LevelBorders = new Vector4(-14f, -8f, 16f, 8f);
 
         var misc = new GameObject("L2MiscController").AddComponent<L2MiscController>();
         var rope = SceneData.Child(arrive.PuzzleRocks.gameObject, "RopeFall4").AddComponent<CS_RopeFall4>();
         arrive.PuzzleRocks.RopeFall4 = rope;
         GameObject quest = SceneData.Child(rope.gameObject, "QuestRope4ClickBubble");
-        quest.transform.position = new Vector3(8f, 0f, -1f);
+        quest.transform.position = new Vector3(5f, 0.5f, -1f);
         quest.AddComponent<BoxCollider2D>().size = new Vector2(1.5f, 1.5f);
         rope.QuestRope4ClickBubble = quest.AddComponent<ClickBubble>();
         rope.QuestRope4ClickBubble.AnyDistance = true;

@@ -18,14 +18,13 @@ public class Location2_2ContinueTests
     [Fact]
     public void ContinueAfterAQuitInLocation2_2BringsTheCaveBackWithItsFlyHint()
     {
-        string folder = TestWorld.StartOnline();
+        string folder = TestWorld.Start();
         Simulation.LoadScene("location2_2");
         Run("wait 32", "tap 900 200", "wait 4");
-        Assert.Contains("Pip at (-6.83, -3.71)", Program.Show());
+        Assert.Contains("Pip at (-3.69, -3.71)", Program.Show());
         Assert.True(Depo.AfterLoc2_2);
 
         Program.Start(folder);
-        Simulation.SetInternetReachability(NetworkReachability.ReachableViaLocalAreaNetwork);
         Run("wait 10", "press ButtonContinue", "wait 16");
         string cave = Program.Show();
         Assert.Contains("scene location2_2", cave);
@@ -33,7 +32,7 @@ public class Location2_2ContinueTests
         Assert.DoesNotContain("Fade", cave);
         Assert.Equal("fly", HelpManager.Instance.CurrentTag);
         Run("tap 900 200", "wait 4");
-        Assert.Contains("Pip at (-6.83, -3.71)", Program.Show());
+        Assert.Contains("Pip at (-3.69, -3.71)", Program.Show());
         Assert.Empty(Simulation.Exceptions);
     }
 }
