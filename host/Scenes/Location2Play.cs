@@ -305,7 +305,7 @@ public static class Location2Play
     }
 
     /// <summary>The flying eye the incubator hatches: its animator (a looping clip) and controller.</summary>
-    private static void FlyingEyePrefab()
+    public static void FlyingEyePrefab()
     {
         if (Resources.Load<GameObject>("Prefabs/Game/FlyingEye") != null)
         {

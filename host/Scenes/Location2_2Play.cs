@@ -7,9 +7,8 @@ using UnityEngine.Events;
 /// its scene file holds it: Pip at location2's arrival place (-9.22, -3.71) on location2's floor
 /// (x -10 to 9), with the big Pip of the arrival shrinking onto him; location2's camera borders
 /// and drag, its right border where location2's prick leaves it (6); the rope 4 quest
-/// bubble of the rock puzzle, wired to the cave's misc controller (L2MiscController.PlayPipNo),
-/// whose DeleteSavesAfterLoc2 the arrival's end calls, so that location3, reached again, plays
-/// its portal anew and clears the later branches. LocationScenes.Build calls it after the intros.
+/// bubble of the rock puzzle, wired to the cave's misc controller (L2MiscController.PlayPipNo);
+/// the eyes' ride up to the portal into location3. LocationScenes.Build calls it after the intros.
 /// </summary>
 public static class Location2_2Play
 {
@@ -52,7 +51,65 @@ public static class Location2_2Play
         rope.QuestRope4ClickBubble.AnyDistance = true;
         misc.RopeQuestCB = rope.QuestRope4ClickBubble;
         Event(typeof(ClickBubble), rope.QuestRope4ClickBubble, "_onClick").AddListener(misc.PlayPipNo);
-        Event(typeof(CutsceneBase), arrive, "_onCutsceneEnd").AddListener(misc.DeleteSavesAfterLoc2);
+        Ride(enter, arrive.PuzzleRocks, camera, misc);
+    }
+
+    /// <summary>
+    /// The eyes' ride to the portal, as location2 left it (its eyes open, its tubes working): the
+    /// parallax holder, the incubator by the eye ridge (-4, -3) with its paths up past the portal,
+    /// its jump bubble wired to the ride (CS_JumpOnEyeAndFly), the ride's parts, and the portal's
+    /// bubble (-4.1, 2), offered during the ride, wired to the ride's way into the portal and to
+    /// the misc controller's DeleteSavesAfterLoc2, so that location3 plays its portal anew.
+    /// </summary>
+    private static void Ride(GameObject enter, PuzzleRockController puzzle, FollowingCamera camera, L2MiscController misc)
+    {
+        SceneEventsManager events = Object.FindObjectOfType<SceneEventsManager>();
+        Location2Play.AddStates("EyesOpened");
+        events.EventStates[events.Events.IndexOf("EyesOpened")] = true;
+        events.EventStates[events.Events.IndexOf("TubesWork")] = true;
+        var parallax = new GameObject("Parallax").AddComponent<Parallax>();
+        parallax.BlackHolder = SceneData.Child(parallax.gameObject, "BlackHolder").transform;
+
+        GameObject root = SceneData.Child(enter, "Ride");
+        var incubator = SceneData.Child(root, "EyesIncubator").AddComponent<EyesIncubator>();
+        incubator.CreationDelay = new Vector2(6f, 8f);
+        incubator.WaitTime = 4f;
+        incubator.EyesHolder = SceneData.Child(incubator.gameObject, "EyesHolder").transform;
+        incubator.PathFalseOut = Path(root, "PathFalseOut", new Vector3(-3.88f, -4.44f, 0f), new Vector3(-8f, 0f, 0f), new Vector3(-14f, 4f, 0f));
+        incubator.PathTrue = new[] { Path(root, "PathTrue", new Vector3(-3.88f, -4.44f, 0f), new Vector3(-4f, -1f, 0f), new Vector3(-4.1f, 2f, 0f), new Vector3(-4f, 6f, 0f)) };
+        incubator.JumpOnEyeClickBubble = Location2Play.Bubble(root, "JumpOnEyeClickBubble", new Vector3(-3.9f, -3f, -1f));
+        incubator.Timer = Hidden(SceneData.Animator(incubator.gameObject, "Timer", SceneData.Clip("timer", 30, 30f, tk2dSpriteAnimationClip.WrapMode.Once)));
+        Location2Play.FlyingEyePrefab();
+
+        var ride = SceneData.Child(root, "CS_JumpOnEyeAndFly").AddComponent<CS_JumpOnEyeAndFly>();
+        ride.EyeRidge = Location2Play.Moa(root, "EyeRidge", new Vector3(-4f, -3f, 0f), new[] { "JumpOnEye", "JumpDownTrue", "JumpDownFalse", "PipToPortal" }, new[] { "Continued" }, "Fade");
+        ride.Incubator = incubator;
+        ride.PathWithJump = Path(root, "PathWithJump", new Vector3(-3.88f, -4.44f, 0f), new Vector3(0f, -3.5f, 0f), new Vector3(5f, -1.5f, 0f), new Vector3(8f, 1.5f, 0f));
+        ride.PortalAnimator = SceneData.Animator(root, "Portal", SceneData.Clip("portal", 30, 30f, tk2dSpriteAnimationClip.WrapMode.Once));
+        ride.CameraBorderTop = camera.TopBorder;
+        ride.Timer = Hidden(SceneData.Animator(ride.gameObject, "Timer", SceneData.Clip("timer", 30, 30f, tk2dSpriteAnimationClip.WrapMode.Once)));
+        ride.PuzzleRock = puzzle;
+        ride.QuestRope4ClickBubble = puzzle.RopeFall4.QuestRope4ClickBubble;
+        Location2Play.On(incubator.JumpOnEyeClickBubble).AddListener(() => { ride.GetEye(); ride.Play(); });
+
+        ClickBubble toPortal = Location2Play.Bubble(root, "ToPortalClickBubble", new Vector3(-4.1f, 2f, -1f));
+        toPortal.ShowInCutscene = true;
+        toPortal.Enabled = true;
+        Location2Play.On(toPortal).AddListener(ride.GotoPortal);
+        Location2Play.On(toPortal).AddListener(misc.DeleteSavesAfterLoc2);
+    }
+
+    private static Spline Path(GameObject parent, string name, params Vector3[] nodes)
+    {
+        var spline = SceneData.Child(parent, name).AddComponent<Spline>();
+        spline.Nodes = new System.Collections.Generic.List<Vector3>(nodes);
+        return spline;
+    }
+
+    private static tk2dSpriteAnimator Hidden(tk2dSpriteAnimator animator)
+    {
+        animator.gameObject.SetActive(false);
+        return animator;
     }
 
     private static UnityEvent Event(System.Type type, Component owner, string field)
