@@ -14,8 +14,9 @@ using UnityEngine.Events;
 /// to the portal); the totem (the bug, the crystal, its opening and closing); the shroom under
 /// rope 3 and the mushroom's use; the big tube button that switches the tubes on. Every bubble is
 /// wired to the cutscene that names it. The rock puzzle's first part, its ropes and platforms are
-/// LocationPuzzles' (placed here where the view reaches them). LocationScenes.Build calls Build for
-/// location2 after the intros.
+/// LocationPuzzles' (placed here where the view reaches them); rope 4's question bubble is the
+/// cave's misc controller's (L2MiscController: Pip shakes his head). LocationScenes.Build calls
+/// Build for location2 after the intros.
 /// </summary>
 public static class Location2Play
 {
@@ -213,6 +214,9 @@ public static class Location2Play
         fall4.QuestRope4ClickBubble = Bubble(root, "QuestRope4ClickBubble", new Vector3(5f, 0.5f, -1f));
         fall4.JumpRope4ClickBubble = Bubble(root, "JumpRope4ClickBubble", new Vector3(8.5f, 2.5f, -1f));
         fall4.JumpRope4ClickBubble.ShowInCutscene = true;
+        var misc = new GameObject("L2MiscController").AddComponent<L2MiscController>();
+        misc.RopeQuestCB = fall4.QuestRope4ClickBubble;
+        On(misc.RopeQuestCB).AddListener(misc.PlayPipNo);
         MultiObjectAnimation eyeRidge = use2.EyeRidge;
         eyeRidge.transform.position = new Vector3(-4f, -3f, 0f);
         eyeRidge.Animators = Animators(eyeRidge.gameObject, "CreateEye", "JumpOnEye", "JumpDownTrue", "JumpDownFalse", "PipToPortal");
