@@ -156,14 +156,31 @@ public static class LocationIntrosLate
     }
 
     /// <summary>
-    /// location_tonnel: the elevator hangs in the tunnel, the mouth and the eye idle.
+    /// location_tonnel: the elevator hangs in the tunnel, the mouth and the eye idle. The rating
+    /// brings up the roar bubble over the elevator, wired to the roar: the mouth roars, drops its
+    /// stick and laughs, the elevator flies on to location_eyes.
     /// </summary>
     private static void LocationTonnel(GameObject enter)
     {
         CS_tonnel_begin begin = enter.GetComponent<Enter_tonnel>().TonnelBegin;
-        begin.Anims = Moa(begin.gameObject, "Anims", new[] { "mouth" }, new string[0]);
+        begin.Anims = Moa(begin.gameObject, "Anims", new[] { "mouth", "roar", "laugh" }, new string[0]);
+        begin.Anims.Objects = new[] { SceneData.Child(begin.Anims.gameObject, "stick") };
+        begin.Anims.Objects[0].SetActive(false);
         begin.Eye1 = Moa(begin.gameObject, "Eye1", new[] { "idle" }, new string[0]);
         begin.Elevator = Moa(begin.gameObject, "Elevator", new[] { "flyidle" }, new string[0]);
+
+        var roar = SceneData.Child(begin.gameObject, "RoarAndOut").AddComponent<CS_tonnel_roarAndOut>();
+        roar.Anims = begin.Anims;
+        roar.Eye1 = begin.Eye1;
+        roar.ElevatorHolder = begin.Elevator.transform;
+        GameObject bubble = SceneData.Child(begin.gameObject, "RoarClickBubble");
+        bubble.transform.position = new Vector3(0f, 2f, -1f);
+        bubble.AddComponent<BoxCollider2D>().size = new Vector2(1.5f, 1.5f);
+        begin.RoarClickBubbel = bubble.AddComponent<ClickBubble>();
+        begin.RoarClickBubbel.AnyDistance = true;
+        begin.RateMe.RoarClickBubbel = begin.RoarClickBubbel;
+        var onClick = (ClickBubble.ButtonClickedEvent)typeof(ClickBubble).GetField("_onClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(begin.RoarClickBubbel);
+        onClick.AddListener(roar.Play);
     }
 
     /// <summary>

@@ -41,7 +41,7 @@ public static class LocationScenes
         { "location1", new[] { "DragonSecondSpeak" } },
         { "location2", new[] { "AssPrick" } },
         { "location3", new[] { "inside", "portal", "ruchka" } },
-        { "location4", new[] { "inside", "kill", "hand", "angry", "speak_good" } },
+        { "location4", new[] { "inside", "kill", "hand", "angry", "speak_good", "tentacle" } },
         { "location5", new[] { "inside" } },
         { "location6", new[] { "inside", "outside" } },
         { "location6_2", new[] { "inside", "outside" } },
@@ -137,7 +137,8 @@ public static class LocationScenes
     /// </summary>
     private static readonly Dictionary<string, Action<GameObject>> Cutscenes = new Dictionary<string, Action<GameObject>>
     {
-        { "location1", enter => { DragonBirth(enter); Location1Cutscenes.Build(enter); Location1Story.Build(enter); } }
+        { "location1", enter => { DragonBirth(enter); Location1Cutscenes.Build(enter); Location1Story.Build(enter); } },
+        { "location3", Location3Play.Build }
     };
 
     /// <summary>
