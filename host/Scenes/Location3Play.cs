@@ -112,6 +112,10 @@ public static class Location3Play
 
         Elevator(root, animations, eye1, eye2, eye3, main, activateBox, floor, floorToElevator);
         root.AddComponent<SO_loc3_optimisation>();
+        // In the scene, but nothing in the code starts them (README): the disks' tutorial and a
+        // pink lift-off that CS_loc3_elevatorPink stands for.
+        SceneData.Child(root, "CS_loc3_ElevatorHelp").AddComponent<CS_loc3_ElevatorHelp>();
+        SceneData.Child(root, "CS_loc3_elevatorFlyOut").AddComponent<CS_loc3_elevatorFlyOut>();
     }
 
     /// <summary>

@@ -135,6 +135,8 @@ public static class LocationIntrosLate
         departure.Eye1 = come.Eye1;
         departure.Anims = come.Anims;
         departure.ElePhys = entry.ElevatorPhysHolder;
+        // In the scene, but nothing in the code starts it (README).
+        SceneData.Child(enter, "EyeOnMouth").AddComponent<CS_eyes_eyeOnMouth>();
     }
 
     /// <summary>
