@@ -12,7 +12,8 @@ public static class LocationSaves
 {
     private static readonly Dictionary<string, string[]> MultiAnimations = new Dictionary<string, string[]>
     {
-        { "location1", new[] { "Dragon", "PipEgg" } }
+        { "location1", new[] { "Dragon", "PipEgg" } },
+        { "location3", new[] { "Animations", "Eye1", "Eye2", "Eye3", "Main", "Elevator", "Lamps", "LampsAstral", "Sectors" } }
     };
 
     public static void Observe(string name)
