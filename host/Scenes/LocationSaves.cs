@@ -6,7 +6,8 @@ using UnityEngine;
 /// A location's save data as its scene file holds it: SaveManager with saves and loads enabled,
 /// and the SaveObserver's lists of what the saves keep: the scene's click bubbles and click areas,
 /// and by name the multi-animations whose state the location's cutscenes leave (location1: the
-/// dragon and the egg). Scenes.Build calls Observe after the scene is filled.
+/// dragon and the egg; location3: its eyes, the elevator, its lamps and sectors). Scenes.Build
+/// calls Observe after the scene is filled.
 /// </summary>
 public static class LocationSaves
 {
