@@ -1,6 +1,4 @@
-using System.Reflection;
 using UnityEngine;
-using UnityEngine.Events;
 
 /// <summary>
 /// location2_2 (location2's cave, come back to from location8's portal) as a player plays it, as
@@ -20,10 +18,8 @@ public static class Location2_2Play
         Object.FindObjectOfType<Pip>().transform.position = PipPlace;
         arrive.Return.transform.position = PipPlace - new Vector3(16.755f, -5.92f, 0f);
 
-        var floor = new GameObject("Floor");
+        GameObject floor = Location2Play.Box(null, "Floor", new Vector3(0f, -4f, 0f), new Vector2(30f, 1.6f));
         floor.tag = "Floor";
-        floor.transform.position = new Vector3(0f, -4f, 0f);
-        floor.AddComponent<BoxCollider2D>().size = new Vector2(30f, 1.6f);
         floor.AddComponent<FloorArea>().Clamp = new Vector2(-10f, 9f);
         new GameObject("WasdController").AddComponent<WasdController>().FloorTapZones = new[] { floor };
 
@@ -44,13 +40,9 @@ public static class Location2_2Play
         var misc = new GameObject("L2MiscController").AddComponent<L2MiscController>();
         var rope = SceneData.Child(arrive.PuzzleRocks.gameObject, "RopeFall4").AddComponent<CS_RopeFall4>();
         arrive.PuzzleRocks.RopeFall4 = rope;
-        GameObject quest = SceneData.Child(rope.gameObject, "QuestRope4ClickBubble");
-        quest.transform.position = new Vector3(5f, 0.5f, -1f);
-        quest.AddComponent<BoxCollider2D>().size = new Vector2(1.5f, 1.5f);
-        rope.QuestRope4ClickBubble = quest.AddComponent<ClickBubble>();
-        rope.QuestRope4ClickBubble.AnyDistance = true;
+        rope.QuestRope4ClickBubble = Location2Play.Bubble(rope.gameObject, "QuestRope4ClickBubble", new Vector3(5f, 0.5f, -1f));
         misc.RopeQuestCB = rope.QuestRope4ClickBubble;
-        Event(typeof(ClickBubble), rope.QuestRope4ClickBubble, "_onClick").AddListener(misc.PlayPipNo);
+        Location2Play.On(misc.RopeQuestCB).AddListener(misc.PlayPipNo);
         Ride(enter, arrive.PuzzleRocks, camera, misc);
     }
 
@@ -110,11 +102,6 @@ public static class Location2_2Play
     {
         animator.gameObject.SetActive(false);
         return animator;
-    }
-
-    private static UnityEvent Event(System.Type type, Component owner, string field)
-    {
-        return (UnityEvent)type.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
     }
 
     private static Transform Border(string name, float x, float y)
