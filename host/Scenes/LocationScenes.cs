@@ -41,13 +41,13 @@ public static class LocationScenes
         { "location1", new[] { "DragonSecondSpeak" } },
         { "location2", new[] { "AssPrick" } },
         { "location3", new[] { "inside", "portal", "ruchka" } },
-        { "location4", new[] { "inside", "kill", "hand", "angry", "speak_good" } },
+        { "location4", new[] { "inside", "kill", "hand", "angry", "speak_good", "tentacle" } },
         { "location5", new[] { "inside" } },
         { "location6", new[] { "inside", "outside" } },
         { "location6_2", new[] { "inside", "outside" } },
         { "location7", new[] { "inside" } },
         { "location7_2", new[] { "inside" } },
-        { "location8", new[] { "pass" } }
+        { "location8", new[] { "pass", "inside", "outside" } }
     };
 
     public static void Build(string name)
@@ -138,6 +138,22 @@ public static class LocationScenes
         {
             Location6Play.Build(name, enter);
         }
+        if (name == "location1")
+        {
+            Location1FarBank.Build(enter);
+        }
+        if (name == "location2")
+        {
+            Location2Play.Build(enter);
+        }
+        if (name == "location8")
+        {
+            Location8Play.Build(enter);
+        }
+        if (name == "location2_2")
+        {
+            Location2_2Play.Build(enter);
+        }
     }
 
     /// <summary>
@@ -145,7 +161,8 @@ public static class LocationScenes
     /// </summary>
     private static readonly Dictionary<string, Action<GameObject>> Cutscenes = new Dictionary<string, Action<GameObject>>
     {
-        { "location1", enter => { DragonBirth(enter); Location1Cutscenes.Build(enter); Location1Story.Build(enter); } }
+        { "location1", enter => { DragonBirth(enter); Location1Cutscenes.Build(enter); Location1Story.Build(enter); } },
+        { "location3", Location3Play.Build }
     };
 
     /// <summary>
