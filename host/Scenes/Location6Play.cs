@@ -8,7 +8,7 @@ using UnityEngine;
 /// where the arrival leaves him, the floor from x -65 to 64 (taps up to
 /// y 0 walk him), the camera's outside borders (its top at y 4), the cab's exit (Pip walks out right) and entry (CS_loc6_EleEnter and
 /// CS_loc6_EleExit serve both scenes; the enter area is turned on at the start when Pip stands
-/// left of x 40). location6: the hermit at x -59 whose talk gives the forest lamp, the lamp's plug
+/// left of x 40), and the scene states their scripts read. location6: the hermit at x -59 whose talk gives the forest lamp, the lamp's plug
 /// in the cab (the tree lamp lit), the forest pose's own prepare and cancel cutscenes, whose start
 /// button ca_arctic ends the public demo (CS_loc6_Pax, back to scene 0 on a key), and the second
 /// arrival. The elevator's lamps are those the story has found on the way here (fun1, tech, snow;
@@ -22,10 +22,20 @@ public static class Location6Play
 
     public static void Build(string name, GameObject enter)
     {
+        SceneEventsManager events = Object.FindObjectOfType<SceneEventsManager>();
+        foreach (string state in new[] { "fruit", "nerd1shock", "nerd2shock", "energon", "afraid", "hit", "kill" })
+        {
+            if (!events.Events.Contains(state))
+            {
+                events.Events.Add(state);
+                events.EventStates.Add(false);
+            }
+        }
         Pip pip = Object.FindObjectOfType<Pip>();
         pip.transform.position = PipPlace;
         pip.Direction = Directions.RIGHT;
         Location5Play.AddClip(pip.SpriteAnimator, "Speak2", 24);
+        Location5Play.AddClip(pip.SpriteAnimator, "Speak", 24);
         var floor = new GameObject("Floor");
         floor.tag = "Floor";
         floor.transform.position = new Vector3(-0.5f, -3f, 0f);
@@ -86,6 +96,7 @@ public static class Location6Play
             second.PlugSpaceLamp = plugSpace;
             arrive.Outs = Hermit(disks, elevator, plugForest);
             DemoEnd(elevator);
+            second.Worm = arrive.Worm = Ambience(arrive.Outs, second);
         }
         else
         {
@@ -161,6 +172,69 @@ public static class Location6Play
         plug.PlugForestClickBubble = plugForest;
         Location5Play.OnClick(plugForest, typeof(ClickBubble)).AddListener(plug.Play);
         return outs;
+    }
+
+    /// <summary>
+    /// location6's life: the hermit's idle and his glass, the worm at x 29 (its idles, its talk
+    /// bubble wired to CS_loc6_WormSpeak, Pip at x 26; the fruit's bubble the second arrival turns
+    /// on), the crow digging at x -40 (a tap on it, or Pip close by, makes it fly off), the nerds
+    /// between x -15 and 3 (their quest bubble, which no cutscene of the code answers), the rick, the
+    /// rolling stones' and the background's sounds.
+    /// </summary>
+    private static Transform Ambience(MultiObjectAnimation outs, CS_loc6_ArriveSecond second)
+    {
+        var root = new GameObject("Life");
+        var additional = new List<tk2dSpriteAnimator>(outs.AddAnimators);
+        additional.Add(Clip(outs, "stakan", true));
+        outs.AddAnimators = additional.ToArray();
+        root.AddComponent<SO_loc6_OutsCtrl>().Outs = outs;
+
+        var worm = SceneData.Child(root, "Worm").AddComponent<MultiObjectAnimation>();
+        worm.transform.position = new Vector3(29f, -2f, 0f);
+        worm.Animators = new[] { Clip(worm, "idle", true), Clip(worm, "idle2", true) };
+        worm.AddAnimators = new[] { Clip(worm, "bubble1", false) };
+        worm.Sprites = new tk2dSprite[0];
+        worm.Objects = new GameObject[0];
+        root.AddComponent<SO_loc6_WormCtrl>().Worm = worm;
+        var speak = SceneData.Child(root, "CS_loc6_WormSpeak").AddComponent<CS_loc6_WormSpeak>();
+        speak.Worm = worm;
+        speak.PlayPosition = 26f;
+        speak.PlayDirection = Directions.RIGHT;
+        second.WormSpeak1ClickBubble = Location5Play.Bubble(root, "WormSpeak1ClickBubble", new Vector3(29f, 0.5f, -1f));
+        second.WormSpeak1ClickBubble.Enabled = true;
+        second.WormGiveFruitClickBubble = Location5Play.Bubble(root, "WormGiveFruitClickBubble", new Vector3(29f, 0.5f, -1.1f));
+        Location5Play.OnClick(second.WormSpeak1ClickBubble, typeof(ClickBubble)).AddListener(speak.MoveToPlay);
+
+        var crow = root.AddComponent<SO_loc6_CrowCtrl>();
+        crow.Crow = SceneData.Child(root, "Crow").AddComponent<MultiObjectAnimation>();
+        crow.Crow.transform.position = new Vector3(-40f, -3f, -2f);
+        crow.Crow.Animators = new[] { Clip(crow.Crow, "idle", true), Clip(crow.Crow, "tofly", false), Clip(crow.Crow, "fly", true), Clip(crow.Crow, "toidle", false) };
+        crow.Crow.AddAnimators = new tk2dSpriteAnimator[0];
+        crow.Crow.Sprites = new tk2dSprite[0];
+        crow.Crow.Objects = new GameObject[0];
+        crow.CrowClickArea = Location5Play.Area(root, "CrowClickArea", new Vector3(-40f, -2.5f, -1f), 1.5f);
+        crow.CrowClickArea.gameObject.SetActive(false);
+        Location5Play.OnClick(crow.CrowClickArea, typeof(ClickArea)).AddListener(crow.FlyOut);
+
+        var nerds = root.AddComponent<SO_loc6_NerdsCtrl>();
+        nerds.Nerds = SceneData.Child(root, "Nerds").AddComponent<MultiObjectAnimation>();
+        nerds.Nerds.transform.position = new Vector3(-7.5f, -2f, 0f);
+        nerds.Nerds.Animators = new[] { Clip(nerds.Nerds, "idle1", true), Clip(nerds.Nerds, "toidle2", false), Clip(nerds.Nerds, "idle2", true), Clip(nerds.Nerds, "toidle1", false), Clip(nerds.Nerds, "win", false), Clip(nerds.Nerds, "winloop", true) };
+        nerds.Nerds.AddAnimators = new tk2dSpriteAnimator[0];
+        nerds.Nerds.Sprites = new tk2dSprite[0];
+        nerds.Nerds.Objects = new GameObject[0];
+        nerds.NerdsQuestClickBubble = Location5Play.Bubble(root, "NerdsQuestClickBubble", new Vector3(-7.5f, 0.5f, -1f));
+
+        var rick = root.AddComponent<SO_loc6_RickCtrl>();
+        rick.Rick = SceneData.Child(root, "Rick").AddComponent<MultiObjectAnimation>();
+        rick.Rick.Animators = new tk2dSpriteAnimator[0];
+        rick.Rick.AddAnimators = new[] { Clip(rick.Rick, "rick", true) };
+        rick.Rick.Sprites = new tk2dSprite[0];
+        rick.Rick.Objects = new GameObject[0];
+        root.AddComponent<SO_loc6_RollCtrl>().WaitRange = new Vector2(5f, 10f);
+        root.AddComponent<SO_loc6_BackSfx>();
+        root.AddComponent<SO_loc6_optimisation>();
+        return worm.transform;
     }
 
     /// <summary>
