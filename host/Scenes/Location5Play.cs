@@ -56,11 +56,30 @@ public static class Location5Play
         pull.CameraPosition = new Vector2(60f, 0.45f);
         CrystalAndFire(enter.GetComponent<Enter_Location5>().Arrive, pull, install.Fire);
         NosorogRun(enter.GetComponent<Enter_Location5>().Arrive, floor, camera);
+        Life();
         SO_loc5_FireGame game = Object.FindObjectOfType<SO_loc5_FireGame>();
         foreach (MultiObjectAnimation saved in new[] { game.Fire, game.StayFace, game.Release, game.Choo1, game.Choo2, game.Choo3, game.Cristal })
         {
             BlankClips(saved);
         }
+    }
+
+    /// <summary>
+    /// location5's life: the hints' order (the fish, then the antennas), the achievement and
+    /// optimisation holders (empty in the code), and the snowman at x 35, each tap on it a stage
+    /// of its six.
+    /// </summary>
+    private static void Life()
+    {
+        var root = new GameObject("Life");
+        root.AddComponent<SO_loc5_HelpCtrl>();
+        root.AddComponent<SO_loc5_Achivement>();
+        root.AddComponent<SO_loc5_optimisation>();
+        var snowman = root.AddComponent<SO_loc5_Snowman>();
+        snowman.Snowman = Moa(root, "Snowman", new[] { "man1", "man2", "man3", "man4", "man5", "man6" }, new string[0], 12);
+        snowman.Snowman.Animators[0].gameObject.SetActive(true);
+        snowman.ClickObj = Area(root, "SnowmanClickArea", new Vector3(35f, 0f, -1f), 1.5f).gameObject;
+        OnClick(snowman.ClickObj.GetComponent<ClickArea>(), typeof(ClickArea)).AddListener(snowman.Tap);
     }
 
     /// <summary>
@@ -92,7 +111,8 @@ public static class Location5Play
     /// final loop, Pip's dig out of the snow, the door and branch sprites, and the cave's outside that the crack shows; the fire's Choo3
     /// gets his walk into the cave and his ice bubble, which the run unloads. Pip lies under the snow
     /// at x 98.8 with the floor off until a tap on him (SO_loc5_Fun) digs him out; the snowball
-    /// rolls now and then. The cave's bubble it turns on stays unwired (the cave is not built).
+    /// rolls now and then. The cave's bubble it turns on stays unwired (the cave is not built). Until
+    /// the run, Pip can knock at the cave's door (its bubble at x 109, Pip at x 108).
     /// </summary>
     private static void NosorogRun(CS_loc5_ElevatorArrive arrive, GameObject floor, FollowingCamera camera)
     {
@@ -129,6 +149,14 @@ public static class Location5Play
         run.CameraBorderLeft = camera.LeftBorder;
         run.Ground = floor;
         run.KnokClickBubble = Bubble(root, "KnokClickBubble", new Vector3(109f, 1.5f, -1f));
+        run.KnokClickBubble.Enabled = true;
+        var knock = SceneData.Child(root, "CS_loc5_PipKnok").AddComponent<CS_loc5_PipKnok>();
+        knock.PlayPosition = 108f;
+        knock.PlayDirection = Directions.RIGHT;
+        knock.Anims = Moa(root, "KnockAnims", new string[0], new[] { "pipknok", "shknok" }, 24);
+        knock.Door = SceneData.Child(root, "CaveDoor").transform;
+        knock.Door.position = new Vector3(109.5f, 0f, 0f);
+        OnClick(run.KnokClickBubble, typeof(ClickBubble)).AddListener(knock.MoveToPlay);
         run.CaveEnterClickBubble = Bubble(root, "CaveEnterClickBubble", new Vector3(111f, 1.5f, -1f));
         run.PipUnderSnowClickArea = Area(root, "PipUnderSnowClickArea", new Vector3(98.8f, -1f, -2f), 2f);
         run.PipUnderSnowClickArea.gameObject.SetActive(false);
