@@ -10,8 +10,10 @@ using UnityEngine.Events;
 /// scene turns to its outside state) and entry (the enter area by the door). The snowy floor from
 /// x -37 to 148, the radio's two antennas at x 25 and 27, the shaman Choo3 on the hill at x -23
 /// with his roar bubble (the roar brings the avalanche and leaves the drum to take), the drum
-/// installed by the fire, and the crystal's pull with its camera place. Call it after the
-/// location's puzzles and intro are built.
+/// installed by the fire, the crystal's pull with its camera place, the rhino's run that the
+/// drum fire's end starts (Pip dug out of the snow by a tap), and the location's life. The fire
+/// game's figures get the blank clips the saves read. Call it after the location's puzzles and
+/// intro are built.
 /// </summary>
 public static class Location5Play
 {
