@@ -105,7 +105,108 @@ public static class Location6Play
             arrive.ColliderSmall = elevator.MobileCollider;
             arrive.ColliderBig = elevator.BigDisk;
             arrive.PlugSpaceLamp = plugSpace;
+            arrive.Outs = Rain(enter);
         }
+    }
+
+    /// <summary>
+    /// location6_2's story, in the rain: the hermit at (-59.25, 3) and his bubbles (a radio set of
+    /// them, the kill's right of the others; those the items held allow are on): the energon given for his hand, the wrench that
+    /// opens his energon box, the hit, the kill and the hand taken; the nerd on the roof at x -7.5
+    /// (his talk, then the roar that scares him off and leaves the wrench's bubble, which no cutscene
+    /// of the code answers, nor the hermit's quest bubble), the guru who appears once Pip, with the
+    /// hand, passes x 38 (or on a tap on his bubble), and the thunder.
+    /// </summary>
+    private static MultiObjectAnimation Rain(GameObject enter)
+    {
+        var root = new GameObject("Rain");
+        var outs = SceneData.Child(root, "Outs").AddComponent<MultiObjectAnimation>();
+        outs.transform.position = new Vector3(-59.25f, 3f, 0f);
+        outs.Animators = new[] { Clip(outs, "idle", true), Clip(outs, "laugh", true), Clip(outs, "hited", false), Clip(outs, "energon", false), Clip(outs, "loop", true), Clip(outs, "change", false), Clip(outs, "dead", false) };
+        tk2dSpriteAnimator take = Clip(outs, "takehand", false);
+        take.GetComponent<tk2dSpriteAnimation>().clips[0].frames[12].triggerEvent = true;
+        outs.AddAnimators = new[] { Clip(outs, "stakan", true), Clip(outs, "stars", true), Clip(outs, "key", false), Clip(outs, "wait", true), Clip(outs, "hit", false), Clip(outs, "ghost1", false), Clip(outs, "ghost2", false), Clip(outs, "pipgun", false), Clip(outs, "kill", false), take };
+        outs.Sprites = new[] { Location5Play.Sprite(outs.gameObject, "ash"), Location5Play.Sprite(outs.gameObject, "hitedspr"), Location5Play.Sprite(outs.gameObject, "hand", true) };
+        outs.Objects = new GameObject[0];
+        var bubbles = root.AddComponent<RadioBubbles>();
+        var ctrl = root.AddComponent<SO_loc6_2_OutsCtrl>();
+        ctrl.Outs = outs;
+        ctrl.Bubbles = bubbles;
+        var give = SceneData.Child(root, "CS_loc6_2_OutsGiveEnergon").AddComponent<CS_loc6_2_OutsGiveEnergon>();
+        give.OutsCtrl = ctrl;
+        var wrench = SceneData.Child(root, "CS_loc6_2_OutsWrech").AddComponent<CS_loc6_2_OutsWrech>();
+        var hit = SceneData.Child(root, "CS_loc6_2_OutsHit").AddComponent<CS_loc6_2_OutsHit>();
+        var kill = SceneData.Child(root, "CS_loc6_2_OutsKill").AddComponent<CS_loc6_2_OutsKill>();
+        var hand = SceneData.Child(root, "CS_loc6_2_TakeHand").AddComponent<CS_loc6_2_TakeHand>();
+        give.Outs = wrench.Outs = hit.Outs = kill.Outs = hand.Outs = outs;
+        give.Bubbles = wrench.Bubbles = hit.Bubbles = kill.Bubbles = hand.Bubbles = bubbles;
+        string[] names = { "CB_Quest", "CB_Energon", "CB_Energon2", "CB_Kill2", "CB_Wrench", "CB_Kill", "CB_Hit", "CB_TakeHand" };
+        UnityEngine.Events.UnityAction[] plays = { null, give.MoveToPlay, give.MoveToPlay, kill.MoveToPlay, wrench.MoveToPlay, kill.MoveToPlay, hit.MoveToPlay, hand.MoveToPlay };
+        foreach (CutsceneBase cutscene in new CutsceneBase[] { give, wrench, hit, kill, hand })
+        {
+            cutscene.PlayPosition = -56f;
+            cutscene.PlayDirection = Directions.LEFT;
+            cutscene.CameraPosition = new Vector2(-57f, 1.5f);
+        }
+        for (int i = 0; i < names.Length; i++)
+        {
+            ClickBubble bubble = Location5Play.Bubble(root, names[i], new Vector3(names[i].StartsWith("CB_Kill") ? -56.5f : -58f, 2.5f, -1f - 0.01f * i));
+            bubbles.Bubbles.Add(bubble);
+            if (plays[i] != null)
+            {
+                Location5Play.OnClick(bubble, typeof(ClickBubble)).AddListener(plays[i]);
+            }
+        }
+
+        var nerd = SceneData.Child(root, "Nerd").AddComponent<MultiObjectAnimation>();
+        nerd.transform.position = new Vector3(-7.5f, 1f, 0f);
+        nerd.Animators = new[] { Clip(nerd, "idle", true), Clip(nerd, "hit", false), Clip(nerd, "afraid", false), Clip(nerd, "run", true) };
+        nerd.Animators[1].GetComponent<tk2dSpriteAnimation>().clips[0].frames[6].triggerEvent = true;
+        nerd.AddAnimators = new[] { Clip(nerd, "fire", true), Clip(nerd, "react", false), Clip(nerd, "worm", true) };
+        nerd.Sprites = new[] { Location5Play.Sprite(nerd.gameObject, "key") };
+        nerd.Objects = new GameObject[0];
+        root.AddComponent<SO_loc6_2_NerdCtrl>().Nerd = nerd;
+        var speak = SceneData.Child(root, "CS_loc6_2_NerdSpeak").AddComponent<CS_loc6_2_NerdSpeak>();
+        var roar = SceneData.Child(root, "CS_loc6_2_NerdRoar").AddComponent<CS_loc6_2_NerdRoar>();
+        speak.Nerd = roar.Nerd = nerd;
+        speak.PlayPosition = roar.PlayPosition = -5f;
+        speak.PlayDirection = roar.PlayDirection = Directions.LEFT;
+        speak.CameraPosition = roar.CameraPosition = new Vector2(-7.5f, 0f);
+        speak.NerdSpeakCB = Location5Play.Bubble(root, "NerdSpeakCB", new Vector3(-7.5f, 2.5f, -1f));
+        speak.NerdSpeakCB.Enabled = true;
+        speak.NerdRoarCB = roar.NerdRoarCB = Location5Play.Bubble(root, "NerdRoarCB", new Vector3(-7.5f, 2.5f, -1.1f));
+        roar.GetWrenchCB = Location5Play.Bubble(root, "GetWrenchCB", new Vector3(-8.5f, 0.5f, -1f));
+        Location5Play.OnClick(speak.NerdSpeakCB, typeof(ClickBubble)).AddListener(speak.MoveToPlay);
+        Location5Play.OnClick(roar.NerdRoarCB, typeof(ClickBubble)).AddListener(roar.MoveToPlay);
+
+        var guru = SceneData.Child(root, "CS_loc6_2_GuruSpeak").AddComponent<CS_loc6_2_GuruSpeak>();
+        guru.CameraPosition = new Vector2(42f, 0f);
+        guru.Guru = SceneData.Child(root, "Guru").AddComponent<MultiObjectAnimation>();
+        guru.Guru.transform.position = new Vector3(42f, 1f, 0f);
+        guru.Guru.Animators = new[] { Clip(guru.Guru, "GuruAppear", false), Clip(guru.Guru, "GuruWave", true), Clip(guru.Guru, "GuruSpeak", false), Clip(guru.Guru, "GuruDisappear", false) };
+        guru.Guru.Animators[2].GetComponent<tk2dSpriteAnimation>().clips[0].frames[6].triggerEvent = true;
+        guru.Guru.AddAnimators = new[] { Clip(guru.Guru, "Bubble", false) };
+        guru.Guru.Sprites = new tk2dSprite[0];
+        guru.Guru.Objects = new GameObject[0];
+        guru.GuruSpeakCB = Location5Play.Bubble(root, "GuruSpeakCB", new Vector3(42f, 2.5f, -1f));
+        guru.GuruSpeakCB.Enabled = true;
+        Location5Play.OnClick(guru.GuruSpeakCB, typeof(ClickBubble)).AddListener(guru.Play);
+        var wait = root.AddComponent<SO_loc6_2_GuruWait>();
+        wait.GuruSpeakCB = guru.GuruSpeakCB;
+        wait.GuruSpeakCS = guru;
+
+        var thunder = root.AddComponent<SO_loc6_2_ThunderCtrl>();
+        thunder.Thunder = SceneData.Child(root, "Thunder").AddComponent<MultiObjectAnimation>();
+        thunder.Thunder.Animators = new tk2dSpriteAnimator[0];
+        thunder.Thunder.AddAnimators = new[] { Clip(thunder.Thunder, "thunder1", false), Clip(thunder.Thunder, "thunder2", false) };
+        thunder.Thunder.Sprites = new[] { Location5Play.Sprite(thunder.Thunder.gameObject, "flash") };
+        thunder.Thunder.Objects = new GameObject[0];
+        thunder.WaitRange = new Vector2(8f, 16f);
+        thunder.Anims = new[] { "thunder1", "thunder2" };
+        thunder.Sfx = new[] { "thunder" };
+        root.AddComponent<SO_loc6_RainCtrl>();
+        root.AddComponent<SO_loc6_2_optimisation>();
+        return outs;
     }
 
     /// <summary>
