@@ -8,7 +8,7 @@ using UnityEngine.Events;
 /// x 0 and 16 (the arrival's camera at x 9), Pip in it where the arrival leaves him, the scene
 /// state "inside" set and the camera held to the cab; the cab's exit (Pip walks out right and the
 /// scene turns to its outside state) and entry (the enter area by the door). The snowy floor from
-/// x -37 to 148, the radio's two antennas at x 25 and 27, the shaman Choo3 on the hill at x -23
+/// x -37 to 148, the shaman Choo3 on the hill at x -23
 /// with his roar bubble (the roar brings the avalanche and leaves the drum to take), the drum
 /// installed by the fire, the crystal's pull with its camera place, the rhino's run that the
 /// drum fire's end starts (Pip dug out of the snow by a tap), and the location's life. The fire
@@ -51,7 +51,6 @@ public static class Location5Play
         camera.LevelBorders = new Vector4(-39.28f, -8f, 151.6f, 8f);
 
         Elevator(enter, camera);
-        Radio();
         CS_loc5_InstallDrum install = Drum();
         Choo3(install);
         CS_loc5_PullCristal pull = Object.FindObjectOfType<CS_loc5_PullCristal>();
@@ -113,7 +112,7 @@ public static class Location5Play
     /// final loop, Pip's dig out of the snow, the door and branch sprites, and the cave's outside that the crack shows; the fire's Choo3
     /// gets his walk into the cave and his ice bubble, which the run unloads. Pip lies under the snow
     /// at x 98.8 with the floor off until a tap on him (SO_loc5_Fun) digs him out; the snowball
-    /// rolls now and then. The cave's bubble it turns on stays unwired (the cave is not built). Until
+    /// rolls now and then. The run turns on the cave's bubble (Location5Cave builds the cave). Until
     /// the run, Pip can knock at the cave's door (its bubble at x 109, Pip at x 108).
     /// </summary>
     private static void NosorogRun(CS_loc5_ElevatorArrive arrive, GameObject floor, FollowingCamera camera)
@@ -172,6 +171,7 @@ public static class Location5Play
         fun.Ground = floor;
         fun.CameraBorderLeft = camera.LeftBorder;
         OnClick(run.PipUnderSnowClickArea, typeof(ClickArea)).AddListener(fun.TapPipUnderSnow);
+        Location5Cave.Build(run, floor, camera);
     }
 
     /// <summary>A multi-animation of hidden animators, each with one clip of blank frames played once.</summary>
@@ -257,17 +257,6 @@ public static class Location5Play
             enter.GetComponent<Enter_Location5>().ArriveSecond = second;
         }
         second.PlugSpaceLamp = exit.PlugSpaceLamp;
-    }
-
-    /// <summary>The antennas' click areas and bubbles moved to the radio, at x 25 and 27.</summary>
-    private static void Radio()
-    {
-        SO_loc5_Radio radio = Object.FindObjectOfType<SO_loc5_Radio>();
-        radio.transform.position = new Vector3(26f, 0f, 0f);
-        radio.AntLClickArea.transform.position = new Vector3(25f, 1f, -1f);
-        radio.AntRClickArea.transform.position = new Vector3(27f, 1f, -1f);
-        radio.AntLeftClickBubble.transform.position = new Vector3(25f, 2.5f, -1f);
-        radio.AntRightClickBubble.transform.position = new Vector3(27f, 2.5f, -1f);
     }
 
     /// <summary>

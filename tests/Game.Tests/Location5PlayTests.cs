@@ -3,9 +3,11 @@ using Xunit;
 
 /// <summary>
 /// Location5 played from the elevator's arrival by taps and drags on screen: out of the cab, the
-/// radio's antennas to the disco, the roar that frees the drum on the hill, the drum installed by
-/// the fire, the crystal pushed deeper into the ice from the right and out of it from the left,
-/// and the drum fire that melts it.
+/// roar that frees the drum on the hill, the drum installed by the fire, the crystal pushed deeper
+/// into the ice from the right and out of it from the left, the drum fire that melts it, the
+/// rhino's run, the cave: the fish in the aquarium, the radio's antennas tuned to the disco, the
+/// lamp man's dance, the radio put on his head, his lamp taken out of the cave and plugged in the
+/// elevator, whose tech pose leaves for location6.
 /// </summary>
 public class Location5PlayTests
 {
@@ -17,37 +19,41 @@ public class Location5PlayTests
         }
     }
 
-    [Fact]
-    public void FromTheArrivalTapsTurnTheAntennasFetchAndInstallTheDrumPullTheCrystalAndTheDrumFireMeltsIt()
+    /// <summary>Taps the world point on screen and waits a second.</summary>
+    private static void Tap(Vector3 world)
     {
-        // The elevator comes from location4, whose visit saved the world (the inventory on, as
-        // location3 left it).
+        Vector3 screen = Camera.main.WorldToScreenPoint(world);
+        Assert.True(screen.x > 256 && screen.x < 1280 && screen.y > 0 && screen.y < 720, "off screen or on the interface: " + screen);
+        Run("tap " + (int)screen.x + " " + (int)screen.y, "wait 1");
+    }
+
+    [Fact]
+    public void FromTheArrivalTapsFetchTheDrumPullTheCrystalMeltItTuneTheAntennasAndTakeTheLampToLocation6()
+    {
+        // The elevator comes from location4, whose visit saved the world: the inventory on, as
+        // location3 left it, with the fish from there.
         TestWorld.Start();
         Simulation.LoadScene("location4");
         Simulation.RunSeconds(60);
         InventoryController.Instance.Enabled = true;
+        InventoryController.Instance.Add(InventoryController.InventoryItem.ItemTypes.Fish);
         SaveManager.Instance.Save(0, true);
         Simulation.LoadScene("location5");
         Run("wait 30");
         Assert.Contains("Pip at (9.00, 0.00)", Program.Show());
         Assert.True(SceneEventsManager.Instance.GetState("inside"));
 
-        // Out of the cab; the view dragged to the radio, Pip walks there, five turns of each antenna.
+        // Out of the cab; the view to the hill: the roar buries the shaman, Pip takes his drum.
         Run("tap 1203 264", "wait 5");
         Assert.True(SceneEventsManager.Instance.GetState("outside"));
-        Run("drag 1200 400 200 400", "wait 2", "tap 640 200", "wait 5");
-        for (int i = 0; i < 10; i++)
+        for (int i = 0; i < 4; i++)
         {
-            Run(i < 5 ? "tap 703 420" : "tap 847 420", "wait 1");
-            Assert.Equal(i == 9, SceneEventsManager.Instance.GetState("disco"));
+            Run("drag 100 400 1100 400", "wait 1");
         }
-
-        // The view to the hill: the roar brings the avalanche down on Choo3, Pip takes the drum.
-        Run("drag 100 400 1100 400", "wait 1", "drag 100 400 1100 400", "wait 1", "drag 100 400 1100 400", "wait 1", "drag 100 400 1100 400", "wait 2");
-        Run("tap 1190 564", "wait 35", "tap 640 576", "wait 15");
+        Run("wait 1", "tap 1190 564", "wait 35", "tap 640 576", "wait 15");
         Assert.True(InventoryController.Instance.HasItem(InventoryController.InventoryItem.ItemTypes.Drum));
 
-        // The view to the fire: the drum installed, the crystal pulled twice from the left.
+        // The view to the fire: the drum installed.
         for (int i = 0; i < 5; i++)
         {
             Run("drag 1200 400 200 400", "wait 1");
@@ -58,11 +64,10 @@ public class Location5PlayTests
         Assert.True(use.UseDrumClickBubble.Enabled);
         var game = use.FireGame.GetComponent<SO_loc5_FireGame>();
 
-        // Pushed from the right (Pip walks right of it) the crystal goes deeper into the ice.
+        // Pushed from the right (Pip walks right of it) the crystal goes deeper into the ice; from
+        // the left, three pushes bring it out in front of the fire; the bird flies off its horn.
         Run("drag 1000 400 400 400", "wait 2", "tap 1174 60", "wait 6", "tap 204 506", "wait 15");
         Assert.Equal(7.2f, game.CristalHolder.position.x, 2);
-
-        // From the left, three pushes bring it out in front of the fire; the bird flies off its horn.
         Run("drag 300 400 900 400", "wait 2", "tap 381 60", "wait 5", "tap 651 510", "wait 15", "tap 791 473", "wait 15", "tap 791 473", "wait 15");
         Assert.Equal(0f, game.CristalHolder.position.x, 2);
         Assert.True(game.Cristal.GetSprite("horn").gameObject.activeSelf);
@@ -81,6 +86,48 @@ public class Location5PlayTests
         Run("wait 5");
         Assert.False(game.gameObject.activeSelf);
         Assert.True(game.Cristal.GetSprite("base3").gameObject.activeSelf && game.Cristal.GetSprite("astral2").gameObject.activeSelf);
+
+        // The rhino's run buries Pip by the cave; dug out, he goes in: the lamp man reads, then
+        // throws out his trash and his lamp. The fish goes into the aquarium.
+        Run("wait 40", "tap 194 216", "wait 5", "tap 1072 396", "wait 35");
+        Assert.True(SceneEventsManager.Instance.GetState("cave") && SceneEventsManager.Instance.GetState("trash"));
+        Run("tap 856 360", "wait 10");
+        Assert.True(SceneEventsManager.Instance.GetState("fish"));
+
+        // The view to the radio: each antenna turned to its last state starts the disco, the lamp
+        // man dances, the radio runs off; its help bubble puts it on his head.
+        // (The lamp man's smacks leave the antennas anywhere: each is tapped until it is on its last.)
+        Run("drag 300 400 1000 400", "wait 1");
+        var radio = Object.FindObjectOfType<SO_loc5_Radio>();
+        for (int i = 0; i < 6 && !radio.Radio.GetAdditional("ant_l_to6").gameObject.activeSelf; i++)
+        {
+            Tap(radio.AntLClickArea.transform.position);
+        }
+        for (int i = 0; i < 6 && !radio.Radio.GetAdditional("ant_r_to6").gameObject.activeSelf; i++)
+        {
+            Tap(radio.AntRClickArea.transform.position);
+        }
+        Assert.True(SceneEventsManager.Instance.GetState("disco"));
+        ClickBubble help = GameObject.Find("RadioHelpClickBubble").GetComponent<ClickBubble>();
+        TestWorld.RunUntil(() => help.Enabled, 20, "the radio's help");
+        Run("wait 1");
+        Tap(help.transform.position);
+        Run("wait 15");
+        Assert.True(SceneEventsManager.Instance.GetState("head"));
+
+        // The lamp taken out of the cave, back into the cab, plugged in two steps; in the astral
+        // view the small disk a step on turns the tech pose, whose button leaves for location6.
+        Run("tap 784 468", "wait 12");
+        Assert.True(InventoryController.Instance.HasItem(InventoryController.InventoryItem.ItemTypes.LampTech));
+        Run("drag 300 400 1100 400", "wait 1", "drag 300 400 900 400", "wait 1", "tap 576 540", "wait 12");
+        for (int i = 0; i < 8; i++)
+        {
+            Run("drag 100 400 1100 400", "wait 1");
+        }
+        Run("wait 1", "drag 1100 400 300 400", "wait 2", "tap 847 395", "wait 50", "tap 338 466", "wait 8", "tap 338 466", "wait 8");
+        Assert.True(Object.FindObjectOfType<DisksCtrl>().HasLamp("tech"));
+        Run("press AstralGray", "wait 3", "drag 710 178 702 271", "wait 8", "tap 941 70", "wait 30");
+        Assert.Equal("location6", Application.loadedLevelName);
         Assert.Empty(Simulation.Exceptions);
     }
 }
