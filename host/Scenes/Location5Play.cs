@@ -323,6 +323,59 @@ public static class Location5Play
         get.InstallDrumClickBubble = install.InstallDrumClickBubble;
         OnClick(roar.Choo3RoarClickBubble, typeof(ClickBubble)).AddListener(roar.MoveToPlay);
         OnClick(get.GetDrumClickBubble, typeof(ClickBubble)).AddListener(get.MoveToPlay);
+        Rescue(choo, roar, install);
+    }
+
+    /// <summary>
+    /// Choo3's rescue, the roar's alternative: the help bubble (on from the start; Pip walks to
+    /// x -21) pulls him half out and takes the drum (the clip's two trigger frames swap the
+    /// branches), then a second help within the timer's 3.9 s frees him (else he drops, killed);
+    /// freed he stands frozen, his ice tap area on. His walk to the fire on the ground's spline is
+    /// not built: his controller stays an empty object.
+    /// </summary>
+    private static void Rescue(MultiObjectAnimation choo, CS_loc5_RoarChoo3 roar, CS_loc5_InstallDrum install)
+    {
+        GameObject root = roar.transform.parent.gameObject;
+        tk2dSpriteAnimationClip first = SceneData.Clip("saving1", 24, 24f, tk2dSpriteAnimationClip.WrapMode.Once);
+        first.frames[8].triggerEvent = first.frames[16].triggerEvent = true;
+        tk2dSpriteAnimationClip second = SceneData.Clip("saving2", 24, 24f, tk2dSpriteAnimationClip.WrapMode.Once);
+        second.frames[12].triggerEvent = true;
+        var animators = new List<tk2dSpriteAnimator>(choo.Animators);
+        animators.Add(Hidden(SceneData.Animator(choo.gameObject, "saving1", first)));
+        animators.Add(Hidden(SceneData.Animator(choo.gameObject, "saving2", second)));
+        foreach (string name in new[] { "loop", "drop", "end" })
+        {
+            animators.Add(Hidden(SceneData.Animator(choo.gameObject, name, SceneData.Clip(name, 24, 24f, name == "loop" ? tk2dSpriteAnimationClip.WrapMode.Loop : tk2dSpriteAnimationClip.WrapMode.Once))));
+        }
+        choo.Animators = animators.ToArray();
+        choo.AddAnimators = new[]
+        {
+            choo.AddAnimators[0], Hidden(SceneData.Animator(choo.gameObject, "help", SceneData.Clip("help", 12, 24f, tk2dSpriteAnimationClip.WrapMode.Loop))),
+            Hidden(SceneData.Animator(choo.gameObject, "timer", SceneData.Clip("timer", 117, 30f, tk2dSpriteAnimationClip.WrapMode.Once)))
+        };
+        var sprites = new List<tk2dSprite>(choo.Sprites);
+        sprites.Add(Sprite(choo.gameObject, "snow2"));
+        choo.Sprites = sprites.ToArray();
+
+        var help = SceneData.Child(root, "CS_loc5_HelpChoo3").AddComponent<CS_loc5_HelpChoo3>();
+        help.PlayPosition = -21f;
+        help.PlayDirection = Directions.LEFT;
+        help.Choo3 = choo;
+        help.Choo3HelpClickBubble = roar.Choo3HelpClickBubble;
+        help.Choo3HelpClickBubble.Enabled = true;
+        help.Choo3RoarClickBubble = roar.Choo3RoarClickBubble;
+        help.InstallDrumClickBubble = install.InstallDrumClickBubble;
+        var free = SceneData.Child(root, "CS_loc5_Help2Choo3").AddComponent<CS_loc5_Help2Choo3>();
+        free.Choo3 = choo;
+        free.Choo3Help2ClickBubble = help.Choo3Help2ClickBubble = Bubble(root, "Choo3Help2ClickBubble", new Vector3(-25.5f, 4f, -1f));
+        free.Choo3Walk = Moa(root, "Choo3Walk", new[] { "freeze" }, new string[0], 24);
+        free.Choo3Walk.transform.position = new Vector3(-23f, 2f, 0f);
+        free.Choo3IceClickArea = Area(root, "Choo3IceClickArea", new Vector3(-23f, 1.5f, -1f), 1.5f);
+        free.Choo3IceClickArea.gameObject.SetActive(false);
+        free.Choo3Ctrl = SceneData.Child(root, "Choo3Ctrl");
+        free.Choo3Ctrl.SetActive(false);
+        OnClick(help.Choo3HelpClickBubble, typeof(ClickBubble)).AddListener(help.MoveToPlay);
+        OnClick(free.Choo3Help2ClickBubble, typeof(ClickBubble)).AddListener(free.Play);
     }
 
     /// <summary>Adds a once-played clip of blank frames to an animator's library, if it lacks it.</summary>

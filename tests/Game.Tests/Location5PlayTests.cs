@@ -3,7 +3,7 @@ using Xunit;
 
 /// <summary>
 /// Location5 played from the elevator's arrival by taps and drags on screen: out of the cab, the
-/// roar that frees the drum on the hill, the drum installed by the fire, the crystal pushed deeper
+/// shaman on the hill helped out of the snow (he gives the drum), the drum installed by the fire, the crystal pushed deeper
 /// into the ice from the right and out of it from the left, the drum fire that melts it, the
 /// rhino's run, the cave: the fish in the aquarium, the radio's antennas tuned to the disco, the
 /// lamp man's dance, the radio put on his head, his lamp taken out of the cave and plugged in the
@@ -28,7 +28,7 @@ public class Location5PlayTests
     }
 
     [Fact]
-    public void FromTheArrivalTapsFetchTheDrumPullTheCrystalMeltItTuneTheAntennasAndTakeTheLampToLocation6()
+    public void FromTheArrivalTapsSaveTheShamanPullTheCrystalMeltItTuneTheAntennasAndTakeTheLampToLocation6()
     {
         // The elevator comes from location4, whose visit saved the world: the inventory on, as
         // location3 left it, with the fish from there.
@@ -43,22 +43,24 @@ public class Location5PlayTests
         Assert.Contains("Pip at (9.00, 0.00)", Program.Show());
         Assert.True(SceneEventsManager.Instance.GetState("inside"));
 
-        // Out of the cab; the view to the hill: the roar buries the shaman, Pip takes his drum.
+        // Out of the cab; the view to the hill: Pip helps the shaman out of the snow, who gives
+        // him the drum; a second help within the timer frees him.
         Run("tap 1203 264", "wait 5");
         Assert.True(SceneEventsManager.Instance.GetState("outside"));
         for (int i = 0; i < 4; i++)
         {
             Run("drag 100 400 1100 400", "wait 1");
         }
-        Run("wait 1", "tap 1190 564", "wait 35", "tap 640 576", "wait 15");
+        Run("wait 1", "tap 975 544", "wait 18", "tap 619 400", "wait 12");
         Assert.True(InventoryController.Instance.HasItem(InventoryController.InventoryItem.ItemTypes.Drum));
+        Assert.True(SceneEventsManager.Instance.GetState("choo3"));
 
         // The view to the fire: the drum installed.
-        for (int i = 0; i < 5; i++)
+        for (int i = 0; i < 7; i++)
         {
             Run("drag 1200 400 200 400", "wait 1");
         }
-        Run("wait 1", "tap 974 396", "wait 35");
+        Run("wait 1", "tap 847 299", "wait 35");
         var use = Object.FindObjectOfType<CS_loc5_UseDrum>();
         Assert.False(InventoryController.Instance.HasItem(InventoryController.InventoryItem.ItemTypes.Drum));
         Assert.True(use.UseDrumClickBubble.Enabled);
@@ -128,6 +130,28 @@ public class Location5PlayTests
         Assert.True(Object.FindObjectOfType<DisksCtrl>().HasLamp("tech"));
         Run("press AstralGray", "wait 3", "drag 710 178 702 271", "wait 8", "tap 941 70", "wait 30");
         Assert.Equal("location6", Application.loadedLevelName);
+        Assert.Empty(Simulation.Exceptions);
+    }
+
+    [Fact]
+    public void TheRoarInsteadBuriesTheShamanLeavesHisDrumToTakeAndCostsASpike()
+    {
+        // After location4's auto save, which the arrival copies to its card.
+        TestWorld.Start();
+        Simulation.LoadScene("location4");
+        Simulation.RunSeconds(60);
+        Simulation.LoadScene("location5");
+        Run("wait 30", "tap 1203 264", "wait 5");
+        for (int i = 0; i < 4; i++)
+        {
+            Run("drag 100 400 1100 400", "wait 1");
+        }
+        Run("wait 1", "tap 1190 564", "wait 35");
+        Assert.Equal(1, Pip.Instance.SpikesCount);
+        Assert.True(WorldEvents.Instance.HasEvent(WorldEventsList.KILL_CHUKCHA) >= 0);
+        Assert.False(GameObject.Find("Choo3HelpClickBubble").GetComponent<ClickBubble>().Enabled);
+        Run("tap 640 576", "wait 15");
+        Assert.True(InventoryController.Instance.HasItem(InventoryController.InventoryItem.ItemTypes.Drum));
         Assert.Empty(Simulation.Exceptions);
     }
 }
