@@ -6,7 +6,7 @@ using UnityEngine.Events;
 /// location4's ticket seller as its scene file holds it: the seller at X -32 with its animations
 /// (one tk2d animator per named animation, blank frames; appear, open and the money moves play
 /// once, the idles loop), the purchase bubble (its click buys) and the ticket bubble (its click
-/// takes). Pip passing X -34.5 makes it appear; past MoneyX (-31) it asks for money.
+/// takes). Pip passing X -34.5 makes it appear; past MoneyX (-32) it asks for money.
 /// </summary>
 public static class Location4Billeter
 {
@@ -14,7 +14,7 @@ public static class Location4Billeter
     {
         var billeter = new GameObject("Billeter").AddComponent<SO_loc4_Billeter>();
         billeter.transform.position = new Vector3(-32f, -2f, 0f);
-        billeter.MoneyX = -31f;
+        billeter.MoneyX = -32f;
 
         var anim = new GameObject("BilleterAnim");
         anim.transform.SetParent(billeter.transform);

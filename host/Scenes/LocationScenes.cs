@@ -130,6 +130,10 @@ public static class LocationScenes
         LocationKarma.Add(name);
         LocationIntros.Add(name, enter);
         LocationIntrosLate.Add(name, enter);
+        if (name == "location4")
+        {
+            Location4Play.Build(enter);
+        }
     }
 
     /// <summary>

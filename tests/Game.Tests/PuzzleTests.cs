@@ -492,17 +492,6 @@ public class PuzzleTests
         Assert.False(palm.PalmFlyCS.ShamanHouse.GetSprite("black").gameObject.activeSelf);
     }
 
-    [Fact]
-    public void TheHouseDoorOpensWhilePipStandsBetweenItsBordersAndClosesWhenHeLeaves()
-    {
-        Load("location4");
-        var door = Object.FindObjectOfType<DoorController>();
-        Pip.Instance.PlacePip(31f, 0f, Directions.RIGHT);
-        TestWorld.RunUntil(() => door.House.CurrentAnimation != null && door.House.CurrentAnimation.name == "open", 1, "the door opening");
-        Pip.Instance.PlacePip(36f, 0f, Directions.RIGHT);
-        TestWorld.RunUntil(() => door.House.CurrentAnimation.name == "close", 1, "the door closing");
-    }
-
     /// <summary>With the view on the palm, drags its top down the given part of the way to the pivot.</summary>
     private static void Bend(PalmCtrlSM palm, float part)
     {

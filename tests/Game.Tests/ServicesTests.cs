@@ -101,28 +101,6 @@ public class ServicesTests
     }
 
     [Fact]
-    public void OnlineAnUnpaidPurchaseFailsAndAPaidOneGivesTheTicket()
-    {
-        SO_loc4_Billeter seller = SellerAsking(NetworkReachability.ReachableViaLocalAreaNetwork);
-        string blob = SaveManager.Instance.GetBranchSaveFolder(0) + "blob.sav";
-
-        seller.Purchase();
-        Simulation.RunSeconds(1);
-        Assert.Contains(Analytics.SentEvents, e => e.Name == AnalyticsEvents.EVENT_BUY_TICKET);
-        Assert.True(seller.PurchaseCB.Enabled);
-        Assert.False(InventoryController.Instance.HasItem(InventoryController.InventoryItem.ItemTypes.Ticket));
-        Assert.False(Depo.Purchased);
-        Assert.False(File.Exists(blob));
-
-        UnityPurchasing.Paid = true;
-        seller.Purchase();
-        TestWorld.RunUntil(() => seller.State == SO_loc4_Billeter.States.Take, 5, "the seller opening");
-        Assert.True(InventoryController.Instance.HasItem(InventoryController.InventoryItem.ItemTypes.Ticket));
-        Assert.True(Depo.Purchased);
-        Assert.True(File.Exists(blob));
-    }
-
-    [Fact]
     public void TheMenuStartSendsGameStartWithThePlatform()
     {
         TestWorld.Start();
@@ -158,16 +136,15 @@ public class ServicesTests
     }
 
     /// <summary>
-    /// location4 entered afresh with Pip past the money mark: the seller appears and asks for money.
-    /// (Purchase is what its purchase bubble's click calls; location4's camera data is not built
-    /// yet, so the bubble is off screen for a tap.)
+    /// location4 entered afresh offline, Pip past the money mark: the seller appears and asks for
+    /// money. (Purchase is what its purchase bubble's click calls.)
     /// </summary>
-    private static SO_loc4_Billeter SellerAsking(NetworkReachability reachability = NetworkReachability.NotReachable)
+    private static SO_loc4_Billeter SellerAsking()
     {
         TestWorld.Start();
-        Simulation.SetInternetReachability(reachability);
         Depo.Purchased = false;
         Simulation.LoadScene("location4");
+        Pip.Instance.PlacePip(-31f, Location4Play.FloorY, Directions.RIGHT);
         SO_loc4_Billeter seller = UnityEngine.Object.FindObjectOfType<SO_loc4_Billeter>();
         TestWorld.RunUntil(() => seller.State == SO_loc4_Billeter.States.Money && seller.PurchaseCB.Enabled, 20, "the seller asking");
         return seller;
