@@ -30,8 +30,8 @@ public static class Location4Play
         }
         Object.FindObjectOfType<Pip>().transform.position = new Vector3(ElevatorPlace.x, FloorY, 0f);
         FollowingCamera camera = Object.FindObjectOfType<FollowingCamera>();
-        camera.LeftBorder.position = new Vector3(-41f, 0f, 0f);
-        camera.RightBorder.position = new Vector3(-33f, 0f, 0f);
+        camera.LeftBorder.position = new Vector3(-44f, 0f, 0f);
+        camera.RightBorder.position = new Vector3(-29f, 0f, 0f);
         camera.TopBorder.position = new Vector3(0f, 18f, 0f);
         camera.BottomBorder.position = new Vector3(0f, -14f, 0f);
         camera.ToughLeftBorder.position = new Vector3(-50f, 0f, 0f);
@@ -54,7 +54,7 @@ public static class Location4Play
     private static RadioObjects Floors()
     {
         var floors = new GameObject("FloorTapZones").AddComponent<RadioObjects>();
-        floors.Objects.Add(Floor(floors, "Right", -32.25f, FloorY, 4.5f, new Vector2(-34f, -30.5f)));
+        floors.Objects.Add(Floor(floors, "Right", -37f, FloorY, 4f, new Vector2(-38.5f, -35.5f)));
         floors.Objects.Add(Floor(floors, "Demo", -34.5f, FloorY, 9f, new Vector2(-38.5f, -30.5f)));
         floors.Objects.Add(Floor(floors, "Whole", -7f, FloorY - 1.5f, 64f, new Vector2(-38.5f, 25f)));
         floors.Objects.Add(Floor(floors, "HouseOut", 27f, HouseY, 14f, new Vector2(21f, 33f)));
@@ -109,7 +109,10 @@ public static class Location4Play
         exit.BorderRightX = 26f;
         exit.PlugSpaceLamp = plug;
         exit.FloorTapZones = floors;
-        OnClick(floors.FindObject("Right").GetComponent<FloorArea>(), typeof(FloorArea)).AddListener(exit.Play);
+        GameObject exitCA = Area<ClickArea>(elevator.gameObject, "ElevatorExitCA", new Vector3(-33.5f, -4f, -3f), 1.5f).gameObject;
+        exitCA.SetActive(false);
+        OnClick(exitCA.GetComponent<ClickArea>(), typeof(ClickArea)).AddListener(exit.Play);
+        Help(enter, exitCA);
 
         var board2 = SceneData.Child(enter, "CS_loc4_EleEnter").AddComponent<CS_loc4_EleEnter>();
         board2.Elevator = elevator.Elevator;
@@ -121,8 +124,8 @@ public static class Location4Play
         board2.DisksController = elevator;
         board2.BorderLeft = camera.LeftBorder;
         board2.BorderRight = camera.RightBorder;
-        board2.BorderLeftX = -41f;
-        board2.BorderRightX = -33f;
+        board2.BorderLeftX = -44f;
+        board2.BorderRightX = -29f;
         board2.PlugSpaceLamp = plug;
         board2.FloorTapZones = floors;
         board2.PlayPosition = ElevatorPlace.x;
@@ -184,6 +187,30 @@ public static class Location4Play
             click.RemoveListener(elevator.transform.Find("Out_" + destinations[i, 0]).GetComponent<CS_com_EleavtorOut>().Play);
             click.AddListener(flyOut.Play);
         }
+    }
+
+    /// <summary>
+    /// Pip's call for help in the elevator (the arrival's help bubble plays it): his speech, the
+    /// help bubble's clip, the target shown on the interface, and then the elevator's exit.
+    /// </summary>
+    private static void Help(GameObject enter, GameObject exitCA)
+    {
+        CS_loc4_PartyStartElevatorArrive arrive = enter.GetComponent<Enter_Location4>().ElevatorArrive;
+        var help = SceneData.Child(arrive.gameObject, "CS_loc4_HelpBubble").AddComponent<CS_loc4_HelpBubble>();
+        help.Animations = SceneData.Child(help.gameObject, "Animations").AddComponent<MultiObjectAnimation>();
+        help.Animations.AddAnimators = new[] { Hidden(LocationScenes.Clip(help.Animations, "help_bubble", 45, tk2dSpriteAnimationClip.WrapMode.Once, -1)) };
+        help.Target = SceneData.Child(Object.FindObjectOfType<UIManagerNew>().gameObject, "HelpTarget");
+        SceneFiller.AddWithRequired(help.Target, typeof(UnityEngine.UI.Image));
+        help.Target.SetActive(false);
+        help.ElevatorExitCA = exitCA;
+        help.CameraPosition = new Vector2(-36.8f, -4.2f);
+        help.CameraZoom = 1.5f;
+        arrive.HelpCB = Bubble(arrive.gameObject, "HelpCB", new Vector3(-37f, -3f, -5f));
+        OnClick(arrive.HelpCB, typeof(ClickBubble)).AddListener(help.Play);
+
+        Pip pip = Object.FindObjectOfType<Pip>();
+        var library = pip.SpriteAnimator.GetComponent<tk2dSpriteAnimation>();
+        library.clips = new List<tk2dSpriteAnimationClip>(library.clips) { SceneData.Clip("Speak", 24, 24f, tk2dSpriteAnimationClip.WrapMode.Once) }.ToArray();
     }
 
     /// <summary>

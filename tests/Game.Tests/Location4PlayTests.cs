@@ -24,7 +24,10 @@ public class Location4PlayTests
         Assert.Contains("Pip at (-37.00, -6.50)", Program.Show());
         Assert.False(FollowingCamera.Instance.DragDropEnabled);
 
-        // Out of the elevator: the seller appears and asks; the store declines, he asks again.
+        // Pip calls for help, which shows the way out of the elevator; out of it, the seller
+        // appears and asks; the store declines, he asks again.
+        TapAndWait("HelpCB", () => GameObject.Find("ElevatorExitCA") != null && Globals.Instance.GameMode == Globals.GameModes.Game);
+        TapAndWait("ElevatorExitCA", () => FollowingCamera.Instance.DragDropEnabled);
         SO_loc4_Billeter seller = Object.FindObjectOfType<SO_loc4_Billeter>();
         Tap(new Vector3(-31f, Location4Play.FloorY, 0f));
         TestWorld.RunUntil(() => seller.PurchaseCB.Enabled, 15, "the seller asking");
