@@ -48,6 +48,94 @@ public static class Location4Play
         Fall(house, floors, Smoke());
         Achievement();
         Lod();
+        Snow(enter, elevator);
+    }
+
+    /// <summary>
+    /// The way to the snow: the fish and the flowers the arrival offers in the elevator (their
+    /// bubbles play the elevator's pickups), the rapper at X -1.5 (his talk, and the flowers he
+    /// trades for the snow lamp), and the plug bubble in the elevator that the trade enables, whose
+    /// cutscene fits the snow lamp (its clip's three events) and lights the snow pose's lamps.
+    /// </summary>
+    private static void Snow(GameObject enter, ElevatorDisks elevator)
+    {
+        CS_loc4_PartyStartElevatorArrive arrive = enter.GetComponent<Enter_Location4>().ElevatorArrive;
+        MultiObjectAnimation cabin = elevator.Elevator;
+        cabin.AddAnimators = Location1Cutscenes.Add(cabin.AddAnimators, new[]
+        {
+            Hidden(LocationScenes.Clip(cabin, "fish", 30, tk2dSpriteAnimationClip.WrapMode.Loop, -1)),
+            Hidden(LocationScenes.Clip(cabin, "pipidle", 30, tk2dSpriteAnimationClip.WrapMode.Loop, -1)),
+            Hidden(LocationScenes.Clip(cabin, "getfish", 45, tk2dSpriteAnimationClip.WrapMode.Once, 15)),
+            Hidden(LocationScenes.Clip(cabin, "getflower", 45, tk2dSpriteAnimationClip.WrapMode.Once, 15))
+        });
+        var sprites = new List<tk2dSprite>(cabin.Sprites);
+        foreach (string name in new[] { "flowers", "plug" })
+        {
+            var sprite = SceneData.Child(cabin.gameObject, name).AddComponent<tk2dSprite>();
+            sprite.gameObject.SetActive(false);
+            sprites.Add(sprite);
+        }
+        cabin.Sprites = sprites.ToArray();
+        Vector2 place = ElevatorPlace;
+        var fish = SceneData.Child(arrive.gameObject, "CS_loc3_getFish").AddComponent<CS_loc3_getFish>();
+        fish.Elevator = cabin;
+        fish.GetFishClickBubble = arrive.FishCB = Bubble(arrive.gameObject, "FishCB", ElevatorPlace + new Vector3(1f, 1f, -5f));
+        fish.CamPos = place;
+        fish.PipPos = new Vector2(ElevatorPlace.x, FloorY);
+        OnClick(fish.GetFishClickBubble, typeof(ClickBubble)).AddListener(fish.Play);
+        var flowers = SceneData.Child(arrive.gameObject, "CS_loc3_elevatorGetFlowers").AddComponent<CS_loc3_elevatorGetFlowers>();
+        flowers.Elevator = cabin;
+        flowers.GetFlowersClickBubble = arrive.FlowersCB = Bubble(arrive.gameObject, "FlowersCB", ElevatorPlace + new Vector3(-1f, 1f, -5f));
+        flowers.CamPos = place;
+        flowers.PipPos = new Vector2(ElevatorPlace.x, FloorY);
+        OnClick(flowers.GetFlowersClickBubble, typeof(ClickBubble)).AddListener(flowers.Play);
+
+        MultiObjectAnimation raper = arrive.Raper;
+        raper.transform.position = new Vector3(-1.5f, -8.5f, 0f);
+        raper.Animators = Location1Cutscenes.Add(raper.Animators, new[]
+        {
+            Hidden(LocationScenes.Clip(raper, "idle2", 30, tk2dSpriteAnimationClip.WrapMode.Loop, -1)),
+            Hidden(LocationScenes.Clip(raper, "speak", 30, tk2dSpriteAnimationClip.WrapMode.Loop, -1)),
+            Hidden(LocationScenes.Clip(raper, "getbtn", 90, tk2dSpriteAnimationClip.WrapMode.Once, 30))
+        });
+        raper.AddAnimators = new[]
+        {
+            Hidden(LocationScenes.Clip(raper, "pip_b", 45, tk2dSpriteAnimationClip.WrapMode.Once, -1)),
+            Hidden(LocationScenes.Clip(raper, "nigga_b", 45, tk2dSpriteAnimationClip.WrapMode.Once, -1))
+        };
+        var speak = SceneData.Child(raper.gameObject, "CS_loc4_RaperSpeakFirst").AddComponent<CS_loc4_RaperSpeakFirst>();
+        var give = SceneData.Child(raper.gameObject, "CS_loc4_RaperGiveFlowers").AddComponent<CS_loc4_RaperGiveFlowers>();
+        speak.Raper = give.Raper = raper;
+        speak.SpeakFirstClickBubble = Bubble(raper.gameObject, "SpeakFirstCB", new Vector3(-1.5f, -8f, -5f));
+        speak.SpeakFirstClickBubble.Enabled = true;
+        speak.GiveFlowersClickBubble = give.GiveFlowersClickBubble = Bubble(raper.gameObject, "GiveFlowersCB", new Vector3(-1.5f, -8f, -5.1f));
+        speak.PlayPosition = give.PlayPosition = -3f;
+        speak.PlayDirection = give.PlayDirection = Directions.RIGHT;
+        OnClick(speak.SpeakFirstClickBubble, typeof(ClickBubble)).AddListener(speak.MoveToPlay);
+        OnClick(give.GiveFlowersClickBubble, typeof(ClickBubble)).AddListener(give.MoveToPlay);
+
+        var plug = SceneData.Child(elevator.gameObject, "CS_loc4_ElevatorPlugSnow").AddComponent<CS_loc4_ElevatorPlugSnow>();
+        DisksCtrl disks = elevator.DisksInterfaceHandler.GetComponent<DisksCtrl>();
+        Enter_Location4 entry = enter.GetComponent<Enter_Location4>();
+        plug.LampsPhiz = entry.PhizLamps = disks.Lamps;
+        plug.LampsAstral = entry.AstralLamps = SceneData.Child(elevator.gameObject, "AstralLamps").AddComponent<MultiObjectAnimation>();
+        var astralSnow = SceneData.Child(plug.LampsAstral.gameObject, "snow").AddComponent<tk2dSprite>();
+        astralSnow.gameObject.SetActive(false);
+        plug.LampsAstral.Sprites = new[] { astralSnow };
+        plug.Plug = SceneData.Child(plug.gameObject, "Plug").AddComponent<MultiObjectAnimation>();
+        tk2dSpriteAnimator fit = LocationScenes.Clip(plug.Plug, "snow", 60, tk2dSpriteAnimationClip.WrapMode.Once, 10);
+        fit.DefaultClip.frames[25].triggerEvent = true;
+        fit.DefaultClip.frames[40].triggerEvent = true;
+        plug.Plug.Animators = new[] { fit };
+        plug.Patron = SceneData.Child(plug.gameObject, "Patron");
+        plug.PlugSnowClickBubble = give.PlugLampClickBubble = Bubble(elevator.gameObject, "PlugSnowCB", ElevatorPlace + new Vector3(-1.5f, -0.5f, -5f));
+        plug.PlayPosition = ElevatorPlace.x - 0.5f;
+        plug.PlayDirection = Directions.LEFT;
+        OnClick(plug.PlugSnowClickBubble, typeof(ClickBubble)).AddListener(plug.MoveToPlay);
+
+        Pip pip = Object.FindObjectOfType<Pip>();
+        var library = pip.SpriteAnimator.GetComponent<tk2dSpriteAnimation>();
+        library.clips = new List<tk2dSpriteAnimationClip>(library.clips) { SceneData.Clip("Speak2", 24, 24f, tk2dSpriteAnimationClip.WrapMode.Loop) }.ToArray();
     }
 
     /// <summary>The floor tap zones, one active at a time (Right while Pip is in the elevator).</summary>
@@ -155,6 +243,7 @@ public static class Location4Play
         elevator.PartyOff = partyOff.gameObject;
         AddSceneState("pink");
         AddSceneState("outside");
+        AddSceneState("tentacle");
 
         GameObject arctic = elevator.Button.FindObject("ca_snow");
         arctic.name = "ca_arctic";
@@ -519,14 +608,14 @@ public static class Location4Play
     /// <summary>
     /// The detail swap over the location's art: one sprite of the location's collection; its
     /// textures at Lod/location4/4x, 2x and 1x (blank art, as Resources gives art). Zoom above
-    /// 1.6 loads the 2x level, above 2.2 the 1x.
+    /// 1.2 loads the 2x level, above 1.4 the 1x.
     /// </summary>
     private static void Lod()
     {
         var lod = new GameObject("LodManager").AddComponent<LodManager>();
         GameObject art = SceneData.Child(lod.gameObject, "Art");
         var sprite = (tk2dSprite)SceneFiller.AddWithRequired(SceneData.Child(art, "Background"), typeof(tk2dSprite));
-        sprite.transform.position = new Vector3(-30f, -4f, 0f);
+        sprite.transform.position = ElevatorPlace;
         var collection = SceneData.Child(art, "location4").AddComponent<tk2dSpriteCollectionData>();
         collection.spriteCollectionName = "location4";
         collection.materials = new[] { new Material(Shader.Find("Placeholder")) };
@@ -536,8 +625,8 @@ public static class Location4Play
         lod.Holders = new[] { art };
         lod.ExcludeCollections = new tk2dSpriteCollectionData[0];
         lod.Path = "Lod/location4/";
-        lod.MidZoom = 1.6f;
-        lod.MaxZoom = 2.2f;
+        lod.MidZoom = 1.2f;
+        lod.MaxZoom = 1.4f;
     }
 
     private static void AddSceneState(string state)

@@ -20,9 +20,24 @@ public class Location4PlayTests
         TestWorld.Start();
         Simulation.SetInternetReachability(NetworkReachability.ReachableViaLocalAreaNetwork);
         Simulation.LoadScene("location4");
+        // What the story so far leaves: the inventory in use, and the flowers location3's tentacle
+        // left in the elevator (world event 12, not yet taken).
+        Object.FindObjectOfType<InventoryController>().Enabled = true;
+        WorldEvents.Instance.AddEvent(12);
         TestWorld.RunUntil(() => Globals.Instance.AllLoaded && Globals.Instance.GameMode == Globals.GameModes.Game && Pip.Instance.isActive, 60, "the arrival");
         Assert.Contains("Pip at (-37.00, -6.50)", Program.Show());
         Assert.False(FollowingCamera.Instance.DragDropEnabled);
+
+        // A pinch in brings the finest detail of the art, a pinch out the coarsest.
+        Material art = GameObject.Find("Background").GetComponent<MeshRenderer>().sharedMaterial;
+        FingerGestures.Pinch(new Vector2(640f, 360f), -200f);
+        Program.Run("wait 2");
+        Assert.EndsWith("_4x", art.mainTexture.name);
+        FingerGestures.Pinch(new Vector2(640f, 360f), 200f);
+        Program.Run("wait 2");
+        Assert.EndsWith("_1x", art.mainTexture.name);
+
+        TapAndWait("FlowersCB", () => InventoryController.Instance.HasItem(InventoryController.InventoryItem.ItemTypes.Flowers) && Globals.Instance.GameMode == Globals.GameModes.Game);
 
         // Pip calls for help, which shows the way out of the elevator; out of it, the seller
         // appears and asks; the store declines, he asks again.
@@ -44,6 +59,11 @@ public class Location4PlayTests
         Tap(seller.TicketCB.transform.position);
         TestWorld.RunUntil(() => WorldEvents.Instance.HasEvent(WorldEventsList.PASS_BILLETER) >= 0 && Globals.Instance.GameMode == Globals.GameModes.Game, 15, "the ticket handed over");
 
+        // The rapper trades the flowers for the snow lamp.
+        WalkTo(-3f);
+        TapAndWait("SpeakFirstCB", () => Object.FindObjectOfType<CS_loc4_RaperGiveFlowers>().GiveFlowersClickBubble.Enabled && Globals.Instance.GameMode == Globals.GameModes.Game);
+        TapAndWait("GiveFlowersCB", () => InventoryController.Instance.HasItem(InventoryController.InventoryItem.ItemTypes.LampSnow) && Globals.Instance.GameMode == Globals.GameModes.Game);
+
         // Roared at, the bubbleman blows his bubbles at the bowing palm, which is hurt.
         PalmCtrlSM palm = Object.FindObjectOfType<PalmCtrlSM>();
         WalkTo(0f);
@@ -62,20 +82,30 @@ public class Location4PlayTests
         TapAndWait("HouseFallCA", () => Pip.Instance.transform.position.y < 0f && Globals.Instance.GameMode == Globals.GameModes.Game);
         TapAndWait("SmokeCB", () => PlayerPrefs.GetInt(AchivementsManager.AchivementTypes.STRANGE_THINGS_SMOKER.ToString(), 0) == 1);
 
-        // Back into the elevator: the astral view, the tech pose, its start button.
+        // Back at the elevator: the snow lamp fitted; inside, the astral view, the snow pose (both
+        // disks a step back from the party pose), its start button.
         ElevatorDisks elevator = Object.FindObjectOfType<ElevatorDisks>();
         WalkTo(-33f);
-        TapAndWait("EnterElevatorCA", () => elevator.Enabled);
+        TapAndWait("PlugSnowCB", () => !InventoryController.Instance.HasItem(InventoryController.InventoryItem.ItemTypes.LampSnow) && Globals.Instance.GameMode == Globals.GameModes.Game);
+        TapAndWait("EnterElevatorCA", () => elevator.Enabled && Globals.Instance.GameMode == Globals.GameModes.Game);
         Program.Run("press AstralGray");
         Program.Run("wait 2");
-        Vector3 centre = elevator.Centre.position;
-        double angle = -75.0 * Math.PI / 180.0;
-        Drag(centre + new Vector3(0.8f, 0f, 0f), centre + new Vector3(0.8f * (float)Math.Cos(angle), 0.8f * (float)Math.Sin(angle), 0f));
-        GameObject start = elevator.Button.FindObject("ca_tech");
-        TestWorld.RunUntil(() => start.activeSelf && Globals.Instance.GameMode == Globals.GameModes.Game, 10, "the tech start button");
+        TurnDisk(elevator, 2f, -60f);
+        TurnDisk(elevator, 0.8f, -60f);
+        GameObject start = elevator.Button.FindObject("ca_arctic");
+        TestWorld.RunUntil(() => start.activeSelf && Globals.Instance.GameMode == Globals.GameModes.Game, 10, "the snow start button");
         Tap(start.transform.position);
-        TestWorld.RunUntil(() => Application.loadedLevelName == "location6", 30, "the elevator in location6");
+        TestWorld.RunUntil(() => Application.loadedLevelName == "location5", 30, "the elevator in location5");
         Assert.Empty(Simulation.Exceptions);
+    }
+
+    /// <summary>Drags from the right of the elevator's centre (within 1 unit: the small disk) round it by the angle.</summary>
+    private static void TurnDisk(ElevatorDisks elevator, float radius, double degrees)
+    {
+        Vector3 centre = elevator.Centre.position;
+        double angle = degrees * Math.PI / 180.0;
+        Drag(centre + new Vector3(radius, 0f, 0f), centre + new Vector3(radius * (float)Math.Cos(angle), radius * (float)Math.Sin(angle), 0f));
+        Program.Run("wait 3");
     }
 
     /// <summary>Once its bubble or area has had time to show, taps the named object and runs until the condition holds.</summary>
