@@ -49,6 +49,200 @@ public static class Location4Play
         Achievement();
         Lod();
         Snow(enter, elevator);
+        Shaman(house);
+        SpaceLamp(enter, elevator);
+        Party(enter);
+    }
+
+    /// <summary>
+    /// The space lamp's place in the elevator (its bubble, which boarding enables once the lamp is
+    /// got): fitting it plays the plug clip, the jet's start (its events lift the jet and the
+    /// camera) and flies the elevator to location8.
+    /// </summary>
+    private static void SpaceLamp(GameObject enter, ElevatorDisks elevator)
+    {
+        CS_loc4_EleEnter board = Object.FindObjectOfType<CS_loc4_EleEnter>();
+        var fly = SceneData.Child(elevator.gameObject, "CS_com_PlugSpaceLamp").AddComponent<CS_com_PlugSpaceLamp>();
+        fly.Elevator = elevator.Elevator;
+        fly.Eye1 = elevator.Eye1;
+        fly.Anim = SceneData.Child(fly.gameObject, "Anim").AddComponent<MultiObjectAnimation>();
+        fly.Anim.AddAnimators = new[] { Hidden(LocationScenes.Clip(fly.Anim, "pluglamp", 45, tk2dSpriteAnimationClip.WrapMode.Once, 15)) };
+        fly.Jet = SceneData.Child(fly.gameObject, "Jet").AddComponent<MultiObjectAnimation>();
+        tk2dSpriteAnimator start = Hidden(LocationScenes.Clip(fly.Jet, "start", 60, tk2dSpriteAnimationClip.WrapMode.Once, 20));
+        start.DefaultClip.frames[40].triggerEvent = true;
+        start.DefaultClip.frames[40].eventInt = 1;
+        fly.Jet.AddAnimators = new[]
+        {
+            start,
+            Hidden(LocationScenes.Clip(fly.Jet, "jetleft", 30, tk2dSpriteAnimationClip.WrapMode.Loop, -1)),
+            Hidden(LocationScenes.Clip(fly.Jet, "jetright", 30, tk2dSpriteAnimationClip.WrapMode.Loop, -1)),
+            Hidden(LocationScenes.Clip(fly.Jet, "body", 30, tk2dSpriteAnimationClip.WrapMode.Once, 10))
+        };
+        fly.ElevatorHolder = SceneData.Child(fly.gameObject, "ElevatorHolder");
+        fly.InsideSprites = new tk2dSprite[0];
+        fly.LampsGlow = new GameObject[0];
+        fly.JetHeight = 30f;
+        fly.CameraHeight = new Vector2(ElevatorPlace.x, 20f);
+        fly.CamFlyTime = 2f;
+        fly.EleFlyTime = 2f;
+        fly.CameraPosition = ElevatorPlace;
+        fly.CameraZoom = 1.5f;
+        fly.PlayPosition = ElevatorPlace.x;
+        fly.PlayDirection = Directions.RIGHT;
+        OnClick(board.PlugSpaceLamp, typeof(ClickBubble)).AddListener(fly.Play);
+    }
+
+    /// <summary>
+    /// The party by the rapper and its panic: the band, the rapper, two dancers (their groups) and
+    /// the UFO with its ten rays, and the ground's controller, which sets the party or the panic by
+    /// Pip's spikes, starts the panic when a spiky Pip passes X -22.5, and makes the hookah's
+    /// smoke heavy between X 15 and 20. The low-end setting's object, with nothing to hide.
+    /// </summary>
+    private static void Party(GameObject enter)
+    {
+        CS_loc4_PartyStartElevatorArrive arrive = enter.GetComponent<Enter_Location4>().ElevatorArrive;
+        var panic = SceneData.Child(enter, "CS_loc4_Panic").AddComponent<CS_loc4_Panic>();
+        panic.Musicants = arrive.Musicants;
+        panic.Musicants.Animators = Location1Cutscenes.Add(panic.Musicants.Animators, new[]
+        {
+            Hidden(LocationScenes.Clip(panic.Musicants, "idle3", 30, tk2dSpriteAnimationClip.WrapMode.Once, -1)),
+            Hidden(LocationScenes.Clip(panic.Musicants, "scared", 30, tk2dSpriteAnimationClip.WrapMode.Loop, -1))
+        });
+        panic.Raper = arrive.Raper;
+        panic.Raper.Animators = Location1Cutscenes.Add(panic.Raper.Animators, new[]
+        {
+            Hidden(LocationScenes.Clip(panic.Raper, "scared", 30, tk2dSpriteAnimationClip.WrapMode.Once, -1)),
+            Hidden(LocationScenes.Clip(panic.Raper, "scaredloop", 30, tk2dSpriteAnimationClip.WrapMode.Loop, -1))
+        });
+        var ground = new GameObject("PipGroundCtrl").AddComponent<PipGroundCtrl>();
+        ground.DancersFront = SceneData.Child(ground.gameObject, "DancersFront").AddComponent<MultiObjectGroup>();
+        ground.DancersBack = SceneData.Child(ground.gameObject, "DancersBack").AddComponent<MultiObjectGroup>();
+        panic.Dancers = new[] { Dancer(ground.DancersFront, "DancerFront", -4f), Dancer(ground.DancersBack, "DancerBack", 1f) };
+        panic.Ufo = SceneData.Child(panic.gameObject, "Ufo").AddComponent<MultiObjectAnimation>();
+        panic.Ufo.transform.position = new Vector3(-1.5f, 0f, 0f);
+        var rays = new List<tk2dSprite>();
+        for (int i = 0; i <= 10; i++)
+        {
+            rays.Add(SceneData.Child(panic.Ufo.gameObject, i == 0 ? "idle" : "ray" + i).AddComponent<tk2dSprite>());
+        }
+        panic.Ufo.Sprites = rays.ToArray();
+        panic.Ufo.AddAnimators = new[]
+        {
+            Hidden(LocationScenes.Clip(panic.Ufo, "roots", 30, tk2dSpriteAnimationClip.WrapMode.Loop, -1)),
+            Hidden(LocationScenes.Clip(panic.Ufo, "lights", 30, tk2dSpriteAnimationClip.WrapMode.Loop, -1))
+        };
+        CS_loc4_RaperGiveFlowers give = Object.FindObjectOfType<CS_loc4_RaperGiveFlowers>();
+        panic.DisableCB = new[] { Object.FindObjectOfType<CS_loc4_RaperSpeakFirst>().SpeakFirstClickBubble, give.GiveFlowersClickBubble };
+        panic.MusicSoundArea = enter.GetComponent<Enter_Location4>().MusicSoundArea;
+        panic.CameraPosition = new Vector2(-1.5f, -8f);
+        ground.Panic = panic;
+        ground.PipRig = Object.FindObjectOfType<Pip>().GetComponent<Rigidbody2D>();
+        ground.PipT = Object.FindObjectOfType<Pip>().transform;
+
+        var low = new GameObject("SO_loc4_optimisation").AddComponent<SO_loc4_optimisation>();
+        low.SeaMaterials = new Material[0];
+        low.DisableObjects = new GameObject[0];
+    }
+
+    private static MultiObjectAnimation Dancer(MultiObjectGroup group, string name, float x)
+    {
+        var dancer = SceneData.Child(group.gameObject, name).AddComponent<MultiObjectAnimation>();
+        dancer.transform.position = new Vector3(x, Location4Ground.Height(x), 0f);
+        dancer.Animators = new[]
+        {
+            Hidden(LocationScenes.Clip(dancer, "idle", 30, tk2dSpriteAnimationClip.WrapMode.Loop, -1)),
+            Hidden(LocationScenes.Clip(dancer, "scared", 30, tk2dSpriteAnimationClip.WrapMode.Once, -1)),
+            Hidden(LocationScenes.Clip(dancer, "loop", 30, tk2dSpriteAnimationClip.WrapMode.Loop, -1))
+        };
+        group.MultiObjects.Add(dancer);
+        return dancer;
+    }
+
+    /// <summary>
+    /// The shaman in his house at X 40: the animations and speech bubbles his cutscenes play, the
+    /// bubbles he offers (over him, from X 38) wired to those cutscenes (the good talks, the hand
+    /// for the lamp, the angry talks, the kill), and the space lamp's bubble the kill enables.
+    /// </summary>
+    private static void Shaman(ShamanHouse house)
+    {
+        ShamanController shaman = Object.FindObjectOfType<ShamanController>();
+        shaman.transform.position = new Vector3(40f, HouseY, 0f);
+        MultiObjectAnimation anim = shaman.Shaman;
+        var main = new List<tk2dSpriteAnimator>(anim.Animators);
+        foreach (string name in new[] { "speak_start", "speak", "speak_end", "angry_start", "speakangry", "angry_end", "dead", "scratchin" })
+        {
+            main.Add(Hidden(LocationScenes.Clip(anim, name, 30, name == "speak" || name == "speakangry" ? tk2dSpriteAnimationClip.WrapMode.Loop : tk2dSpriteAnimationClip.WrapMode.Once, name == "dead" ? 15 : -1)));
+        }
+        tk2dSpriteAnimator hand = Hidden(LocationScenes.Clip(anim, "btnhand", 60, tk2dSpriteAnimationClip.WrapMode.Once, 20));
+        hand.DefaultClip.frames[40].triggerEvent = true;
+        hand.DefaultClip.frames[40].eventInt = 1;
+        main.Add(hand);
+        anim.Animators = main.ToArray();
+        anim.AddAnimators = new[]
+        {
+            Hidden(LocationScenes.Clip(anim, "givehand", 90, tk2dSpriteAnimationClip.WrapMode.Once, 10)),
+            Hidden(LocationScenes.Clip(anim, "getlamp", 60, tk2dSpriteAnimationClip.WrapMode.Once, 20)),
+            Hidden(LocationScenes.Clip(anim, "getlampevil", 60, tk2dSpriteAnimationClip.WrapMode.Once, 20)),
+            Hidden(LocationScenes.Clip(anim, "kill", 45, tk2dSpriteAnimationClip.WrapMode.Once, -1))
+        };
+        var sprites = new List<tk2dSprite>();
+        foreach (string name in new[] { "nakonechnik", "deadspr" })
+        {
+            var sprite = SceneData.Child(anim.gameObject, name).AddComponent<tk2dSprite>();
+            sprite.gameObject.SetActive(false);
+            sprites.Add(sprite);
+        }
+        anim.Sprites = sprites.ToArray();
+        var speech = SceneData.Child(shaman.gameObject, "ShamanBubbles").AddComponent<MultiObjectAnimation>();
+        var lines = new List<tk2dSpriteAnimator>();
+        foreach (string name in new[] { "shaman1", "pip", "shaman2", "shaman3_70" })
+        {
+            lines.Add(Hidden(LocationScenes.Clip(speech, name, 60, tk2dSpriteAnimationClip.WrapMode.Once, -1)));
+        }
+        speech.AddAnimators = lines.ToArray();
+
+        List<ClickBubble> bubbles = shaman.Bubbles.Bubbles;
+        for (int i = 0; i < bubbles.Count; i++)
+        {
+            Place(bubbles[i], new Vector3(i == 6 ? 41.5f : 40f, HouseY + 2f, -5f - 0.01f * i));
+        }
+        GameObject holder = SceneData.Child(shaman.gameObject, "Cutscenes");
+        var firstGood = holder.AddComponent<CS_loc4_ShamanSpeakFirstGood>();
+        firstGood.Shaman = anim;
+        firstGood.ShamanBubbles = speech;
+        firstGood.SpeakFirstGoodCB = bubbles[0];
+        firstGood.HandCB = bubbles[1];
+        firstGood.SpeakSecondGoodCB = bubbles[2];
+        var secondGood = holder.AddComponent<CS_loc4_ShamanSpeakSecondGood>();
+        secondGood.Shaman = anim;
+        secondGood.ShamanBubbles = speech;
+        var angry = holder.AddComponent<CS_loc4_ShamanSpeakAngry>();
+        angry.Shaman = anim;
+        angry.ShamanBubbles = speech;
+        var angryTech = holder.AddComponent<CS_loc4_ShamanSpeakAngryTech>();
+        angryTech.Shaman = anim;
+        angryTech.ShamanBubbles = speech;
+        var give = holder.AddComponent<CS_loc4_GiveHandGetLamp>();
+        give.Shaman = anim;
+        give.ShamanHouse = house.Anim;
+        give.Bubbles = shaman.Bubbles;
+        var kill = holder.AddComponent<CS_loc4_KillShaman>();
+        kill.Shaman = anim;
+        kill.Bubbles = shaman.Bubbles;
+        var lamp = holder.AddComponent<CS_loc4_PipGetSpaceLamp>();
+        lamp.Shaman = anim;
+        lamp.ShamanHouse = house.Anim;
+        lamp.GetSpaceLampCB = kill.GetSpaceLampCB = Bubble(shaman.gameObject, "GetSpaceLampCB", new Vector3(38.5f, HouseY + 2f, -5f));
+        CutsceneBase[] targets = { firstGood, give, secondGood, angry, angryTech, angryTech, kill, kill };
+        for (int i = 0; i < bubbles.Count; i++)
+        {
+            targets[i].PlayPosition = 38f;
+            targets[i].PlayDirection = Directions.RIGHT;
+            OnClick(bubbles[i], typeof(ClickBubble)).AddListener(targets[i].MoveToPlay);
+        }
+        lamp.PlayPosition = 38f;
+        lamp.PlayDirection = Directions.RIGHT;
+        OnClick(lamp.GetSpaceLampCB, typeof(ClickBubble)).AddListener(lamp.MoveToPlay);
     }
 
     /// <summary>
@@ -181,7 +375,7 @@ public static class Location4Play
         GameObject block = SceneData.Child(elevator.gameObject, "EleBlock");
         GameObject outBlock = SceneData.Child(elevator.gameObject, "EleOutBlock");
         block.SetActive(false);
-        ClickBubble plug = Bubble(elevator.gameObject, "PlugSpaceLampCB", ElevatorPlace + new Vector3(-1.5f, 1.5f, -5f));
+        ClickBubble plug = Bubble(elevator.gameObject, "PlugSpaceLampCB", ElevatorPlace + new Vector3(-1.5f, 2.5f, -5f));
 
         var exit = SceneData.Child(enter, "CS_loc4_EleExit").AddComponent<CS_loc4_EleExit>();
         exit.Elevator = elevator.Elevator;
@@ -244,6 +438,7 @@ public static class Location4Play
         AddSceneState("pink");
         AddSceneState("outside");
         AddSceneState("tentacle");
+        AddSceneState("scared");
 
         GameObject arctic = elevator.Button.FindObject("ca_snow");
         arctic.name = "ca_arctic";
