@@ -6,13 +6,15 @@ using UnityEngine.Events;
 /// <summary>
 /// location4 as a player plays it, as its scene file holds it: the elevator at (-37, -4.5), where
 /// the arrival leaves Pip on its floor (y -6.5) and the code's cameras point; the floor tap zones
-/// (Right, the way out of the elevator, whose tap plays the exit cutscene; Demo, up to the ticket
-/// seller; Whole, from the elevator to X 25; HouseOut and HouseIn on the shaman's house at
-/// y 13.4); the elevator's boarding and exit, its location4 cutscenes (party, snow, the fly-out
-/// to each destination); the seller's bubbles and atlases and the ticket's hand-over; the palm's
-/// jump, failed jump and the bubbleman whose bubbles hurt it; the house's door and its way in
-/// and out; the snail's smoke and the astral figure of the achievements; the detail swap by zoom.
-/// LocationScenes.Build calls it last, before the scene is filled.
+/// (Right, the elevator's floor; Demo, from it to the ticket seller; Whole, from it to X 25;
+/// HouseOut and HouseIn on the shaman's house at y 13.4); Pip's call for help that shows the
+/// elevator's exit, its boarding, its location4 cutscenes (party, snow, the fly-out to each
+/// destination, the fish and flowers, the snow lamp's fitting, the space lamp's flight); the
+/// seller's bubbles and atlases and the ticket's hand-over; the rapper's trade and the party's
+/// panic; the palm's jump, failed jump and the bubbleman whose bubbles hurt it; the house's door,
+/// its way in, out and down, and the shaman's cutscenes; the snail's smoke and the astral figure
+/// of the achievements; the detail swap by zoom. LocationScenes.Build calls it last, before the
+/// scene is filled.
 /// </summary>
 public static class Location4Play
 {
