@@ -146,6 +146,10 @@ public static class LocationScenes
         {
             Location2_2Play.Build(enter);
         }
+        if (name == "location4")
+        {
+            Location4Play.Build(enter);
+        }
     }
 
     /// <summary>
