@@ -284,16 +284,22 @@ public class InventoryController : MonoBehaviour
         for (int i = 0; i < Items.Count; i++)
         {
             // Looks for a held item whose combination contains itemType; the other parts of that
-            // combination go back in without animation, and the combined item is removed.
+            // combination (a second itemType of Pearl2x too) go back in without animation, and the
+            // combined item is removed.
             int combIndex = _combinationsData.HasItemInCombination(Items[i].ItemType, itemType);
 
             if (combIndex >= 0)
             {
+                bool taken = false;
                 for (int j = 0; j < _combinationsData.Combinations[combIndex].Items.Length; j++)
                 {
-                    if (_combinationsData.Combinations[combIndex].Items[j] != itemType)
+                    if (_combinationsData.Combinations[combIndex].Items[j] != itemType || taken)
                     {
                         Add(_combinationsData.Combinations[combIndex].Items[j], false, null);
+                    }
+                    else
+                    {
+                        taken = true;
                     }
                 }
 
@@ -337,13 +343,32 @@ public class InventoryController : MonoBehaviour
 
         for (int i = 0; i < Items.Count; i++)
         {
-            if (Items[i].ItemType == itemType)
-            {
-                itemsNum += 1;
-            }
+            itemsNum += PartsCount(Items[i].ItemType, itemType);
         }
 
         return itemsNum;
+    }
+
+    /// <summary>
+    /// How many of itemType a held item stands for: one for itself, else the count inside its
+    /// combination (Pearl3x holds three pearls), as the bar stacks them.
+    /// </summary>
+    private int PartsCount(InventoryItem.ItemTypes heldType, InventoryItem.ItemTypes itemType)
+    {
+        if (heldType == itemType)
+        {
+            return 1;
+        }
+        int parts = 0;
+        int combIndex = _combinationsData.isCombination(heldType);
+        if (combIndex >= 0)
+        {
+            foreach (InventoryItem.ItemTypes part in _combinationsData.Combinations[combIndex].Items)
+            {
+                parts += PartsCount(part, itemType);
+            }
+        }
+        return parts;
     }
 
     #endregion // Inventory

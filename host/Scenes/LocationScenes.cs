@@ -130,6 +130,7 @@ public static class LocationScenes
         LocationKarma.Add(name);
         LocationIntros.Add(name, enter);
         LocationIntrosLate.Add(name, enter);
+        Location7Play.Add(name, enter);
     }
 
     /// <summary>

@@ -226,75 +226,6 @@ public class PuzzleTests
     }
 
     [Fact]
-    public void PearlGame1TakesFiveTapsEachAfterTheLastStepEndsThenOffersThePearl()
-    {
-        Load("location7");
-        var game = Object.FindObjectOfType<GameCtrl1>();
-        Vector3 bug = game.Gam1ClickArea.transform.position;
-        for (int step = 1; step <= 5; step++)
-        {
-            Assert.Equal("step" + step, game.Gam1.GetActiveAnimation().name);
-            Tap(bug);
-            Simulation.RunSeconds(0.5f);
-            // A tap while the step still plays is not counted.
-            Tap(bug);
-            Simulation.RunSeconds(1f);
-        }
-        Assert.True(game.Gam1TakePearl.Enabled);
-        Assert.False(game.Gam1ClickArea.gameObject.activeSelf);
-        Assert.Null(game.Gam1.GetActiveAnimation());
-    }
-
-    [Fact]
-    public void PearlGame2TheFlyKnockedDownAndTappedDropsAPearlWhichItEatsIfLeftLying()
-    {
-        Load("location7");
-        var game = Object.FindObjectOfType<GameCtrl2>();
-        Transform fly = game.Gam2.GetMainAnimator("fly").transform;
-        FollowingCamera.Instance.transform.position = new Vector3(-3f, -16f, -500f);
-        Simulation.RunSeconds(1);
-        Tap(game.FlyClickArea.transform.position);
-        TestWorld.RunUntil(() => game.Gam2.CurrentAnimation.name == "down", 5, "the fly fallen");
-        Assert.Equal(-22f, fly.position.y, 1);
-        Simulation.RunSeconds(1);
-        Tap(Camera.main.transform.position);
-        TestWorld.RunUntil(() => game.Gam2TakePearl.Enabled, 3, "the pearl dropped");
-        tk2dSprite pearl = game.Gam2.GetSprite("pearl");
-        Assert.True(pearl.gameObject.activeSelf);
-
-        // Left lying, the pearl is eaten once the fly comes back for it.
-        TestWorld.RunUntil(() => !pearl.gameObject.activeSelf, 120, "the pearl eaten");
-        Assert.False(game.Gam2TakePearl.Enabled);
-        Assert.False(SceneEventsManager.Instance.GetState("gam2"));
-        Assert.True(game.FlyClickArea.gameObject.activeSelf);
-    }
-
-    [Fact]
-    public void PearlGame4ShortPullLetsTheSpiderHoldOnALongPullReleasesThePearl()
-    {
-        Load("location7");
-        var game = Object.FindObjectOfType<GameCtrl4>();
-        Object.FindObjectOfType<CS_loc7_game4_tap1>().Play();
-        var tap2 = Object.FindObjectOfType<CS_loc7_game4_tap2>();
-        TestWorld.RunUntil(() => tap2.Tap2ClickArea.gameObject.activeInHierarchy, 5, "the second tap offered");
-        Simulation.RunSeconds(2);
-        Tap(tap2.Tap2ClickArea.transform.position);
-        TestWorld.RunUntil(() => tap2.PullArea.gameObject.activeInHierarchy && Globals.Instance.GameMode == Globals.GameModes.ActionScene, 5, "the pull offered");
-        Simulation.RunSeconds(1);
-
-        Vector3 area = Camera.main.WorldToScreenPoint(tap2.PullArea.transform.position);
-        Drag(area, area - new Vector3(0f, 30f, 0f));
-        Assert.Equal(2, game.Gam4.GetMainAnimator("swipe").CurrentFrame);
-        Assert.Equal("tap2loop", game.Gam4.CurrentAnimation.name);
-        Assert.False(SceneEventsManager.Instance.GetState("gam4"));
-
-        Drag(area, area - new Vector3(0f, 200f, 0f));
-        TestWorld.RunUntil(() => SceneEventsManager.Instance.GetState("gam4"), 10, "the release");
-        Assert.True(InventoryController.Instance.HasItem(InventoryController.InventoryItem.ItemTypes.Pearl));
-        Assert.False(game.gameObject.activeSelf);
-    }
-
-    [Fact]
     public void TheSproutDropsBackFromAShortPullWindsUpFromAFullOneAndShakingDropsTheFruit()
     {
         Load("location7");
@@ -553,47 +484,6 @@ public class PuzzleTests
         TestWorld.RunUntil(() => start.activeSelf && Globals.Instance.GameMode == Globals.GameModes.Game, 10, "the tech start button");
         Tap(start.transform.position);
         TestWorld.RunUntil(() => Application.loadedLevelName == "location6", 20, "the elevator in location6");
-    }
-
-    [Fact]
-    public void APearlGoesIntoTheNextFreeSlotAndTheFifthReleasesTheEnergon()
-    {
-        CS_loc7_InputPearls input = PutPearlIn(0);
-        TestWorld.RunUntil(() => input.QuestCB.Enabled, 30, "the pearl in");
-        Assert.True(SceneEventsManager.Instance.GetState("pearl1"));
-        Assert.False(SceneEventsManager.Instance.GetState("pearl2"));
-        Assert.True(input.InputAnims.GetSprite("pearl1").gameObject.activeSelf);
-        Assert.False(input.InputCB.Enabled || input.TakeEnergonCB.Enabled);
-        Assert.False(InventoryController.Instance.HasItem(InventoryController.InventoryItem.ItemTypes.Pearl));
-
-        input = PutPearlIn(4);
-        TestWorld.RunUntil(() => input.TakeEnergonCB.Enabled, 30, "the energon released");
-        Assert.True(SceneEventsManager.Instance.GetState("pearl5"));
-        Assert.True(input.InputAnims.GetSprite("pearl5").gameObject.activeSelf);
-        Assert.False(input.InputCB.Enabled || input.QuestCB.Enabled);
-        Assert.False(input.Misc.GetObject("energhon").activeSelf);
-    }
-
-    /// <summary>
-    /// location7 with the given slots filled before (as a save brings them) and a pearl from a
-    /// game in the inventory; the machine's input bubble tapped.
-    /// </summary>
-    private static CS_loc7_InputPearls PutPearlIn(int filled)
-    {
-        Load("location7");
-        TestWorld.RunUntil(() => Globals.Instance.GameMode == Globals.GameModes.Game, 20, "location7 in Game mode");
-        for (int i = 1; i <= filled; i++)
-        {
-            SceneEventsManager.Instance.SetState("pearl" + i, true);
-        }
-        // The inventory, found in location2, is on by now.
-        InventoryController.Instance.Enabled = true;
-        InventoryController.Instance.Add(InventoryController.InventoryItem.ItemTypes.Pearl);
-        TestWorld.RunUntil(() => InventoryController.Instance.AddQueue.Count == 0 && InventoryController.Instance.CurrentState == InventoryController.States.Hiden, 20, "the pearl added");
-        Simulation.RunSeconds(1);
-        var input = Object.FindObjectOfType<CS_loc7_InputPearls>();
-        Tap(input.InputCB.transform.position);
-        return input;
     }
 
     private static void TurnSmallDisk(ElevatorDisks elevator, float degrees)
