@@ -165,21 +165,25 @@ public static class Location7Play
         var take = SceneData.Child(game.gameObject, "CS_loc7_TakeGusyaPearl").AddComponent<CS_loc7_TakeGusyaPearl>();
         take.Gusya = Moa(game.gameObject, "Gusya", new[] { "gameless" }, new[] { "takepearl" }, new[] { "fin" });
         take.Gusya.transform.position = new Vector3(15f, -11f, 0f);
-        take.TakePearlClickBubble = Place(game.Gam1TakePearl, new Vector3(2f, 1.6f, -1f));
+        game.Gam1ClickArea.transform.position = new Vector3(2f, UpY + 1.5f, -1f);
+        take.TakePearlClickBubble = Place(game.Gam1TakePearl, new Vector3(2f, UpY + 2.8f, -1f));
         OnClick(game.Gam1TakePearl).AddListener(take.Play);
     }
 
-    /// <summary>The fly's game over the ground, right of the leaf: it flies above, falls on the ground; its pearl's bubble takes the pearl.</summary>
+    /// <summary>The fly's game over the ground, right of the leaf: it flies above, falls on the ground; the bubble over its pearl takes the pearl.</summary>
     private static void FlyGame()
     {
         GameCtrl2 game = Object.FindObjectOfType<GameCtrl2>();
         game.Borders = new Rect(-12f, LowY + 6f, 18f, -4f);
         game.Gam2.Animators[0].transform.position = new Vector3(-3f, LowY + 4f, 0f);
-        game.FlyClickArea.transform.position = new Vector3(-3f, LowY + 4f, -1f);
+        game.FlyClickArea.transform.position = new Vector3(-3f, LowY + 3f, -1f);
         game.FlyClickArea.GetComponent<BoxCollider2D>().size = new Vector2(18f, 4f);
         game.transform.Find("Gam2Ground").position = new Vector3(-3f, LowY - 1.5f, 0f);
 
-        Take(game.gameObject, game.Gam2.Sprites[0], InventoryController.InventoryItem.ItemTypes.Pearl, Place(game.Gam2TakePearl, new Vector3(-3f, LowY + 3f, -1f)));
+        // The pearl's bubble hangs over the pearl, wherever the fly drops it.
+        tk2dSprite pearl = game.Gam2.Sprites[0];
+        game.Gam2TakePearl.transform.SetParent(pearl.transform);
+        Take(game.gameObject, pearl, InventoryController.InventoryItem.ItemTypes.Pearl, Place(game.Gam2TakePearl, pearl.transform.position + new Vector3(0f, 1.5f, -1f)));
     }
 
     private static MultiObjectAnimation _take;
@@ -241,7 +245,7 @@ public static class Location7Play
         var eye1 = root1.AddComponent<BugEye1Ctrl>();
         eye1.Bugeye1 = Moa(root1, "Anims", new[] { "open", "close" }, new string[0], new[] { "idle", "eye" });
         eye1.Bugeye1.Sprites[0].gameObject.SetActive(true);
-        eye1.Bugeye1ClickArea = Area<ClickArea>(root1, "Bugeye1ClickArea", new Vector3(8f, LowY + 1f, -1f), 1.5f);
+        eye1.Bugeye1ClickArea = Area<ClickArea>(root1, "Bugeye1ClickArea", new Vector3(8f, LowY + 1.25f, -1f), 1.5f);
         OnClick(eye1.Bugeye1ClickArea).AddListener(eye1.ThrowEye);
         eye1.Bugeye1EyeClickArea = Area<ClickArea>(root1, "Bugeye1EyeClickArea", new Vector3(8f, LowY + 2.25f, -1.5f), 1.5f);
         OnClick(eye1.Bugeye1EyeClickArea).AddListener(eye1.GetEye);
@@ -253,9 +257,9 @@ public static class Location7Play
         var eye2 = root2.AddComponent<BugEye2Ctrl>();
         eye2.Bugeye2 = Moa(root2, "Anims", new[] { "open1", "open2" }, new string[0], new[] { "idle1", "idle2", "eye2" });
         eye2.Bugeye2.Sprites[0].gameObject.SetActive(true);
-        eye2.Bugeye2ClickArea1 = Area<ClickArea>(root2, "Bugeye2ClickArea1", new Vector3(11f, LowY + 1f, -1f), 1.5f);
+        eye2.Bugeye2ClickArea1 = Area<ClickArea>(root2, "Bugeye2ClickArea1", new Vector3(11f, LowY + 1.25f, -1f), 1.5f);
         OnClick(eye2.Bugeye2ClickArea1).AddListener(eye2.Tap1);
-        eye2.Bugeye2ClickArea2 = Area<ClickArea>(root2, "Bugeye2ClickArea2", new Vector3(11f, LowY + 1f, -1.5f), 1.5f);
+        eye2.Bugeye2ClickArea2 = Area<ClickArea>(root2, "Bugeye2ClickArea2", new Vector3(11f, LowY + 1.25f, -1.5f), 1.5f);
         OnClick(eye2.Bugeye2ClickArea2).AddListener(eye2.Tap2);
         eye2.Bugeye2ClickArea2.gameObject.SetActive(false);
         eye2.TakeBugeye2 = Bubble(root2, "TakeBugeye2", new Vector3(11f, LowY + 2.5f, -1f));
@@ -265,12 +269,12 @@ public static class Location7Play
         var eye3 = root3.AddComponent<BugEye3Ctrl>();
         eye3.Bugeye3 = Moa(root3, "Anims", new[] { "step1", "step2", "step3" }, new string[0], new[] { "wait", "eye1", "eye2", "eye3" });
         eye3.Bugeye3.Sprites[0].gameObject.SetActive(true);
-        eye3.Bugeye3ClickArea1 = Area<ClickArea>(root3, "Bugeye3ClickArea1", new Vector3(14f, LowY + 1f, -1f), 1.5f);
+        eye3.Bugeye3ClickArea1 = Area<ClickArea>(root3, "Bugeye3ClickArea1", new Vector3(14f, LowY + 1.25f, -1f), 1.5f);
         OnClick(eye3.Bugeye3ClickArea1).AddListener(eye3.Tap1);
-        eye3.Bugeye3ClickArea2 = Area<ClickArea>(root3, "Bugeye3ClickArea2", new Vector3(14f, LowY + 1f, -1.5f), 1.5f);
+        eye3.Bugeye3ClickArea2 = Area<ClickArea>(root3, "Bugeye3ClickArea2", new Vector3(14f, LowY + 1.25f, -1.5f), 1.5f);
         OnClick(eye3.Bugeye3ClickArea2).AddListener(eye3.Tap2);
         eye3.Bugeye3ClickArea2.gameObject.SetActive(false);
-        eye3.Bugeye3ClickArea3 = Area<ClickArea>(root3, "Bugeye3ClickArea3", new Vector3(14f, LowY + 1f, -2f), 1.5f);
+        eye3.Bugeye3ClickArea3 = Area<ClickArea>(root3, "Bugeye3ClickArea3", new Vector3(14f, LowY + 1.25f, -2f), 1.5f);
         OnClick(eye3.Bugeye3ClickArea3).AddListener(eye3.Tap3);
         eye3.Bugeye3ClickArea3.gameObject.SetActive(false);
         eye3.Bugeye3TakeEye = Bubble(root3, "Bugeye3TakeEye", new Vector3(14f, LowY + 2.5f, -1f));
@@ -287,7 +291,7 @@ public static class Location7Play
         string[] steps = { "step1", "step2", "step3", "step4", "step5", "step6", "step7" };
         eye4.Bugeye4 = Moa(root4, "Anims", steps, new string[0], new[] { "eye4" });
         eye4.Bugeye4.Animators[0].gameObject.SetActive(true);
-        eye4.Bugeye4ClickArea = Area<ClickArea>(root4, "Bugeye4ClickArea", new Vector3(31f, LowY + 1f, -1f), 1.5f);
+        eye4.Bugeye4ClickArea = Area<ClickArea>(root4, "Bugeye4ClickArea", new Vector3(31f, LowY + 1.25f, -1f), 1.5f);
         OnClick(eye4.Bugeye4ClickArea).AddListener(eye4.Tap);
         eye4.Bugeye4TakeEye = Bubble(root4, "Bugeye4TakeEye", new Vector3(31f, LowY + 2.5f, -1f));
         takes.Add(Take(root4, Eye(eye4.Bugeye4.Sprites[0]), InventoryController.InventoryItem.ItemTypes.Bugeye, eye4.Bugeye4TakeEye));
@@ -437,8 +441,8 @@ public static class Location7Play
     {
         var floor = new GameObject(name);
         floor.tag = "Floor";
-        floor.transform.position = new Vector3((left + right) / 2f, pipY - 0.25f, 0f);
-        floor.AddComponent<BoxCollider2D>().size = new Vector2(right - left, 1.5f);
+        floor.transform.position = new Vector3((left + right) / 2f, pipY - 0.5f, -0.5f);
+        floor.AddComponent<BoxCollider2D>().size = new Vector2(right - left, 3f);
         floor.AddComponent<FloorArea>().Clamp = clamp;
         return floor;
     }
