@@ -71,7 +71,9 @@ public static class Location7Play
         HolesGame(low);
         Machine();
         SproutAndPlant();
-        BugEyes(SpiderTrade());
+        SO_loc7_SpiderCtrl spider = SpiderTrade();
+        SO_loc7_Misc misc = BugEyes(spider.GetComponentInChildren<CS_loc7_SpeakWithSpider>(true));
+        Earthquake(spider, misc, low, up);
     }
 
     /// <summary>
@@ -216,7 +218,7 @@ public static class Location7Play
     /// The spider on the upper level that trades five bug eyes for a pearl: its talk bubble, and
     /// the give bubble that a fifth bug eye taken turns on instead.
     /// </summary>
-    private static CS_loc7_SpeakWithSpider SpiderTrade()
+    private static SO_loc7_SpiderCtrl SpiderTrade()
     {
         AddSceneStates("bugeye4", "bugeye5");
         var root = new GameObject("Spider");
@@ -230,7 +232,7 @@ public static class Location7Play
         OnClick(speak.SpiderSpeakCB).AddListener(speak.Play);
         speak.GiveBugsCB = give.GiveBugsCB = Bubble(root, "GiveBugsCB", new Vector3(8f, UpY + 1.8f, -1f));
         OnClick(give.GiveBugsCB).AddListener(give.Play);
-        return speak;
+        return ctrl;
     }
 
     /// <summary>
@@ -238,7 +240,7 @@ public static class Location7Play
     /// taps (the fifth peeps out by itself while Pip is near x 18.5) and taken by its bubble; each
     /// one taken checks the count for the spider's trade.
     /// </summary>
-    private static void BugEyes(CS_loc7_SpeakWithSpider spider)
+    private static SO_loc7_Misc BugEyes(CS_loc7_SpeakWithSpider spider)
     {
         var takes = new List<CS_loc7_TakeSmall>();
         var root1 = Holder("Bugeye1", 8f);
@@ -304,6 +306,65 @@ public static class Location7Play
             taken.AddListener(spider.CheckBugsCount);
             taken.AddListener(misc.CheckBugeyes);
         }
+        return misc;
+    }
+
+    /// <summary>
+    /// Taking the energon: the earthquake (the energon's clips: its rise, the three spikes it
+    /// gives, its fall that drops Pip to the ground), the upper level's floor off and the ground's
+    /// on, and the elevator's local control that it refreshes: the elevator's poses as built, and a
+    /// second tree pose, to location7_2, which the control offers once the energon is taken and Pip
+    /// holds the hand (or has the space lamp).
+    /// </summary>
+    private static void Earthquake(SO_loc7_SpiderCtrl spider, SO_loc7_Misc misc, GameObject low, GameObject up)
+    {
+        AddSceneStates("tentacle");
+        CS_loc7_InputPearls input = Object.FindObjectOfType<CS_loc7_InputPearls>();
+        MultiObjectAnimation take = ((CS_loc7_EnergonOut)input.EnergonOutCS).Take;
+        var clips = new List<tk2dSpriteAnimator>(take.AddAnimators);
+        foreach (string clip in new[] { "up1", "up2", "down", "Spike01", "Spike02", "Spike03", "Spike04", "Spike05" })
+        {
+            clips.Add(LocationScenes.Clip(take, clip, 15, tk2dSpriteAnimationClip.WrapMode.Once, clip.StartsWith("up") ? 7 : -1));
+        }
+        take.AddAnimators = clips.ToArray();
+        take.Sprites = new[] { take.Sprites[0], Moa(take.gameObject, "Stop", new string[0], new string[0], new[] { "stop" }).Sprites[0] };
+
+        var quake = new GameObject("CS_loc7_Earthquake").AddComponent<CS_loc7_Earthquake>();
+        quake.Take = take;
+        quake.CameraPosition = new Vector2(-2.9f, 3.4f);
+        quake.CameraZoom = 1.5f;
+        quake.Spider = spider.Spider;
+        quake.SpiderCtrl = spider;
+        quake.MiscCtrl = misc;
+        quake.DisableObjects = new[] { up };
+        quake.ActivateObjects = new[] { low };
+        OnClick(input.TakeEnergonCB).AddListener(quake.Play);
+
+        ElevatorDisks disks = Object.FindObjectOfType<ElevatorDisks>();
+        var local = quake.gameObject.AddComponent<ElevatorLocalCtrl>();
+        quake.ElevatorLocCtrl = local;
+        local.ElevatorCtrl = disks;
+        local.Disks = disks.DisksInterfaceHandler.GetComponent<DisksCtrl>();
+        local.TechOnLocal = local.TechOnGlobal = local.TechOn1 = local.TechOn2 = disks.TechOn;
+        local.TreeOn1 = disks.TreeOn;
+        RadioObjects buttons = disks.Button;
+        var button = Area<ClickArea>(buttons.gameObject, "ca_tree2", buttons.Objects[0].transform.position, 1f);
+        buttons.Objects.Add(button.gameObject);
+        button.gameObject.SetActive(false);
+        var departure = SceneData.Child(disks.gameObject, "Out_tree2").AddComponent<CS_com_EleavtorOut>();
+        departure.Elevator = disks.Elevator;
+        departure.Eye1 = disks.Eye1;
+        departure.Button = buttons;
+        departure.NextLocation = "location7_2";
+        departure.CameraPosition = new Vector2(ElevatorX, -27.5f);
+        OnClick(button).AddListener(departure.Play);
+        var prepare = SceneData.Child(disks.gameObject, "tree2On").AddComponent<CS_com_ElevatorPrepare>();
+        prepare.Elevator = disks.Elevator;
+        prepare.Eye1 = disks.Eye1;
+        prepare.Button = buttons;
+        prepare.ActivateButton = "ca_tree2";
+        prepare.CameraPosition = new Vector2(ElevatorX, -27.5f);
+        local.TreeOn2 = prepare.gameObject;
     }
 
     private static GameObject Holder(string name, float x)

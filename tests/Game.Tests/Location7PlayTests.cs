@@ -6,7 +6,7 @@ using Item = InventoryController.InventoryItem.ItemTypes;
 /// location7 played from the elevator's arrival by typed commands only: out of the elevator, the
 /// spider's pull, a bug eye, the eyed holes, the sprout and the spiky plant, the other bug eyes, the
 /// fly, the leaf up, the bug's game, the spider's trade for the bug eyes, and all the pearls, combined
-/// in the bar, into the machine, which releases the energon.
+/// in the bar, into the machine, which releases the energon; taking it shakes the earth.
 /// </summary>
 public class Location7PlayTests
 {
@@ -290,7 +290,10 @@ tap 262 574
 wait 4.2
 tap 610 521
 # machine
-wait 40";
+wait 40
+# energon
+tap 413 279
+wait 30";
 
     [Fact]
     public void FromTheElevatorTapsWinEveryPearlCombineThemInTheBarAndTheMachineReleasesTheEnergon()
@@ -337,15 +340,22 @@ wait 40";
                     Assert.True(states.GetState("gam1"));
                     Assert.Equal(4, inventory.ItemsCount(Item.Pearl));
                     break;
+                case "energon":
+                    Assert.True(states.GetState("pearl5"));
+                    Assert.True(Object.FindObjectOfType<CS_loc7_InputPearls>().TakeEnergonCB.Enabled);
+                    Assert.Equal(0, inventory.ItemsCount(Item.Pearl));
+                    break;
                 case "gave bugs":
                     Assert.True(states.GetState("gam5"));
                     Assert.Equal(new[] { Item.Fruit, Item.Shipastik, Item.Pearl5x }, inventory.GetItems());
                     break;
             }
         }
-        Assert.True(states.GetState("pearl5"));
-        Assert.True(Object.FindObjectOfType<CS_loc7_InputPearls>().TakeEnergonCB.Enabled);
-        Assert.Equal(0, inventory.ItemsCount(Item.Pearl));
+        // Taking it shakes the earth: Pip falls to the ground with the energon and three more spikes.
+        Assert.True(states.GetState("earthquake"));
+        Assert.Contains(Item.Energon, inventory.GetItems());
+        Assert.Equal(4, Pip.Instance.SpikesCount);
+        Assert.Contains("Pip at (-5.51, -30.75)", Program.Show());
         Assert.Empty(Simulation.Exceptions);
     }
 }
