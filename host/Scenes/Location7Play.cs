@@ -40,7 +40,32 @@ public static class Location7Play
     private static void Location7(GameObject enter)
     {
         _take = null;
-        AddSceneStates("outside", "gam1", "gam3", "gam5", "gusyadown", "guardeat", "guardspeak", "shock", "savecap", "underleaf");
+        AddSceneStates("gam1", "gam3", "gam5", "gusyadown", "guardeat", "guardspeak", "shock", "savecap", "underleaf");
+        GameObject low = Ground(enter.GetComponent<Enter_Location7>().Arrive);
+        GameObject up = Floor("FloorUp", -8f, 14f, UpY, new Vector2(-7f, 13f));
+        up.SetActive(false);
+        Object.FindObjectOfType<WasdController>().FloorTapZones = new[] { low, up };
+
+        Leaf(low, up);
+        BugGame();
+        FlyGame();
+        SpiderGame();
+        HolesGame(low);
+        Machine();
+        SproutAndPlant();
+        SO_loc7_SpiderCtrl spider = SpiderTrade();
+        SO_loc7_Misc misc = BugEyes(spider.GetComponentInChildren<CS_loc7_SpeakWithSpider>(true));
+        Earthquake(spider, misc, low, up);
+    }
+
+    /// <summary>
+    /// What location7 and location7_2 share: Pip in the elevator at the ground's left end, the
+    /// camera's borders and start, the ground (off until the elevator's exit) and its keyboard
+    /// walker, and the elevator's way out and back in.
+    /// </summary>
+    private static GameObject Ground(CS_loc7_Arrive arrive)
+    {
+        AddSceneStates("outside");
         Pip pip = Object.FindObjectOfType<Pip>();
         pip.transform.position = new Vector3(ElevatorX, LowY, 0f);
         pip.gameObject.AddComponent<PolygonCollider2D>();
@@ -58,22 +83,10 @@ public static class Location7Play
         Borders(camera, -46f, 84f, LowY - 1.6f, 6f);
 
         GameObject low = Floor("TapZoneWhole", -46f, 84f, LowY, new Vector2(-44f, 80f));
-        GameObject up = Floor("FloorUp", -8f, 14f, UpY, new Vector2(-7f, 13f));
         low.SetActive(false);
-        up.SetActive(false);
-        new GameObject("WasdController").AddComponent<WasdController>().FloorTapZones = new[] { low, up };
-
-        ElevatorWay(enter, camera, low);
-        Leaf(low, up);
-        BugGame();
-        FlyGame();
-        SpiderGame();
-        HolesGame(low);
-        Machine();
-        SproutAndPlant();
-        SO_loc7_SpiderCtrl spider = SpiderTrade();
-        SO_loc7_Misc misc = BugEyes(spider.GetComponentInChildren<CS_loc7_SpeakWithSpider>(true));
-        Earthquake(spider, misc, low, up);
+        new GameObject("WasdController").AddComponent<WasdController>().FloorTapZones = new[] { low };
+        ElevatorWay(arrive, camera, low);
+        return low;
     }
 
     /// <summary>
@@ -81,7 +94,7 @@ public static class Location7Play
     /// door: the exit (moving the view's borders to the whole level, the ground on) and the way back
     /// in.
     /// </summary>
-    private static void ElevatorWay(GameObject enter, FollowingCamera camera, GameObject low)
+    private static void ElevatorWay(CS_loc7_Arrive arrive, FollowingCamera camera, GameObject low)
     {
         ElevatorDisks disks = Object.FindObjectOfType<ElevatorDisks>();
         disks.transform.position += new Vector3(ElevatorX + 30f, -27.5f + 3f, 0f);
@@ -100,7 +113,6 @@ public static class Location7Play
         }
 
         var lamp = Bubble(disks.gameObject, "PlugSpaceLamp", new Vector3(ElevatorX - 2f, LowY + 2.5f, -1f));
-        CS_loc7_Arrive arrive = enter.GetComponent<Enter_Location7>().Arrive;
         arrive.BorderLeft = camera.LeftBorder;
         arrive.BorderRight = camera.RightBorder;
         arrive.BorderLeftX = -46f;
@@ -108,8 +120,8 @@ public static class Location7Play
         arrive.PlugSpaceLamp = lamp;
         arrive.CameraPosition = new Vector2(3f, 1f);
 
-        var exit = SceneData.Child(enter, "EleExit").AddComponent<CS_loc7_EleExit>();
-        var enterElevator = SceneData.Child(enter, "EleEnter").AddComponent<CS_loc7_EleEnter>();
+        var exit = SceneData.Child(arrive.gameObject, "EleExit").AddComponent<CS_loc7_EleExit>();
+        var enterElevator = SceneData.Child(arrive.gameObject, "EleEnter").AddComponent<CS_loc7_EleEnter>();
         exit.Elevator = enterElevator.Elevator = disks.Elevator;
         exit.DisksController = enterElevator.DisksController = disks;
         exit.BorderLeft = enterElevator.BorderLeft = camera.LeftBorder;
@@ -493,8 +505,74 @@ public static class Location7Play
         eat.EatClickBubble.transform.position = new Vector3(71f, LowY + 2.5f, -1f);
     }
 
+    /// <summary>
+    /// location7_2: the ground with the elevator, and the king by the box right of it: his
+    /// bubbles (offered by his control: the quest, or giving the energon, or with a weapon killing
+    /// him; eating him once he is scared), each walking Pip to him and playing its cutscene; his
+    /// fright at a Pip of seven spikes; the world's tint kept after the astral view.
+    /// </summary>
     private static void Location7_2(GameObject enter)
     {
+        AddSceneStates("give", "kill", "scared");
+        CS_loc7_Arrive arrive = enter.GetComponent<Enter_Location7_2>().Arrive;
+        Ground(arrive);
+        // No glide here: the view starts on the elevator.
+        arrive.CameraPosition = new Vector2(ElevatorX, -27.5f);
+        Object.FindObjectOfType<FollowingCamera>().transform.position = new Vector3(ElevatorX, -27.5f, -500f);
+        new GameObject("FadingCtrl").AddComponent<SO_loc7_2_FadingCtrl>();
+
+        var root = new GameObject("King");
+        var king = root.AddComponent<SO_loc7_2_KingCtrl>();
+        king.King = Moa(root, "KingAnims", new[] { "idle", "up", "bad_idle", "get", "getloop", "pip_bad", "pip_shot1", "pip_shot2", "pip_eat" }, new[] { "give", "energonin", "blacked", "rotaway", "firein", "fire" }, new string[0]);
+        // The give's two clips are preloaded atlas movies.
+        king.King.Animators[3].gameObject.AddComponent<AtlasMoviePreloaded>();
+        king.King.AddAnimators[0].gameObject.AddComponent<AtlasMoviePreloaded>();
+        king.Misc = Moa(root, "Misc", new string[0], new[] { "energon" }, new[] { "box", "rope", "boxinside" });
+        king.Misc.Sprites[0].gameObject.SetActive(true);
+        king.Misc.Sprites[0].transform.localPosition = new Vector3(-0.55f, -25.6f, 0f);
+        king.Bubbles = root.AddComponent<RadioBubbles>();
+        string[] names = { "CB_Quest", "CB_GiveSingle", "CB_Give", "CB_Kill", "CB_KillAfraid", "CB_Eat", "CB_EatSingle" };
+        for (int i = 0; i < names.Length; i++)
+        {
+            king.Bubbles.Bubbles.Add(Bubble(root, names[i], new Vector3(-2f + (i % 2) * 1.6f, LowY + 2f, -1f)));
+        }
+        king.KingScared = SceneData.Child(root, "CS_loc7_2_KingScared").AddComponent<CS_loc7_2_KingScared>();
+        king.KingScared.King = king.King;
+        king.KingScared.Misc = king.Misc;
+        king.KingScared.Bubbles = king.Bubbles;
+        king.KingScared.KingCtrl = king;
+        var give = SceneData.Child(root, "CS_loc7_2_GiveEnergon").AddComponent<CS_loc7_2_GiveEnergon>();
+        give.King = king.King;
+        give.Misc = king.Misc;
+        give.Bubbles = king.Bubbles;
+        give.KingCtrl = king;
+        var kill = SceneData.Child(root, "CS_loc7_2_KingKill").AddComponent<CS_loc7_2_KingKill>();
+        kill.King = king.King;
+        kill.Misc = king.Misc;
+        kill.Bubbles = king.Bubbles;
+        var killAfraid = SceneData.Child(root, "CS_loc7_2_KingKillAfraid").AddComponent<CS_loc7_2_KingKillAfraid>();
+        killAfraid.King = king.King;
+        killAfraid.Misc = king.Misc;
+        killAfraid.Bubbles = king.Bubbles;
+        var eat = SceneData.Child(root, "CS_loc7_2_EatKing").AddComponent<CS_loc7_2_EatKing>();
+        eat.King = king.King;
+        eat.Bubbles = king.Bubbles;
+        CutsceneBase[] plays = { null, give, give, kill, killAfraid, eat, eat };
+        for (int i = 0; i < plays.Length; i++)
+        {
+            CutsceneBase cutscene = plays[i];
+            if (cutscene == null)
+            {
+                continue;
+            }
+            cutscene.PlayPosition = -3f;
+            cutscene.PlayDirection = Directions.RIGHT;
+            cutscene.CameraPosition = new Vector2(0f, LowY + 2.5f);
+            cutscene.CameraZoom = 1.5f;
+            OnClick(king.Bubbles.Bubbles[i]).AddListener(cutscene.MoveToPlay);
+        }
+        king.KingScared.CameraPosition = new Vector2(0f, LowY + 2.5f);
+        king.KingScared.CameraZoom = 1.5f;
     }
 
     /// <summary>A floor: a tap zone tagged Floor about Pip's feet from left to right, its walk range.</summary>
