@@ -90,9 +90,9 @@ public static class Location7Play
     }
 
     /// <summary>
-    /// The elevator at the ground's left end, Pip's arrival in it (the view held on it) and its
-    /// door: the exit (moving the view's borders to the whole level, the ground on) and the way back
-    /// in.
+    /// The elevator at the ground's left end, Pip's arrival in it (the view held on it), its door:
+    /// the exit (moving the view's borders to the whole level, the ground on) and the way back in,
+    /// and its space lamp's bubble.
     /// </summary>
     private static void ElevatorWay(CS_loc7_Arrive arrive, FollowingCamera camera, GameObject low)
     {
@@ -112,13 +112,32 @@ public static class Location7Play
             astral.AddComponent<Animator>();
         }
 
-        var lamp = Bubble(disks.gameObject, "PlugSpaceLamp", new Vector3(ElevatorX - 2f, LowY + 2.5f, -1f));
+        var lamp = Bubble(disks.gameObject, "PlugSpaceLamp", new Vector3(ElevatorX - 4f, LowY + 2.5f, -2f));
         arrive.BorderLeft = camera.LeftBorder;
         arrive.BorderRight = camera.RightBorder;
         arrive.BorderLeftX = -46f;
         arrive.BorderRightX = -27.1f;
         arrive.PlugSpaceLamp = lamp;
         arrive.CameraPosition = new Vector2(3f, 1f);
+        // The space lamp plugged in (its bubble comes on once Pip has it) launches the elevator to location8.
+        var launch = SceneData.Child(disks.gameObject, "CS_com_PlugSpaceLamp").AddComponent<CS_com_PlugSpaceLamp>();
+        launch.Elevator = disks.Elevator;
+        launch.Eye1 = disks.Eye1;
+        launch.PlayPosition = ElevatorX;
+        launch.PlayDirection = Directions.RIGHT;
+        launch.CameraPosition = new Vector2(ElevatorX, -27.5f);
+        launch.CameraZoom = 1.5f;
+        launch.Anim = Moa(disks.gameObject, "PlugAnim", new string[0], new[] { "pluglamp" }, new string[0]);
+        launch.Jet = Moa(disks.gameObject, "Jet", new string[0], new[] { "start", "jetleft", "jetright", "body" }, new string[0]);
+        tk2dSpriteAnimationFrame[] frames = launch.Jet.AddAnimators[0].DefaultClip.frames;
+        frames[4].triggerEvent = true;
+        frames[8].triggerEvent = true;
+        frames[8].eventInt = 1;
+        launch.JetHeight = 30f;
+        launch.CameraHeight = new Vector2(ElevatorX, 0f);
+        launch.CamFlyTime = 2f;
+        launch.EleFlyTime = 2f;
+        OnClick(lamp).AddListener(launch.Play);
 
         var exit = SceneData.Child(arrive.gameObject, "EleExit").AddComponent<CS_loc7_EleExit>();
         var enterElevator = SceneData.Child(arrive.gameObject, "EleEnter").AddComponent<CS_loc7_EleEnter>();
