@@ -150,6 +150,7 @@ public static class LocationScenes
         {
             Location4Play.Build(enter);
         }
+        Location7Play.Add(name, enter);
     }
 
     /// <summary>
