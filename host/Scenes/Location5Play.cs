@@ -213,6 +213,7 @@ public static class Location5Play
     {
         ElevatorDisks elevator = Object.FindObjectOfType<ElevatorDisks>();
         elevator.transform.position = new Vector3(9f, -1f, 0f);
+        Location6Play.LevelsGraph(elevator);
         foreach (CutsceneBase cutscene in elevator.gameObject.GetComponentsInChildren<CutsceneBase>(true))
         {
             cutscene.CameraPosition = new Vector2(9f, 0.45f);

@@ -73,6 +73,7 @@ public static class Location6Play
             System.Array.Find(disks.LampsAstral.Sprites, l => l.name == lamp).gameObject.SetActive(true);
         }
 
+        LevelsGraph(elevator);
         GameObject block = SceneData.Child(elevator.gameObject, "EleBlock");
         block.SetActive(false);
         ClickBubble plugForest = Location5Play.Bubble(elevator.gameObject, "PlugForestClickBubble", new Vector3(46f, -1f, -1f));
@@ -365,10 +366,10 @@ public static class Location6Play
     }
 
     /// <summary>
-    /// The elevator's levels graph (every elevator's): once the energon is stolen (world event 10)
-    /// the tech pose leads to location6_2 and the tree pose to location7_2, through their own
-    /// prepare cutscenes, start buttons (ca_tech2, ca_tree2, where ca_tech and ca_tree stand) and
-    /// departures. LocationPuzzles calls it for each elevator it builds.
+    /// The elevator's levels graph (location5's, location6's and location6_2's): once the energon
+    /// is stolen (world event 10) the tech pose leads to location6_2 and the tree pose to
+    /// location7_2, through their own prepare cutscenes, start buttons (ca_tech2, ca_tree2, where
+    /// ca_tech and ca_tree stand) and departures.
     /// </summary>
     public static void LevelsGraph(ElevatorDisks elevator)
     {

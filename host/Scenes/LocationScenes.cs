@@ -154,6 +154,11 @@ public static class LocationScenes
         {
             Location2_2Play.Build(enter);
         }
+        if (name == "location4")
+        {
+            Location4Play.Build(enter);
+        }
+        Location7Play.Add(name, enter);
     }
 
     /// <summary>
