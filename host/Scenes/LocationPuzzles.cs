@@ -25,7 +25,7 @@ public static class LocationPuzzles
         if (name == "location4")
         {
             PalmCatapult();
-            Elevator("tech", "fun1");
+            Elevator("fun1");
             House();
         }
         if (name == "location5")

@@ -10,7 +10,7 @@ using Object = UnityEngine.Object;
 /// the elevator to the ticket seller and his unpaid answer; then, paid by the test's own call, the
 /// ticket's hand-over, the bubbleman's bubbles that hurt the palm, the palm's throw onto the
 /// house, its door, the fall by the snail and its smoke (the achievement); back into the
-/// elevator, the tech pose and its launch.
+/// elevator, the snow lamp fitted, the snow pose and its launch to location5.
 /// </summary>
 public class Location4PlayTests
 {

@@ -247,7 +247,7 @@ public class PuzzleTests
     }
 
     [Fact]
-    public void TheElevatorsDisksPrepareOnlyAFoundLampsPoseAPoseWithNoPlaceFailsToLaunchAndTechLeaves()
+    public void TheElevatorsDisksPrepareOnlyAFoundLampsPoseAndAPoseWithNoPlaceFailsToLaunch()
     {
         Load("location4");
         TestWorld.RunUntil(() => Globals.Instance.GameMode == Globals.GameModes.Game, 30, "the arrival's end");
@@ -281,12 +281,6 @@ public class PuzzleTests
         Assert.Equal((int)IDisks.DisksStates.Party, disks.State);
         Assert.False(elevator.Button.FindObject("ca_party").activeSelf);
 
-        TurnSmallDisk(elevator, -75f);
-        Assert.Equal((int)IDisks.DisksStates.Tech, disks.State);
-        GameObject start = elevator.Button.FindObject("ca_tech");
-        TestWorld.RunUntil(() => start.activeSelf && Globals.Instance.GameMode == Globals.GameModes.Game, 10, "the tech start button");
-        Tap(start.transform.position);
-        TestWorld.RunUntil(() => Application.loadedLevelName == "location6", 20, "the elevator in location6");
     }
 
     private static void TurnSmallDisk(ElevatorDisks elevator, float degrees)
