@@ -11,8 +11,8 @@ using UnityEngine;
 /// left of x 40), and the scene states their scripts read. location6: the hermit at x -59 whose talk gives the forest lamp, the lamp's plug
 /// in the cab (the tree lamp lit), the forest pose's own prepare and cancel cutscenes, whose start
 /// button ca_arctic ends the public demo (CS_loc6_Pax, back to scene 0 on a key), and the second
-/// arrival. The elevator's lamps are those the story has found on the way here (fun1 and tech, as
-/// location4's elevator has them; location6_2, reached after location7, the snow and tree lamps
+/// arrival. The elevator's lamps are those the story has found on the way here (fun1 and the tech
+/// lamp plugged in location5; location6_2, reached after location7, the snow and tree lamps
 /// too). Call it after the location's puzzles
 /// and intro are built.
 /// </summary>
