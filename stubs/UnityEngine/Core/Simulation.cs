@@ -16,7 +16,8 @@
 //   Reset()                         fresh world: every object destroyed (OnDisable, OnDestroy; static singletons
 //                                   then compare equal to null), clock 0, input, quit flag, loaded
 //                                   Resources, PlayerPrefs cache and Exceptions cleared, analytics'
-//                                   events, opened URLs, Android popups and denied permissions forgotten, online as a player's phone
+//                                   events, opened URLs, Android popups and denied permissions forgotten,
+//                                   Random seeded as a new process seeds it, online as a player's phone
 //                                   (ReachableViaLocalAreaNetwork), the store unpaid
 //                                   and owning nothing; the registered
 //                                   scenes, prefabs and asset bundles are cleared too (register them
@@ -134,6 +135,7 @@ namespace UnityEngine
             UnityEngine.Analytics.Analytics.SentEvents.Clear();
             AndroidPopUpBase.Clear();
             PermissionsManager.Clear();
+            Random.InitState(0);
             Debug.Logger.logEnabled = true;
         }
 
