@@ -1,6 +1,4 @@
-using System.Reflection;
 using UnityEngine;
-using UnityEngine.Events;
 
 /// <summary>
 /// Location1's story from the hatching to Pip's release, as its scene file holds it: the egg's
@@ -53,18 +51,18 @@ public static class Location1Story
         egg1.Egg = egg;
         egg1.ClickZoneFirst = first;
         egg1.ClickZoneSecond = second;
-        OnClick(first.GetComponent<ClickArea>()).AddListener(egg1.Play);
+        SceneData.OnClick(first.GetComponent<ClickArea>()).AddListener(egg1.Play);
         var egg2 = SceneData.Child(enter, "CS_Egg2").AddComponent<CS_Egg2>();
         egg2.Egg = egg;
         egg2.ClickZoneSecond = second;
         egg2.ClickZoneThird = third;
-        OnClick(second.GetComponent<ClickArea>()).AddListener(egg2.Play);
+        SceneData.OnClick(second.GetComponent<ClickArea>()).AddListener(egg2.Play);
         var egg3 = SceneData.Child(enter, "CS_Egg3").AddComponent<CS_Egg3>();
         egg3.Egg = egg;
         egg3.Dragon = dragon;
         egg3.ClickZoneThird = third;
         egg3.BubbleSpeakWithDragon = speak.FirstSpeakClickBubble;
-        OnClick(third.GetComponent<ClickArea>()).AddListener(egg3.Play);
+        SceneData.OnClick(third.GetComponent<ClickArea>()).AddListener(egg3.Play);
 
         var release = SceneData.Child(enter, "CS_RoarAndRelease").AddComponent<CS_RoarAndRelease>();
         release.Dragon = dragon;
@@ -75,7 +73,7 @@ public static class Location1Story
         roar.transform.position = RoarBubblePlace;
         roar.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(1.5f, 1.5f);
         roar.AnyDistance = true;
-        OnClick(roar).AddListener(release.Play);
+        SceneData.OnClick(roar).AddListener(release.Play);
     }
 
     /// <summary>A tap zone on the egg, its collider over the floor.</summary>
@@ -110,10 +108,5 @@ public static class Location1Story
         }
         help.MouseTutor.Tutor.AddAnimators = new[] { touch };
         return help;
-    }
-
-    private static UnityEvent OnClick(Component hotspot)
-    {
-        return (UnityEvent)hotspot.GetType().GetField("_onClick", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(hotspot);
     }
 }

@@ -71,7 +71,7 @@ public static class Location2Play
         pull.EyeOnTheRope = puzzle.LeaveEye.EyeOnTheRope;
         pull.EyeOnTheRope.Animators = Location1Cutscenes.Add(pull.EyeOnTheRope.Animators, Animators(pull.EyeOnTheRope.gameObject, "Pull", "Earthquake"));
         pull.Hand = hand;
-        pull.Rockfall = Hidden(SceneData.Animator(pull.gameObject, "Rockfall", SceneData.Clip("rockfall", 30, 30f, tk2dSpriteAnimationClip.WrapMode.Once)));
+        pull.Rockfall = SceneData.Hidden(SceneData.Animator(pull.gameObject, "Rockfall", SceneData.Clip("rockfall", 30, 30f, tk2dSpriteAnimationClip.WrapMode.Once)));
         pull.PullWithEarthquakeClickBubble = Object.FindObjectOfType<CS_GuruSpeakFirst>().PullWithEarthquakeClickBubble;
         pull.LeaveClickBubble = puzzle.LeaveEye.LeaveClickBubble = Bubble(root, "LeaveClickBubble", new Vector3(-0.5f, -2.5f, -1f));
         pull.GoLocFirstClickBubble = goBack;
@@ -235,7 +235,7 @@ public static class Location2Play
         incubator.PathFalseOut = Path(root, "PathFalseOut", new Vector3(-3.88f, -4.44f, 0f), new Vector3(-8f, 0f, 0f), new Vector3(-14f, 4f, 0f));
         incubator.PathTrue = new[] { Path(root, "PathTrue", new Vector3(-3.88f, -4.44f, 0f), new Vector3(-4f, -1f, 0f), new Vector3(-4.1f, 2f, 0f), new Vector3(-4f, 6f, 0f)) };
         incubator.JumpOnEyeClickBubble = Bubble(root, "JumpOnEyeClickBubble", new Vector3(-3.9f, -3f, -1f));
-        incubator.Timer = Hidden(SceneData.Animator(incubator.gameObject, "Timer", SceneData.Clip("timer", 30, 30f, tk2dSpriteAnimationClip.WrapMode.Once)));
+        incubator.Timer = SceneData.Hidden(SceneData.Animator(incubator.gameObject, "Timer", SceneData.Clip("timer", 30, 30f, tk2dSpriteAnimationClip.WrapMode.Once)));
         FlyingEyePrefab();
 
         var ride = SceneData.Child(root, "CS_JumpOnEyeAndFly").AddComponent<CS_JumpOnEyeAndFly>();
@@ -250,7 +250,7 @@ public static class Location2Play
         ride.PathWithJump = Path(root, "PathWithJump", new Vector3(-3.88f, -4.44f, 0f), new Vector3(0f, -3.5f, 0f), new Vector3(5f, -1.5f, 0f), new Vector3(8f, 1.5f, 0f));
         ride.PortalAnimator = SceneData.Animator(root, "Portal", SceneData.Clip("portal", 30, 30f, tk2dSpriteAnimationClip.WrapMode.Once));
         ride.CameraBorderTop = camera.TopBorder;
-        ride.Timer = Hidden(SceneData.Animator(ride.gameObject, "Timer", SceneData.Clip("timer", 30, 30f, tk2dSpriteAnimationClip.WrapMode.Once)));
+        ride.Timer = SceneData.Hidden(SceneData.Animator(ride.gameObject, "Timer", SceneData.Clip("timer", 30, 30f, tk2dSpriteAnimationClip.WrapMode.Once)));
         ride.PuzzleRock = puzzle;
         On(incubator.JumpOnEyeClickBubble).AddListener(() => { ride.GetEye(); ride.Play(); });
         On(ride.JumpRope4ClickBubble).AddListener(ride.JumpOnRope);
@@ -402,11 +402,5 @@ public static class Location2Play
         GameObject go = SceneData.Child(parent, name);
         go.SetActive(false);
         return go.AddComponent<tk2dSprite>();
-    }
-
-    private static tk2dSpriteAnimator Hidden(tk2dSpriteAnimator animator)
-    {
-        animator.gameObject.SetActive(false);
-        return animator;
     }
 }

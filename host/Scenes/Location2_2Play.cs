@@ -70,7 +70,7 @@ public static class Location2_2Play
         incubator.PathFalseOut = Path(root, "PathFalseOut", new Vector3(-3.88f, -4.44f, 0f), new Vector3(-8f, 0f, 0f), new Vector3(-14f, 4f, 0f));
         incubator.PathTrue = new[] { Path(root, "PathTrue", new Vector3(-3.88f, -4.44f, 0f), new Vector3(-4f, -1f, 0f), new Vector3(-4.1f, 2f, 0f), new Vector3(-4f, 6f, 0f)) };
         incubator.JumpOnEyeClickBubble = Location2Play.Bubble(root, "JumpOnEyeClickBubble", new Vector3(-3.9f, -3f, -1f));
-        incubator.Timer = Hidden(SceneData.Animator(incubator.gameObject, "Timer", SceneData.Clip("timer", 30, 30f, tk2dSpriteAnimationClip.WrapMode.Once)));
+        incubator.Timer = SceneData.Hidden(SceneData.Animator(incubator.gameObject, "Timer", SceneData.Clip("timer", 30, 30f, tk2dSpriteAnimationClip.WrapMode.Once)));
         Location2Play.FlyingEyePrefab();
 
         var ride = SceneData.Child(root, "CS_JumpOnEyeAndFly").AddComponent<CS_JumpOnEyeAndFly>();
@@ -79,7 +79,7 @@ public static class Location2_2Play
         ride.PathWithJump = Path(root, "PathWithJump", new Vector3(-3.88f, -4.44f, 0f), new Vector3(0f, -3.5f, 0f), new Vector3(5f, -1.5f, 0f), new Vector3(8f, 1.5f, 0f));
         ride.PortalAnimator = SceneData.Animator(root, "Portal", SceneData.Clip("portal", 30, 30f, tk2dSpriteAnimationClip.WrapMode.Once));
         ride.CameraBorderTop = camera.TopBorder;
-        ride.Timer = Hidden(SceneData.Animator(ride.gameObject, "Timer", SceneData.Clip("timer", 30, 30f, tk2dSpriteAnimationClip.WrapMode.Once)));
+        ride.Timer = SceneData.Hidden(SceneData.Animator(ride.gameObject, "Timer", SceneData.Clip("timer", 30, 30f, tk2dSpriteAnimationClip.WrapMode.Once)));
         ride.PuzzleRock = puzzle;
         ride.QuestRope4ClickBubble = puzzle.RopeFall4.QuestRope4ClickBubble;
         Location2Play.On(incubator.JumpOnEyeClickBubble).AddListener(() => { ride.GetEye(); ride.Play(); });
@@ -96,12 +96,6 @@ public static class Location2_2Play
         var spline = SceneData.Child(parent, name).AddComponent<Spline>();
         spline.Nodes = new System.Collections.Generic.List<Vector3>(nodes);
         return spline;
-    }
-
-    private static tk2dSpriteAnimator Hidden(tk2dSpriteAnimator animator)
-    {
-        animator.gameObject.SetActive(false);
-        return animator;
     }
 
     private static Transform Border(string name, float x, float y)

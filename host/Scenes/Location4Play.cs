@@ -91,7 +91,7 @@ public static class Location4Play
         fly.CameraZoom = 1.5f;
         fly.PlayPosition = ElevatorPlace.x;
         fly.PlayDirection = Directions.RIGHT;
-        OnClick(board.PlugSpaceLamp, typeof(ClickBubble)).AddListener(fly.Play);
+        SceneData.OnClick(board.PlugSpaceLamp, typeof(ClickBubble)).AddListener(fly.Play);
     }
 
     /// <summary>
@@ -240,11 +240,11 @@ public static class Location4Play
         {
             targets[i].PlayPosition = 38f;
             targets[i].PlayDirection = Directions.RIGHT;
-            OnClick(bubbles[i], typeof(ClickBubble)).AddListener(targets[i].MoveToPlay);
+            SceneData.OnClick(bubbles[i], typeof(ClickBubble)).AddListener(targets[i].MoveToPlay);
         }
         lamp.PlayPosition = 38f;
         lamp.PlayDirection = Directions.RIGHT;
-        OnClick(lamp.GetSpaceLampCB, typeof(ClickBubble)).AddListener(lamp.MoveToPlay);
+        SceneData.OnClick(lamp.GetSpaceLampCB, typeof(ClickBubble)).AddListener(lamp.MoveToPlay);
     }
 
     /// <summary>
@@ -278,13 +278,13 @@ public static class Location4Play
         fish.GetFishClickBubble = arrive.FishCB = Bubble(arrive.gameObject, "FishCB", ElevatorPlace + new Vector3(1f, 1f, -5f));
         fish.CamPos = place;
         fish.PipPos = new Vector2(ElevatorPlace.x, FloorY);
-        OnClick(fish.GetFishClickBubble, typeof(ClickBubble)).AddListener(fish.Play);
+        SceneData.OnClick(fish.GetFishClickBubble, typeof(ClickBubble)).AddListener(fish.Play);
         var flowers = SceneData.Child(arrive.gameObject, "CS_loc3_elevatorGetFlowers").AddComponent<CS_loc3_elevatorGetFlowers>();
         flowers.Elevator = cabin;
         flowers.GetFlowersClickBubble = arrive.FlowersCB = Bubble(arrive.gameObject, "FlowersCB", ElevatorPlace + new Vector3(-1f, 1f, -5f));
         flowers.CamPos = place;
         flowers.PipPos = new Vector2(ElevatorPlace.x, FloorY);
-        OnClick(flowers.GetFlowersClickBubble, typeof(ClickBubble)).AddListener(flowers.Play);
+        SceneData.OnClick(flowers.GetFlowersClickBubble, typeof(ClickBubble)).AddListener(flowers.Play);
 
         MultiObjectAnimation raper = arrive.Raper;
         raper.transform.position = new Vector3(-1.5f, -8.5f, 0f);
@@ -307,8 +307,8 @@ public static class Location4Play
         speak.GiveFlowersClickBubble = give.GiveFlowersClickBubble = Bubble(raper.gameObject, "GiveFlowersCB", new Vector3(-1.5f, -8f, -5.1f));
         speak.PlayPosition = give.PlayPosition = -3f;
         speak.PlayDirection = give.PlayDirection = Directions.RIGHT;
-        OnClick(speak.SpeakFirstClickBubble, typeof(ClickBubble)).AddListener(speak.MoveToPlay);
-        OnClick(give.GiveFlowersClickBubble, typeof(ClickBubble)).AddListener(give.MoveToPlay);
+        SceneData.OnClick(speak.SpeakFirstClickBubble, typeof(ClickBubble)).AddListener(speak.MoveToPlay);
+        SceneData.OnClick(give.GiveFlowersClickBubble, typeof(ClickBubble)).AddListener(give.MoveToPlay);
 
         var plug = SceneData.Child(elevator.gameObject, "CS_loc4_ElevatorPlugSnow").AddComponent<CS_loc4_ElevatorPlugSnow>();
         DisksCtrl disks = elevator.DisksInterfaceHandler.GetComponent<DisksCtrl>();
@@ -327,7 +327,7 @@ public static class Location4Play
         plug.PlugSnowClickBubble = give.PlugLampClickBubble = Bubble(elevator.gameObject, "PlugSnowCB", ElevatorPlace + new Vector3(-1.5f, -0.5f, -5f));
         plug.PlayPosition = ElevatorPlace.x - 0.5f;
         plug.PlayDirection = Directions.LEFT;
-        OnClick(plug.PlugSnowClickBubble, typeof(ClickBubble)).AddListener(plug.MoveToPlay);
+        SceneData.OnClick(plug.PlugSnowClickBubble, typeof(ClickBubble)).AddListener(plug.MoveToPlay);
 
         Pip pip = Object.FindObjectOfType<Pip>();
         var library = pip.SpriteAnimator.GetComponent<tk2dSpriteAnimation>();
@@ -395,7 +395,7 @@ public static class Location4Play
         exit.FloorTapZones = floors;
         GameObject exitCA = Area<ClickArea>(elevator.gameObject, "ElevatorExitCA", new Vector3(-33.5f, -4f, -3f), 1.5f).gameObject;
         exitCA.SetActive(false);
-        OnClick(exitCA.GetComponent<ClickArea>(), typeof(ClickArea)).AddListener(exit.Play);
+        SceneData.OnClick(exitCA.GetComponent<ClickArea>(), typeof(ClickArea)).AddListener(exit.Play);
         Help(enter, exitCA);
 
         var board2 = SceneData.Child(enter, "CS_loc4_EleEnter").AddComponent<CS_loc4_EleEnter>();
@@ -416,7 +416,7 @@ public static class Location4Play
         board2.PlayDirection = Directions.RIGHT;
         board2.CameraPosition = new Vector2(-36.8f, -4.2f);
         board2.CameraZoom = 1.5f;
-        OnClick(board, typeof(ClickArea)).AddListener(board2.Play);
+        SceneData.OnClick(board, typeof(ClickArea)).AddListener(board2.Play);
         enter.GetComponent<Enter_Location4>().ArriveSecond = Object.FindObjectOfType<CS_loc4_ArriveSecond>();
         if (enter.GetComponent<Enter_Location4>().ArriveSecond == null)
         {
@@ -437,10 +437,10 @@ public static class Location4Play
         partyOff.Elevator = elevator.Elevator;
         partyOff.Eye1 = elevator.Eye1;
         elevator.PartyOff = partyOff.gameObject;
-        AddSceneState("pink");
-        AddSceneState("outside");
-        AddSceneState("tentacle");
-        AddSceneState("scared");
+        SceneData.AddSceneStates("pink");
+        SceneData.AddSceneStates("outside");
+        SceneData.AddSceneStates("tentacle");
+        SceneData.AddSceneStates("scared");
 
         GameObject arctic = elevator.Button.FindObject("ca_snow");
         arctic.name = "ca_arctic";
@@ -469,7 +469,7 @@ public static class Location4Play
             flyOut.LampsGlow = new GameObject[0];
             flyOut.DeactivateObjects = new GameObject[0];
             string button = destinations[i, 0] == "snow" ? "ca_arctic" : "ca_" + destinations[i, 0];
-            UnityEvent click = OnClick(elevator.Button.FindObject(button).GetComponent<ClickArea>(), typeof(ClickArea));
+            UnityEvent click = SceneData.OnClick(elevator.Button.FindObject(button).GetComponent<ClickArea>(), typeof(ClickArea));
             click.RemoveListener(elevator.transform.Find("Out_" + destinations[i, 0]).GetComponent<CS_com_EleavtorOut>().Play);
             click.AddListener(flyOut.Play);
         }
@@ -492,7 +492,7 @@ public static class Location4Play
         help.CameraPosition = new Vector2(-36.8f, -4.2f);
         help.CameraZoom = 1.5f;
         arrive.HelpCB = Bubble(arrive.gameObject, "HelpCB", new Vector3(-37f, -3f, -5f));
-        OnClick(arrive.HelpCB, typeof(ClickBubble)).AddListener(help.Play);
+        SceneData.OnClick(arrive.HelpCB, typeof(ClickBubble)).AddListener(help.Play);
 
         Pip pip = Object.FindObjectOfType<Pip>();
         var library = pip.SpriteAnimator.GetComponent<tk2dSpriteAnimation>();
@@ -531,7 +531,7 @@ public static class Location4Play
         tk2dSpriteAnimator handOver = Location4Billeter.Animator(seller.BilleterAnim.transform, "give");
         handOver.DefaultClip.frames[6].triggerEvent = true;
         seller.BilleterAnim.AddAnimators = new[] { handOver };
-        OnClick(seller.TicketCB, typeof(ClickBubble)).AddListener(give.Play);
+        SceneData.OnClick(seller.TicketCB, typeof(ClickBubble)).AddListener(give.Play);
 
         foreach (AtlasMoviePreloaded movie in seller.gameObject.GetComponentsInChildren<AtlasMoviePreloaded>(true))
         {
@@ -596,7 +596,7 @@ public static class Location4Play
         inside.FloorTapZones = floors;
         inside.PlayPosition = 31.5f;
         door.HouseEnter = inside;
-        OnClick(house.EnterCA.GetComponent<ClickArea>(), typeof(ClickArea)).AddListener(inside.MoveToPlay);
+        SceneData.OnClick(house.EnterCA.GetComponent<ClickArea>(), typeof(ClickArea)).AddListener(inside.MoveToPlay);
         var outside = SceneData.Child(house.Anim.gameObject, "CS_loc4_HouseExit").AddComponent<CS_loc4_HouseExit>();
         outside.ShamanHouse = house.Anim;
         outside.HouseEnterCA = house.EnterCA;
@@ -604,7 +604,7 @@ public static class Location4Play
         outside.FloorTapZones = floors;
         outside.PlayPosition = 34.5f;
         door.HouseExit = outside;
-        OnClick(exitCA.GetComponent<ClickArea>(), typeof(ClickArea)).AddListener(outside.MoveToPlay);
+        SceneData.OnClick(exitCA.GetComponent<ClickArea>(), typeof(ClickArea)).AddListener(outside.MoveToPlay);
         if (shaman != null)
         {
             inside.KillCB = outside.KillCB = shaman.Bubbles.Bubbles[6];
@@ -646,13 +646,13 @@ public static class Location4Play
         jump.BubblemanCB = palm.RoarBubblemanCB;
         jump.PlayPosition = 3f;
         jump.PlayDirection = Directions.RIGHT;
-        OnClick(palm.JumpCB, typeof(ClickBubble)).AddListener(jump.MoveToPlay);
+        SceneData.OnClick(palm.JumpCB, typeof(ClickBubble)).AddListener(jump.MoveToPlay);
         var fail = SceneData.Child(palm.gameObject, "CS_loc4_PalmJumpFail").AddComponent<CS_loc4_PalmJumpFail>();
         fail.Palm = palm.Palm;
         fail.PlayPosition = 3f;
         fail.PlayDirection = Directions.RIGHT;
         palm.JumpFailCS = fail;
-        OnClick(palm.JumpFailCB, typeof(ClickBubble)).AddListener(palm.JumpFail);
+        SceneData.OnClick(palm.JumpFailCB, typeof(ClickBubble)).AddListener(palm.JumpFail);
 
         Bubbleman(palm);
     }
@@ -695,7 +695,7 @@ public static class Location4Play
         palm.RoarBubblemanCB.transform.SetParent(bubbleman.BubblemanHolder);
         Place(palm.RoarBubblemanCB, bubbleman.BubblemanHolder.position + new Vector3(0f, -1f, -5f));
         palm.RoarBubblemanCB.Enabled = true;
-        OnClick(palm.RoarBubblemanCB, typeof(ClickBubble)).AddListener(bubbleman.PipGoRoar);
+        SceneData.OnClick(palm.RoarBubblemanCB, typeof(ClickBubble)).AddListener(bubbleman.PipGoRoar);
         bubbleman.PivotLeft = SceneData.Child(bubbleman.BubblemanHolder.gameObject, "PivotLeft").transform;
         bubbleman.PivotLeft.position = bubbleman.BubblemanHolder.position + new Vector3(-1f, -2f, 0f);
         bubbleman.PivotRight = SceneData.Child(bubbleman.BubblemanHolder.gameObject, "PivotRight").transform;
@@ -744,7 +744,7 @@ public static class Location4Play
         smoke.PlayDirection = Directions.RIGHT;
         ClickBubble bubble = Bubble(smoke.gameObject, "SmokeCB", new Vector3(13f, -7f, -5f));
         bubble.Enabled = true;
-        OnClick(bubble, typeof(ClickBubble)).AddListener(smoke.MoveToPlay);
+        SceneData.OnClick(bubble, typeof(ClickBubble)).AddListener(smoke.MoveToPlay);
         return smoke.Kalianchik;
     }
 
@@ -768,7 +768,7 @@ public static class Location4Play
         fall.PlayPosition = 24.5f;
         fall.PlayDirection = Directions.LEFT;
         ClickArea edge = Area<ClickArea>(house.Anim.gameObject, "HouseFallCA", new Vector3(25f, HouseY + 1f, -2f), 2f);
-        OnClick(edge, typeof(ClickArea)).AddListener(fall.MoveToPlay);
+        SceneData.OnClick(edge, typeof(ClickArea)).AddListener(fall.MoveToPlay);
         foreach (tk2dSpriteAnimator animator in palm.Palm.Animators)
         {
             if (animator.GetComponent<MeshRenderer>() == null)
@@ -799,7 +799,7 @@ public static class Location4Play
         figure.AchivementType = AchivementsManager.AchivementTypes.ASTRAL_EXPLORER;
         figure.AstralGuyCA = Area<ClickArea>(figure.gameObject, "AstralGuyCA", new Vector3(-35f, -3f, -5f), 1.5f);
         figure.AstralGuyCA.gameObject.SetActive(false);
-        OnClick(figure.AstralGuyCA, typeof(ClickArea)).AddListener(figure.AddAchivement);
+        SceneData.OnClick(figure.AstralGuyCA, typeof(ClickArea)).AddListener(figure.AddAchivement);
     }
 
     /// <summary>
@@ -824,16 +824,6 @@ public static class Location4Play
         lod.Path = "Lod/location4/";
         lod.MidZoom = 1.2f;
         lod.MaxZoom = 1.4f;
-    }
-
-    private static void AddSceneState(string state)
-    {
-        SceneEventsManager events = Object.FindObjectOfType<SceneEventsManager>();
-        if (!events.Events.Contains(state))
-        {
-            events.Events.Add(state);
-            events.EventStates.Add(false);
-        }
     }
 
     private static void Place(ClickBubble bubble, Vector3 position)
@@ -869,10 +859,6 @@ public static class Location4Play
         return part;
     }
 
-    private static UnityEvent OnClick(Component clickable, System.Type type)
-    {
-        return (UnityEvent)type.GetField("_onClick", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(clickable);
-    }
 }
 
 /// <summary>

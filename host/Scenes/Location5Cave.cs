@@ -82,8 +82,8 @@ public static class Location5Cave
         enter.RadioCtrl = radio;
         enter.GetLampCB = Location5Play.Bubble(root, "GetLampCB", new Vector3(130f, 2.5f, -1f));
         enter.BlackCover = exit.BlackCover = Location5Play.Sprite(root, "BlackCover");
-        Location5Play.OnClick(run.CaveEnterClickBubble, typeof(ClickBubble)).AddListener(enter.Play);
-        Location5Play.OnClick(enter.CaveExitClickBubble, typeof(ClickBubble)).AddListener(exit.Play);
+        SceneData.OnClick(run.CaveEnterClickBubble, typeof(ClickBubble)).AddListener(enter.Play);
+        SceneData.OnClick(enter.CaveExitClickBubble, typeof(ClickBubble)).AddListener(exit.Play);
 
         var lifterCtrl = SceneData.Child(root, "LifterCtrl");
         lifterCtrl.SetActive(false);
@@ -123,7 +123,7 @@ public static class Location5Cave
         machine.RadioHead.RadioHelpClickBubble = help;
         machine.RadioHead.LifterCtrl = lifterCtrl;
         machine.RadioHead.CaveExitCB = enter.CaveExitClickBubble;
-        Location5Play.OnClick(help, typeof(ClickBubble)).AddListener(machine.RadioHead.Play);
+        SceneData.OnClick(help, typeof(ClickBubble)).AddListener(machine.RadioHead.Play);
 
         var getLamp = SceneData.Child(root, "CS_loc5_GetLamp").AddComponent<CS_loc5_GetLamp>();
         getLamp.PlayPosition = 129f;
@@ -131,13 +131,13 @@ public static class Location5Cave
         getLamp.Lifter = lifter;
         getLamp.GetLampClickBubble = enter.GetLampCB;
         getLamp.LifterCtrl = machine;
-        Location5Play.OnClick(enter.GetLampCB, typeof(ClickBubble)).AddListener(getLamp.MoveToPlay);
+        SceneData.OnClick(enter.GetLampCB, typeof(ClickBubble)).AddListener(getLamp.MoveToPlay);
         var fish = SceneData.Child(root, "CS_loc5_UseFish").AddComponent<CS_loc5_UseFish>();
         fish.PlayPosition = 134f;
         fish.PlayDirection = Directions.RIGHT;
         fish.Aqua = radio.Aqua;
         fish.UseFishClickBubble = enter.GetFishCB;
-        Location5Play.OnClick(enter.GetFishCB, typeof(ClickBubble)).AddListener(fish.MoveToPlay);
+        SceneData.OnClick(enter.GetFishCB, typeof(ClickBubble)).AddListener(fish.MoveToPlay);
         TechLamps();
     }
 
@@ -164,8 +164,8 @@ public static class Location5Cave
         first.TechLamp2ClickBubble = second.TechLamp2ClickBubble = entry.TechLamp2ClickBubble;
         second.LampsPhiz = disks.Lamps;
         second.LampsAstral = disks.LampsAstral;
-        Location5Play.OnClick(entry.TechLamp1ClickBubble, typeof(ClickBubble)).AddListener(first.Play);
-        Location5Play.OnClick(entry.TechLamp2ClickBubble, typeof(ClickBubble)).AddListener(second.Play);
+        SceneData.OnClick(entry.TechLamp1ClickBubble, typeof(ClickBubble)).AddListener(first.Play);
+        SceneData.OnClick(entry.TechLamp2ClickBubble, typeof(ClickBubble)).AddListener(second.Play);
     }
 
     /// <summary>Adds hidden animators, one per clip, to the main or additional ones.</summary>
@@ -174,7 +174,7 @@ public static class Location5Cave
         var animators = new List<tk2dSpriteAnimator>((main ? moa.Animators : moa.AddAnimators) ?? new tk2dSpriteAnimator[0]);
         foreach (tk2dSpriteAnimationClip clip in clips)
         {
-            animators.Add(Location5Play.Hidden(SceneData.Animator(moa.gameObject, clip.name, clip)));
+            animators.Add(SceneData.Hidden(SceneData.Animator(moa.gameObject, clip.name, clip)));
         }
         if (main)
         {

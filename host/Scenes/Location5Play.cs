@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
-using UnityEngine.Events;
 
 /// <summary>
 /// location5 played by taps, as its scene file holds it. The elevator stands with its cab between
@@ -80,7 +78,7 @@ public static class Location5Play
         snowman.Snowman = Moa(root, "Snowman", new[] { "man1", "man2", "man3", "man4", "man5", "man6" }, new string[0], 12);
         snowman.Snowman.Animators[0].gameObject.SetActive(true);
         snowman.ClickObj = Area(root, "SnowmanClickArea", new Vector3(35f, 0f, -1f), 1.5f).gameObject;
-        OnClick(snowman.ClickObj.GetComponent<ClickArea>(), typeof(ClickArea)).AddListener(snowman.Tap);
+        SceneData.OnClick(snowman.ClickObj.GetComponent<ClickArea>(), typeof(ClickArea)).AddListener(snowman.Tap);
     }
 
     /// <summary>
@@ -140,10 +138,10 @@ public static class Location5Play
         run.Choo2 = game.Choo2;
         run.Choo3 = game.Choo3;
         var choo3 = new List<tk2dSpriteAnimator>(game.Choo3.Animators);
-        choo3.Add(Hidden(SceneData.Animator(game.Choo3.gameObject, "incave1", SceneData.Clip("incave1", 24, 24f, tk2dSpriteAnimationClip.WrapMode.Once))));
+        choo3.Add(SceneData.Hidden(SceneData.Animator(game.Choo3.gameObject, "incave1", SceneData.Clip("incave1", 24, 24f, tk2dSpriteAnimationClip.WrapMode.Once))));
         game.Choo3.Animators = choo3.ToArray();
         var ice = new List<tk2dSpriteAnimator>(game.Choo3.AddAnimators ?? new tk2dSpriteAnimator[0]);
-        ice.Add(Hidden(SceneData.Animator(game.Choo3.gameObject, "ice", SceneData.Clip("ice", 24, 24f, tk2dSpriteAnimationClip.WrapMode.Once))));
+        ice.Add(SceneData.Hidden(SceneData.Animator(game.Choo3.gameObject, "ice", SceneData.Clip("ice", 24, 24f, tk2dSpriteAnimationClip.WrapMode.Once))));
         game.Choo3.AddAnimators = ice.ToArray();
         run.Fire = game.Fire;
         run.CaveSprites = new[] { Sprite(root, "CaveOutside") };
@@ -157,7 +155,7 @@ public static class Location5Play
         knock.Anims = Moa(root, "KnockAnims", new string[0], new[] { "pipknok", "shknok" }, 24);
         knock.Door = SceneData.Child(root, "CaveDoor").transform;
         knock.Door.position = new Vector3(109.5f, 0f, 0f);
-        OnClick(run.KnokClickBubble, typeof(ClickBubble)).AddListener(knock.MoveToPlay);
+        SceneData.OnClick(run.KnokClickBubble, typeof(ClickBubble)).AddListener(knock.MoveToPlay);
         run.CaveEnterClickBubble = Bubble(root, "CaveEnterClickBubble", new Vector3(111f, 1.5f, -1f));
         run.PipUnderSnowClickArea = Area(root, "PipUnderSnowClickArea", new Vector3(98.8f, -1f, -2f), 2f);
         run.PipUnderSnowClickArea.gameObject.SetActive(false);
@@ -170,7 +168,7 @@ public static class Location5Play
         fun.PipUnderSnowClickArea = run.PipUnderSnowClickArea;
         fun.Ground = floor;
         fun.CameraBorderLeft = camera.LeftBorder;
-        OnClick(run.PipUnderSnowClickArea, typeof(ClickArea)).AddListener(fun.TapPipUnderSnow);
+        SceneData.OnClick(run.PipUnderSnowClickArea, typeof(ClickArea)).AddListener(fun.TapPipUnderSnow);
         Location5Cave.Build(run, floor, camera);
     }
 
@@ -178,8 +176,8 @@ public static class Location5Play
     private static MultiObjectAnimation Moa(GameObject parent, string name, string[] main, string[] additional, int frames)
     {
         var moa = SceneData.Child(parent, name).AddComponent<MultiObjectAnimation>();
-        moa.Animators = System.Array.ConvertAll(main, clip => Hidden(SceneData.Animator(moa.gameObject, clip, SceneData.Clip(clip, frames, 24f, tk2dSpriteAnimationClip.WrapMode.Once))));
-        moa.AddAnimators = System.Array.ConvertAll(additional, clip => Hidden(SceneData.Animator(moa.gameObject, clip, SceneData.Clip(clip, frames, 24f, tk2dSpriteAnimationClip.WrapMode.Once))));
+        moa.Animators = System.Array.ConvertAll(main, clip => SceneData.Hidden(SceneData.Animator(moa.gameObject, clip, SceneData.Clip(clip, frames, 24f, tk2dSpriteAnimationClip.WrapMode.Once))));
+        moa.AddAnimators = System.Array.ConvertAll(additional, clip => SceneData.Hidden(SceneData.Animator(moa.gameObject, clip, SceneData.Clip(clip, frames, 24f, tk2dSpriteAnimationClip.WrapMode.Once))));
         moa.Sprites = new tk2dSprite[0];
         moa.Objects = new GameObject[0];
         return moa;
@@ -198,8 +196,8 @@ public static class Location5Play
         bird.Library = library;
         arrive.Fire = fire;
         var additional = new List<tk2dSpriteAnimator>(fire.AddAnimators);
-        additional.Add(Hidden(SceneData.Animator(fire.gameObject, "branches", SceneData.Clip("branches", 12, 24f, tk2dSpriteAnimationClip.WrapMode.Loop))));
-        additional.Add(Hidden(SceneData.Animator(fire.gameObject, "table", SceneData.Clip("table", 12, 24f, tk2dSpriteAnimationClip.WrapMode.Loop))));
+        additional.Add(SceneData.Hidden(SceneData.Animator(fire.gameObject, "branches", SceneData.Clip("branches", 12, 24f, tk2dSpriteAnimationClip.WrapMode.Loop))));
+        additional.Add(SceneData.Hidden(SceneData.Animator(fire.gameObject, "table", SceneData.Clip("table", 12, 24f, tk2dSpriteAnimationClip.WrapMode.Loop))));
         fire.AddAnimators = additional.ToArray();
     }
 
@@ -237,8 +235,8 @@ public static class Location5Play
         ClickArea enterArea = Area(elevator.gameObject, "EnterElevatorClickArea", new Vector3(13.5f, -0.5f, -1f), 1f);
         enterArea.gameObject.SetActive(false);
         ClickArea exitArea = Area(elevator.gameObject, "ExitElevatorClickArea", new Vector3(14.6f, -0.5f, -1f), 1f);
-        OnClick(exitArea, typeof(ClickArea)).AddListener(exit.MoveToPlay);
-        OnClick(enterArea, typeof(ClickArea)).AddListener(entry.Play);
+        SceneData.OnClick(exitArea, typeof(ClickArea)).AddListener(exit.MoveToPlay);
+        SceneData.OnClick(enterArea, typeof(ClickArea)).AddListener(entry.Play);
         exit.Elevator = entry.Elevator = elevator.Elevator;
         exit.EnterElevatorClickArea = entry.EnterElevatorClickArea = enterArea;
         exit.EleBlock = entry.EleBlock = block;
@@ -274,11 +272,11 @@ public static class Location5Play
         var additional = new List<tk2dSpriteAnimator>(install.Fire.AddAnimators);
         tk2dSpriteAnimationClip clip = SceneData.Clip("install", 24, 24f, tk2dSpriteAnimationClip.WrapMode.Once);
         clip.frames[23].triggerEvent = true;
-        additional.Add(Hidden(SceneData.Animator(install.Fire.gameObject, "install", clip)));
+        additional.Add(SceneData.Hidden(SceneData.Animator(install.Fire.gameObject, "install", clip)));
         install.Fire.AddAnimators = additional.ToArray();
         install.UseDrumClickBubble = use.UseDrumClickBubble;
         install.InstallDrumClickBubble = Bubble(install.gameObject, "InstallDrumClickBubble", new Vector3(51f, 1.5f, -1f));
-        OnClick(install.InstallDrumClickBubble, typeof(ClickBubble)).AddListener(install.MoveToPlay);
+        SceneData.OnClick(install.InstallDrumClickBubble, typeof(ClickBubble)).AddListener(install.MoveToPlay);
         return install;
     }
 
@@ -297,10 +295,10 @@ public static class Location5Play
         take.frames[16].triggerEvent = true;
         choo.Animators = new[]
         {
-            Hidden(SceneData.Animator(choo.gameObject, "lavina", SceneData.Clip("lavina", 24, 24f, tk2dSpriteAnimationClip.WrapMode.Once))),
-            Hidden(SceneData.Animator(choo.gameObject, "getdrum", take))
+            SceneData.Hidden(SceneData.Animator(choo.gameObject, "lavina", SceneData.Clip("lavina", 24, 24f, tk2dSpriteAnimationClip.WrapMode.Once))),
+            SceneData.Hidden(SceneData.Animator(choo.gameObject, "getdrum", take))
         };
-        choo.AddAnimators = new[] { Hidden(SceneData.Animator(choo.gameObject, "drum", SceneData.Clip("drum", 12, 24f, tk2dSpriteAnimationClip.WrapMode.Loop))) };
+        choo.AddAnimators = new[] { SceneData.Hidden(SceneData.Animator(choo.gameObject, "drum", SceneData.Clip("drum", 12, 24f, tk2dSpriteAnimationClip.WrapMode.Loop))) };
         choo.Sprites = new[]
         {
             Sprite(choo.gameObject, "snow", true), Sprite(choo.gameObject, "branch1", true), Sprite(choo.gameObject, "branch2"),
@@ -322,8 +320,8 @@ public static class Location5Play
         get.Choo3 = choo;
         get.GetDrumClickBubble = roar.GetDrumClickBubble = Bubble(root, "GetDrumClickBubble", new Vector3(-23f, 4f, -1f));
         get.InstallDrumClickBubble = install.InstallDrumClickBubble;
-        OnClick(roar.Choo3RoarClickBubble, typeof(ClickBubble)).AddListener(roar.MoveToPlay);
-        OnClick(get.GetDrumClickBubble, typeof(ClickBubble)).AddListener(get.MoveToPlay);
+        SceneData.OnClick(roar.Choo3RoarClickBubble, typeof(ClickBubble)).AddListener(roar.MoveToPlay);
+        SceneData.OnClick(get.GetDrumClickBubble, typeof(ClickBubble)).AddListener(get.MoveToPlay);
         Rescue(choo, roar, install);
     }
 
@@ -342,17 +340,17 @@ public static class Location5Play
         tk2dSpriteAnimationClip second = SceneData.Clip("saving2", 24, 24f, tk2dSpriteAnimationClip.WrapMode.Once);
         second.frames[12].triggerEvent = true;
         var animators = new List<tk2dSpriteAnimator>(choo.Animators);
-        animators.Add(Hidden(SceneData.Animator(choo.gameObject, "saving1", first)));
-        animators.Add(Hidden(SceneData.Animator(choo.gameObject, "saving2", second)));
+        animators.Add(SceneData.Hidden(SceneData.Animator(choo.gameObject, "saving1", first)));
+        animators.Add(SceneData.Hidden(SceneData.Animator(choo.gameObject, "saving2", second)));
         foreach (string name in new[] { "loop", "drop", "end" })
         {
-            animators.Add(Hidden(SceneData.Animator(choo.gameObject, name, SceneData.Clip(name, 24, 24f, name == "loop" ? tk2dSpriteAnimationClip.WrapMode.Loop : tk2dSpriteAnimationClip.WrapMode.Once))));
+            animators.Add(SceneData.Hidden(SceneData.Animator(choo.gameObject, name, SceneData.Clip(name, 24, 24f, name == "loop" ? tk2dSpriteAnimationClip.WrapMode.Loop : tk2dSpriteAnimationClip.WrapMode.Once))));
         }
         choo.Animators = animators.ToArray();
         choo.AddAnimators = new[]
         {
-            choo.AddAnimators[0], Hidden(SceneData.Animator(choo.gameObject, "help", SceneData.Clip("help", 12, 24f, tk2dSpriteAnimationClip.WrapMode.Loop))),
-            Hidden(SceneData.Animator(choo.gameObject, "timer", SceneData.Clip("timer", 117, 30f, tk2dSpriteAnimationClip.WrapMode.Once)))
+            choo.AddAnimators[0], SceneData.Hidden(SceneData.Animator(choo.gameObject, "help", SceneData.Clip("help", 12, 24f, tk2dSpriteAnimationClip.WrapMode.Loop))),
+            SceneData.Hidden(SceneData.Animator(choo.gameObject, "timer", SceneData.Clip("timer", 117, 30f, tk2dSpriteAnimationClip.WrapMode.Once)))
         };
         var sprites = new List<tk2dSprite>(choo.Sprites);
         sprites.Add(Sprite(choo.gameObject, "snow2"));
@@ -375,8 +373,8 @@ public static class Location5Play
         free.Choo3IceClickArea.gameObject.SetActive(false);
         free.Choo3Ctrl = SceneData.Child(root, "Choo3Ctrl");
         free.Choo3Ctrl.SetActive(false);
-        OnClick(help.Choo3HelpClickBubble, typeof(ClickBubble)).AddListener(help.MoveToPlay);
-        OnClick(free.Choo3Help2ClickBubble, typeof(ClickBubble)).AddListener(free.Play);
+        SceneData.OnClick(help.Choo3HelpClickBubble, typeof(ClickBubble)).AddListener(help.MoveToPlay);
+        SceneData.OnClick(free.Choo3Help2ClickBubble, typeof(ClickBubble)).AddListener(free.Play);
     }
 
     /// <summary>Adds a once-played clip of blank frames to an animator's library, if it lacks it.</summary>
@@ -419,17 +417,5 @@ public static class Location5Play
         var sprite = go.AddComponent<tk2dSprite>();
         go.SetActive(active);
         return sprite;
-    }
-
-    public static tk2dSpriteAnimator Hidden(tk2dSpriteAnimator animator)
-    {
-        animator.gameObject.SetActive(false);
-        return animator;
-    }
-
-    /// <summary>The UnityEvent a click area or bubble raises when tapped (its serialized _onClick).</summary>
-    public static UnityEvent OnClick(Component clickable, System.Type type)
-    {
-        return (UnityEvent)type.GetField("_onClick", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(clickable);
     }
 }

@@ -156,7 +156,7 @@ public static class Location6Play
             bubbles.Bubbles.Add(bubble);
             if (plays[i] != null)
             {
-                Location5Play.OnClick(bubble, typeof(ClickBubble)).AddListener(plays[i]);
+                SceneData.OnClick(bubble, typeof(ClickBubble)).AddListener(plays[i]);
             }
         }
 
@@ -178,8 +178,8 @@ public static class Location6Play
         speak.NerdSpeakCB.Enabled = true;
         speak.NerdRoarCB = roar.NerdRoarCB = Location5Play.Bubble(root, "NerdRoarCB", new Vector3(-7.5f, 2.5f, -1.1f));
         roar.GetWrenchCB = Location5Play.Bubble(root, "GetWrenchCB", new Vector3(-8.5f, 0.5f, -1f));
-        Location5Play.OnClick(speak.NerdSpeakCB, typeof(ClickBubble)).AddListener(speak.MoveToPlay);
-        Location5Play.OnClick(roar.NerdRoarCB, typeof(ClickBubble)).AddListener(roar.MoveToPlay);
+        SceneData.OnClick(speak.NerdSpeakCB, typeof(ClickBubble)).AddListener(speak.MoveToPlay);
+        SceneData.OnClick(roar.NerdRoarCB, typeof(ClickBubble)).AddListener(roar.MoveToPlay);
 
         var guru = SceneData.Child(root, "CS_loc6_2_GuruSpeak").AddComponent<CS_loc6_2_GuruSpeak>();
         guru.CameraPosition = new Vector2(42f, 0f);
@@ -192,7 +192,7 @@ public static class Location6Play
         guru.Guru.Objects = new GameObject[0];
         guru.GuruSpeakCB = Location5Play.Bubble(root, "GuruSpeakCB", new Vector3(42f, 2.5f, -1f));
         guru.GuruSpeakCB.Enabled = true;
-        Location5Play.OnClick(guru.GuruSpeakCB, typeof(ClickBubble)).AddListener(guru.Play);
+        SceneData.OnClick(guru.GuruSpeakCB, typeof(ClickBubble)).AddListener(guru.Play);
         var wait = root.AddComponent<SO_loc6_2_GuruWait>();
         wait.GuruSpeakCB = guru.GuruSpeakCB;
         wait.GuruSpeakCS = guru;
@@ -227,8 +227,8 @@ public static class Location6Play
         ClickArea enterArea = Location5Play.Area(elevator.gameObject, "EnterElevatorClickArea", new Vector3(53.5f, -3.5f, -1f), 1f);
         enterArea.gameObject.SetActive(false);
         ClickArea exitArea = Location5Play.Area(elevator.gameObject, "ExitElevatorClickArea", new Vector3(54.5f, -3.5f, -1f), 1f);
-        Location5Play.OnClick(exitArea, typeof(ClickArea)).AddListener(exit.MoveToPlay);
-        Location5Play.OnClick(enterArea, typeof(ClickArea)).AddListener(entry.Play);
+        SceneData.OnClick(exitArea, typeof(ClickArea)).AddListener(exit.MoveToPlay);
+        SceneData.OnClick(enterArea, typeof(ClickArea)).AddListener(entry.Play);
         exit.Elevator = entry.Elevator = elevator.Elevator;
         exit.EnterElevatorClickArea = entry.EnterElevatorClickArea = enterArea;
         exit.EleBlock = entry.EleBlock = block;
@@ -263,7 +263,7 @@ public static class Location6Play
         speak.Outs = outs;
         speak.Speak1ClickBubble = Location5Play.Bubble(root, "Speak1ClickBubble", new Vector3(-58f, 2.5f, -1f));
         speak.Speak1ClickBubble.Enabled = true;
-        Location5Play.OnClick(speak.Speak1ClickBubble, typeof(ClickBubble)).AddListener(speak.MoveToPlay);
+        SceneData.OnClick(speak.Speak1ClickBubble, typeof(ClickBubble)).AddListener(speak.MoveToPlay);
 
         var plug = SceneData.Child(root, "CS_loc6_PlugToForest").AddComponent<CS_loc6_PlugToForest>();
         plug.LampsPhiz = disks.Lamps;
@@ -273,7 +273,7 @@ public static class Location6Play
         additional.Add(Clip(elevator.Elevator, "toforest", false));
         elevator.Elevator.AddAnimators = additional.ToArray();
         plug.PlugForestClickBubble = plugForest;
-        Location5Play.OnClick(plugForest, typeof(ClickBubble)).AddListener(plug.Play);
+        SceneData.OnClick(plugForest, typeof(ClickBubble)).AddListener(plug.Play);
         return outs;
     }
 
@@ -306,7 +306,7 @@ public static class Location6Play
         second.WormSpeak1ClickBubble = Location5Play.Bubble(root, "WormSpeak1ClickBubble", new Vector3(29f, 0.5f, -1f));
         second.WormSpeak1ClickBubble.Enabled = true;
         second.WormGiveFruitClickBubble = Location5Play.Bubble(root, "WormGiveFruitClickBubble", new Vector3(29f, 0.5f, -1.1f));
-        Location5Play.OnClick(second.WormSpeak1ClickBubble, typeof(ClickBubble)).AddListener(speak.MoveToPlay);
+        SceneData.OnClick(second.WormSpeak1ClickBubble, typeof(ClickBubble)).AddListener(speak.MoveToPlay);
 
         var crow = root.AddComponent<SO_loc6_CrowCtrl>();
         crow.Crow = SceneData.Child(root, "Crow").AddComponent<MultiObjectAnimation>();
@@ -317,7 +317,7 @@ public static class Location6Play
         crow.Crow.Objects = new GameObject[0];
         crow.CrowClickArea = Location5Play.Area(root, "CrowClickArea", new Vector3(-40f, -2.5f, -1f), 1.5f);
         crow.CrowClickArea.gameObject.SetActive(false);
-        Location5Play.OnClick(crow.CrowClickArea, typeof(ClickArea)).AddListener(crow.FlyOut);
+        SceneData.OnClick(crow.CrowClickArea, typeof(ClickArea)).AddListener(crow.FlyOut);
 
         var nerds = root.AddComponent<SO_loc6_NerdsCtrl>();
         nerds.Nerds = SceneData.Child(root, "Nerds").AddComponent<MultiObjectAnimation>();
@@ -363,7 +363,7 @@ public static class Location6Play
         pax.Misc.AddAnimators = new[] { Clip(pax.Misc, "october", false) };
         pax.Misc.Sprites = new[] { Location5Play.Sprite(pax.Misc.gameObject, "fade") };
         pax.Misc.Objects = new GameObject[0];
-        Location5Play.OnClick(arctic, typeof(ClickArea)).AddListener(pax.Play);
+        SceneData.OnClick(arctic, typeof(ClickArea)).AddListener(pax.Play);
     }
 
     /// <summary>
@@ -402,13 +402,13 @@ public static class Location6Play
         departure.Button = prepare.Button;
         departure.NextLocation = location;
         departure.CameraPosition = prepare.CameraPosition;
-        Location5Play.OnClick(button, typeof(ClickArea)).AddListener(departure.Play);
+        SceneData.OnClick(button, typeof(ClickArea)).AddListener(departure.Play);
         return prepare.gameObject;
     }
 
     /// <summary>A hidden animator named after its one clip of 24 blank frames.</summary>
     private static tk2dSpriteAnimator Clip(MultiObjectAnimation owner, string name, bool loop)
     {
-        return Location5Play.Hidden(SceneData.Animator(owner.gameObject, name, SceneData.Clip(name, 24, 24f, loop ? tk2dSpriteAnimationClip.WrapMode.Loop : tk2dSpriteAnimationClip.WrapMode.Once)));
+        return SceneData.Hidden(SceneData.Animator(owner.gameObject, name, SceneData.Clip(name, 24, 24f, loop ? tk2dSpriteAnimationClip.WrapMode.Loop : tk2dSpriteAnimationClip.WrapMode.Once)));
     }
 }

@@ -40,7 +40,7 @@ public static class Location7Play
     private static void Location7(GameObject enter)
     {
         _take = null;
-        AddSceneStates("gam1", "gam3", "gam5", "gusyadown", "guardeat", "guardspeak", "shock", "savecap", "underleaf");
+        SceneData.AddSceneStates("gam1", "gam3", "gam5", "gusyadown", "guardeat", "guardspeak", "shock", "savecap", "underleaf");
         GameObject low = Ground(enter.GetComponent<Enter_Location7>().Arrive);
         GameObject up = Floor("FloorUp", -8f, 14f, UpY, new Vector2(-7f, 13f));
         up.SetActive(false);
@@ -65,7 +65,7 @@ public static class Location7Play
     /// </summary>
     private static GameObject Ground(CS_loc7_Arrive arrive)
     {
-        AddSceneStates("outside");
+        SceneData.AddSceneStates("outside");
         Pip pip = Object.FindObjectOfType<Pip>();
         pip.transform.position = new Vector3(ElevatorX, LowY, 0f);
         pip.gameObject.AddComponent<PolygonCollider2D>();
@@ -137,7 +137,7 @@ public static class Location7Play
         launch.CameraHeight = new Vector2(ElevatorX, 0f);
         launch.CamFlyTime = 2f;
         launch.EleFlyTime = 2f;
-        OnClick(lamp).AddListener(launch.Play);
+        SceneData.OnClick(lamp).AddListener(launch.Play);
 
         var exit = SceneData.Child(arrive.gameObject, "EleExit").AddComponent<CS_loc7_EleExit>();
         var enterElevator = SceneData.Child(arrive.gameObject, "EleEnter").AddComponent<CS_loc7_EleEnter>();
@@ -152,9 +152,9 @@ public static class Location7Play
         exit.EleBlock = enterElevator.EleBlock = SceneData.Child(disks.gameObject, "EleBlock");
         exit.EleBlock.SetActive(false);
         exit.EleBlockOut = enterElevator.EleBlockOut = Area<ClickArea>(disks.gameObject, "EleBlockOut", new Vector3(ElevatorX + 4f, LowY + 1.5f, -1f), 2f).gameObject;
-        OnClick(exit.EleBlockOut.GetComponent<ClickArea>()).AddListener(exit.Play);
+        SceneData.OnClick(exit.EleBlockOut.GetComponent<ClickArea>()).AddListener(exit.Play);
         exit.EnterElevatorClickArea = enterElevator.EnterElevatorClickArea = Area<ClickArea>(disks.gameObject, "EnterElevatorClickArea", new Vector3(ElevatorX, LowY + 1.5f, -1f), 2f);
-        OnClick(exit.EnterElevatorClickArea).AddListener(enterElevator.Play);
+        SceneData.OnClick(exit.EnterElevatorClickArea).AddListener(enterElevator.Play);
         exit.EnterElevatorClickArea.gameObject.SetActive(false);
         enterElevator.PlayPosition = ElevatorX;
         enterElevator.PlayDirection = Directions.RIGHT;
@@ -177,7 +177,7 @@ public static class Location7Play
         exit.ActivateObjects = new[] { up };
         ClickBubble upBubble = Bubble(root, "LeafUpCB", new Vector3(LeafX, LowY + 1.8f, -1f));
         upBubble.Enabled = true;
-        OnClick(upBubble).AddListener(exit.Play);
+        SceneData.OnClick(upBubble).AddListener(exit.Play);
 
         var enter = SceneData.Child(root, "CS_Loc7_LeafEnter").AddComponent<CS_Loc7_LeafEnter>();
         enter.Leaf = leaf;
@@ -188,7 +188,7 @@ public static class Location7Play
         enter.ActivateObjects = new[] { low };
         ClickBubble downBubble = Bubble(root, "LeafDownCB", new Vector3(12f, UpY + 1.8f, -1f));
         downBubble.Enabled = true;
-        OnClick(downBubble).AddListener(enter.Play);
+        SceneData.OnClick(downBubble).AddListener(enter.Play);
     }
 
     /// <summary>The bug's game on the upper level; its pearl's bubble takes the pearl (the gusya gives it).</summary>
@@ -200,7 +200,7 @@ public static class Location7Play
         take.Gusya.transform.position = new Vector3(15f, -11f, 0f);
         game.Gam1ClickArea.transform.position = new Vector3(2f, UpY + 1.5f, -1f);
         take.TakePearlClickBubble = Place(game.Gam1TakePearl, new Vector3(2f, UpY + 2.8f, -1f));
-        OnClick(game.Gam1TakePearl).AddListener(take.Play);
+        SceneData.OnClick(game.Gam1TakePearl).AddListener(take.Play);
     }
 
     /// <summary>The fly's game over the ground, right of the leaf: it flies above, falls on the ground; the bubble over its pearl takes the pearl.</summary>
@@ -241,7 +241,7 @@ public static class Location7Play
         take.TakeObj = thing.transform;
         take.Item = item;
         take.TakeClickBubble = bubble;
-        OnClick(bubble).AddListener(take.Play);
+        SceneData.OnClick(bubble).AddListener(take.Play);
         return take;
     }
 
@@ -251,7 +251,7 @@ public static class Location7Play
     /// </summary>
     private static SO_loc7_SpiderCtrl SpiderTrade()
     {
-        AddSceneStates("bugeye4", "bugeye5");
+        SceneData.AddSceneStates("bugeye4", "bugeye5");
         var root = new GameObject("Spider");
         var ctrl = root.AddComponent<SO_loc7_SpiderCtrl>();
         ctrl.Spider = Moa(root, "SpiderAnims", new[] { "idle1", "idle2", "idle3", "throw1", "throw2", "swap", "angryidle", "ready", "attack" }, new[] { "bubble1" }, new string[0]);
@@ -260,9 +260,9 @@ public static class Location7Play
         speak.Spider = give.Spider = ctrl.Spider;
         speak.SpiderSpeakCB = Bubble(root, "SpiderSpeakCB", new Vector3(6.5f, UpY + 1.8f, -1f));
         speak.SpiderSpeakCB.Enabled = true;
-        OnClick(speak.SpiderSpeakCB).AddListener(speak.Play);
+        SceneData.OnClick(speak.SpiderSpeakCB).AddListener(speak.Play);
         speak.GiveBugsCB = give.GiveBugsCB = Bubble(root, "GiveBugsCB", new Vector3(8f, UpY + 1.8f, -1f));
-        OnClick(give.GiveBugsCB).AddListener(give.Play);
+        SceneData.OnClick(give.GiveBugsCB).AddListener(give.Play);
         return ctrl;
     }
 
@@ -279,9 +279,9 @@ public static class Location7Play
         eye1.Bugeye1 = Moa(root1, "Anims", new[] { "open", "close" }, new string[0], new[] { "idle", "eye" });
         eye1.Bugeye1.Sprites[0].gameObject.SetActive(true);
         eye1.Bugeye1ClickArea = Area<ClickArea>(root1, "Bugeye1ClickArea", new Vector3(8f, LowY + 1.25f, -1f), 1.5f);
-        OnClick(eye1.Bugeye1ClickArea).AddListener(eye1.ThrowEye);
+        SceneData.OnClick(eye1.Bugeye1ClickArea).AddListener(eye1.ThrowEye);
         eye1.Bugeye1EyeClickArea = Area<ClickArea>(root1, "Bugeye1EyeClickArea", new Vector3(8f, LowY + 2.25f, -1.5f), 1.5f);
-        OnClick(eye1.Bugeye1EyeClickArea).AddListener(eye1.GetEye);
+        SceneData.OnClick(eye1.Bugeye1EyeClickArea).AddListener(eye1.GetEye);
         eye1.Bugeye1EyeClickArea.gameObject.SetActive(false);
         eye1.Bugeye1TakeEye = Bubble(root1, "Bugeye1TakeEye", new Vector3(9f, LowY + 2.5f, -1f));
         takes.Add(Take(root1, Eye(eye1.Bugeye1.Sprites[1]), InventoryController.InventoryItem.ItemTypes.Bugeye, eye1.Bugeye1TakeEye));
@@ -291,9 +291,9 @@ public static class Location7Play
         eye2.Bugeye2 = Moa(root2, "Anims", new[] { "open1", "open2" }, new string[0], new[] { "idle1", "idle2", "eye2" });
         eye2.Bugeye2.Sprites[0].gameObject.SetActive(true);
         eye2.Bugeye2ClickArea1 = Area<ClickArea>(root2, "Bugeye2ClickArea1", new Vector3(11f, LowY + 1.25f, -1f), 1.5f);
-        OnClick(eye2.Bugeye2ClickArea1).AddListener(eye2.Tap1);
+        SceneData.OnClick(eye2.Bugeye2ClickArea1).AddListener(eye2.Tap1);
         eye2.Bugeye2ClickArea2 = Area<ClickArea>(root2, "Bugeye2ClickArea2", new Vector3(11f, LowY + 1.25f, -1.5f), 1.5f);
-        OnClick(eye2.Bugeye2ClickArea2).AddListener(eye2.Tap2);
+        SceneData.OnClick(eye2.Bugeye2ClickArea2).AddListener(eye2.Tap2);
         eye2.Bugeye2ClickArea2.gameObject.SetActive(false);
         eye2.TakeBugeye2 = Bubble(root2, "TakeBugeye2", new Vector3(11f, LowY + 2.5f, -1f));
         takes.Add(Take(root2, Eye(eye2.Bugeye2.Sprites[2]), InventoryController.InventoryItem.ItemTypes.Bugeye, eye2.TakeBugeye2));
@@ -303,12 +303,12 @@ public static class Location7Play
         eye3.Bugeye3 = Moa(root3, "Anims", new[] { "step1", "step2", "step3" }, new string[0], new[] { "wait", "eye1", "eye2", "eye3" });
         eye3.Bugeye3.Sprites[0].gameObject.SetActive(true);
         eye3.Bugeye3ClickArea1 = Area<ClickArea>(root3, "Bugeye3ClickArea1", new Vector3(14f, LowY + 1.25f, -1f), 1.5f);
-        OnClick(eye3.Bugeye3ClickArea1).AddListener(eye3.Tap1);
+        SceneData.OnClick(eye3.Bugeye3ClickArea1).AddListener(eye3.Tap1);
         eye3.Bugeye3ClickArea2 = Area<ClickArea>(root3, "Bugeye3ClickArea2", new Vector3(14f, LowY + 1.25f, -1.5f), 1.5f);
-        OnClick(eye3.Bugeye3ClickArea2).AddListener(eye3.Tap2);
+        SceneData.OnClick(eye3.Bugeye3ClickArea2).AddListener(eye3.Tap2);
         eye3.Bugeye3ClickArea2.gameObject.SetActive(false);
         eye3.Bugeye3ClickArea3 = Area<ClickArea>(root3, "Bugeye3ClickArea3", new Vector3(14f, LowY + 1.25f, -2f), 1.5f);
-        OnClick(eye3.Bugeye3ClickArea3).AddListener(eye3.Tap3);
+        SceneData.OnClick(eye3.Bugeye3ClickArea3).AddListener(eye3.Tap3);
         eye3.Bugeye3ClickArea3.gameObject.SetActive(false);
         eye3.Bugeye3TakeEye = Bubble(root3, "Bugeye3TakeEye", new Vector3(14f, LowY + 2.5f, -1f));
         takes.Add(Take(root3, Eye(eye3.Bugeye3.Sprites[3]), InventoryController.InventoryItem.ItemTypes.Bugeye, eye3.Bugeye3TakeEye));
@@ -325,7 +325,7 @@ public static class Location7Play
         eye4.Bugeye4 = Moa(root4, "Anims", steps, new string[0], new[] { "eye4" });
         eye4.Bugeye4.Animators[0].gameObject.SetActive(true);
         eye4.Bugeye4ClickArea = Area<ClickArea>(root4, "Bugeye4ClickArea", new Vector3(31f, LowY + 1.25f, -1f), 1.5f);
-        OnClick(eye4.Bugeye4ClickArea).AddListener(eye4.Tap);
+        SceneData.OnClick(eye4.Bugeye4ClickArea).AddListener(eye4.Tap);
         eye4.Bugeye4TakeEye = Bubble(root4, "Bugeye4TakeEye", new Vector3(31f, LowY + 2.5f, -1f));
         takes.Add(Take(root4, Eye(eye4.Bugeye4.Sprites[0]), InventoryController.InventoryItem.ItemTypes.Bugeye, eye4.Bugeye4TakeEye));
 
@@ -349,7 +349,7 @@ public static class Location7Play
     /// </summary>
     private static void Earthquake(SO_loc7_SpiderCtrl spider, SO_loc7_Misc misc, GameObject low, GameObject up)
     {
-        AddSceneStates("tentacle");
+        SceneData.AddSceneStates("tentacle");
         CS_loc7_InputPearls input = Object.FindObjectOfType<CS_loc7_InputPearls>();
         MultiObjectAnimation take = ((CS_loc7_EnergonOut)input.EnergonOutCS).Take;
         var clips = new List<tk2dSpriteAnimator>(take.AddAnimators);
@@ -369,7 +369,7 @@ public static class Location7Play
         quake.MiscCtrl = misc;
         quake.DisableObjects = new[] { up };
         quake.ActivateObjects = new[] { low };
-        OnClick(input.TakeEnergonCB).AddListener(quake.Play);
+        SceneData.OnClick(input.TakeEnergonCB).AddListener(quake.Play);
 
         ElevatorDisks disks = Object.FindObjectOfType<ElevatorDisks>();
         var local = quake.gameObject.AddComponent<ElevatorLocalCtrl>();
@@ -388,7 +388,7 @@ public static class Location7Play
         departure.Button = buttons;
         departure.NextLocation = "location7_2";
         departure.CameraPosition = new Vector2(ElevatorX, -27.5f);
-        OnClick(button).AddListener(departure.Play);
+        SceneData.OnClick(button).AddListener(departure.Play);
         var prepare = SceneData.Child(disks.gameObject, "tree2On").AddComponent<CS_com_ElevatorPrepare>();
         prepare.Elevator = disks.Elevator;
         prepare.Eye1 = disks.Eye1;
@@ -420,7 +420,7 @@ public static class Location7Play
         var tap1 = scenery.GetComponentInChildren<CS_loc7_game4_tap1>();
         tap1.Tap1CB = Bubble(scenery, "Tap1CB", new Vector3(27.5f, LowY + 2f, -1f));
         tap1.Tap1CB.Enabled = true;
-        OnClick(tap1.Tap1CB).AddListener(tap1.Play);
+        SceneData.OnClick(tap1.Tap1CB).AddListener(tap1.Play);
     }
 
     /// <summary>
@@ -466,10 +466,10 @@ public static class Location7Play
             float x = HoleX + i * HoleStep;
             bubbles[i] = Bubble(root, "Vantus" + (i + 1), new Vector3(x, LowY + 1.7f, -1f));
             bubbles[i].Enabled = true;
-            OnClick(bubbles[i]).AddListener((UnityAction)System.Delegate.CreateDelegate(typeof(UnityAction), game, "TapVantus" + (i + 1)));
+            SceneData.OnClick(bubbles[i]).AddListener((UnityAction)System.Delegate.CreateDelegate(typeof(UnityAction), game, "TapVantus" + (i + 1)));
             if (i == 2)
             {
-                OnClick(bubbles[i]).AddListener(seeIn3.Play);
+                SceneData.OnClick(bubbles[i]).AddListener(seeIn3.Play);
                 continue;
             }
             var seeIn = SceneData.Child(root, "CS_loc7_game3_SeeIn" + (i + 1)).AddComponent<CS_loc7_game3_SeeIn>();
@@ -490,7 +490,7 @@ public static class Location7Play
             seeIn.VantusClickBubble = bubbles[i];
             seeIn.PlayPosition = x - 1.5f;
             seeIn.PlayDirection = Directions.RIGHT;
-            OnClick(bubbles[i]).AddListener(seeIn.Play);
+            SceneData.OnClick(bubbles[i]).AddListener(seeIn.Play);
             seeIns.Add(seeIn);
         }
         game.Gam3Vantus = bubbles;
@@ -506,7 +506,7 @@ public static class Location7Play
         Place(input.InputCB, new Vector3(-3f, UpY + 1.8f, -1f));
         Place(input.QuestCB, new Vector3(-1f, UpY + 1.8f, -1f));
         Place(input.TakeEnergonCB, new Vector3(-5f, UpY + 2.5f, -1f));
-        OnClick(input.QuestCB).AddListener(input.InputCtrl.Quest);
+        SceneData.OnClick(input.QuestCB).AddListener(input.InputCtrl.Quest);
     }
 
     /// <summary>The sprout's fruit bubble wired to taking it, and the spiky plant's bubble over the ground by it.</summary>
@@ -518,7 +518,7 @@ public static class Location7Play
         take.RostokAnims.AddAnimators = Add(take.RostokAnims.AddAnimators, LocationScenes.Clip(take.RostokAnims, "eatfruit", 15, tk2dSpriteAnimationClip.WrapMode.Once, -1));
         take.RostokAnims.Objects = new[] { SceneData.Child(take.RostokAnims.gameObject, "fruit") };
         take.TakeFruitClickBubble = Place(sprout.TakeFruitClickBubble, new Vector3(76f, LowY + 1.8f, -1f));
-        OnClick(sprout.TakeFruitClickBubble).AddListener(take.Play);
+        SceneData.OnClick(sprout.TakeFruitClickBubble).AddListener(take.Play);
 
         CS_loc7_EatShipastik eat = Object.FindObjectOfType<CS_loc7_EatShipastik>();
         eat.EatClickBubble.transform.position = new Vector3(71f, LowY + 2.5f, -1f);
@@ -532,7 +532,7 @@ public static class Location7Play
     /// </summary>
     private static void Location7_2(GameObject enter)
     {
-        AddSceneStates("give", "kill", "scared");
+        SceneData.AddSceneStates("give", "kill", "scared");
         CS_loc7_Arrive arrive = enter.GetComponent<Enter_Location7_2>().Arrive;
         Ground(arrive);
         // No glide here: the view starts on the elevator.
@@ -588,7 +588,7 @@ public static class Location7Play
             cutscene.PlayDirection = Directions.RIGHT;
             cutscene.CameraPosition = new Vector2(0f, LowY + 2.5f);
             cutscene.CameraZoom = 1.5f;
-            OnClick(king.Bubbles.Bubbles[i]).AddListener(cutscene.MoveToPlay);
+            SceneData.OnClick(king.Bubbles.Bubbles[i]).AddListener(cutscene.MoveToPlay);
         }
         king.KingScared.CameraPosition = new Vector2(0f, LowY + 2.5f);
         king.KingScared.CameraZoom = 1.5f;
@@ -673,23 +673,5 @@ public static class Location7Play
     private static tk2dSpriteAnimator[] Add(tk2dSpriteAnimator[] first, tk2dSpriteAnimator more)
     {
         return Location1Cutscenes.Add(first, new[] { more });
-    }
-
-    private static void AddSceneStates(params string[] states)
-    {
-        SceneEventsManager events = Object.FindObjectOfType<SceneEventsManager>();
-        foreach (string state in states)
-        {
-            if (!events.Events.Contains(state))
-            {
-                events.Events.Add(state);
-                events.EventStates.Add(false);
-            }
-        }
-    }
-
-    private static UnityEvent OnClick(Component clickable)
-    {
-        return (UnityEvent)clickable.GetType().GetField("_onClick", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(clickable);
     }
 }

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.Events;
 
@@ -51,7 +50,7 @@ public static class Location8Play
         exit.TapZoneRight = Floor(enter, "TapZoneRight", -37.5f, -33.3f);
         exit.TapZoneBegin = Floor(enter, "TapZoneBegin", -37.5f, -9f);
         exit.TapZoneBegin.SetActive(false);
-        OnClick(exit.TapZoneRight.GetComponent<FloorArea>(), typeof(FloorArea)).AddListener(exit.Play);
+        SceneData.OnClick(exit.TapZoneRight.GetComponent<FloorArea>(), typeof(FloorArea)).AddListener(exit.Play);
 
         var guard = SceneData.Child(enter, "Controller").AddComponent<SO_loc8_Controller>();
         guard.transform.position = new Vector3(-13f, FloorY, 0f);
@@ -78,7 +77,7 @@ public static class Location8Play
         toLine.SetActive(false);
         line.gameObject.SetActive(false);
         itemsOut.ActivateObjects = new[] { toLine, line.gameObject };
-        UnityEvent usePip = OnClick(guard.UsePipCB, typeof(ClickBubble));
+        UnityEvent usePip = SceneData.OnClick(guard.UsePipCB, typeof(ClickBubble));
         usePip.AddListener(itemsOut.Play);
         usePip.AddListener(guard.PassPip);
 
@@ -90,11 +89,11 @@ public static class Location8Play
         amulet.Portal = line.Portal;
         line.Portal.Animators = Add(line.Portal.Animators, Clip(line.Portal, "piphell", -1));
         amulet.AuralabCB = line.AuraCB;
-        OnClick(line.AuraCB, typeof(ClickBubble)).AddListener(amulet.Play);
+        SceneData.OnClick(line.AuraCB, typeof(ClickBubble)).AddListener(amulet.Play);
         amulet.FinishCB = Bubble(enter, "FinishCB", 73.1f);
         CS_loc8_PipToHaven haven = Object.FindObjectOfType<CS_loc8_PipToHaven>();
         Camera(haven, 73f, 1f);
-        OnClick(amulet.FinishCB, typeof(ClickBubble)).AddListener(haven.Play);
+        SceneData.OnClick(amulet.FinishCB, typeof(ClickBubble)).AddListener(haven.Play);
 
         var back = SceneData.Child(enter, "BackToLoc2").AddComponent<CS_loc8_BackToLoc2>();
         Camera(back, 72f, 1f);
@@ -134,11 +133,6 @@ public static class Location8Play
     {
         cutscene.CameraPosition = new Vector2(x, FloorY + 2f);
         cutscene.CameraZoom = zoom;
-    }
-
-    private static UnityEvent OnClick(Component clickable, System.Type type)
-    {
-        return (UnityEvent)type.GetField("_onClick", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(clickable);
     }
 
     private static Transform Border(string name, float x, float y)

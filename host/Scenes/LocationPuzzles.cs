@@ -63,7 +63,7 @@ public static class LocationPuzzles
     {
         var tags = new GameObject("TagManager").AddComponent<TagManager>();
         tags.Tags = new List<string> { "active", "disabled" };
-        AddSceneStates("GuruPuzzleReady", "GuruPuzzleFinished");
+        SceneData.AddSceneStates("GuruPuzzleReady", "GuruPuzzleFinished");
 
         CameraBorders(-20f, 20f, -6f, 6f);
 
@@ -103,7 +103,7 @@ public static class LocationPuzzles
             click.AddComponent<BoxCollider2D>().size = new Vector2(1f, 1f);
             puzzle.Button[i] = click.AddComponent<ClickArea>();
             int id = i;
-            OnClick(puzzle.Button[i], typeof(ClickArea)).AddListener(() => puzzle.Tap(id));
+            SceneData.OnClick(puzzle.Button[i], typeof(ClickArea)).AddListener(() => puzzle.Tap(id));
             click.SetActive(false);
             eye.gameObject.SetActive(false);
         }
@@ -145,7 +145,7 @@ public static class LocationPuzzles
         click.transform.position = new Vector3(2f, 0f, -1f);
         click.AddComponent<BoxCollider2D>().size = new Vector2(2f, 2f);
         game.Gam1ClickArea = click.AddComponent<ClickArea>();
-        OnClick(game.Gam1ClickArea, typeof(ClickArea)).AddListener(game.Tap);
+        SceneData.OnClick(game.Gam1ClickArea, typeof(ClickArea)).AddListener(game.Tap);
         game.Gam1TakePearl = SceneData.Child(game.gameObject, "Gam1TakePearl").AddComponent<ClickBubble>();
     }
 
@@ -157,7 +157,7 @@ public static class LocationPuzzles
     /// </summary>
     private static void PearlGame2()
     {
-        AddSceneStates("gam2");
+        SceneData.AddSceneStates("gam2");
         var game = new GameObject("Gam2Ctrl").AddComponent<GameCtrl2>();
         game.FlySpeed = 3f;
         game.Borders = new Rect(-12f, -12f, 18f, -8f);
@@ -165,11 +165,11 @@ public static class LocationPuzzles
         game.Gam2 = Moa(game.gameObject, "Gam2", "fly", "down", "boom");
         game.Gam2.Animators[0].transform.position = new Vector3(-3f, -15f, 0f);
         game.Gam2.Animators[0].gameObject.SetActive(true);
-        game.Gam2.AddAnimators = new[] { Hidden(Animator(game.Gam2.gameObject, "eat", -3f, -15f)) };
+        game.Gam2.AddAnimators = new[] { SceneData.Hidden(Animator(game.Gam2.gameObject, "eat", -3f, -15f)) };
         game.Gam2.Sprites = new[] { Sprite(game.Gam2.gameObject, "pearl", false) };
         game.FlyClickArea = Area<ClickArea>(game.gameObject, "FlyClickArea", new Vector3(-3f, -16f, -1f), 18f);
-        OnClick(game.FlyClickArea, typeof(ClickArea)).AddListener(game.Tap);
-        OnClick(game.FlyClickArea, typeof(ClickArea)).AddListener(game.TapDown);
+        SceneData.OnClick(game.FlyClickArea, typeof(ClickArea)).AddListener(game.Tap);
+        SceneData.OnClick(game.FlyClickArea, typeof(ClickArea)).AddListener(game.TapDown);
         game.FlyClickArea.gameObject.SetActive(false);
         GameObject ground = Box(game.gameObject, "Gam2Ground", new Vector3(-3f, -23f, 0f), 2f);
         ground.GetComponent<BoxCollider2D>().size = new Vector2(40f, 2f);
@@ -186,7 +186,7 @@ public static class LocationPuzzles
     /// </summary>
     private static void PearlGame4()
     {
-        AddSceneStates("gam4");
+        SceneData.AddSceneStates("gam4");
         var game = new GameObject("Gam4Ctrl").AddComponent<GameCtrl4>();
         game.PullRange = 150f;
         game.MaxPullFrame = 10;
@@ -202,7 +202,7 @@ public static class LocationPuzzles
         game.Spider = Moa(scenery, "Spider", "spideridle1", "spideridle2", "spidergo", "spiderfrom");
         game.Spider.Animators[0].gameObject.SetActive(true);
         game.SpiderClickArea = Area<ClickArea>(scenery, "SpiderClickArea", new Vector3(24f, -25f, -1f), 2f);
-        OnClick(game.SpiderClickArea, typeof(ClickArea)).AddListener(game.TapSpider);
+        SceneData.OnClick(game.SpiderClickArea, typeof(ClickArea)).AddListener(game.TapSpider);
 
         var tap1 = SceneData.Child(scenery, "CS_loc7_game4_tap1").AddComponent<CS_loc7_game4_tap1>();
         var tap2 = SceneData.Child(scenery, "CS_loc7_game4_tap2").AddComponent<CS_loc7_game4_tap2>();
@@ -211,7 +211,7 @@ public static class LocationPuzzles
         game.Release.Spider = game.Spider;
         tap2.GameCtrl = game;
         tap1.Tap2ClickArea = tap2.Tap2ClickArea = Area<ClickArea>(scenery, "Tap2ClickArea", new Vector3(26f, -25f, -2f), 2f);
-        OnClick(tap2.Tap2ClickArea, typeof(ClickArea)).AddListener(tap2.Play);
+        SceneData.OnClick(tap2.Tap2ClickArea, typeof(ClickArea)).AddListener(tap2.Play);
         tap2.Tap2ClickArea.gameObject.SetActive(false);
         tap2.PullArea = game.Release.PullArea = Area<DragArea>(scenery, "PullArea", new Vector3(26f, -25f, -1.5f), 4f);
         Listen(tap2.PullArea, game.OnDrag, game.OnDrop, game.OnDragUpdate);
@@ -227,7 +227,7 @@ public static class LocationPuzzles
     /// </summary>
     private static void SproutPull()
     {
-        AddSceneStates("earthquake", "shield", "rostok");
+        SceneData.AddSceneStates("earthquake", "shield", "rostok");
         var sprout = new GameObject("Rostok").AddComponent<SO_loc7_RostokNamotka>();
         sprout.RostokHandler = SceneData.Child(sprout.gameObject, "RostokHandler").transform;
         sprout.RostokHandler.position = new Vector3(75f, -33.3f, 0f);
@@ -260,7 +260,7 @@ public static class LocationPuzzles
     private static void Radio()
     {
         CameraBorders(-20f, 20f, -6f, 6f);
-        AddSceneStates("disco", "fish", "head");
+        SceneData.AddSceneStates("disco", "fish", "head");
         var radio = new GameObject("Radio").AddComponent<SO_loc5_Radio>();
         radio.Radio = Moa(radio.gameObject, "RadioAnims");
         var antennas = new List<tk2dSpriteAnimator>();
@@ -280,8 +280,8 @@ public static class LocationPuzzles
         radio.AntRightClickBubble = SceneData.Child(radio.gameObject, "AntRightClickBubble").AddComponent<ClickBubble>();
         radio.AntLClickArea = Area<ClickArea>(radio.gameObject, "AntLClickArea", new Vector3(-1.5f, 0f, -1f), 1.5f);
         radio.AntRClickArea = Area<ClickArea>(radio.gameObject, "AntRClickArea", new Vector3(1.5f, 0f, -1f), 1.5f);
-        OnClick(radio.AntLClickArea, typeof(ClickArea)).AddListener(radio.TurnLeft);
-        OnClick(radio.AntRClickArea, typeof(ClickArea)).AddListener(radio.TurnRight);
+        SceneData.OnClick(radio.AntLClickArea, typeof(ClickArea)).AddListener(radio.TurnLeft);
+        SceneData.OnClick(radio.AntRClickArea, typeof(ClickArea)).AddListener(radio.TurnRight);
     }
 
     /// <summary>
@@ -294,29 +294,29 @@ public static class LocationPuzzles
     /// </summary>
     private static void Tentacle()
     {
-        AddSceneStates("walkhelp", "TintakleFalse", "TentakleFinished");
+        SceneData.AddSceneStates("walkhelp", "TintakleFalse", "TentakleFinished");
         var root = new GameObject("Tentakle");
         root.AddComponent<Animator>();
         var tentacle = root.AddComponent<TentakleController>();
         tentacle.HashIDs = root.AddComponent<HashIDs_Tentakle>();
-        tentacle.AnimatorWaitBukash = Hidden(Animator(root, "WaitBukash", -2f, 0f));
-        tentacle.AnimatorWaitTentakle = Hidden(Animator(root, "WaitTentakle", -2f, 0f));
-        tentacle.AnimatorPerehod = Hidden(Animator(root, "Perehod", -2f, 0f));
-        tentacle.AnimatorIdleRed = Hidden(Animator(root, "IdleRed", -2f, 0f, SceneData.Clip("idle", 140, 30f, tk2dSpriteAnimationClip.WrapMode.Once)));
-        tentacle.AnimatorIdleBlack = Hidden(Animator(root, "IdleBlack", -2f, 0f, SceneData.Clip("idle", 140, 30f, tk2dSpriteAnimationClip.WrapMode.Once)));
-        tentacle.MovTrue = Hidden(Animator(root, "MovTrue", -2f, 0f));
-        tentacle.MovFalse = Hidden(Animator(root, "MovFalse", -2f, 0f));
+        tentacle.AnimatorWaitBukash = SceneData.Hidden(Animator(root, "WaitBukash", -2f, 0f));
+        tentacle.AnimatorWaitTentakle = SceneData.Hidden(Animator(root, "WaitTentakle", -2f, 0f));
+        tentacle.AnimatorPerehod = SceneData.Hidden(Animator(root, "Perehod", -2f, 0f));
+        tentacle.AnimatorIdleRed = SceneData.Hidden(Animator(root, "IdleRed", -2f, 0f, SceneData.Clip("idle", 140, 30f, tk2dSpriteAnimationClip.WrapMode.Once)));
+        tentacle.AnimatorIdleBlack = SceneData.Hidden(Animator(root, "IdleBlack", -2f, 0f, SceneData.Clip("idle", 140, 30f, tk2dSpriteAnimationClip.WrapMode.Once)));
+        tentacle.MovTrue = SceneData.Hidden(Animator(root, "MovTrue", -2f, 0f));
+        tentacle.MovFalse = SceneData.Hidden(Animator(root, "MovFalse", -2f, 0f));
         GameObject tease = SceneData.Child(root, "PipTeaseHolder");
         tentacle.PipTease = Animator(tease, "PipTease", -4.94f, 0f, SceneData.Clip("tease", 24, 30f, tk2dSpriteAnimationClip.WrapMode.Once));
         tease.SetActive(false);
-        tentacle.Timer = Hidden(Animator(root, "Timer", -3f, 1f));
+        tentacle.Timer = SceneData.Hidden(Animator(root, "Timer", -3f, 1f));
         tentacle.ClickBubbleTease = Bubble(root, "ClickBubbleTease", new Vector3(-4f, 1.5f, -1f));
         tentacle.ClickBubbleTease.Enabled = true;
         tentacle.ClickBubbleTrue = Bubble(root, "ClickBubbleTrue", new Vector3(-2f, 2f, -1f));
         tentacle.ClickBubbleFalse = Bubble(root, "ClickBubbleFalse", new Vector3(-2f, 2f, -1.1f));
-        OnClick(tentacle.ClickBubbleTease, typeof(ClickBubble)).AddListener(tentacle.PipGoTease);
-        OnClick(tentacle.ClickBubbleTrue, typeof(ClickBubble)).AddListener(() => tentacle.PlayMovie(true));
-        OnClick(tentacle.ClickBubbleFalse, typeof(ClickBubble)).AddListener(() => tentacle.PlayMovie(false));
+        SceneData.OnClick(tentacle.ClickBubbleTease, typeof(ClickBubble)).AddListener(tentacle.PipGoTease);
+        SceneData.OnClick(tentacle.ClickBubbleTrue, typeof(ClickBubble)).AddListener(() => tentacle.PlayMovie(true));
+        SceneData.OnClick(tentacle.ClickBubbleFalse, typeof(ClickBubble)).AddListener(() => tentacle.PlayMovie(false));
     }
 
     /// <summary>
@@ -353,7 +353,7 @@ public static class LocationPuzzles
         elevator.SmallDiskSpriteAstral = SceneData.Child(root, "SmallDiskSpriteAstral").transform;
         elevator.SmallDiskSpritePhys = SceneData.Child(root, "SmallDiskSpritePhys").transform;
         elevator.Elevator = Moa(root, "ElevatorAnims", "out");
-        elevator.Elevator.AddAnimators = new[] { Hidden(Animator(elevator.Elevator.gameObject, "btnstartapp", -30f, -3f)), Hidden(Animator(elevator.Elevator.gameObject, "btnstartdis", -30f, -3f)) };
+        elevator.Elevator.AddAnimators = new[] { SceneData.Hidden(Animator(elevator.Elevator.gameObject, "btnstartapp", -30f, -3f)), SceneData.Hidden(Animator(elevator.Elevator.gameObject, "btnstartdis", -30f, -3f)) };
         elevator.Elevator.Sprites = new[] { Sprite(elevator.Elevator.gameObject, "open", false) };
         GameObject cabin = SceneData.Child(elevator.Elevator.gameObject, "Elevator");
         cabin.AddComponent<Animator>();
@@ -406,7 +406,7 @@ public static class LocationPuzzles
                 departure.Button = buttons;
                 departure.NextLocation = destinations[i, 1];
                 departure.CameraPosition = new Vector2(-30f, -3f);
-                OnClick(button, typeof(ClickArea)).AddListener(departure.Play);
+                SceneData.OnClick(button, typeof(ClickArea)).AddListener(departure.Play);
                 var prepare = SceneData.Child(root, destination + "On").AddComponent<CS_com_ElevatorPrepare>();
                 prepare.Elevator = elevator.Elevator;
                 prepare.Eye1 = elevator.Eye1;
@@ -421,16 +421,10 @@ public static class LocationPuzzles
             }
             else
             {
-                OnClick(button, typeof(ClickArea)).AddListener(error.Play);
+                SceneData.OnClick(button, typeof(ClickArea)).AddListener(error.Play);
             }
             button.gameObject.SetActive(false);
         }
-    }
-
-    private static tk2dSpriteAnimator Hidden(tk2dSpriteAnimator animator)
-    {
-        animator.gameObject.SetActive(false);
-        return animator;
     }
 
     /// <summary>
@@ -441,7 +435,7 @@ public static class LocationPuzzles
     /// </summary>
     private static void PearlMachine()
     {
-        AddSceneStates("pearl1", "pearl2", "pearl3", "pearl4", "pearl5");
+        SceneData.AddSceneStates("pearl1", "pearl2", "pearl3", "pearl4", "pearl5");
         var machine = new GameObject("PearlMachine");
         var input = SceneData.Child(machine, "CS_loc7_InputPearls").AddComponent<CS_loc7_InputPearls>();
         input.InputAnims = Moa(machine, "InputAnims", "in1", "in2", "in3", "in4", "in5");
@@ -461,11 +455,11 @@ public static class LocationPuzzles
         input.InputCtrl.QuestCB = input.QuestCB;
         input.Misc = Moa(machine, "Misc");
         input.Misc.Objects = new[] { SceneData.Child(input.Misc.gameObject, "energhon") };
-        OnClick(input.InputCB, typeof(ClickBubble)).AddListener(input.Play);
+        SceneData.OnClick(input.InputCB, typeof(ClickBubble)).AddListener(input.Play);
 
         var energon = SceneData.Child(machine, "CS_loc7_EnergonOut").AddComponent<CS_loc7_EnergonOut>();
         energon.Take = Moa(machine, "Take");
-        energon.Take.AddAnimators = new[] { Hidden(Animator(energon.Take.gameObject, "energon", -3f, 3f)), Hidden(Animator(energon.Take.gameObject, "edown", -3f, 3f)), Hidden(Animator(energon.Take.gameObject, "edownloop", -3f, 3f)) };
+        energon.Take.AddAnimators = new[] { SceneData.Hidden(Animator(energon.Take.gameObject, "energon", -3f, 3f)), SceneData.Hidden(Animator(energon.Take.gameObject, "edown", -3f, 3f)), SceneData.Hidden(Animator(energon.Take.gameObject, "edownloop", -3f, 3f)) };
         energon.Take.Sprites = new[] { Sprite(energon.Take.gameObject, "leaf", true) };
         energon.Misc = input.Misc;
         energon.TakeEnergonCB = input.TakeEnergonCB;
@@ -525,11 +519,11 @@ public static class LocationPuzzles
     /// </summary>
     private static void RockPuzzle()
     {
-        AddSceneStates("RockPuzzlePart1", "RockPuzzlePart2", "RockPuzzlePart3", "RockPuzzlePart4", "TubesWork", "Rope1Used", "Rope4Used");
+        SceneData.AddSceneStates("RockPuzzlePart1", "RockPuzzlePart2", "RockPuzzlePart3", "RockPuzzlePart4", "TubesWork", "Rope1Used", "Rope4Used");
         var puzzle = new GameObject("PuzzleRocks").AddComponent<PuzzleRockController>();
         puzzle.Part1Holder = SceneData.Child(puzzle.gameObject, "Part1");
         puzzle.Part1 = Rocks(puzzle.Part1Holder, new Vector3(4f, 1f, 0f), 3, true, true);
-        OnClick(puzzle.Part1[2].transform.GetChild(0).GetComponent<ClickArea>(), typeof(ClickArea)).AddListener(puzzle.Part1Finish);
+        SceneData.OnClick(puzzle.Part1[2].transform.GetChild(0).GetComponent<ClickArea>(), typeof(ClickArea)).AddListener(puzzle.Part1Finish);
 
         var platform = Platform(puzzle.gameObject, "Platform1", "RopeIdle", "Plug", "Fruit");
         puzzle.RopeFall1 = SceneData.Child(puzzle.gameObject, "CS_RopeFall1").AddComponent<CS_RopeFall1>();
@@ -538,7 +532,7 @@ public static class LocationPuzzles
         var useRope = SceneData.Child(puzzle.gameObject, "CS_UseRope1").AddComponent<CS_UseRope1>();
         useRope.Platform1 = platform;
         useRope.UseRope1ClickBubble = puzzle.RopeFall1.UseRope1ClickBubble;
-        OnClick(useRope.UseRope1ClickBubble, typeof(ClickBubble)).AddListener(useRope.Play);
+        SceneData.OnClick(useRope.UseRope1ClickBubble, typeof(ClickBubble)).AddListener(useRope.Play);
         RopeChain(puzzle, useRope);
     }
 
@@ -553,11 +547,11 @@ public static class LocationPuzzles
     /// </summary>
     private static void RopeChain(PuzzleRockController puzzle, CS_UseRope1 useRope1)
     {
-        AddSceneStates("Rope2Used", "Rope3Used");
+        SceneData.AddSceneStates("Rope2Used", "Rope3Used");
         GameObject root = puzzle.gameObject;
         puzzle.Part3Holder = SceneData.Child(root, "Part3");
         puzzle.Part3 = Rocks(puzzle.Part3Holder, new Vector3(2f, -3f, 0f), 3, true, false);
-        OnClick(puzzle.Part3[2].transform.GetChild(0).GetComponent<ClickArea>(), typeof(ClickArea)).AddListener(puzzle.Part3Finish);
+        SceneData.OnClick(puzzle.Part3[2].transform.GetChild(0).GetComponent<ClickArea>(), typeof(ClickArea)).AddListener(puzzle.Part3Finish);
         puzzle.PartTubesHolder = SceneData.Child(root, "PartTubes");
         puzzle.PartTubes = Rocks(puzzle.PartTubesHolder, new Vector3(-4f, -3f, 0f), 2, false, false);
 
@@ -571,8 +565,8 @@ public static class LocationPuzzles
         use2.Platform2 = platform2;
         use2.UseRope2ClickBubble = fall2.UseRope2ClickBubble;
         use2.EyeRidge = Moa(root, "EyeRidge");
-        use2.EyeRidge.AddAnimators = new[] { Hidden(Animator(use2.EyeRidge.gameObject, "OpenEyes", 3f, 3f)), Hidden(Animator(use2.EyeRidge.gameObject, "EyesOpened", 3f, 3f)) };
-        OnClick(use2.UseRope2ClickBubble, typeof(ClickBubble)).AddListener(use2.Play);
+        use2.EyeRidge.AddAnimators = new[] { SceneData.Hidden(Animator(use2.EyeRidge.gameObject, "OpenEyes", 3f, 3f)), SceneData.Hidden(Animator(use2.EyeRidge.gameObject, "EyesOpened", 3f, 3f)) };
+        SceneData.OnClick(use2.UseRope2ClickBubble, typeof(ClickBubble)).AddListener(use2.Play);
 
         var platform4 = Platform(root, "Platform4", "RopeIdle", "Plug", "Fruit", "RopeIdle2");
         var fall4 = SceneData.Child(root, "CS_RopeFall4").AddComponent<CS_RopeFall4>();
@@ -584,7 +578,7 @@ public static class LocationPuzzles
         use4.Totem = Moa(root, "Totem");
         use4.Totem.Sprites = new[] { Sprite(use4.Totem.gameObject, "BugForEat", false) };
         use4.PuzzleRock = puzzle;
-        OnClick(use4.UseRope4ClickBubble, typeof(ClickBubble)).AddListener(use4.Play);
+        SceneData.OnClick(use4.UseRope4ClickBubble, typeof(ClickBubble)).AddListener(use4.Play);
 
         var platform3 = Platform(root, "Platform3", "RopeIdle", "Plug", "FruitRope");
         platform3.AddAnimators = new[] { Animator(platform3.gameObject, "Fruit", 7.5f, 1f) };
@@ -595,7 +589,7 @@ public static class LocationPuzzles
         use3.Platform3 = platform3;
         use3.UseRope3ClickBubble = puzzle.RopeFall3.UseRope3ClickBubble;
         use3.Shroom = Moa(root, "Shroom", "shroom");
-        OnClick(use3.UseRope3ClickBubble, typeof(ClickBubble)).AddListener(use3.Play);
+        SceneData.OnClick(use3.UseRope3ClickBubble, typeof(ClickBubble)).AddListener(use3.Play);
 
         puzzle.LeaveEye = SceneData.Child(root, "CS_LeaveEye").AddComponent<CS_LeaveEye>();
         puzzle.LeaveEye.PuzzleRock = puzzle;
@@ -646,7 +640,7 @@ public static class LocationPuzzles
             ButtonRockController rock = rocks[i];
             rock.Links = chained && i < count - 1 ? new[] { Link(rocks[i + 1]) } : new ButtonRockController.RockLink[0];
             rock.PrevLinks = chained && i > 0 ? new[] { Link(rocks[i - 1]) } : new ButtonRockController.RockLink[0];
-            OnClick(rock.transform.GetChild(0).GetComponent<ClickArea>(), typeof(ClickArea)).AddListener(rock.Press);
+            SceneData.OnClick(rock.transform.GetChild(0).GetComponent<ClickArea>(), typeof(ClickArea)).AddListener(rock.Press);
         }
         return rocks;
     }
@@ -674,13 +668,13 @@ public static class LocationPuzzles
         pull.Cristal = Moa(pull.gameObject, "Cristal", "melt1", "melt2", "melt3");
         pull.Cristal.AddAnimators = new[]
         {
-            Hidden(Animator(pull.Cristal.gameObject, "yellow", 60f, 1f)),
-            Hidden(Animator(pull.Cristal.gameObject, "bliks", 60f, 1f, SceneData.Clip("bliks", 10, 30f, tk2dSpriteAnimationClip.WrapMode.Loop))),
-            Hidden(Animator(pull.Cristal.gameObject, "birdidle", 60f, 3f)),
-            Hidden(Animator(pull.Cristal.gameObject, "birdfly", 60f, 3f)),
-            Hidden(Animator(pull.Cristal.gameObject, "water1", 60f, 0f)),
-            Hidden(Animator(pull.Cristal.gameObject, "water2", 60f, 0f)),
-            Hidden(Animator(pull.Cristal.gameObject, "water3", 60f, 0f))
+            SceneData.Hidden(Animator(pull.Cristal.gameObject, "yellow", 60f, 1f)),
+            SceneData.Hidden(Animator(pull.Cristal.gameObject, "bliks", 60f, 1f, SceneData.Clip("bliks", 10, 30f, tk2dSpriteAnimationClip.WrapMode.Loop))),
+            SceneData.Hidden(Animator(pull.Cristal.gameObject, "birdidle", 60f, 3f)),
+            SceneData.Hidden(Animator(pull.Cristal.gameObject, "birdfly", 60f, 3f)),
+            SceneData.Hidden(Animator(pull.Cristal.gameObject, "water1", 60f, 0f)),
+            SceneData.Hidden(Animator(pull.Cristal.gameObject, "water2", 60f, 0f)),
+            SceneData.Hidden(Animator(pull.Cristal.gameObject, "water3", 60f, 0f))
         };
         pull.Cristal.Sprites = new[]
         {
@@ -693,12 +687,12 @@ public static class LocationPuzzles
         {
             tk2dSpriteAnimationClip clip = SceneData.Clip(lick, 12, 30f, tk2dSpriteAnimationClip.WrapMode.Once);
             clip.frames[6].triggerEvent = true;
-            licks.Add(Hidden(Animator(pull.Lick.gameObject, lick, 58f, 0f, clip)));
+            licks.Add(SceneData.Hidden(Animator(pull.Lick.gameObject, lick, 58f, 0f, clip)));
         }
         pull.Lick.Animators = licks.ToArray();
         pull.PullClickBubble = Bubble(pull.gameObject, "PullClickBubble", new Vector3(59f, 1.5f, -1f));
         pull.PullClickBubble.Enabled = true;
-        OnClick(pull.PullClickBubble, typeof(ClickBubble)).AddListener(pull.Play);
+        SceneData.OnClick(pull.PullClickBubble, typeof(ClickBubble)).AddListener(pull.Play);
         return pull;
     }
 
@@ -715,7 +709,7 @@ public static class LocationPuzzles
     /// </summary>
     private static void FireGame(CS_loc5_PullCristal crystal)
     {
-        AddSceneStates("choo3", "cave");
+        SceneData.AddSceneStates("choo3", "cave");
         SoundBank bank = Object.FindObjectOfType<SoundBank>();
         foreach (string sound in new[] { "l05_s8a_right_shaman_potiraet ruki", "l05_s8b_left_shaman_potiraet ruki", "5loc_sham_play" })
         {
@@ -730,9 +724,9 @@ public static class LocationPuzzles
         game.Fire.AddAnimators = new[]
         {
             Animator(game.Fire.gameObject, "fire", 53.3f, -4.6f),
-            Hidden(Animator(game.Fire.gameObject, "fx1", 53.3f, 0f, beat)),
-            Hidden(Animator(game.Fire.gameObject, "fx2", 53.3f, 0f, SceneData.Clip("fx2", 30, 30f, tk2dSpriteAnimationClip.WrapMode.Loop))),
-            Hidden(Animator(game.Fire.gameObject, "drum", 53.3f, 0f))
+            SceneData.Hidden(Animator(game.Fire.gameObject, "fx1", 53.3f, 0f, beat)),
+            SceneData.Hidden(Animator(game.Fire.gameObject, "fx2", 53.3f, 0f, SceneData.Clip("fx2", 30, 30f, tk2dSpriteAnimationClip.WrapMode.Loop))),
+            SceneData.Hidden(Animator(game.Fire.gameObject, "drum", 53.3f, 0f))
         };
         game.Fire.Sprites = new[] { Sprite(game.Fire.gameObject, "glow", false), Sprite(game.Fire.gameObject, "glow2", false) };
         game.StayFace = Moa(root, "StayFace", "stayface", "sfloop", "sfhead", "sfhit1", "sfhit2", "sfhide");
@@ -754,7 +748,7 @@ public static class LocationPuzzles
         game.LeaveDrumLeft.gameObject.SetActive(false);
         game.LeaveDrumRight.gameObject.SetActive(false);
         game.DrumCA = Area<ClickArea>(root, "DrumCA", new Vector3(53.3f, 0f, -1f), 2f);
-        OnClick(game.DrumCA, typeof(ClickArea)).AddListener(game.TapDrum);
+        SceneData.OnClick(game.DrumCA, typeof(ClickArea)).AddListener(game.TapDrum);
         game.FireSfxArea = SceneData.Child(root, "FireSfxArea").AddComponent<CircleArea>();
         game.FireSfxArea.transform.position = new Vector3(53.3f, 0f, 0f);
         game.FireSfxArea.Radius = 20f;
@@ -785,9 +779,9 @@ public static class LocationPuzzles
         leave.FireSfxArea = game.FireSfxArea;
         use.FireGameMusicArea = game.FireSfxArea;
         use.CaveLight = game.CaveLight;
-        OnClick(use.UseDrumClickBubble, typeof(ClickBubble)).AddListener(use.Play);
-        OnClick(game.LeaveDrumLeft, typeof(ClickArea)).AddListener(leave.Play);
-        OnClick(game.LeaveDrumRight, typeof(ClickArea)).AddListener(leave.Play);
+        SceneData.OnClick(use.UseDrumClickBubble, typeof(ClickBubble)).AddListener(use.Play);
+        SceneData.OnClick(game.LeaveDrumLeft, typeof(ClickArea)).AddListener(leave.Play);
+        SceneData.OnClick(game.LeaveDrumRight, typeof(ClickArea)).AddListener(leave.Play);
     }
 
     /// <summary>
@@ -809,7 +803,7 @@ public static class LocationPuzzles
             foreach (string half in new[] { "up", "down" })
             {
                 string name = part == "idle" ? "idle" + half : part == "turn" ? "turn_" + half : string.Format(part, half);
-                aura.Add(Hidden(Animator(line.gameObject, name, 72f, -28f)));
+                aura.Add(SceneData.Hidden(Animator(line.gameObject, name, 72f, -28f)));
             }
         }
         line.Aura = Moa(line.gameObject, "Aura");
@@ -844,7 +838,7 @@ public static class LocationPuzzles
             string last = toHell ? "tohell" : "fly";
             MultiObjectAnimation killed = Moa(line.gameObject, names[i], "idle", "walk");
             var animators = new List<tk2dSpriteAnimator>(killed.Animators);
-            animators.Add(Hidden(Animator(killed.gameObject, last, 0f, 0f, SceneData.Clip(last, 10, 30f, tk2dSpriteAnimationClip.WrapMode.Once))));
+            animators.Add(SceneData.Hidden(Animator(killed.gameObject, last, 0f, 0f, SceneData.Clip(last, 10, 30f, tk2dSpriteAnimationClip.WrapMode.Once))));
             killed.Animators = animators.ToArray();
             line.AnimAndEvents[i].Anim = killed;
             line.AnimAndEvents[i].EventName = WorldEventsList.KILL_SHAMAN + i;
@@ -874,13 +868,13 @@ public static class LocationPuzzles
     /// </summary>
     private static void PalmCatapult()
     {
-        AddSceneStates("hurt");
+        SceneData.AddSceneStates("hurt");
         var palm = new GameObject("Palm").AddComponent<PalmCtrlSM>();
         palm.Palm = Moa(palm.gameObject, "PalmAnims", "idle", "idle2", "idle2loop", "idle2to1", "hurt", "hurtidle", "onpalmidle", "tap", "release", "fly");
         var animators = new List<tk2dSpriteAnimator>(palm.Palm.Animators);
-        animators.Add(Hidden(Animator(palm.Palm.gameObject, "indahouse", 10f, 0f, SceneData.Clip("indahouse", 59, 30f, tk2dSpriteAnimationClip.WrapMode.Once))));
+        animators.Add(SceneData.Hidden(Animator(palm.Palm.gameObject, "indahouse", 10f, 0f, SceneData.Clip("indahouse", 59, 30f, tk2dSpriteAnimationClip.WrapMode.Once))));
         palm.Palm.Animators = animators.ToArray();
-        palm.Palm.AddAnimators = new[] { Hidden(Animator(palm.Palm.gameObject, "onpalm", 10f, 0f)) };
+        palm.Palm.AddAnimators = new[] { SceneData.Hidden(Animator(palm.Palm.gameObject, "onpalm", 10f, 0f)) };
         palm.BendPivot = SceneData.Child(palm.gameObject, "BendPivot").transform;
         palm.BendPivot.position = new Vector3(10f, -3f, 0f);
         palm.BubblesCollider = SceneData.Child(palm.gameObject, "BubblesCollider");
@@ -929,27 +923,6 @@ public static class LocationPuzzles
         var border = new GameObject(name);
         border.transform.position = new Vector3(x, y, 0f);
         return border.transform;
-    }
-
-    /// <summary>Adds scene states (false) that the puzzle's scripts read and set by name, where missing.</summary>
-    private static void AddSceneStates(params string[] states)
-    {
-        SceneEventsManager events = Object.FindObjectOfType<SceneEventsManager>();
-        foreach (string state in states)
-        {
-            if (events.Events.Contains(state))
-            {
-                continue;
-            }
-            events.Events.Add(state);
-            events.EventStates.Add(false);
-        }
-    }
-
-    /// <summary>The UnityEvent a click area or bubble raises when tapped (its serialized _onClick).</summary>
-    private static UnityEvent OnClick(Component clickable, System.Type type)
-    {
-        return (UnityEvent)type.GetField("_onClick", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(clickable);
     }
 
     /// <summary>A MultiObjectAnimation with one inactive child animator per name (blank clips).</summary>

@@ -1,4 +1,6 @@
+using System.Reflection;
 using UnityEngine;
+using UnityEngine.Events;
 
 /// <summary>
 /// What the scene builders share.
@@ -43,6 +45,48 @@ public static class SceneData
         library.clips = clips;
         var animator = (tk2dSpriteAnimator)SceneFiller.AddWithRequired(go, typeof(tk2dSpriteAnimator));
         animator.Library = library;
+        return animator;
+    }
+
+    /// <summary>
+    /// The UnityEvent a click area or bubble raises when tapped (its serialized _onClick, which the
+    /// scene file fills); type is the class that declares the field.
+    /// </summary>
+    public static UnityEvent OnClick(Component clickable, System.Type type)
+    {
+        return (UnityEvent)type.GetField("_onClick", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(clickable);
+    }
+
+    /// <summary>
+    /// The UnityEvent of a hotspot whose own class declares _onClick.
+    /// </summary>
+    public static UnityEvent OnClick(Component clickable)
+    {
+        return OnClick(clickable, clickable.GetType());
+    }
+
+    /// <summary>
+    /// Adds scene states (false) that the location's scripts read and set by name, where missing.
+    /// </summary>
+    public static void AddSceneStates(params string[] states)
+    {
+        SceneEventsManager events = Object.FindObjectOfType<SceneEventsManager>();
+        foreach (string state in states)
+        {
+            if (!events.Events.Contains(state))
+            {
+                events.Events.Add(state);
+                events.EventStates.Add(false);
+            }
+        }
+    }
+
+    /// <summary>
+    /// An animator's object set inactive, as the scene holds it until a cutscene shows it.
+    /// </summary>
+    public static tk2dSpriteAnimator Hidden(tk2dSpriteAnimator animator)
+    {
+        animator.gameObject.SetActive(false);
         return animator;
     }
 }
