@@ -14,7 +14,7 @@ public static class Location1FarBank
 {
     public static void Build(GameObject enter)
     {
-        Location2Play.AddStates("RollersOnPip");
+        SceneData.AddSceneStates("RollersOnPip");
         new GameObject("PipCreepSfx").AddComponent<PipCreepSfxLoc1>();
         TentakleController tentacle = Object.FindObjectOfType<TentakleController>();
         tentacle.CrossAreaLeft = Location2Play.Box(tentacle.gameObject, "CrossAreaLeft", new Vector3(-11f, -1.5f, -0.5f), new Vector2(22f, 3f));

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.Events;
 
@@ -26,7 +25,7 @@ public static class Location2Play
         GameObject root = SceneData.Child(enter, "Location2Play");
         FollowingCamera camera = Object.FindObjectOfType<FollowingCamera>();
         Floor(camera);
-        AddStates("EyesOpened", "GuruFirstSpeak", "Spiders", "TotemOpened", "TotemClosed");
+        SceneData.AddSceneStates("EyesOpened", "GuruFirstSpeak", "Spiders", "TotemOpened", "TotemClosed");
 
         // The hand: its arrivals and its way back to location1.
         MultiObjectAnimation hand = entry.HandToScene.Hand;
@@ -83,7 +82,7 @@ public static class Location2Play
         pull.CameraTopBorder = camera.TopBorder;
         pull.CameraRightBorder = camera.RightBorder;
         Wire(pull.PullWithEarthquakeClickBubble, pull);
-        On(puzzle.LeaveEye.LeaveClickBubble).AddListener(puzzle.LeaveEye.Play);
+        SceneData.OnClick(puzzle.LeaveEye.LeaveClickBubble).AddListener(puzzle.LeaveEye.Play);
         var pullEye = SceneData.Child(root, "CS_PullEye").AddComponent<CS_PullEye>();
         pullEye.EyeOnTheRope = puzzle.LeaveEye.EyeOnTheRope;
         pullEye.LeaveClickBubble = puzzle.LeaveEye.LeaveClickBubble;
@@ -216,7 +215,7 @@ public static class Location2Play
         fall4.JumpRope4ClickBubble.ShowInCutscene = true;
         var misc = new GameObject("L2MiscController").AddComponent<L2MiscController>();
         misc.RopeQuestCB = fall4.QuestRope4ClickBubble;
-        On(misc.RopeQuestCB).AddListener(misc.PlayPipNo);
+        SceneData.OnClick(misc.RopeQuestCB).AddListener(misc.PlayPipNo);
         MultiObjectAnimation eyeRidge = use2.EyeRidge;
         eyeRidge.transform.position = new Vector3(-4f, -3f, 0f);
         eyeRidge.Animators = Animators(eyeRidge.gameObject, "CreateEye", "JumpOnEye", "JumpDownTrue", "JumpDownFalse", "PipToPortal");
@@ -228,15 +227,7 @@ public static class Location2Play
         throwEye.ThrowEyeClickBubble = use2.CreateEyeClickBubble = Bubble(root, "CreateEyeClickBubble", new Vector3(-4f, -2f, -1f));
         Wire(throwEye.ThrowEyeClickBubble, throwEye);
 
-        var incubator = SceneData.Child(root, "EyesIncubator").AddComponent<EyesIncubator>();
-        incubator.CreationDelay = new Vector2(6f, 8f);
-        incubator.WaitTime = 4f;
-        incubator.EyesHolder = SceneData.Child(incubator.gameObject, "EyesHolder").transform;
-        incubator.PathFalseOut = Path(root, "PathFalseOut", new Vector3(-3.88f, -4.44f, 0f), new Vector3(-8f, 0f, 0f), new Vector3(-14f, 4f, 0f));
-        incubator.PathTrue = new[] { Path(root, "PathTrue", new Vector3(-3.88f, -4.44f, 0f), new Vector3(-4f, -1f, 0f), new Vector3(-4.1f, 2f, 0f), new Vector3(-4f, 6f, 0f)) };
-        incubator.JumpOnEyeClickBubble = Bubble(root, "JumpOnEyeClickBubble", new Vector3(-3.9f, -3f, -1f));
-        incubator.Timer = SceneData.Hidden(SceneData.Animator(incubator.gameObject, "Timer", SceneData.Clip("timer", 30, 30f, tk2dSpriteAnimationClip.WrapMode.Once)));
-        FlyingEyePrefab();
+        EyesIncubator incubator = Incubator(root);
 
         var ride = SceneData.Child(root, "CS_JumpOnEyeAndFly").AddComponent<CS_JumpOnEyeAndFly>();
         ride.EyeRidge = eyeRidge;
@@ -247,14 +238,14 @@ public static class Location2Play
         ride.QuestRope4ClickBubble = fall4.QuestRope4ClickBubble;
         ride.JumpRope4ClickBubble = fall4.JumpRope4ClickBubble;
         ride.BugForEatClickBubble = use4.BugForEatClickBubble = Bubble(root, "BugForEatClickBubble", new Vector3(5f, -2.5f, -1f));
-        ride.PathWithJump = Path(root, "PathWithJump", new Vector3(-3.88f, -4.44f, 0f), new Vector3(0f, -3.5f, 0f), new Vector3(5f, -1.5f, 0f), new Vector3(8f, 1.5f, 0f));
+        ride.PathWithJump = SceneData.Path(root, "PathWithJump", new Vector3(-3.88f, -4.44f, 0f), new Vector3(0f, -3.5f, 0f), new Vector3(5f, -1.5f, 0f), new Vector3(8f, 1.5f, 0f));
         ride.PortalAnimator = SceneData.Animator(root, "Portal", SceneData.Clip("portal", 30, 30f, tk2dSpriteAnimationClip.WrapMode.Once));
         ride.CameraBorderTop = camera.TopBorder;
         ride.Timer = SceneData.Hidden(SceneData.Animator(ride.gameObject, "Timer", SceneData.Clip("timer", 30, 30f, tk2dSpriteAnimationClip.WrapMode.Once)));
         ride.PuzzleRock = puzzle;
-        On(incubator.JumpOnEyeClickBubble).AddListener(() => { ride.GetEye(); ride.Play(); });
-        On(ride.JumpRope4ClickBubble).AddListener(ride.JumpOnRope);
-        On(speakSecond.ToPortal).AddListener(ride.GotoPortal);
+        SceneData.OnClick(incubator.JumpOnEyeClickBubble).AddListener(() => { ride.GetEye(); ride.Play(); });
+        SceneData.OnClick(ride.JumpRope4ClickBubble).AddListener(ride.JumpOnRope);
+        SceneData.OnClick(speakSecond.ToPortal).AddListener(ride.GotoPortal);
 
         Totem(root, use4.Totem, ride.BugForEatClickBubble, speakSecond.GuruSpeakSecond);
 
@@ -265,7 +256,7 @@ public static class Location2Play
         Wire(eatShroom.EatShroomClickBubble, eatShroom);
 
         ButtonRockController big = puzzle.PartTubes[1];
-        On(big.transform.GetChild(0).GetComponent<ClickArea>()).AddListener(puzzle.ActivateTubes);
+        SceneData.OnClick(big.transform.GetChild(0).GetComponent<ClickArea>()).AddListener(puzzle.ActivateTubes);
     }
 
     /// <summary>The totem: the bug Pip eats, the bug he uses, the crystal, its opening and closing.</summary>
@@ -308,8 +299,26 @@ public static class Location2Play
         Wire(eatCristal, eat);
     }
 
+    /// <summary>
+    /// The eyes' incubator by the eye ridge (-4, -3): the eyes it sends up past the portal, or out
+    /// to the left, its jump bubble and timer, and the flying eye's prefab.
+    /// </summary>
+    public static EyesIncubator Incubator(GameObject root)
+    {
+        var incubator = SceneData.Child(root, "EyesIncubator").AddComponent<EyesIncubator>();
+        incubator.CreationDelay = new Vector2(6f, 8f);
+        incubator.WaitTime = 4f;
+        incubator.EyesHolder = SceneData.Child(incubator.gameObject, "EyesHolder").transform;
+        incubator.PathFalseOut = SceneData.Path(root, "PathFalseOut", new Vector3(-3.88f, -4.44f, 0f), new Vector3(-8f, 0f, 0f), new Vector3(-14f, 4f, 0f));
+        incubator.PathTrue = new[] { SceneData.Path(root, "PathTrue", new Vector3(-3.88f, -4.44f, 0f), new Vector3(-4f, -1f, 0f), new Vector3(-4.1f, 2f, 0f), new Vector3(-4f, 6f, 0f)) };
+        incubator.JumpOnEyeClickBubble = Bubble(root, "JumpOnEyeClickBubble", new Vector3(-3.9f, -3f, -1f));
+        incubator.Timer = SceneData.Hidden(SceneData.Animator(incubator.gameObject, "Timer", SceneData.Clip("timer", 30, 30f, tk2dSpriteAnimationClip.WrapMode.Once)));
+        FlyingEyePrefab();
+        return incubator;
+    }
+
     /// <summary>The flying eye the incubator hatches: its animator (a looping clip) and controller.</summary>
-    public static void FlyingEyePrefab()
+    private static void FlyingEyePrefab()
     {
         if (Resources.Load<GameObject>("Prefabs/Game/FlyingEye") != null)
         {
@@ -321,24 +330,6 @@ public static class Location2Play
         ((tk2dSpriteAnimator)SceneFiller.AddWithRequired(eye, typeof(tk2dSpriteAnimator))).Library = library;
         eye.AddComponent<FlyingEyeController>().FlyingEase = new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f));
         Simulation.RegisterPrefab("Prefabs/Game/FlyingEye", eye);
-    }
-
-    /// <summary>Scene states (false) the location's scripts read and set by name.</summary>
-    public static void AddStates(params string[] states)
-    {
-        SceneEventsManager events = Object.FindObjectOfType<SceneEventsManager>();
-        foreach (string state in states)
-        {
-            events.Events.Add(state);
-            events.EventStates.Add(false);
-        }
-    }
-
-    private static Spline Path(GameObject parent, string name, params Vector3[] nodes)
-    {
-        var spline = SceneData.Child(parent, name).AddComponent<Spline>();
-        spline.Nodes = new List<Vector3>(nodes);
-        return spline;
     }
 
     /// <summary>An object with a box collider of the given size, under the parent (none: a root).</summary>
@@ -361,18 +352,12 @@ public static class Location2Play
     /// <summary>Wires the bubble to play the cutscene, enabling with it the bubbles the cutscene points at next.</summary>
     public static void Wire(ClickBubble bubble, CutsceneBase cutscene, params ClickBubble[] enable)
     {
-        UnityEvent onClick = On(bubble);
+        UnityEvent onClick = SceneData.OnClick(bubble);
         onClick.AddListener(cutscene.Play);
         foreach (ClickBubble next in enable)
         {
             onClick.AddListener(next.Enable);
         }
-    }
-
-    /// <summary>The UnityEvent a click bubble or click area raises when tapped (its serialized _onClick).</summary>
-    public static UnityEvent On(Component clickable)
-    {
-        return (UnityEvent)clickable.GetType().GetField("_onClick", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(clickable);
     }
 
     /// <summary>

@@ -27,14 +27,14 @@ public static class Location2_2Play
         camera.transform.position = new Vector3(-6f, -2f, -500f);
         camera.DragDropEnabled = true;
         camera.ComebackSpeed = 1f;
-        camera.LeftBorder = Border("CameraLeftBorder", -12f, 0f);
-        camera.RightBorder = Border("CameraRightBorder", 6f, 0f);
-        camera.TopBorder = Border("CameraTopBorder", 0f, 3f);
-        camera.BottomBorder = Border("CameraBottomBorder", 0f, -6f);
-        camera.ToughLeftBorder = Border("CameraToughLeftBorder", -14f, 0f);
-        camera.ToughRightBorder = Border("CameraToughRightBorder", 16f, 0f);
-        camera.ToughTopBorder = Border("CameraToughTopBorder", 0f, 8f);
-        camera.ToughBottomBorder = Border("CameraToughBottomBorder", 0f, -8f);
+        camera.LeftBorder = SceneData.Border("CameraLeftBorder", -12f, 0f);
+        camera.RightBorder = SceneData.Border("CameraRightBorder", 6f, 0f);
+        camera.TopBorder = SceneData.Border("CameraTopBorder", 0f, 3f);
+        camera.BottomBorder = SceneData.Border("CameraBottomBorder", 0f, -6f);
+        camera.ToughLeftBorder = SceneData.Border("CameraToughLeftBorder", -14f, 0f);
+        camera.ToughRightBorder = SceneData.Border("CameraToughRightBorder", 16f, 0f);
+        camera.ToughTopBorder = SceneData.Border("CameraToughTopBorder", 0f, 8f);
+        camera.ToughBottomBorder = SceneData.Border("CameraToughBottomBorder", 0f, -8f);
         camera.LevelBorders = new Vector4(-14f, -8f, 16f, 8f);
 
         var misc = new GameObject("L2MiscController").AddComponent<L2MiscController>();
@@ -42,7 +42,7 @@ public static class Location2_2Play
         arrive.PuzzleRocks.RopeFall4 = rope;
         rope.QuestRope4ClickBubble = Location2Play.Bubble(rope.gameObject, "QuestRope4ClickBubble", new Vector3(5f, 0.5f, -1f));
         misc.RopeQuestCB = rope.QuestRope4ClickBubble;
-        Location2Play.On(misc.RopeQuestCB).AddListener(misc.PlayPipNo);
+        SceneData.OnClick(misc.RopeQuestCB).AddListener(misc.PlayPipNo);
         Ride(enter, arrive.PuzzleRocks, camera, misc);
     }
 
@@ -56,52 +56,30 @@ public static class Location2_2Play
     private static void Ride(GameObject enter, PuzzleRockController puzzle, FollowingCamera camera, L2MiscController misc)
     {
         SceneEventsManager events = Object.FindObjectOfType<SceneEventsManager>();
-        Location2Play.AddStates("EyesOpened");
+        SceneData.AddSceneStates("EyesOpened");
         events.EventStates[events.Events.IndexOf("EyesOpened")] = true;
         events.EventStates[events.Events.IndexOf("TubesWork")] = true;
         var parallax = new GameObject("Parallax").AddComponent<Parallax>();
         parallax.BlackHolder = SceneData.Child(parallax.gameObject, "BlackHolder").transform;
 
         GameObject root = SceneData.Child(enter, "Ride");
-        var incubator = SceneData.Child(root, "EyesIncubator").AddComponent<EyesIncubator>();
-        incubator.CreationDelay = new Vector2(6f, 8f);
-        incubator.WaitTime = 4f;
-        incubator.EyesHolder = SceneData.Child(incubator.gameObject, "EyesHolder").transform;
-        incubator.PathFalseOut = Path(root, "PathFalseOut", new Vector3(-3.88f, -4.44f, 0f), new Vector3(-8f, 0f, 0f), new Vector3(-14f, 4f, 0f));
-        incubator.PathTrue = new[] { Path(root, "PathTrue", new Vector3(-3.88f, -4.44f, 0f), new Vector3(-4f, -1f, 0f), new Vector3(-4.1f, 2f, 0f), new Vector3(-4f, 6f, 0f)) };
-        incubator.JumpOnEyeClickBubble = Location2Play.Bubble(root, "JumpOnEyeClickBubble", new Vector3(-3.9f, -3f, -1f));
-        incubator.Timer = SceneData.Hidden(SceneData.Animator(incubator.gameObject, "Timer", SceneData.Clip("timer", 30, 30f, tk2dSpriteAnimationClip.WrapMode.Once)));
-        Location2Play.FlyingEyePrefab();
+        EyesIncubator incubator = Location2Play.Incubator(root);
 
         var ride = SceneData.Child(root, "CS_JumpOnEyeAndFly").AddComponent<CS_JumpOnEyeAndFly>();
         ride.EyeRidge = Location2Play.Moa(root, "EyeRidge", new Vector3(-4f, -3f, 0f), new[] { "JumpOnEye", "JumpDownTrue", "JumpDownFalse", "PipToPortal" }, new[] { "Continued" }, "Fade");
         ride.Incubator = incubator;
-        ride.PathWithJump = Path(root, "PathWithJump", new Vector3(-3.88f, -4.44f, 0f), new Vector3(0f, -3.5f, 0f), new Vector3(5f, -1.5f, 0f), new Vector3(8f, 1.5f, 0f));
+        ride.PathWithJump = SceneData.Path(root, "PathWithJump", new Vector3(-3.88f, -4.44f, 0f), new Vector3(0f, -3.5f, 0f), new Vector3(5f, -1.5f, 0f), new Vector3(8f, 1.5f, 0f));
         ride.PortalAnimator = SceneData.Animator(root, "Portal", SceneData.Clip("portal", 30, 30f, tk2dSpriteAnimationClip.WrapMode.Once));
         ride.CameraBorderTop = camera.TopBorder;
         ride.Timer = SceneData.Hidden(SceneData.Animator(ride.gameObject, "Timer", SceneData.Clip("timer", 30, 30f, tk2dSpriteAnimationClip.WrapMode.Once)));
         ride.PuzzleRock = puzzle;
         ride.QuestRope4ClickBubble = puzzle.RopeFall4.QuestRope4ClickBubble;
-        Location2Play.On(incubator.JumpOnEyeClickBubble).AddListener(() => { ride.GetEye(); ride.Play(); });
+        SceneData.OnClick(incubator.JumpOnEyeClickBubble).AddListener(() => { ride.GetEye(); ride.Play(); });
 
         ClickBubble toPortal = Location2Play.Bubble(root, "ToPortalClickBubble", new Vector3(-4.1f, 2f, -1f));
         toPortal.ShowInCutscene = true;
         toPortal.Enabled = true;
-        Location2Play.On(toPortal).AddListener(ride.GotoPortal);
-        Location2Play.On(toPortal).AddListener(misc.DeleteSavesAfterLoc2);
-    }
-
-    private static Spline Path(GameObject parent, string name, params Vector3[] nodes)
-    {
-        var spline = SceneData.Child(parent, name).AddComponent<Spline>();
-        spline.Nodes = new System.Collections.Generic.List<Vector3>(nodes);
-        return spline;
-    }
-
-    private static Transform Border(string name, float x, float y)
-    {
-        var border = new GameObject(name);
-        border.transform.position = new Vector3(x, y, 0f);
-        return border.transform;
+        SceneData.OnClick(toPortal).AddListener(ride.GotoPortal);
+        SceneData.OnClick(toPortal).AddListener(misc.DeleteSavesAfterLoc2);
     }
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.Events;
 using Object = UnityEngine.Object;
@@ -366,7 +365,7 @@ public static class Location3Play
     private static T Cutscene<T>(GameObject root, string name, Component hotspot, bool moveToPlay) where T : CutsceneBase
     {
         T cutscene = SceneData.Child(root, name).AddComponent<T>();
-        var onClick = (UnityEvent)hotspot.GetType().GetField("_onClick", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(hotspot);
+        UnityEvent onClick = SceneData.OnClick(hotspot);
         if (moveToPlay)
         {
             onClick.AddListener(cutscene.MoveToPlay);
@@ -395,22 +394,15 @@ public static class Location3Play
         FollowingCamera camera = Object.FindObjectOfType<FollowingCamera>();
         camera.DragDropEnabled = true;
         camera.ComebackSpeed = 1f;
-        camera.LeftBorder = Border("CameraLeftBorder", -12f, 0f);
-        camera.RightBorder = Border("CameraRightBorder", 12f, 0f);
-        camera.TopBorder = Border("CameraTopBorder", 0f, 3.5f);
-        camera.BottomBorder = Border("CameraBottomBorder", 0f, -3.5f);
-        camera.ToughLeftBorder = Border("CameraToughLeftBorder", -14f, 0f);
-        camera.ToughRightBorder = Border("CameraToughRightBorder", 14f, 0f);
-        camera.ToughTopBorder = Border("CameraToughTopBorder", 0f, 5.5f);
-        camera.ToughBottomBorder = Border("CameraToughBottomBorder", 0f, -5.5f);
+        camera.LeftBorder = SceneData.Border("CameraLeftBorder", -12f, 0f);
+        camera.RightBorder = SceneData.Border("CameraRightBorder", 12f, 0f);
+        camera.TopBorder = SceneData.Border("CameraTopBorder", 0f, 3.5f);
+        camera.BottomBorder = SceneData.Border("CameraBottomBorder", 0f, -3.5f);
+        camera.ToughLeftBorder = SceneData.Border("CameraToughLeftBorder", -14f, 0f);
+        camera.ToughRightBorder = SceneData.Border("CameraToughRightBorder", 14f, 0f);
+        camera.ToughTopBorder = SceneData.Border("CameraToughTopBorder", 0f, 5.5f);
+        camera.ToughBottomBorder = SceneData.Border("CameraToughBottomBorder", 0f, -5.5f);
         camera.LevelBorders = new Vector4(-14f, -5.5f, 14f, 5.5f);
-    }
-
-    private static Transform Border(string name, float x, float y)
-    {
-        var border = new GameObject(name);
-        border.transform.position = new Vector3(x, y, 0f);
-        return border.transform;
     }
 
     private static ShaderSwitcher.ShaderGroup LiftShaders(string name)

@@ -1,4 +1,3 @@
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.Events;
 
@@ -37,8 +36,7 @@ public static class Location4Billeter
         go.transform.SetParent(parent);
         go.AddComponent<BoxCollider2D>();
         var bubble = go.AddComponent<ClickBubble>();
-        var click = (UnityEvent)typeof(ClickBubble).GetField("_onClick", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(bubble);
-        click.AddListener(onClick);
+        SceneData.OnClick(bubble).AddListener(onClick);
         return bubble;
     }
 

@@ -27,14 +27,14 @@ public static class Location8Play
 
         FollowingCamera camera = Object.FindObjectOfType<FollowingCamera>();
         camera.transform.position = new Vector3(-35.4f, -28f, -500f);
-        camera.LeftBorder = Border("CameraLeftBorder", -45f, 0f);
-        camera.RightBorder = Border("CameraRightBorder", -25f, 0f);
-        camera.TopBorder = Border("CameraTopBorder", 0f, -15f);
-        camera.BottomBorder = Border("CameraBottomBorder", 0f, -33f);
-        camera.ToughLeftBorder = Border("CameraToughLeftBorder", -47f, 0f);
-        camera.ToughRightBorder = Border("CameraToughRightBorder", 105f, 0f);
-        camera.ToughTopBorder = Border("CameraToughTopBorder", 0f, -13f);
-        camera.ToughBottomBorder = Border("CameraToughBottomBorder", 0f, -33.4f);
+        camera.LeftBorder = SceneData.Border("CameraLeftBorder", -45f, 0f);
+        camera.RightBorder = SceneData.Border("CameraRightBorder", -25f, 0f);
+        camera.TopBorder = SceneData.Border("CameraTopBorder", 0f, -15f);
+        camera.BottomBorder = SceneData.Border("CameraBottomBorder", 0f, -33f);
+        camera.ToughLeftBorder = SceneData.Border("CameraToughLeftBorder", -47f, 0f);
+        camera.ToughRightBorder = SceneData.Border("CameraToughRightBorder", 105f, 0f);
+        camera.ToughTopBorder = SceneData.Border("CameraToughTopBorder", 0f, -13f);
+        camera.ToughBottomBorder = SceneData.Border("CameraToughBottomBorder", 0f, -33.4f);
         camera.LevelBorders = new Vector4(-47f, -43.5f, 105f, -13f);
         arrive.BorderBottom = camera.BottomBorder;
         arrive.BorderBottomTough = camera.ToughBottomBorder;
@@ -133,13 +133,6 @@ public static class Location8Play
     {
         cutscene.CameraPosition = new Vector2(x, FloorY + 2f);
         cutscene.CameraZoom = zoom;
-    }
-
-    private static Transform Border(string name, float x, float y)
-    {
-        var border = new GameObject(name);
-        border.transform.position = new Vector3(x, y, 0f);
-        return border.transform;
     }
 
     private static tk2dSpriteAnimator[] Add(tk2dSpriteAnimator[] first, params tk2dSpriteAnimator[] more)

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -66,8 +65,7 @@ public static class LocationHelp
         var clips = new List<tk2dSpriteAnimationClip>(library.clips);
         clips.Add(idea);
         library.clips = clips.ToArray();
-        var onClick = (ClickBubble.ButtonClickedEvent)typeof(ClickBubble).GetField("_onClick", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(pip.IdeaBubble);
-        onClick.AddListener(() => UIManagerNew.Instance.Help());
+        SceneData.OnClick(pip.IdeaBubble).AddListener(() => UIManagerNew.Instance.Help());
     }
 
     private static HelpManager.HelpItem Item(string tag, Component helpObject)

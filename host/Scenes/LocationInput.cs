@@ -1,6 +1,4 @@
-using System.Reflection;
 using UnityEngine;
-using UnityEngine.Events;
 
 /// <summary>
 /// The scene data the input jobs need, as the scene files would hold it. In every location: Pip's
@@ -55,14 +53,14 @@ public static class LocationInput
             camera.transform.position = new Vector3(0f, 0f, -500f);
             camera.DragDropEnabled = true;
             camera.ComebackSpeed = 1f;
-            camera.LeftBorder = Border("CameraLeftBorder", -20f, 0f);
-            camera.RightBorder = Border("CameraRightBorder", 20f, 0f);
-            camera.TopBorder = Border("CameraTopBorder", 0f, 6f);
-            camera.BottomBorder = Border("CameraBottomBorder", 0f, -6f);
-            camera.ToughLeftBorder = Border("CameraToughLeftBorder", -22f, 0f);
-            camera.ToughRightBorder = Border("CameraToughRightBorder", 22f, 0f);
-            camera.ToughTopBorder = Border("CameraToughTopBorder", 0f, 8f);
-            camera.ToughBottomBorder = Border("CameraToughBottomBorder", 0f, -8f);
+            camera.LeftBorder = SceneData.Border("CameraLeftBorder", -20f, 0f);
+            camera.RightBorder = SceneData.Border("CameraRightBorder", 20f, 0f);
+            camera.TopBorder = SceneData.Border("CameraTopBorder", 0f, 6f);
+            camera.BottomBorder = SceneData.Border("CameraBottomBorder", 0f, -6f);
+            camera.ToughLeftBorder = SceneData.Border("CameraToughLeftBorder", -22f, 0f);
+            camera.ToughRightBorder = SceneData.Border("CameraToughRightBorder", 22f, 0f);
+            camera.ToughTopBorder = SceneData.Border("CameraToughTopBorder", 0f, 8f);
+            camera.ToughBottomBorder = SceneData.Border("CameraToughBottomBorder", 0f, -8f);
             camera.LevelBorders = new Vector4(-22f, -8f, 22f, 8f);
         }
 
@@ -79,8 +77,7 @@ public static class LocationInput
         click.transform.position = new Vector3(-3.77f, 0.5f, -1f);
         click.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(1.5f, 1.5f);
         click.AnyDistance = true;
-        var onClick = (UnityEvent)typeof(ClickBubble).GetField("_onClick", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(click);
-        onClick.AddListener(speak.Play);
+        SceneData.OnClick(click).AddListener(speak.Play);
     }
 
     private static T Find<T>() where T : Component
@@ -94,13 +91,6 @@ public static class LocationInput
             }
         }
         return null;
-    }
-
-    private static Transform Border(string name, float x, float y)
-    {
-        var border = new GameObject(name);
-        border.transform.position = new Vector3(x, y, 0f);
-        return border.transform;
     }
 
     /// <summary>

@@ -181,8 +181,7 @@ public static class LocationIntrosLate
         begin.RoarClickBubbel = bubble.AddComponent<ClickBubble>();
         begin.RoarClickBubbel.AnyDistance = true;
         begin.RateMe.RoarClickBubbel = begin.RoarClickBubbel;
-        var onClick = (ClickBubble.ButtonClickedEvent)typeof(ClickBubble).GetField("_onClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(begin.RoarClickBubbel);
-        onClick.AddListener(roar.Play);
+        SceneData.OnClick(begin.RoarClickBubbel).AddListener(roar.Play);
     }
 
     /// <summary>

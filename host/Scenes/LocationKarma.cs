@@ -1,4 +1,3 @@
-using System.Reflection;
 using UnityEngine;
 
 /// <summary>
@@ -41,7 +40,7 @@ public static class LocationKarma
             eat.EatClickBubble.transform.position = new Vector3(73f, -1f, -1f);
             eat.EatClickBubble.AnyDistance = true;
             eat.EatClickBubble.Enabled = true;
-            OnClick(eat.EatClickBubble).AddListener(eat.MoveToPlay);
+            SceneData.OnClick(eat.EatClickBubble).AddListener(eat.MoveToPlay);
         }
         if (name == "location4")
         {
@@ -83,11 +82,6 @@ public static class LocationKarma
         GameObject go = SceneData.Child(parent, name);
         go.AddComponent<BoxCollider2D>();
         return go.AddComponent<ClickBubble>();
-    }
-
-    private static ClickBubble.ButtonClickedEvent OnClick(ClickBubble bubble)
-    {
-        return (ClickBubble.ButtonClickedEvent)typeof(ClickBubble).GetField("_onClick", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(bubble);
     }
 
     /// <summary>A MultiObjectAnimation with one hidden animator a clip.</summary>

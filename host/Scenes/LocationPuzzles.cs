@@ -907,22 +907,15 @@ public static class LocationPuzzles
         {
             return;
         }
-        camera.LeftBorder = Border("CameraLeftBorder", left, 0f);
-        camera.RightBorder = Border("CameraRightBorder", right, 0f);
-        camera.BottomBorder = Border("CameraBottomBorder", 0f, bottom);
-        camera.TopBorder = Border("CameraTopBorder", 0f, top);
-        camera.ToughLeftBorder = Border("CameraToughLeftBorder", left - 2f, 0f);
-        camera.ToughRightBorder = Border("CameraToughRightBorder", right + 2f, 0f);
-        camera.ToughBottomBorder = Border("CameraToughBottomBorder", 0f, bottom - 2f);
-        camera.ToughTopBorder = Border("CameraToughTopBorder", 0f, top + 2f);
+        camera.LeftBorder = SceneData.Border("CameraLeftBorder", left, 0f);
+        camera.RightBorder = SceneData.Border("CameraRightBorder", right, 0f);
+        camera.BottomBorder = SceneData.Border("CameraBottomBorder", 0f, bottom);
+        camera.TopBorder = SceneData.Border("CameraTopBorder", 0f, top);
+        camera.ToughLeftBorder = SceneData.Border("CameraToughLeftBorder", left - 2f, 0f);
+        camera.ToughRightBorder = SceneData.Border("CameraToughRightBorder", right + 2f, 0f);
+        camera.ToughBottomBorder = SceneData.Border("CameraToughBottomBorder", 0f, bottom - 2f);
+        camera.ToughTopBorder = SceneData.Border("CameraToughTopBorder", 0f, top + 2f);
         camera.LevelBorders = new Vector4(left - 2f, bottom - 2f, right + 2f, top + 2f);
-    }
-
-    private static Transform Border(string name, float x, float y)
-    {
-        var border = new GameObject(name);
-        border.transform.position = new Vector3(x, y, 0f);
-        return border.transform;
     }
 
     /// <summary>A MultiObjectAnimation with one inactive child animator per name (blank clips).</summary>

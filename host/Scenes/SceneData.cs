@@ -89,4 +89,24 @@ public static class SceneData
         animator.gameObject.SetActive(false);
         return animator;
     }
+
+    /// <summary>
+    /// A camera border: an empty root object at the place.
+    /// </summary>
+    public static Transform Border(string name, float x, float y)
+    {
+        var border = new GameObject(name);
+        border.transform.position = new Vector3(x, y, 0f);
+        return border.transform;
+    }
+
+    /// <summary>
+    /// A spline through the nodes, under the parent.
+    /// </summary>
+    public static Spline Path(GameObject parent, string name, params Vector3[] nodes)
+    {
+        var spline = Child(parent, name).AddComponent<Spline>();
+        spline.Nodes = new System.Collections.Generic.List<Vector3>(nodes);
+        return spline;
+    }
 }

@@ -1,6 +1,4 @@
-using System.Reflection;
 using UnityEngine;
-using UnityEngine.Events;
 
 /// <summary>
 /// location_tonnel's rate-me as its scene file holds it: the tunnel's first cutscene with its
@@ -38,8 +36,7 @@ public static class TonnelRateMe
             star.transform.localPosition = new Vector3(-4f + 2f * i, 0f, -1f);
             star.AddComponent<BoxCollider2D>();
             var area = star.AddComponent<ClickArea>();
-            var click = (UnityEvent)typeof(ClickArea).GetField("_onClick", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(area);
-            click.AddListener(() => rateMe.RateGame(stars));
+            SceneData.OnClick(area).AddListener(() => rateMe.RateGame(stars));
             star.SetActive(false);
             rateMe.ClickStars[i] = star;
         }
