@@ -163,7 +163,8 @@ public static class Location4Play
     /// <summary>
     /// The shaman in his house at X 40: the animations and speech bubbles his cutscenes play, the
     /// bubbles he offers (over him, from X 38) wired to those cutscenes (the good talks, the hand
-    /// for the lamp, the angry talks, the kill), and the space lamp's bubble the kill enables.
+    /// for the lamp, the angry talks, the kill; their camera on him), and the space lamp's bubble
+    /// the kill enables.
     /// </summary>
     private static void Shaman(ShamanHouse house)
     {
@@ -240,10 +241,14 @@ public static class Location4Play
         {
             targets[i].PlayPosition = 38f;
             targets[i].PlayDirection = Directions.RIGHT;
+            targets[i].CameraPosition = new Vector2(38f, HouseY + 2.5f);
+            targets[i].CameraZoom = 1.4f;
             SceneData.OnClick(bubbles[i], typeof(ClickBubble)).AddListener(targets[i].MoveToPlay);
         }
         lamp.PlayPosition = 38f;
         lamp.PlayDirection = Directions.RIGHT;
+        lamp.CameraPosition = new Vector2(38f, HouseY + 2.5f);
+        lamp.CameraZoom = 1.4f;
         SceneData.OnClick(lamp.GetSpaceLampCB, typeof(ClickBubble)).AddListener(lamp.MoveToPlay);
     }
 
@@ -366,8 +371,9 @@ public static class Location4Play
 
     /// <summary>
     /// The elevator's way in (its click area, shown once Pip is out) and out (a tap on the Right
-    /// floor), the location's own prepare and cancel cutscenes of the party and snow poses (the
-    /// snow start button is ca_arctic), and the fly-out that each start button plays.
+    /// floor), the second arrival (the party pose's, its camera on the elevator), the location's
+    /// own prepare and cancel cutscenes of the party and snow poses (the snow start button is
+    /// ca_arctic), and the fly-out that each start button plays.
     /// </summary>
     private static void Elevator(GameObject enter, ElevatorDisks elevator, RadioObjects floors)
     {
@@ -427,6 +433,8 @@ public static class Location4Play
         second.Eye1 = elevator.Eye1;
         second.ElevatorCtrl = elevator;
         second.Floor = floors;
+        second.CameraPosition = new Vector2(-36.8f, -4.2f);
+        second.CameraZoom = 1.5f;
 
         var pinkOn = SceneData.Child(elevator.gameObject, "CS_loc4_PinkOn").AddComponent<CS_loc4_PinkOn>();
         pinkOn.Elevator = elevator.Elevator;

@@ -525,7 +525,8 @@ public static class Location7Play
     }
 
     /// <summary>
-    /// location7_2: the ground with the elevator, and the king by the box right of it: his
+    /// location7_2: the ground with the elevator (its lamps lit as the story leaves them), and the
+    /// king by the box right of it (his give's clips with their events): his
     /// bubbles (offered by his control: the quest, or giving the energon, or with a weapon killing
     /// him; eating him once he is scared), each walking Pip to him and playing its cutscene; his
     /// fright at a Pip of seven spikes; the world's tint kept after the astral view.
@@ -539,6 +540,15 @@ public static class Location7Play
         arrive.CameraPosition = new Vector2(ElevatorX, -27.5f);
         Object.FindObjectOfType<FollowingCamera>().transform.position = new Vector3(ElevatorX, -27.5f, -500f);
         new GameObject("FadingCtrl").AddComponent<SO_loc7_2_FadingCtrl>();
+        // The elevator's lamps: the levels graph's tree pose brings Pip here only once the energon
+        // is stolen, so the story has lit fun1, snow (location4), tech (location5) and tree
+        // (location6); disco, lit in location3, is one nothing in the code puts out, and it takes
+        // the party pose back to location4.
+        DisksCtrl lamps = Object.FindObjectOfType<ElevatorDisks>().DisksInterfaceHandler.GetComponent<DisksCtrl>();
+        foreach (string lamp in new[] { "fun1", "disco", "snow", "tech", "tree" })
+        {
+            System.Array.Find(lamps.Lamps.Sprites, l => l.name == lamp).gameObject.SetActive(true);
+        }
 
         var root = new GameObject("King");
         var king = root.AddComponent<SO_loc7_2_KingCtrl>();
@@ -546,6 +556,13 @@ public static class Location7Play
         // The give's two clips are preloaded atlas movies.
         king.King.Animators[3].gameObject.AddComponent<AtlasMoviePreloaded>();
         king.King.AddAnimators[0].gameObject.AddComponent<AtlasMoviePreloaded>();
+        // The give's events: on "give" the king has the energon and Pip is free again; on "get" the
+        // rope shows (event 1), then the box slides into his hands.
+        king.King.AddAnimators[0].DefaultClip.frames[10].triggerEvent = true;
+        tk2dSpriteAnimationFrame[] get = king.King.Animators[3].DefaultClip.frames;
+        get[5].triggerEvent = true;
+        get[5].eventInt = 1;
+        get[10].triggerEvent = true;
         king.Misc = Moa(root, "Misc", new string[0], new[] { "energon" }, new[] { "box", "rope", "boxinside" });
         king.Misc.Sprites[0].gameObject.SetActive(true);
         king.Misc.Sprites[0].transform.localPosition = new Vector3(-0.55f, -25.6f, 0f);
