@@ -7,7 +7,9 @@ using UnityEngine;
 /// CS_RoarAndRelease, the walking help with its mouse tutorial, and the clips these cutscenes play
 /// on the dragon and the egg (blank art; a trigger frame where the code waits on one, a fly-out
 /// long enough for the release to wait on its end). Call it after Location1Cutscenes.Build;
-/// LocationInput places and wires the talk bubble.
+/// LocationInput places and wires the talk bubble. The later talk (CS_SpeakFirstAfter, its bubble
+/// over the talk bubble, wired to it) and CS_PrickHand (the talk's camera only) are in the scene,
+/// unstarted: nothing enables that bubble but the later talk itself, and nothing names the other.
 /// </summary>
 public static class Location1Story
 {
@@ -74,6 +76,16 @@ public static class Location1Story
         roar.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(1.5f, 1.5f);
         roar.AnyDistance = true;
         SceneData.OnClick(roar).AddListener(release.Play);
+
+        var speakAfter = SceneData.Child(enter, "CS_SpeakFirstAfter").AddComponent<CS_SpeakFirstAfter>();
+        speakAfter.Egg = egg;
+        speakAfter.Dragon = dragon;
+        speakAfter.FirstSpeakClickBubble = speak.FirstSpeakClickBubble;
+        speakAfter.EggRoarClickBubble = roar;
+        speakAfter.FirstSpeakAfterClickBubble = Location2Play.Bubble(speakAfter.gameObject, "FirstSpeakAfterClickBubble", new Vector3(-3.77f, 0.5f, -1f));
+        release.FirstSpeakAfterClickBubble = speakAfter.FirstSpeakAfterClickBubble;
+        SceneData.OnClick(speakAfter.FirstSpeakAfterClickBubble).AddListener(speakAfter.Play);
+        SceneData.Child(enter, "CS_PrickHand").AddComponent<CS_PrickHand>();
     }
 
     /// <summary>A tap zone on the egg, its collider over the floor.</summary>

@@ -327,7 +327,9 @@ public static class LocationPuzzles
     /// ca_tree, ca_flash, ca_water): each destination's wired to the elevator's departure to the
     /// location whose arrival sets that pose (party location4, snow location5, tech location6,
     /// tree location7), the flash and water ones (poses with no destination) to the failed
-    /// launch. The filler hands this elevator to every cutscene that points at one.
+    /// launch. The filler hands this elevator to every cutscene that points at one. The lampless
+    /// prepare (CS_com_ElevatorPrepareError) and the departure to heaven (CS_com_ElevatorOutHaven)
+    /// are in it, unstarted: no pose plays the one or raises a button for the other.
     /// </summary>
     private static void Elevator(params string[] found)
     {
@@ -392,6 +394,14 @@ public static class LocationPuzzles
         error.Elevator = elevator.Elevator;
         error.Eye1 = elevator.Eye1;
         error.Button = buttons;
+        var prepareError = SceneData.Child(root, "PrepareError").AddComponent<CS_com_ElevatorPrepareError>();
+        prepareError.Button = buttons;
+        prepareError.Elevator = elevator.Elevator;
+        prepareError.Eye1 = elevator.Eye1;
+        var outHaven = SceneData.Child(root, "OutHaven").AddComponent<CS_com_ElevatorOutHaven>();
+        outHaven.Button = buttons;
+        outHaven.Elevator = elevator.Elevator;
+        outHaven.Eye1 = elevator.Eye1;
         string[,] destinations = { { "party", "location4" }, { "snow", "location5" }, { "tech", "location6" }, { "tree", "location7" }, { "flash", "" }, { "water", "" } };
         for (int i = 0; i < destinations.GetLength(0); i++)
         {
