@@ -15,6 +15,20 @@ public static class TestWorld
     public static string Start(bool refuseStorage = false)
     {
         string folder = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+        Restart(folder, refuseStorage);
+        if (!refuseStorage)
+        {
+            RunUntil(() => Application.loadedLevelName == "MainMenu", 5, "Logo going on to the main menu");
+        }
+        return folder;
+    }
+
+    /// <summary>
+    /// The program started anew on the data folder, as a new process starts: scene 0 loaded, no
+    /// frame run yet.
+    /// </summary>
+    public static void Restart(string folder, bool refuseStorage = false)
+    {
         DG.Tweening.DOTween.Clear(true);
         // A fresh process: Depo's static fields start as they are declared.
         Depo.NextLevel = null;
@@ -31,11 +45,6 @@ public static class TestWorld
         Depo.CurrentSettings = null;
         Depo.StoreType = Depo.StoreTypes.MacStore;
         Program.Start(folder, refuseStorage);
-        if (!refuseStorage)
-        {
-            RunUntil(() => Application.loadedLevelName == "MainMenu", 5, "Logo going on to the main menu");
-        }
-        return folder;
     }
 
     /// <summary>

@@ -1,0 +1,115 @@
+using System.IO;
+using UnityEngine;
+using UnityEngine.Purchasing;
+using Xunit;
+
+/// <summary>
+/// The story from New game past location4's ticket seller to location6's tree lamp, played by
+/// typed commands on one data folder, the program started anew for each block as a player starts
+/// it again: the README's blocks to location3 and on to location4, by Continue to the seller, whose
+/// store the test's own call sets paid; location4's paid part (the ticket, the rapper's trade of
+/// the flowers for the snow lamp, the bubbleman and the palm, the house, the snail's smoke, the snow
+/// lamp plugged and the snow pose's launch); location5 to location6, and there the hermit's forest
+/// lamp lighting the tree lamp in the cab. The data folder is kept under the temp folder's
+/// game-tests/story-chain, and as the paid block leaves it in game-tests/story-chain-location5.
+/// </summary>
+public class StoryChainTests
+{
+    /// <summary>The README's: New game to location3, its portal saved.</summary>
+    private const string ToLocation3 = "wait 12\npress ButtonNewGame\nwait 15\ntap 78 392\nwait 2\ntap 78 392\nwait 2\ntap 78 392\nwait 3\ntap 233 414\nwait 12\ntap 486 425\nwait 12\ntap 424 252\nwait 9\ndrag 340 441 940 278\nwait 0.2\ntap 453 359\nwait 9.3\ntap 379 504\nwait 2\ndrag 940 478 340 241\nwait 0.2\ndrag 940 471 340 248\nwait 0.2\ntap 745 354\nwait 10\ntap 597 463\nwait 3\ntap 783 360\nwait 2\ntap 187 522\nwait 11\ntap 478 576\nwait 2\ntap 694 632\nwait 2\ntap 694 631\nwait 7\ntap 1022 578\nwait 2\ntap 862 471\nwait 10.5\ntap 585 463\nwait 14\ntap 358 442\nwait 1.5\ntap 757 439\nwait 1.5\ntap 316 360\nwait 1.5\ntap 705 360\nwait 6\ntap 555 446\nwait 0.5\ntap 740 456\nwait 0.5\ntap 957 461\nwait 3.5\ntap 1113 306\nwait 3\ntap 934 116\nwait 2\ndrag 340 241 940 478\nwait 0.2\ntap 552 357\nwait 5\ntap 759 306\nwait 15.5\ntap 899 490\nwait 4\ntap 131 207\nwait 0.5\ntap 332 203\nwait 0.5\ntap 564 201\nwait 4\ntap 1237 317\nwait 1\ntap 653 147\nwait 2\ntap 496 249\nwait 2\ntap 403 611\nwait 2\ntap 695 426\nwait 3\ntap 161 533\nwait 17.5\ntap 671 360\nwait 5\ntap 465 198\nwait 2.5\ndrag 588 510 691 210\nwait 0.2\ndrag 589 510 690 210\nwait 0.2\ndrag 591 510 688 210\nwait 0.2\ntap 548 643\nwait 30\nshow";
+
+    /// <summary>The README's: Continue, location3 to location4's arrival.</summary>
+    private const string ToLocation4 = "wait 12\npress ButtonContinue\nwait 25\ntap 964 414\nwait 10\ntap 608 423\nwait 12\ntap 46 432\nwait 12\ntap 705 414\nwait 15\ntap 855 282\nwait 8\ntap 640 234\nwait 8\npress AstralGray\nwait 2\ndrag 640 592 500 349\nwait 5\ntap 813 139\nwait 15\ntap 640 268\nwait 10\ntap 575 430\nwait 8\npress AstralGray\nwait 2\ndrag 640 592 780 349\nwait 3\ndrag 683 430 661 467\nwait 6\ntap 813 139\nwait 12\ntap 705 430\nwait 8\npress AstralGray\nwait 2\ndrag 683 430 661 467\nwait 10\ntap 813 141\nwait 60\ntap 640 360\nwait 3\ntap 640 583\nwait 90\nshow";
+
+    /// <summary>The README's unpaid location4 commands as far as the seller's unpaid answer.</summary>
+    private const string ToTheSeller = "wait 12\npress ButtonContinue\nwait 30\ntap 618 489\nwait 12\ntap 996 382\nwait 2\ntap 1055 195\nwait 8\ntap 640 657\nwait 2\nshow";
+
+    /// <summary>Paid: the ticket, the rapper, the palm, the house, the smoke, the snow lamp plugged, the snow pose to location5.</summary>
+    private const string Location4Paid = "tap 640 657\nwait 2\ntap 640 617\nwait 10\ndrag 640 200 640 500\nwait 1\ntap 1200 170\nwait 4\ntap 1200 330\nwait 4\ntap 1200 330\nwait 4\ntap 1200 330\nwait 4\ntap 1130 330\nwait 6\ntap 786 360\nwait 7\ntap 640 637\nwait 8\ntap 779 625\nwait 4\ntap 665 566\nwait 3\ntap 838 645\nwait 5\ndrag 1002 593 1002 341\nwait 4\ntap 746 84\nwait 5\ntap 600 349\nwait 5\ntap 610 430\nwait 8\ntap 123 306\nwait 9\ntap 854 451\nwait 9\nhold LeftArrow 20\ntap 220 482\nwait 6\ntap 614 509\nwait 4\npress AstralGray\nwait 2\ndrag 834 328 726 141\nwait 3\ndrag 705 328 662 402\nwait 4\ntap 964 360\nwait 50\nshow";
+
+    /// <summary>The README's location5 commands: Continue, the shaman, the crystal, the cave, the tech lamp, to location6.</summary>
+    private const string Location5 = "wait 12\npress ButtonContinue\nwait 20\ntap 1203 264\nwait 5\ndrag 100 400 1100 400\nwait 1\ndrag 100 400 1100 400\nwait 1\ndrag 100 400 1100 400\nwait 1\ndrag 100 400 1100 400\nwait 1\nwait 1\ntap 975 544\nwait 18\ntap 619 400\nwait 12\ndrag 1200 400 200 400\nwait 1\ndrag 1200 400 200 400\nwait 1\ndrag 1200 400 200 400\nwait 1\ndrag 1200 400 200 400\nwait 1\ndrag 1200 400 200 400\nwait 1\ndrag 1200 400 200 400\nwait 1\ndrag 1200 400 200 400\nwait 1\nwait 1\ntap 847 299\nwait 35\ndrag 1000 400 400 400\nwait 2\ntap 1174 60\nwait 6\ntap 204 506\nwait 15\ndrag 300 400 900 400\nwait 2\ntap 381 60\nwait 5\ntap 651 510\nwait 15\ntap 791 473\nwait 15\ntap 791 473\nwait 15\ntap 176 473\nwait 10.2\ntap 640 336\nwait 0.93\nwait 0.5\ntap 640 336\nwait 0.43\ntap 640 336\nwait 0.93\ntap 640 336\nwait 0.93\ntap 640 336\nwait 0.93\ntap 640 336\nwait 0.93\ntap 640 336\nwait 0.93\nwait 5\nwait 40\ntap 194 216\nwait 5\ntap 1072 396\nwait 35\ntap 856 360\nwait 10\ndrag 300 400 1000 400\nwait 1\ntap 476 396\nwait 1\ntap 476 396\nwait 1\ntap 476 396\nwait 1\ntap 476 396\nwait 1\ntap 476 396\nwait 1\ntap 620 396\nwait 1\ntap 620 396\nwait 1\ntap 620 396\nwait 1\ntap 620 396\nwait 1\nwait 13\ntap 368 432\nwait 15\ntap 784 468\nwait 12\ndrag 300 400 1100 400\nwait 1\ndrag 300 400 900 400\nwait 1\ntap 576 540\nwait 12\ndrag 100 400 1100 400\nwait 1\ndrag 100 400 1100 400\nwait 1\ndrag 100 400 1100 400\nwait 1\ndrag 100 400 1100 400\nwait 1\ndrag 100 400 1100 400\nwait 1\ndrag 100 400 1100 400\nwait 1\ndrag 100 400 1100 400\nwait 1\ndrag 100 400 1100 400\nwait 1\nwait 1\ndrag 1100 400 300 400\nwait 2\ntap 847 395\nwait 50\ntap 338 466\nwait 8\ntap 338 466\nwait 8\npress AstralGray\nwait 3\ndrag 710 178 702 271\nwait 8\ntap 941 70\nwait 30\nshow";
+
+    /// <summary>The README's location6 commands as far as the hermit's forest lamp lighting the tree lamp in the cab.</summary>
+    private const string Location6 = "wait 12\npress ButtonContinue\nwait 20\nshow\ntap 1180 144\nwait 6\ndrag 100 400 1100 400\nwait 1\ndrag 100 400 1100 400\nwait 1\ndrag 100 400 1100 400\nwait 1\ndrag 100 400 1100 400\nwait 1\ndrag 100 400 1100 400\nwait 1\ndrag 100 400 1100 400\nwait 1\ndrag 100 400 1100 400\nwait 1\ndrag 100 400 1100 400\nwait 1\ndrag 100 400 1100 400\nwait 1\nwait 1\ntap 645 651\nwait 60\ndrag 1100 400 100 400\nwait 1\ndrag 1100 400 100 400\nwait 1\ndrag 1100 400 100 400\nwait 1\ndrag 1100 400 100 400\nwait 1\ndrag 1100 400 100 400\nwait 1\ndrag 1100 400 100 400\nwait 1\ndrag 1100 400 100 400\nwait 1\ndrag 1100 400 100 400\nwait 1\ndrag 1100 400 100 400\nwait 1\nwait 1\ndrag 1100 400 100 400\nwait 1\ndrag 1100 400 100 400\nwait 1\ndrag 1100 400 100 400\nwait 1\nwait 1\ntap 495 50\nwait 50\ntap 262 414\nwait 10\nshow";
+
+    /// <summary>Starts the program anew on the folder and types the block; returns what its last show printed.</summary>
+    private static string Play(string folder, string block)
+    {
+        TestWorld.Restart(folder);
+        return Type(block);
+    }
+
+    private static string Type(string block)
+    {
+        string shown = "";
+        foreach (string line in block.Split('\n'))
+        {
+            string printed = Program.Run(line);
+            if (line == "show")
+            {
+                shown = printed;
+            }
+            else
+            {
+                Assert.Equal("", printed);
+            }
+        }
+        Assert.Empty(Simulation.Exceptions);
+        return shown;
+    }
+
+    private static bool Has(InventoryController.InventoryItem.ItemTypes item)
+    {
+        return InventoryController.Instance.HasItem(item);
+    }
+
+    [Fact]
+    public void FromNewGamePastTheSellerThroughLocation4AndLocation5ToLocation6sTreeLamp()
+    {
+        string folder = Path.Combine(Path.GetTempPath(), "game-tests", "story-chain");
+        if (Directory.Exists(folder))
+        {
+            Directory.Delete(folder, true);
+        }
+        Assert.Contains("Pip at (-3.16, -2.21)", Play(folder, ToLocation3));
+        Assert.StartsWith("scene location4", Play(folder, ToLocation4));
+
+        string seller = Play(folder, ToTheSeller);
+        Assert.Contains("Pip at (-31.39, -6.50)", seller);
+        Assert.True(Has(InventoryController.InventoryItem.ItemTypes.Flowers));
+        Assert.False(Has(InventoryController.InventoryItem.ItemTypes.Ticket));
+
+        UnityPurchasing.Paid = true;
+        string arrival = Type(Location4Paid);
+        Assert.StartsWith("scene location5", arrival);
+        Assert.Contains("Pip at (9.00, 0.00)", arrival);
+        Assert.False(Has(InventoryController.InventoryItem.ItemTypes.Flowers) || Has(InventoryController.InventoryItem.ItemTypes.LampSnow));
+        Assert.True(WorldEvents.Instance.HasEvent(WorldEventsList.PASS_BILLETER) >= 0);
+        Assert.Equal(1, PlayerPrefs.GetInt(AchivementsManager.AchivementTypes.STRANGE_THINGS_SMOKER.ToString(), 0));
+        Keep(folder, folder + "-location5");
+
+        string location6 = Play(folder, Location5);
+        Assert.StartsWith("scene location6", location6);
+        Assert.Contains("Pip at (49.50, -3.90)", location6);
+
+        Play(folder, Location6);
+        Assert.True(SceneEventsManager.Instance.GetState("inside"));
+        Assert.True(Object.FindObjectOfType<DisksCtrl>().HasLamp("tree"));
+    }
+
+    /// <summary>A copy of the data folder as it is now, for a reader's own run of the blocks after it.</summary>
+    private static void Keep(string folder, string copy)
+    {
+        if (Directory.Exists(copy))
+        {
+            Directory.Delete(copy, true);
+        }
+        foreach (string file in Directory.GetFiles(folder, "*", SearchOption.AllDirectories))
+        {
+            string target = Path.Combine(copy, Path.GetRelativePath(folder, file));
+            Directory.CreateDirectory(Path.GetDirectoryName(target));
+            File.Copy(file, target);
+        }
+    }
+}
