@@ -10,8 +10,8 @@ using Xunit;
 /// store the test's own call sets paid; location4's paid part (the ticket, the rapper's trade of
 /// the flowers for the snow lamp, the bubbleman and the palm, the house, the snail's smoke, the snow
 /// lamp plugged and the snow pose's launch); location5 to location6, and there the hermit's forest
-/// lamp lighting the tree lamp in the cab. The data folder is kept under the temp folder's
-/// game-tests/story-chain, and as the paid block leaves it in game-tests/story-chain-location5.
+/// lamp lighting the tree lamp in the cab. The data folder as the paid block leaves it is kept in
+/// the temp folder's game-tests/story-chain-location5.
 /// </summary>
 public class StoryChainTests
 {
@@ -67,11 +67,7 @@ public class StoryChainTests
     [Fact]
     public void FromNewGamePastTheSellerThroughLocation4AndLocation5ToLocation6sTreeLamp()
     {
-        string folder = Path.Combine(Path.GetTempPath(), "game-tests", "story-chain");
-        if (Directory.Exists(folder))
-        {
-            Directory.Delete(folder, true);
-        }
+        string folder = Path.Combine(Path.GetTempPath(), "game-tests", System.Guid.NewGuid().ToString("N"));
         Assert.Contains("Pip at (-3.16, -2.21)", Play(folder, ToLocation3));
         Assert.StartsWith("scene location4", Play(folder, ToLocation4));
 
@@ -87,7 +83,7 @@ public class StoryChainTests
         Assert.False(Has(InventoryController.InventoryItem.ItemTypes.Flowers) || Has(InventoryController.InventoryItem.ItemTypes.LampSnow));
         Assert.True(WorldEvents.Instance.HasEvent(WorldEventsList.PASS_BILLETER) >= 0);
         Assert.Equal(1, PlayerPrefs.GetInt(AchivementsManager.AchivementTypes.STRANGE_THINGS_SMOKER.ToString(), 0));
-        Keep(folder, folder + "-location5");
+        Keep(folder, Path.Combine(Path.GetTempPath(), "game-tests", "story-chain-location5"));
 
         string location6 = Play(folder, Location5);
         Assert.StartsWith("scene location6", location6);
