@@ -68,11 +68,12 @@ public static class Location6Play
         disks.LampsAstral.Objects = new GameObject[0];
         disks.Lamps.AddAnimators = disks.LampsAstral.AddAnimators = new tk2dSpriteAnimator[0];
         disks.Lamps.Objects = new GameObject[0];
-        foreach (string lamp in name == "location6" ? new[] { "fun1", "tech", "snow" } : new[] { "fun1", "tech", "snow", "tree" })
+        foreach (string lamp in new[] { "fun1", "tech", "snow" })
         {
             System.Array.Find(disks.Lamps.Sprites, l => l.name == lamp).gameObject.SetActive(true);
             System.Array.Find(disks.LampsAstral.Sprites, l => l.name == lamp).gameObject.SetActive(true);
         }
+        disks.gameObject.AddComponent<Location6Lamps>().Disks = disks;
 
         LevelsGraph(elevator);
         GameObject block = SceneData.Child(elevator.gameObject, "EleBlock");
@@ -80,22 +81,28 @@ public static class Location6Play
         ClickBubble plugForest = Location5Play.Bubble(elevator.gameObject, "PlugForestClickBubble", new Vector3(46f, -1f, -1f));
         ClickBubble plugSpace = Location5Play.Bubble(elevator.gameObject, "PlugSpaceLamp", new Vector3(53f, -1f, -1f));
         Cab(enter, elevator, camera, block, plugForest, plugSpace);
+        // The second arrival (both scenes' entries play it on a return) reads the elevator's
+        // "sleep" animation.
+        var animators = new List<tk2dSpriteAnimator>(elevator.Elevator.Animators);
+        animators.Add(Clip(elevator.Elevator, "sleep", true));
+        elevator.Elevator.Animators = animators.ToArray();
+        var second = SceneData.Child(enter, "ArriveSecond").AddComponent<CS_loc6_ArriveSecond>();
+        second.Elevator = elevator.Elevator;
+        second.Eye1 = elevator.Eye1;
+        second.DisksController = elevator;
+        second.EleBlock = block;
+        second.ColliderSmall = elevator.MobileCollider;
+        second.ColliderBig = elevator.BigDisk;
+        second.PlugSpaceLamp = plugSpace;
+        second.CameraPosition = new Vector2(49.5f, -1.5f);
         if (name == "location6")
         {
             CS_loc6_Arrive arrive = enter.GetComponent<Enter_Location6>().Arrive;
             arrive.EleBlock = block;
             arrive.ColliderSmall = elevator.MobileCollider;
             arrive.ColliderBig = elevator.BigDisk;
-            var second = SceneData.Child(enter, "ArriveSecond").AddComponent<CS_loc6_ArriveSecond>();
             enter.GetComponent<Enter_Location6>().ArriveSecond = second;
-            second.Elevator = elevator.Elevator;
-            second.Eye1 = elevator.Eye1;
             second.Misc = arrive.Misc;
-            second.DisksController = elevator;
-            second.EleBlock = block;
-            second.ColliderSmall = elevator.MobileCollider;
-            second.ColliderBig = elevator.BigDisk;
-            second.PlugSpaceLamp = plugSpace;
             arrive.Outs = Hermit(disks, elevator, plugForest);
             DemoEnd(elevator);
             second.Worm = arrive.Worm = Ambience(arrive.Outs, second);
@@ -107,17 +114,21 @@ public static class Location6Play
             arrive.ColliderSmall = elevator.MobileCollider;
             arrive.ColliderBig = elevator.BigDisk;
             arrive.PlugSpaceLamp = plugSpace;
+            enter.GetComponent<Enter_Location6_2>().ArriveSecond = second;
+            second.Misc = arrive.Misc;
             arrive.Outs = Rain(enter);
         }
     }
 
     /// <summary>
     /// location6_2's story, in the rain: the hermit at (-59.25, 3) and his bubbles (a radio set of
-    /// them, the kill's right of the others; those the items held allow are on): the energon given for his hand, the wrench that
+    /// them, the kill's right of the others; those the items held allow are on): the energon given for his hand
+    /// (CS_loc6_GiveEnergon, which sets the "energon" state his controller reads), the wrench that
     /// opens his energon box, the hit, the kill and the hand taken; the nerd on the roof at x -7.5
     /// (his talk, then the roar that scares him off and leaves the wrench's bubble, which no cutscene
     /// of the code answers, nor the hermit's quest bubble), the guru who appears once Pip, with the
-    /// hand, passes x 38 (or on a tap on his bubble), and the thunder.
+    /// hand, passes x 38 (or on a tap on his bubble), the thunder, and the rick at x 20 who waves at
+    /// a Pip close by (or shies from one with seven spikes).
     /// </summary>
     private static MultiObjectAnimation Rain(GameObject enter)
     {
@@ -142,9 +153,15 @@ public static class Location6Play
         var hand = SceneData.Child(root, "CS_loc6_2_TakeHand").AddComponent<CS_loc6_2_TakeHand>();
         give.Outs = wrench.Outs = hit.Outs = kill.Outs = hand.Outs = outs;
         give.Bubbles = wrench.Bubbles = hit.Bubbles = kill.Bubbles = hand.Bubbles = bubbles;
+        // The exchange that sets the "energon" state the hermit's controller and kill read;
+        // CS_loc6_2_OutsGiveEnergon, its copy without that state, stands unstarted.
+        var energon = SceneData.Child(root, "CS_loc6_GiveEnergon").AddComponent<CS_loc6_GiveEnergon>();
+        energon.Outs = outs;
+        energon.Bubbels = bubbles;
+        Triggers(outs.Animators[5], 4);
         string[] names = { "CB_Quest", "CB_Energon", "CB_Energon2", "CB_Kill2", "CB_Wrench", "CB_Kill", "CB_Hit", "CB_TakeHand" };
-        UnityEngine.Events.UnityAction[] plays = { null, give.MoveToPlay, give.MoveToPlay, kill.MoveToPlay, wrench.MoveToPlay, kill.MoveToPlay, hit.MoveToPlay, hand.MoveToPlay };
-        foreach (CutsceneBase cutscene in new CutsceneBase[] { give, wrench, hit, kill, hand })
+        UnityEngine.Events.UnityAction[] plays = { null, energon.MoveToPlay, energon.MoveToPlay, kill.MoveToPlay, wrench.MoveToPlay, kill.MoveToPlay, hit.MoveToPlay, hand.MoveToPlay };
+        foreach (CutsceneBase cutscene in new CutsceneBase[] { give, energon, wrench, hit, kill, hand })
         {
             cutscene.PlayPosition = -56f;
             cutscene.PlayDirection = Directions.LEFT;
@@ -206,6 +223,13 @@ public static class Location6Play
         thunder.WaitRange = new Vector2(8f, 16f);
         thunder.Anims = new[] { "thunder1", "thunder2" };
         thunder.Sfx = new[] { "thunder" };
+        var rick = root.AddComponent<SO_loc6_2_RickCtrl>();
+        rick.Rick = SceneData.Child(root, "Rick").AddComponent<MultiObjectAnimation>();
+        rick.Rick.transform.position = new Vector3(20f, -2f, 0f);
+        rick.Rick.Animators = System.Array.ConvertAll(new[] { "idle", "wave_in", "wave_loop", "wave_toidle", "scared_in", "scared_loop", "scared_toidle" }, clip => Clip(rick.Rick, clip, clip == "idle" || clip.EndsWith("_loop")));
+        rick.Rick.AddAnimators = new tk2dSpriteAnimator[0];
+        rick.Rick.Sprites = new tk2dSprite[0];
+        rick.Rick.Objects = new GameObject[0];
         root.AddComponent<SO_loc6_RainCtrl>();
         root.AddComponent<SO_loc6_2_optimisation>();
         return outs;
@@ -279,10 +303,13 @@ public static class Location6Play
 
     /// <summary>
     /// location6's life: the hermit's idle and his glass, the worm at x 29 (its idles, its talk
-    /// bubble wired to CS_loc6_WormSpeak, Pip at x 26; the fruit's bubble the second arrival turns
-    /// on), the crow digging at x -40 (a tap on it, or Pip close by, makes it fly off), the nerds
-    /// between x -15 and 3 (their quest bubble, which no cutscene of the code answers), the rick, the
-    /// rolling stones' and the background's sounds.
+    /// bubble wired to CS_loc6_WormSpeak, Pip at x 26), the crow digging at x -40 (a tap on it, or
+    /// Pip close by, makes it fly off), the nerds between x -15 and 3 (their quest bubble, which no
+    /// cutscene of the code answers), the rick, the rolling stones' and the background's sounds.
+    /// The second visit's: the fruit's bubble, which the second arrival turns on by the worm (moved
+    /// to x 37), gives it the fruit (CS_loc6_GiveFruit, Pip at x 34); the electric plug it drops
+    /// (CS_loc6_GetElectrug, its bubble at x 24); the first nerd shocked (CS_loc6_ShockNerd1, his
+    /// bubble where the quest bubble was) and the second where he fell, at x 16 (CS_loc6_ShockNerd2).
     /// </summary>
     private static Transform Ambience(MultiObjectAnimation outs, CS_loc6_ArriveSecond second)
     {
@@ -294,9 +321,11 @@ public static class Location6Play
 
         var worm = SceneData.Child(root, "Worm").AddComponent<MultiObjectAnimation>();
         worm.transform.position = new Vector3(29f, -2f, 0f);
-        worm.Animators = new[] { Clip(worm, "idle", true), Clip(worm, "idle2", true) };
-        worm.AddAnimators = new[] { Clip(worm, "bubble1", false) };
-        worm.Sprites = new tk2dSprite[0];
+        worm.Animators = new[] { Clip(worm, "idle", true), Clip(worm, "idle2", true), Clip(worm, "fruit", false) };
+        Triggers(worm.Animators[0], 1);
+        Triggers(worm.Animators[2], 5);
+        worm.AddAnimators = new[] { Clip(worm, "bubble1", false), Clip(worm, "electrug", true), Clip(worm, "getelectrug", false) };
+        worm.Sprites = new[] { Location5Play.Sprite(worm.gameObject, "thing1"), Location5Play.Sprite(worm.gameObject, "thing2"), Location5Play.Sprite(worm.gameObject, "thing3") };
         worm.Objects = new GameObject[0];
         root.AddComponent<SO_loc6_WormCtrl>().Worm = worm;
         var speak = SceneData.Child(root, "CS_loc6_WormSpeak").AddComponent<CS_loc6_WormSpeak>();
@@ -305,8 +334,20 @@ public static class Location6Play
         speak.PlayDirection = Directions.RIGHT;
         second.WormSpeak1ClickBubble = Location5Play.Bubble(root, "WormSpeak1ClickBubble", new Vector3(29f, 0.5f, -1f));
         second.WormSpeak1ClickBubble.Enabled = true;
-        second.WormGiveFruitClickBubble = Location5Play.Bubble(root, "WormGiveFruitClickBubble", new Vector3(29f, 0.5f, -1.1f));
+        second.WormGiveFruitClickBubble = Location5Play.Bubble(worm.gameObject, "WormGiveFruitClickBubble", new Vector3(29f, 0.5f, -1.1f));
         SceneData.OnClick(second.WormSpeak1ClickBubble, typeof(ClickBubble)).AddListener(speak.MoveToPlay);
+        var fruit = SceneData.Child(root, "CS_loc6_GiveFruit").AddComponent<CS_loc6_GiveFruit>();
+        fruit.Worm = worm;
+        fruit.WormGiveFruitClickBubble = second.WormGiveFruitClickBubble;
+        fruit.PlayPosition = 34f;
+        fruit.PlayDirection = Directions.RIGHT;
+        SceneData.OnClick(fruit.WormGiveFruitClickBubble, typeof(ClickBubble)).AddListener(fruit.MoveToPlay);
+        var electrug = SceneData.Child(root, "CS_loc6_GetElectrug").AddComponent<CS_loc6_GetElectrug>();
+        electrug.Worm = worm;
+        electrug.GetElectrugClickBubble = fruit.GetElectrugClickBubble = Location5Play.Bubble(root, "GetElectrugClickBubble", new Vector3(24f, -1.5f, -1f));
+        electrug.PlayPosition = 26f;
+        electrug.PlayDirection = Directions.LEFT;
+        SceneData.OnClick(electrug.GetElectrugClickBubble, typeof(ClickBubble)).AddListener(electrug.MoveToPlay);
 
         var crow = root.AddComponent<SO_loc6_CrowCtrl>();
         crow.Crow = SceneData.Child(root, "Crow").AddComponent<MultiObjectAnimation>();
@@ -322,11 +363,25 @@ public static class Location6Play
         var nerds = root.AddComponent<SO_loc6_NerdsCtrl>();
         nerds.Nerds = SceneData.Child(root, "Nerds").AddComponent<MultiObjectAnimation>();
         nerds.Nerds.transform.position = new Vector3(-7.5f, -2f, 0f);
-        nerds.Nerds.Animators = new[] { Clip(nerds.Nerds, "idle1", true), Clip(nerds.Nerds, "toidle2", false), Clip(nerds.Nerds, "idle2", true), Clip(nerds.Nerds, "toidle1", false), Clip(nerds.Nerds, "win", false), Clip(nerds.Nerds, "winloop", true) };
-        nerds.Nerds.AddAnimators = new tk2dSpriteAnimator[0];
-        nerds.Nerds.Sprites = new tk2dSprite[0];
+        nerds.Nerds.Animators = new[] { Clip(nerds.Nerds, "idle1", true), Clip(nerds.Nerds, "toidle2", false), Clip(nerds.Nerds, "idle2", true), Clip(nerds.Nerds, "toidle1", false), Clip(nerds.Nerds, "win", false), Clip(nerds.Nerds, "winloop", true), Clip(nerds.Nerds, "nerdsshock", false) };
+        Triggers(nerds.Nerds.Animators[6], 1);
+        nerds.Nerds.AddAnimators = new[] { Clip(nerds.Nerds, "nerd2fall", false), Clip(nerds.Nerds, "nerd1shoked", false), Clip(nerds.Nerds, "nerd2shock", false) };
+        Triggers(nerds.Nerds.AddAnimators[1], 2);
+        nerds.Nerds.Sprites = new[] { Location5Play.Sprite(nerds.Nerds.gameObject, "hat") };
         nerds.Nerds.Objects = new GameObject[0];
-        nerds.NerdsQuestClickBubble = Location5Play.Bubble(root, "NerdsQuestClickBubble", new Vector3(-7.5f, 0.5f, -1f));
+        nerds.NerdsQuestClickBubble = electrug.NerdsQuestClickBubble = Location5Play.Bubble(root, "NerdsQuestClickBubble", new Vector3(-7.5f, 0.5f, -1f));
+        var shock1 = SceneData.Child(root, "CS_loc6_ShockNerd1").AddComponent<CS_loc6_ShockNerd1>();
+        var shock2 = SceneData.Child(root, "CS_loc6_ShockNerd2").AddComponent<CS_loc6_ShockNerd2>();
+        shock1.Nerds = shock2.Nerds = nerds.Nerds;
+        shock1.NerdsCtrl = nerds;
+        shock1.ShockNerd1ClickBubble = electrug.ShockNerd1ClickBubble = Location5Play.Bubble(root, "ShockNerd1ClickBubble", new Vector3(-7.5f, 0.5f, -1.1f));
+        shock1.Nerd2ShockClickBubble = shock2.Nerd2ShockClickBubble = Location5Play.Bubble(root, "Nerd2ShockClickBubble", new Vector3(16f, 0.5f, -1f));
+        shock1.PlayPosition = -4f;
+        shock1.PlayDirection = Directions.LEFT;
+        shock2.PlayPosition = 13f;
+        shock2.PlayDirection = Directions.RIGHT;
+        SceneData.OnClick(shock1.ShockNerd1ClickBubble, typeof(ClickBubble)).AddListener(shock1.MoveToPlay);
+        SceneData.OnClick(shock2.Nerd2ShockClickBubble, typeof(ClickBubble)).AddListener(shock2.MoveToPlay);
 
         var rick = root.AddComponent<SO_loc6_RickCtrl>();
         rick.Rick = SceneData.Child(root, "Rick").AddComponent<MultiObjectAnimation>();
@@ -406,9 +461,41 @@ public static class Location6Play
         return prepare.gameObject;
     }
 
+    /// <summary>Trigger frames on an animator's clip, every fourth frame from the second, numbered from 0.</summary>
+    private static void Triggers(tk2dSpriteAnimator animator, int count)
+    {
+        for (int i = 0; i < count; i++)
+        {
+            tk2dSpriteAnimationFrame frame = animator.GetComponent<tk2dSpriteAnimation>().clips[0].frames[1 + 4 * i];
+            frame.triggerEvent = true;
+            frame.eventInt = i;
+        }
+    }
+
     /// <summary>A hidden animator named after its one clip of 24 blank frames.</summary>
     private static tk2dSpriteAnimator Clip(MultiObjectAnimation owner, string name, bool loop)
     {
         return SceneData.Hidden(SceneData.Animator(owner.gameObject, name, SceneData.Clip(name, 24, 24f, loop ? tk2dSpriteAnimationClip.WrapMode.Loop : tk2dSpriteAnimationClip.WrapMode.Once)));
+    }
+}
+
+/// <summary>
+/// The lamps of location6's and location6_2's elevator as the story has lit them by the time Pip
+/// arrives, read once the save is loaded as the levels graph reads the story: the scene's fun1,
+/// snow and tech, and the tree lamp too once the energon is stolen (world event 10), which Pip
+/// reached through the tree pose that this lamp lights.
+/// </summary>
+public class Location6Lamps : MonoBehaviour
+{
+    public DisksCtrl Disks;
+
+    private System.Collections.IEnumerator Start()
+    {
+        yield return Globals.Instance.WaitForLoad();
+        if (WorldEvents.Instance.HasEvent(10) >= 0)
+        {
+            Disks.Lamps.ActivateSprite("tree", true);
+            Disks.LampsAstral.ActivateSprite("tree", true);
+        }
     }
 }
