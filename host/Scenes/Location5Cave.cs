@@ -138,7 +138,34 @@ public static class Location5Cave
         fish.Aqua = radio.Aqua;
         fish.UseFishClickBubble = enter.GetFishCB;
         SceneData.OnClick(enter.GetFishCB, typeof(ClickBubble)).AddListener(fish.MoveToPlay);
+        RadioShow(fish, lifter, radio, help);
         TechLamps();
+    }
+
+    /// <summary>
+    /// The radio's show and its stop, wired to the cave's lamp man, radio, aquarium, antennas and
+    /// the radio's help bubble; the fish's cutscene holds the show. Nothing in the code plays
+    /// either (the lamp man's state machine plays the dance and the radio's run-off instead).
+    /// </summary>
+    private static void RadioShow(CS_loc5_UseFish fish, MultiObjectAnimation lifter, SO_loc5_Radio radio, ClickBubble help)
+    {
+        var show = SceneData.Child(fish.transform.parent.gameObject, "CS_loc5_RadioPlay").AddComponent<CS_loc5_RadioPlay>();
+        fish.RadioPlay = show;
+        show.Lifter = lifter;
+        show.Radio = radio.Radio;
+        show.Aqua = radio.Aqua;
+        show.RadioCtrl = radio;
+        show.RadioHelpClickBubble = help;
+        show.AntLClickArea = radio.AntLClickArea;
+        show.AntRClickArea = radio.AntRClickArea;
+        show.AntLeftClickBubble = radio.AntLeftClickBubble;
+        show.AntRightClickBubble = radio.AntRightClickBubble;
+        var stop = SceneData.Child(fish.transform.parent.gameObject, "CS_loc5_RadioStop").AddComponent<CS_loc5_RadioStop>();
+        stop.Lifter = lifter;
+        stop.Radio = radio.Radio;
+        stop.Aqua = radio.Aqua;
+        stop.AntLClickArea = radio.AntLClickArea;
+        stop.AntRClickArea = radio.AntRClickArea;
     }
 
     /// <summary>
@@ -150,12 +177,6 @@ public static class Location5Cave
         CS_loc5_EleEnter entry = Object.FindObjectOfType<CS_loc5_EleEnter>();
         ElevatorDisks elevator = entry.DisksController;
         DisksCtrl disks = elevator.DisksInterfaceHandler.GetComponent<DisksCtrl>();
-        if (disks.LampsAstral == null)
-        {
-            disks.LampsAstral = SceneData.Child(disks.gameObject, "LampsAstral").AddComponent<MultiObjectAnimation>();
-            disks.LampsAstral.Sprites = new[] { Location5Play.Sprite(disks.LampsAstral.gameObject, "tech") };
-            disks.LampsAstral.Objects = new GameObject[0];
-        }
         Add(elevator.Elevator, false, Clip("techlamp1", 24, -1, false), Clip("techlamp2", 24, -1, false));
         var first = SceneData.Child(elevator.gameObject, "CS_loc5_TechLamp1").AddComponent<CS_loc5_TechLamp1>();
         var second = SceneData.Child(elevator.gameObject, "CS_loc5_TechLamp2").AddComponent<CS_loc5_TechLamp2>();

@@ -55,7 +55,9 @@ public static class Location5Play
         pull.CameraPosition = new Vector2(60f, 0.45f);
         CrystalAndFire(enter.GetComponent<Enter_Location5>().Arrive, pull, install.Fire);
         NosorogRun(enter.GetComponent<Enter_Location5>().Arrive, floor, camera);
+        Talks();
         Life();
+        Ground(pip, camera);
         SO_loc5_FireGame game = Object.FindObjectOfType<SO_loc5_FireGame>();
         foreach (MultiObjectAnimation saved in new[] { game.Fire, game.StayFace, game.Release, game.Choo1, game.Choo2, game.Choo3, game.Cristal })
         {
@@ -79,6 +81,98 @@ public static class Location5Play
         snowman.Snowman.Animators[0].gameObject.SetActive(true);
         snowman.ClickObj = Area(root, "SnowmanClickArea", new Vector3(35f, 0f, -1f), 1.5f).gameObject;
         SceneData.OnClick(snowman.ClickObj.GetComponent<ClickArea>(), typeof(ClickArea)).AddListener(snowman.Tap);
+    }
+
+    /// <summary>
+    /// The fire's two shamans' talks: their bubbles (on until the drum is used; Choo1's at x 48.5,
+    /// left of the drum's install bubble, Choo2's at x 56) walk Pip to them, who speaks, and each
+    /// shaman answers with his speech bubble.
+    /// </summary>
+    private static void Talks()
+    {
+        SO_loc5_FireGame game = Object.FindObjectOfType<SO_loc5_FireGame>();
+        game.Choo1ClickBubble.transform.position = new Vector3(48.5f, 1.5f, -1f);
+        var first = SceneData.Child(game.transform.parent.gameObject, "CS_loc5_SpeakChoo1").AddComponent<CS_loc5_SpeakChoo1>();
+        first.Choo1 = game.Choo1;
+        first.Speak1ClickBubble = game.Choo1ClickBubble;
+        first.PlayPosition = 49.5f;
+        first.PlayDirection = Directions.LEFT;
+        var second = SceneData.Child(game.transform.parent.gameObject, "CS_loc5_SpeakChoo2").AddComponent<CS_loc5_SpeakChoo2>();
+        second.Choo2 = game.Choo2;
+        second.Speak1ClickBubble = game.Choo2ClickBubble;
+        second.PlayPosition = 55f;
+        second.PlayDirection = Directions.RIGHT;
+        foreach (MultiObjectAnimation choo in new[] { game.Choo1, game.Choo2 })
+        {
+            var additional = new List<tk2dSpriteAnimator>(choo.AddAnimators ?? new tk2dSpriteAnimator[0]);
+            additional.Add(SceneData.Hidden(SceneData.Animator(choo.gameObject, "bubble1", SceneData.Clip("bubble1", 48, 24f, tk2dSpriteAnimationClip.WrapMode.Once))));
+            choo.AddAnimators = additional.ToArray();
+        }
+        game.Choo1ClickBubble.Enabled = game.Choo2ClickBubble.Enabled = true;
+        SceneData.OnClick(game.Choo1ClickBubble, typeof(ClickBubble)).AddListener(first.MoveToPlay);
+        SceneData.OnClick(game.Choo2ClickBubble, typeof(ClickBubble)).AddListener(second.MoveToPlay);
+        AddClip(Object.FindObjectOfType<Pip>().SpriteAnimator, "Speak", 24);
+    }
+
+    /// <summary>
+    /// The ground's controller (Pip's heavy body on the hill, the camera's look up the hill while
+    /// he climbs, his steps in the snow and in the cave), the falling snow's three layers that
+    /// follow the camera, the snow holders shown near it, the wind, and two grass tufts at x 25
+    /// and 28 above the floor that sway when tapped.
+    /// </summary>
+    private static void Ground(Pip pip, FollowingCamera camera)
+    {
+        var root = new GameObject("Ground");
+        var ground = root.AddComponent<SO_loc5_PipGroundCtrl>();
+        ground.PipRig = pip.GetComponent<Rigidbody2D>();
+        ground.PipT = pip.transform;
+        ground.StepSfx = pip.gameObject.AddComponent<PipStepSfx>();
+        ground.StepSfx.SfxName = "snow_walk";
+        ground.StepSfx.SfxCount = 6;
+        ElevatorDisks elevator = Object.FindObjectOfType<ElevatorDisks>();
+        ground.Elevator = elevator;
+        ground.MobileUI = elevator.MobileUI;
+        ground.BorderLeft = camera.LeftBorder;
+        ground.BorderRight = camera.RightBorder;
+        ground.BorderLeftTough = camera.ToughLeftBorder;
+        ground.Nosorog = Object.FindObjectOfType<CS_loc5_NosorogRun>().Nosorog;
+        ground.FireGameMusicArea = Object.FindObjectOfType<SO_loc5_FireGame>().FireSfxArea;
+        CS_loc5_CaveEnter cave = Object.FindObjectOfType<CS_loc5_CaveEnter>();
+        ground.CaveFloor = cave.CaveFloor;
+        ground.LifterCtrl = cave.LifterCtrl;
+        ground.BlackCover = cave.BlackCover;
+
+        var snow = SceneData.Child(root, "Snow").AddComponent<SO_loc5_Snow>();
+        snow.SnowBig = Layer(snow.gameObject, "SnowBig");
+        snow.SnowMed = Layer(snow.gameObject, "SnowMed");
+        snow.SnowSmall = Layer(snow.gameObject, "SnowSmall");
+        var manual = SceneData.Child(root, "SnowManual").AddComponent<SO_loc5_SnowManual>();
+        manual.SnowHolders = System.Array.ConvertAll(new[] { 0f, 40f, 80f, 120f }, x => Holder(manual.gameObject, "SnowHolder", x));
+        SceneData.Child(root, "WindSfx").AddComponent<SO_loc5_WindSfx>();
+        var grass = SceneData.Child(root, "Grass").AddComponent<SO_loc5_Grass>();
+        grass.GrassObjects = System.Array.ConvertAll(new[] { 25f, 28f }, x => Tuft(grass.gameObject, x));
+    }
+
+    /// <summary>Three snow sprites of a layer, 20 apart around the camera's start.</summary>
+    private static Transform[] Layer(GameObject parent, string name)
+    {
+        return System.Array.ConvertAll(new[] { -20f, 0f, 20f }, x => Holder(parent, name, x));
+    }
+
+    private static Transform Holder(GameObject parent, string name, float x)
+    {
+        Transform holder = Sprite(parent, name, true).transform;
+        holder.localPosition = new Vector3(x, 0f, 0f);
+        return holder;
+    }
+
+    /// <summary>A grass tuft: its collider and its sway, played once per tap.</summary>
+    private static GameObject Tuft(GameObject parent, float x)
+    {
+        tk2dSpriteAnimator tuft = SceneData.Animator(parent, "GrassTuft", SceneData.Clip("sway", 12, 24f, tk2dSpriteAnimationClip.WrapMode.Once));
+        tuft.transform.position = new Vector3(x, 0.5f, -1f);
+        tuft.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(1f, 1f);
+        return tuft.gameObject;
     }
 
     /// <summary>
@@ -256,6 +350,60 @@ public static class Location5Play
             enter.GetComponent<Enter_Location5>().ArriveSecond = second;
         }
         second.PlugSpaceLamp = exit.PlugSpaceLamp;
+        CS_loc5_ElevatorArrive arrive = enter.GetComponent<Enter_Location5>().Arrive;
+        second.Elevator = elevator.Elevator;
+        second.Eye1 = elevator.Eye1;
+        second.ElevatorCtrl = elevator;
+        second.CameraPosition = new Vector2(9f, 0.45f);
+        second.CameraZoom = 1.4f;
+        second.ElePhiz = arrive.ElePhiz = SceneData.Child(arrive.gameObject, "ElePhiz");
+        second.EleAstral = arrive.EleAstral = SceneData.Child(arrive.gameObject, "EleAstral");
+        SnowDrop(elevator, snow);
+        Lamps(elevator.DisksInterfaceHandler.GetComponent<DisksCtrl>(), second);
+    }
+
+    /// <summary>
+    /// The lamps lit by the time Pip arrives (the saves keep them): the first visit comes by
+    /// location4's snow pose with fun1 and snow (the tech lamp is plugged here). A later arrival
+    /// comes after the tech pose's launch from here, so with the tech lamp; its start lights the
+    /// tree lamp too once the energon is stolen (world event 10), as the levels graph reads it.
+    /// The astral view's lamps match.
+    /// </summary>
+    private static void Lamps(DisksCtrl disks, CS_loc5_ArriveSecond second)
+    {
+        disks.LampsAstral = SceneData.Child(disks.gameObject, "LampsAstral").AddComponent<MultiObjectAnimation>();
+        disks.LampsAstral.Sprites = System.Array.ConvertAll(new[] { "fun1", "tech", "snow", "tree" }, lamp => Sprite(disks.LampsAstral.gameObject, lamp));
+        disks.LampsAstral.Objects = new GameObject[0];
+        Light(disks, "fun1", "snow");
+        var start = (UnityEngine.Events.UnityEvent)typeof(CutsceneBase).GetField("_onCutsceneStart", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(second);
+        start.AddListener(() => Light(disks, WorldEvents.Instance.HasEvent(WorldEventsList.STEAL_ENERGON) >= 0 ? new[] { "tech", "tree" } : new[] { "tech" }));
+    }
+
+    private static void Light(DisksCtrl disks, params string[] lamps)
+    {
+        foreach (string lamp in lamps)
+        {
+            System.Array.Find(disks.Lamps.Sprites, l => l.name == lamp).gameObject.SetActive(true);
+            System.Array.Find(disks.LampsAstral.Sprites, l => l.name == lamp).gameObject.SetActive(true);
+        }
+    }
+
+    /// <summary>
+    /// The snow pose here is the elevator's own place: its prepare is the snow drop, which shakes
+    /// the snow the trips away left on the roof (its two drop clips) and wakes the cab.
+    /// </summary>
+    private static void SnowDrop(ElevatorDisks elevator, SO_loc5_ElevatorSnow snow)
+    {
+        var drop = SceneData.Child(elevator.gameObject, "CS_loc5_SnowDrop").AddComponent<CS_loc5_SnowDrop>();
+        drop.EleSnow = snow;
+        drop.CameraPosition = new Vector2(9f, 0.45f);
+        elevator.SnowOn = drop.gameObject;
+        var additional = new List<tk2dSpriteAnimator>(elevator.Elevator.AddAnimators);
+        foreach (string clip in new[] { "snow1drop", "snow2drop" })
+        {
+            additional.Add(SceneData.Hidden(SceneData.Animator(elevator.Elevator.gameObject, clip, SceneData.Clip(clip, 24, 24f, tk2dSpriteAnimationClip.WrapMode.Once))));
+        }
+        elevator.Elevator.AddAnimators = additional.ToArray();
     }
 
     /// <summary>
@@ -329,8 +477,7 @@ public static class Location5Play
     /// Choo3's rescue, the roar's alternative: the help bubble (on from the start; Pip walks to
     /// x -21) pulls him half out and takes the drum (the clip's two trigger frames swap the
     /// branches), then a second help within the timer's 3.9 s frees him (else he drops, killed);
-    /// freed he stands frozen, his ice tap area on. His walk to the fire on the ground's spline is
-    /// not built: his controller stays an empty object.
+    /// freed he stands frozen, his ice tap area on, and his controller walks him after Pip.
     /// </summary>
     private static void Rescue(MultiObjectAnimation choo, CS_loc5_RoarChoo3 roar, CS_loc5_InstallDrum install)
     {
@@ -367,14 +514,50 @@ public static class Location5Play
         var free = SceneData.Child(root, "CS_loc5_Help2Choo3").AddComponent<CS_loc5_Help2Choo3>();
         free.Choo3 = choo;
         free.Choo3Help2ClickBubble = help.Choo3Help2ClickBubble = Bubble(root, "Choo3Help2ClickBubble", new Vector3(-25.5f, 4f, -1f));
-        free.Choo3Walk = Moa(root, "Choo3Walk", new[] { "freeze" }, new string[0], 24);
+        free.Choo3Walk = Moa(root, "Choo3Walk", new[] { "freeze", "wend", "wstart", "walk" }, new[] { "ice" }, 24);
+        free.Choo3Walk.Animators[3].GetClipByName("walk").wrapMode = tk2dSpriteAnimationClip.WrapMode.Loop;
         free.Choo3Walk.transform.position = new Vector3(-23f, 2f, 0f);
-        free.Choo3IceClickArea = Area(root, "Choo3IceClickArea", new Vector3(-23f, 1.5f, -1f), 1.5f);
+        free.Choo3IceClickArea = Area(free.Choo3Walk.gameObject, "Choo3IceClickArea", new Vector3(-23f, 2.5f, -1f), 1.5f);
         free.Choo3IceClickArea.gameObject.SetActive(false);
         free.Choo3Ctrl = SceneData.Child(root, "Choo3Ctrl");
         free.Choo3Ctrl.SetActive(false);
         SceneData.OnClick(help.Choo3HelpClickBubble, typeof(ClickBubble)).AddListener(help.MoveToPlay);
         SceneData.OnClick(free.Choo3Help2ClickBubble, typeof(ClickBubble)).AddListener(free.Play);
+        Walk(free);
+    }
+
+    /// <summary>
+    /// The freed Choo3's walk after Pip, which his freeing turns on: his controller's state machine
+    /// (idle and walk) on the ground's spline, from the fire (x 50, param 0) over the elevator to
+    /// the hill (x -23, param 1). The walk's code adds his speed toward Pip on the right and ends
+    /// his walk below param 0.1, by the fire, so on this spline his speed is negative. By the fire
+    /// CS_loc5_Choo3GoToFire takes him in under the fire game's shelter (its "incave" clips) and
+    /// turns his ice area there on; each ice area, on the walker and in the shelter, shows his
+    /// curse bubble.
+    /// </summary>
+    private static void Walk(CS_loc5_Help2Choo3 free)
+    {
+        SO_loc5_FireGame game = Object.FindObjectOfType<SO_loc5_FireGame>();
+        free.Choo3Ctrl.AddComponent<Animator>();
+        var walker = free.Choo3Ctrl.AddComponent<SO_loc5_Choo3>();
+        walker.GroundSpline = SceneData.Path(free.Choo3Ctrl, "GroundSpline", new Vector3(50f, 0f, 0f), new Vector3(-19f, 0f, 0f), new Vector3(-23f, 2f, 0f));
+        walker.ChooHolder = free.Choo3Walk.transform;
+        walker.Speed = -0.05f;
+        walker.MinDistWalk = 3f;
+        walker.MinDistIdle = 2f;
+        walker.Choo = free.Choo3Walk;
+        walker.ChooInCave = game.Choo3;
+        var icecave = new List<tk2dSpriteAnimator>(game.Choo3.AddAnimators ?? new tk2dSpriteAnimator[0]);
+        icecave.Add(SceneData.Hidden(SceneData.Animator(game.Choo3.gameObject, "icecave", SceneData.Clip("icecave", 24, 24f, tk2dSpriteAnimationClip.WrapMode.Once))));
+        game.Choo3.AddAnimators = icecave.ToArray();
+        walker.GoToFire = SceneData.Child(free.transform.parent.gameObject, "CS_loc5_Choo3GoToFire").AddComponent<CS_loc5_Choo3GoToFire>();
+        walker.GoToFire.Choo3 = game.Choo3;
+        walker.GoToFire.Choo3walk = free.Choo3Walk;
+        walker.GoToFire.IceBubbleClickArea = free.Choo3IceClickArea;
+        walker.GoToFire.IceBubbleCaveClickArea = game.Choo3iceClickArea;
+        game.Choo3iceClickArea.gameObject.SetActive(false);
+        SceneData.OnClick(free.Choo3IceClickArea, typeof(ClickArea)).AddListener(walker.IceBubble);
+        SceneData.OnClick(game.Choo3iceClickArea, typeof(ClickArea)).AddListener(walker.IceBubbleCave);
     }
 
     /// <summary>Adds a once-played clip of blank frames to an animator's library, if it lacks it.</summary>

@@ -17,7 +17,7 @@ public static class LocationSaves
         { "location1", new[] { "Dragon", "PipEgg" } },
         { "location6", new[] { "Lamps", "LampsAstral", "Outs" } },
         { "location6_2", new[] { "Lamps", "LampsAstral" } },
-        { "location5", new[] { "Cristal", "Fire", "Release", "StayFace", "Choo1", "Choo2", "Choo3", "Choo3OnHill", "Nosorog", "Run" } },
+        { "location5", new[] { "Cristal", "Fire", "Release", "StayFace", "Choo1", "Choo2", "Choo3", "Choo3OnHill", "Nosorog", "Run", "Lamps", "LampsAstral" } },
         { "location3", new[] { "Animations", "Eye1", "Eye2", "Eye3", "Main", "Elevator", "Lamps", "LampsAstral", "Sectors" } },
         { "location8", new[] { "Elevator", "Eye1" } }
     };

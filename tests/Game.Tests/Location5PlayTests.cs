@@ -27,6 +27,23 @@ public class Location5PlayTests
         Run("tap " + (int)screen.x + " " + (int)screen.y, "wait 1");
     }
 
+    /// <summary>
+    /// From the arrival after location4's auto save (which the arrival copies to its card): out of
+    /// the cab, the view dragged to the shaman's hill.
+    /// </summary>
+    private static void OutToTheHill()
+    {
+        TestWorld.Start();
+        Simulation.LoadScene("location4");
+        Simulation.RunSeconds(60);
+        Simulation.LoadScene("location5");
+        Run("wait 30", "tap 1203 264", "wait 5");
+        for (int i = 0; i < 4; i++)
+        {
+            Run("drag 100 400 1100 400", "wait 1");
+        }
+    }
+
     [Fact]
     public void FromTheArrivalTapsSaveTheShamanPullTheCrystalMeltItTuneTheAntennasAndTakeTheLampToLocation6()
     {
@@ -134,18 +151,56 @@ public class Location5PlayTests
     }
 
     [Fact]
-    public void TheRoarInsteadBuriesTheShamanLeavesHisDrumToTakeAndCostsASpike()
+    public void FreedTheShamanWalksAfterPipBehindTheCabToTheFireAndGoesUnderItsShelter()
     {
-        // After location4's auto save, which the arrival copies to its card.
-        TestWorld.Start();
+        OutToTheHill();
+        Run("wait 1", "tap 975 544", "wait 18", "tap 619 400", "wait 12");
+        SO_loc5_Choo3 walker = Object.FindObjectOfType<SO_loc5_Choo3>();
+        Tap(walker.GoToFire.IceBubbleClickArea.transform.position);
+        Assert.True(walker.Choo.GetAdditional("ice").gameObject.activeSelf);
+
+        // Pip walks right by taps on the floor; the shaman follows him, behind the cab, and by the
+        // fire goes under the shelter, where his ice area moves.
+        bool behindCab = false;
+        for (int i = 0; i < 40 && Pip.Instance.transform.position.x < 55f; i++)
+        {
+            Tap(new Vector3(Camera.main.transform.position.x + 6.5f, -1f, 0f));
+            behindCab |= walker.ChooHolder.position.z > 10f;
+        }
+        Run("wait 5");
+        Assert.True(behindCab);
+        Assert.Equal("incave2", walker.GoToFire.Choo3.CurrentAnimation.name);
+        Tap(walker.GoToFire.IceBubbleCaveClickArea.transform.position);
+        Assert.True(walker.ChooInCave.GetAdditional("icecave").gameObject.activeSelf);
+        Assert.Empty(Simulation.Exceptions);
+    }
+
+    [Fact]
+    public void AfterTheEnergonsTheftTheCabComesBackWithTheTreeLampWhosePoseLeavesForLocation7_2()
+    {
+        // location5's first visit and location6's saved, then location7's theft of the energon.
+        TestWorld.StartOnline();
         Simulation.LoadScene("location4");
         Simulation.RunSeconds(60);
         Simulation.LoadScene("location5");
-        Run("wait 30", "tap 1203 264", "wait 5");
-        for (int i = 0; i < 4; i++)
-        {
-            Run("drag 100 400 1100 400", "wait 1");
-        }
+        Simulation.RunSeconds(30);
+        Simulation.LoadScene("location6");
+        Simulation.RunSeconds(30);
+        WorldEvents.Instance.AddEvent(WorldEventsList.STEAL_ENERGON);
+        SaveManager.Instance.Save(0, true);
+        Simulation.LoadScene("location5");
+        Run("wait 15");
+        DisksCtrl disks = Object.FindObjectOfType<DisksCtrl>();
+        Assert.True(disks.HasLamp("tech") && disks.HasLamp("tree"));
+        Run("press AstralGray", "wait 3", "drag 840 150 800 380", "wait 8", "drag 710 178 702 271", "wait 8", "drag 710 178 702 271", "wait 8", "tap 941 70", "wait 30");
+        Assert.Equal("location7_2", Application.loadedLevelName);
+        Assert.Empty(Simulation.Exceptions);
+    }
+
+    [Fact]
+    public void TheRoarInsteadBuriesTheShamanLeavesHisDrumToTakeAndCostsASpike()
+    {
+        OutToTheHill();
         Run("wait 1", "tap 1190 564", "wait 35");
         Assert.Equal(1, Pip.Instance.SpikesCount);
         Assert.True(WorldEvents.Instance.HasEvent(WorldEventsList.KILL_CHUKCHA) >= 0);
