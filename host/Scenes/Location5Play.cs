@@ -9,7 +9,9 @@ using UnityEngine;
 /// x -37 to 148, the shaman Choo3 on the hill at x -23
 /// with his roar bubble (the roar brings the avalanche and leaves the drum to take), the drum
 /// installed by the fire, the crystal's pull with its camera place, the rhino's run that the
-/// drum fire's end starts (Pip dug out of the snow by a tap), and the location's life. The fire
+/// drum fire's end starts (Pip dug out of the snow by a tap), the freed shaman's walk to the fire,
+/// the fire's shamans' talks, the location's life, ground and weather, the snow drop before each
+/// departure, the lamps the story has lit and the second arrival's elevator parts. The fire
 /// game's figures get the blank clips the saves read. Call it after the location's puzzles and
 /// intro are built.
 /// </summary>
@@ -389,15 +391,18 @@ public static class Location5Play
     }
 
     /// <summary>
-    /// The snow pose here is the elevator's own place: its prepare is the snow drop, which shakes
-    /// the snow the trips away left on the roof (its two drop clips) and wakes the cab.
+    /// The snow drop, the cutscene each departure waits on before the cab leaves: it shakes off the
+    /// snow that the camera's trips away left on the roof (its two drop clips).
     /// </summary>
     private static void SnowDrop(ElevatorDisks elevator, SO_loc5_ElevatorSnow snow)
     {
         var drop = SceneData.Child(elevator.gameObject, "CS_loc5_SnowDrop").AddComponent<CS_loc5_SnowDrop>();
         drop.EleSnow = snow;
         drop.CameraPosition = new Vector2(9f, 0.45f);
-        elevator.SnowOn = drop.gameObject;
+        foreach (CS_com_EleavtorOut departure in elevator.gameObject.GetComponentsInChildren<CS_com_EleavtorOut>(true))
+        {
+            departure.WaitCutscene = drop;
+        }
         var additional = new List<tk2dSpriteAnimator>(elevator.Elevator.AddAnimators);
         foreach (string clip in new[] { "snow1drop", "snow2drop" })
         {

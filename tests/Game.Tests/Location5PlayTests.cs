@@ -3,7 +3,8 @@ using Xunit;
 
 /// <summary>
 /// Location5 played from the elevator's arrival by taps and drags on screen: out of the cab, the
-/// shaman on the hill helped out of the snow (he gives the drum), the drum installed by the fire, the crystal pushed deeper
+/// shaman on the hill helped out of the snow (he gives the drum; freed, he walks after Pip to the
+/// fire, which warms him), the drum installed by the fire, the crystal pushed deeper
 /// into the ice from the right and out of it from the left, the drum fire that melts it, the
 /// rhino's run, the cave: the fish in the aquarium, the radio's antennas tuned to the disco, the
 /// lamp man's dance, the radio put on his head, his lamp taken out of the cave and plugged in the
@@ -102,6 +103,7 @@ public class Location5PlayTests
         {
             Run("tap 640 336", "wait 0.93");
         }
+        Assert.StartsWith("warm", game.Choo3.CurrentAnimation.name);
         Run("wait 5");
         Assert.False(game.gameObject.activeSelf);
         Assert.True(game.Cristal.GetSprite("base3").gameObject.activeSelf && game.Cristal.GetSprite("astral2").gameObject.activeSelf);
