@@ -9,9 +9,9 @@ using UnityEngine;
 /// y 0 walk him), the camera's outside borders (its top at y 4), the cab's exit (Pip walks out right) and entry (CS_loc6_EleEnter and
 /// CS_loc6_EleExit serve both scenes; the enter area is turned on at the start when Pip stands
 /// left of x 40), and the scene states their scripts read. location6: the hermit at x -59 whose talk gives the forest lamp, the lamp's plug
-/// in the cab (the tree lamp lit), the forest pose's own prepare and cancel cutscenes, whose start
-/// button ca_arctic ends the public demo (CS_loc6_Pax, back to scene 0 on a key), and the second
-/// arrival. The elevator's lamps are those the story has found on the way here (fun1, the snow
+/// in the cab (the tree lamp lit), whose tree pose launches to location7 (in the public demo, the
+/// forest pose's own prepare and cancel cutscenes instead, whose start button ca_arctic ends the
+/// demo: CS_loc6_Pax, back to scene 0 on a key), and the second arrival. The elevator's lamps are those the story has found on the way here (fun1, the snow
 /// lamp of location4 and the tech lamp plugged in location5; location6_2, reached after
 /// location7, the tree lamp too). Call it after the location's puzzles
 /// and intro are built.
@@ -97,7 +97,12 @@ public static class Location6Play
             second.ColliderBig = elevator.BigDisk;
             second.PlugSpaceLamp = plugSpace;
             arrive.Outs = Hermit(disks, elevator, plugForest);
-            DemoEnd(elevator);
+            // The full game's tree pose launches to location7 (the elevator's own tree cutscenes);
+            // only the public demo ends here.
+            if (Resources.Load<Settings>("Settings").PublicDemo)
+            {
+                DemoEnd(elevator);
+            }
             second.Worm = arrive.Worm = Ambience(arrive.Outs, second);
         }
         else
@@ -383,7 +388,7 @@ public static class Location6Play
         graph.TreeOn2 = SecondWay(elevator, elevator.TreeOn, "tree2", "location7_2");
     }
 
-    private static GameObject SecondWay(ElevatorDisks elevator, GameObject first, string name, string location)
+    public static GameObject SecondWay(ElevatorDisks elevator, GameObject first, string name, string location)
     {
         var prepare = SceneData.Child(elevator.gameObject, name + "On").AddComponent<CS_com_ElevatorPrepare>();
         CS_com_ElevatorPrepare firstPrepare = first.GetComponent<CS_com_ElevatorPrepare>();

@@ -45,6 +45,12 @@ public static class Location7Play
         GameObject up = Floor("FloorUp", -8f, 14f, UpY, new Vector2(-7f, 13f));
         up.SetActive(false);
         Object.FindObjectOfType<WasdController>().FloorTapZones = new[] { low, up };
+        // The lamps the story has lit by now: fun1, location4's snow, location5's tech, location6's tree.
+        DisksCtrl disks = Object.FindObjectOfType<DisksCtrl>();
+        foreach (string lamp in new[] { "fun1", "snow", "tech", "tree" })
+        {
+            System.Array.Find(disks.Lamps.Sprites, sprite => sprite.name == lamp).gameObject.SetActive(true);
+        }
 
         Leaf(low, up);
         BugGame();
@@ -55,7 +61,361 @@ public static class Location7Play
         SproutAndPlant();
         SO_loc7_SpiderCtrl spider = SpiderTrade();
         SO_loc7_Misc misc = BugEyes(spider.GetComponentInChildren<CS_loc7_SpeakWithSpider>(true));
-        Earthquake(spider, misc, low, up);
+        CS_loc7_Earthquake quake = Earthquake(spider, misc, low, up);
+        Guard(enter.GetComponent<Enter_Location7>().Arrive.Guard, misc, up);
+        MrCap(quake, misc, low, up);
+        Seed(misc);
+        Teleports(misc, low, up);
+        Toys();
+        Rest(enter.GetComponent<Enter_Location7>(), quake);
+    }
+
+    /// <summary>
+    /// The guard on the upper level at x 4 (the arrival's view starts on him): his control's radio
+    /// bubbles over him (the quest or, with the electric plug, the shock; the talk or the roar; the
+    /// eat, open while he is confused, or once he is shocked), their cutscenes, and what his end
+    /// opens: the under-leaf's bubble and floor right of the upper level.
+    /// </summary>
+    private static void Guard(MultiObjectAnimation guard, SO_loc7_Misc misc, GameObject up)
+    {
+        guard.transform.position = new Vector3(4f, UpY, 0f);
+        guard.Animators = Location1Cutscenes.Add(guard.Animators, System.Array.ConvertAll(new[] { "angry", "nope", "piproar", "shock", "shockloop", "eat", "eatconfuse" }, clip => LocationScenes.Clip(guard, clip, 15, tk2dSpriteAnimationClip.WrapMode.Once, -1)));
+        // The confusion lasts long enough for a tap on the eat bubble.
+        guard.Animators = Add(guard.Animators, LocationScenes.Clip(guard, "confuse", 150, tk2dSpriteAnimationClip.WrapMode.Once, -1));
+        guard.AddAnimators = new[] { LocationScenes.Clip(guard, "timer", 150, tk2dSpriteAnimationClip.WrapMode.Once, -1) };
+        var root = new GameObject("Guard");
+        var ctrl = root.AddComponent<SO_loc7_GuardCtrl>();
+        ctrl.Bubbles = root.AddComponent<RadioBubbles>();
+        string[] names = { "CB_Quest", "CB_Shock", "CB_Speak", "CB_Roar", "CB_Eat", "CB_EatShoked" };
+        var bubbles = new Dictionary<string, ClickBubble>();
+        for (int i = 0; i < names.Length; i++)
+        {
+            bubbles[names[i]] = Bubble(root, names[i], new Vector3(4f + (i / 2) * 1.6f, UpY + 3.5f, -1f - 0.1f * (i % 2)));
+            ctrl.Bubbles.Bubbles.Add(bubbles[names[i]]);
+        }
+        misc.EnterUnderleafCB = Bubble(root, "LeafEnterClickBubble", new Vector3(13.8f, UpY + 1.8f, -1f));
+        misc.UnderleafTapZone = Floor("TapZoneUnderLeaf", 14f, 18f, UpY, new Vector2(14.5f, 17f));
+        misc.UnderleafTapZone.SetActive(false);
+
+        var speak = SceneData.Child(root, "CS_loc7_GuardSpeak").AddComponent<CS_loc7_GuardSpeak>();
+        speak.Guard = guard;
+        speak.GuardSpeakClickBubble = bubbles["CB_Speak"];
+        speak.GuardRoarClickBubble = bubbles["CB_Roar"];
+        var roar = SceneData.Child(root, "CS_loc7_GuardRoar").AddComponent<CS_loc7_GuardRoar>();
+        roar.Guard = guard;
+        roar.RoarClickBubble = bubbles["CB_Roar"];
+        roar.EatClickBubble = bubbles["CB_Eat"];
+        var shock = SceneData.Child(root, "CS_loc7_GuardShock").AddComponent<CS_loc7_GuardShock>();
+        shock.Guard = guard;
+        shock.Bubbles = ctrl.Bubbles;
+        shock.LeafEnterClickBubble = misc.EnterUnderleafCB;
+        shock.TapZoneUnderLeaf = misc.UnderleafTapZone;
+        var eatShocked = SceneData.Child(root, "CS_loc7_GuardEatAfterShock").AddComponent<CS_loc7_GuardEatAfterShock>();
+        eatShocked.Guard = guard;
+        eatShocked.EatClickBubble = bubbles["CB_EatShoked"];
+        eatShocked.GuardClickBubbles = ctrl.Bubbles;
+        var eatConfused = SceneData.Child(root, "CS_loc7_GuardEatAfterConfuse").AddComponent<CS_loc7_GuardEatAfterConfuse>();
+        eatConfused.Guard = guard;
+        eatConfused.GuardClickBubbles = ctrl.Bubbles;
+        eatConfused.LeafEnterClickBubble = misc.EnterUnderleafCB;
+        eatConfused.TapZoneUnderLeaf = misc.UnderleafTapZone;
+        SceneData.OnClick(bubbles["CB_Speak"]).AddListener(speak.Play);
+        SceneData.OnClick(bubbles["CB_Roar"]).AddListener(roar.Play);
+        SceneData.OnClick(bubbles["CB_Shock"]).AddListener(shock.Play);
+        SceneData.OnClick(bubbles["CB_EatShoked"]).AddListener(eatShocked.Play);
+        SceneData.OnClick(bubbles["CB_Eat"]).AddListener(eatConfused.Play);
+    }
+
+    /// <summary>
+    /// Mr Cap on his log below the under-leaf (x 16), who falls to the ground in the earthquake:
+    /// the leaf under the guard (its bubble, opened by the guard's end) drops Pip onto his cap past
+    /// the Gusya (which then offers its pearl if it is down), the cap's click area slides him down
+    /// to the ground; once fallen, his help and eat bubbles (the earthquake's). The Gusya, high at
+    /// x 15, comes down on a tap.
+    /// </summary>
+    private static void MrCap(CS_loc7_Earthquake quake, SO_loc7_Misc misc, GameObject low, GameObject up)
+    {
+        var root = new GameObject("MrCap");
+        MultiObjectAnimation cap = Moa(root, "MrCapAnims", new[] { "idle", "drink", "falling", "loop", "help", "scared", "scaredloop", "suck" }, new[] { "slidedown" }, new[] { "brevno1", "brevno2" });
+        cap.transform.position = new Vector3(16f, -17f, 0f);
+        cap.Sprites[0].gameObject.SetActive(true);
+        misc.MrCap = quake.MrCap = cap;
+        quake.MrCapHelpCB = Bubble(root, "MrCapHelpCB", new Vector3(16f, LowY + 4f, -1f));
+        quake.MrCapEatCB = Bubble(root, "MrCapEatCB", new Vector3(17.6f, LowY + 4f, -1f));
+        var help = SceneData.Child(root, "CS_loc7_MrCapHelp").AddComponent<CS_loc7_MrCapHelp>();
+        var eat = SceneData.Child(root, "CS_loc7_MrCapEat").AddComponent<CS_loc7_MrCapEat>();
+        help.MrCap = eat.MrCap = cap;
+        help.MrCapHelpCB = eat.MrCapHelpCB = quake.MrCapHelpCB;
+        help.MrCapEatCB = eat.MrCapEatCB = quake.MrCapEatCB;
+        help.CameraPosition = eat.CameraPosition = new Vector2(16f, LowY + 2.5f);
+        help.CameraZoom = eat.CameraZoom = 1.5f;
+        SceneData.OnClick(quake.MrCapHelpCB).AddListener(help.Play);
+        SceneData.OnClick(quake.MrCapEatCB).AddListener(eat.Play);
+
+        CS_loc7_TakeGusyaPearl take = Object.FindObjectOfType<CS_loc7_TakeGusyaPearl>();
+        MultiObjectAnimation gusya = take.Gusya;
+        gusya.Animators = Location1Cutscenes.Add(gusya.Animators, System.Array.ConvertAll(new[] { "down1", "down2", "downloop" }, clip => LocationScenes.Clip(gusya, clip, 15, Wrap(clip), -1)));
+        gusya.AddAnimators = Add(gusya.AddAnimators, LocationScenes.Clip(gusya, "fall", 15, tk2dSpriteAnimationClip.WrapMode.Once, -1));
+        var down = SceneData.Child(root, "CS_loc7_GusyaGoDown").AddComponent<CS_loc7_GusyaGoDown>();
+        down.Gusya = gusya;
+        SceneData.OnClick(Area<ClickArea>(root, "GusyaClickArea", new Vector3(15f, 3f, -1f), 2f)).AddListener(down.Play);
+
+        var slide = Area<ClickArea>(root, "MrCapSlideClickArea", new Vector3(16.2f, -15f, -1f), 2f);
+        slide.gameObject.SetActive(false);
+        var jump = SceneData.Child(root, "CS_loc7_PipJumpGusya").AddComponent<CS_loc7_PipJumpGusya>();
+        jump.Gusya = gusya;
+        jump.Leaf = Object.FindObjectOfType<CS_loc7_LeafExit>().Leaf;
+        jump.TakePearlClickBubble = take.TakePearlClickBubble;
+        jump.HoleIn = SceneData.Child(root, "HoleIn").transform;
+        jump.HoleIn.position = new Vector3(15.15f, UpY, 0f);
+        jump.Misc = misc;
+        // Pip's walker keeps him upright on the levels' ground lines (the ground's layer 9), off while he rides the cap.
+        var walker = new GameObject("PipNonPhysCtrl").AddComponent<SO_loc7_PipNonPhysCtrl>();
+        walker.Mask = 1 << 9;
+        walker.Shift = 1f;
+        GroundLine(walker.gameObject, -46f, 84f, LowY);
+        GroundLine(walker.gameObject, -8f, 18f, UpY);
+        jump.DeactivateObj = new[] { up, misc.UnderleafTapZone, walker.gameObject };
+        jump.ActivateObj = new[] { slide.gameObject };
+        jump.DisableBubbles = new[] { misc.EnterUnderleafCB };
+        SceneData.OnClick(misc.EnterUnderleafCB).AddListener(jump.Play);
+        var fromCap = SceneData.Child(root, "CS_loc7_JumpFromMrCap").AddComponent<CS_loc7_JumpFromMrCap>();
+        fromCap.MrCap = cap;
+        fromCap.CameraPosition = new Vector2(16f, -17f);
+        fromCap.DisableObjects = new[] { slide.gameObject };
+        fromCap.ActivateObjects = new[] { low, walker.gameObject };
+        SceneData.OnClick(slide).AddListener(fromCap.Play);
+    }
+
+    /// <summary>The ground under a level, its top a unit below Pip's feet, on layer 9 and behind the floors.</summary>
+    private static void GroundLine(GameObject parent, float left, float right, float pipY)
+    {
+        GameObject line = SceneData.Child(parent, "GroundLine");
+        line.transform.position = new Vector3((left + right) / 2f, pipY - 4f, 5f);
+        line.AddComponent<BoxCollider2D>().size = new Vector2(right - left, 6f);
+        Physics2D.SetLayer(line, 9);
+    }
+
+    /// <summary>
+    /// The seed and the spiky plant's talk by the sprout: the pod at x 66 (two taps open it, its
+    /// bubble takes the seed, which checks the seed's bubbles), the plant's talk bubble (on from the
+    /// start), its roar (the eyed plant shields itself, the eat bubble comes on), the seed's quest
+    /// and plant bubbles; the seed planted raises the sprout and turns its pull on. Planting the
+    /// eaten plant back restarts its talk.
+    /// </summary>
+    private static void Seed(SO_loc7_Misc misc)
+    {
+        var root = new GameObject("SeedThing");
+        var pod = root.AddComponent<SO_loc7_fun_SeedThing>();
+        pod.Seed = Moa(root, "SeedAnims", new string[0], new[] { "tap1", "tap2" }, new[] { "seed" });
+        pod.Seed.transform.position = new Vector3(66f, LowY + 0.5f, 0f);
+        pod.Tap1CA = Area<ClickArea>(root, "Tap1CA", new Vector3(66f, LowY + 1.25f, -1f), 1.5f);
+        pod.Tap2CA = Area<ClickArea>(root, "Tap2CA", new Vector3(66f, LowY + 1.25f, -1.5f), 1.5f);
+        pod.Tap2CA.gameObject.SetActive(false);
+        SceneData.OnClick(pod.Tap1CA).AddListener(pod.Tap1);
+        SceneData.OnClick(pod.Tap2CA).AddListener(pod.Tap2);
+        pod.TakeSeedCB = Bubble(root, "TakeSeedCB", new Vector3(66f, LowY + 2.5f, -1f));
+        CS_loc7_TakeSmall take = Take(root, pod.Seed.Sprites[0], InventoryController.InventoryItem.ItemTypes.Seed, pod.TakeSeedCB);
+        TakeEnd(take).AddListener(misc.CheckSeed);
+
+        SO_loc7_RostokNamotka sprout = Object.FindObjectOfType<SO_loc7_RostokNamotka>();
+        sprout.RostokDragAreaPull.gameObject.SetActive(false);
+        sprout.EyesPlant.Animators = Add(sprout.EyesPlant.Animators, LocationScenes.Clip(sprout.EyesPlant, "shield", 15, tk2dSpriteAnimationClip.WrapMode.Once, -1));
+        sprout.EyesPlant.AddAnimators = new[] { LocationScenes.Clip(sprout.EyesPlant, "growseed", 15, tk2dSpriteAnimationClip.WrapMode.Once, -1) };
+        misc.PlantSeedCB = Bubble(sprout.gameObject, "PlantSeedCB", new Vector3(69f, LowY + 2.5f, -1f));
+        misc.QuestSeedCB = Bubble(sprout.gameObject, "QuestSeedCB", new Vector3(69f, LowY + 2.5f, -1.1f));
+        var plantSeed = SceneData.Child(sprout.gameObject, "CS_loc7_PlantSeed").AddComponent<CS_loc7_PlantSeed>();
+        plantSeed.EyesPlant = sprout.EyesPlant;
+        plantSeed.PlantSeedCB = misc.PlantSeedCB;
+        plantSeed.RostokBendCA = sprout.RostokDragAreaPull;
+        plantSeed.Rostok = sprout.RostokHandler.gameObject;
+        SceneData.OnClick(misc.PlantSeedCB).AddListener(plantSeed.Play);
+
+        CS_loc7_EatShipastik eat = Object.FindObjectOfType<CS_loc7_EatShipastik>();
+        MultiObjectAnimation plant = eat.Shipastik;
+        plant.transform.position = new Vector3(73f, LowY, 0f);
+        plant.Animators = Location1Cutscenes.Add(plant.Animators, System.Array.ConvertAll(new[] { "ShipastikIdle", "ShipastikNo1", "ShipastikNo2", "ShipastikRoar", "ShipastikIdle2", "ToPlantShipastik" }, clip => LocationScenes.Clip(plant, clip, 15, clip.Contains("Idle") ? tk2dSpriteAnimationClip.WrapMode.Loop : tk2dSpriteAnimationClip.WrapMode.Once, -1)));
+        // The plant is eaten after its roar, which turns the eat bubble on.
+        eat.EatClickBubble.Enabled = false;
+        var speak1 = SceneData.Child(plant.gameObject, "CS_loc7_ShipastikSpeak1").AddComponent<CS_loc7_ShipastikSpeak1>();
+        var speak2 = SceneData.Child(plant.gameObject, "CS_loc7_ShipastikSpeak2").AddComponent<CS_loc7_ShipastikSpeak2>();
+        var speak3 = SceneData.Child(plant.gameObject, "CS_loc7_ShipastikSpeak3").AddComponent<CS_loc7_ShipastikSpeak3>();
+        var roar = SceneData.Child(plant.gameObject, "CS_loc7_ShipastikRoar").AddComponent<CS_loc7_ShipastikRoar>();
+        var replant = SceneData.Child(plant.gameObject, "CS_loc7_PlantShipastik").AddComponent<CS_loc7_PlantShipastik>();
+        speak1.Shipastik = speak2.Shipastik = speak3.Shipastik = roar.Shipastik = replant.Shipastik = plant;
+        roar.EyesPlant = sprout.EyesPlant;
+        speak1.FirstSpeakClickBubble = replant.FirstSpeakCB = Bubble(plant.gameObject, "FirstSpeakCB", new Vector3(73.5f, LowY + 3f, -1f));
+        speak1.FirstSpeakClickBubble.Enabled = true;
+        roar.SecondSpeakClickBubble = Bubble(plant.gameObject, "SecondSpeakCB", new Vector3(73.5f, LowY + 3f, -1.1f));
+        ClickBubble third = Bubble(plant.gameObject, "ThirdSpeakCB", new Vector3(73.5f, LowY + 3f, -1.2f));
+        speak1.RoarClickBubble = roar.RoarClickBubble = Bubble(plant.gameObject, "RoarCB", new Vector3(75f, LowY + 3f, -1f));
+        roar.EatClickBubble = eat.EatClickBubble;
+        roar.PlantSeedCB = misc.PlantSeedCB;
+        roar.QuestSeedCB = misc.QuestSeedCB;
+        replant.ToPlantClickBubble = eat.ToPlantClickBubble = Bubble(plant.gameObject, "ToPlantClickBubble", new Vector3(71f, LowY + 2.5f, -1.1f));
+        foreach (CutsceneBase cutscene in new CutsceneBase[] { speak1, speak2, speak3, roar, replant, plantSeed })
+        {
+            cutscene.CameraPosition = new Vector2(72f, LowY + 2.5f);
+            cutscene.CameraZoom = 1.5f;
+        }
+        SceneData.OnClick(speak1.FirstSpeakClickBubble).AddListener(speak1.Play);
+        SceneData.OnClick(roar.SecondSpeakClickBubble).AddListener(speak2.Play);
+        SceneData.OnClick(third).AddListener(speak3.Play);
+        SceneData.OnClick(speak1.RoarClickBubble).AddListener(roar.Play);
+        SceneData.OnClick(replant.ToPlantClickBubble).AddListener(replant.Play);
+    }
+
+    /// <summary>
+    /// The teleports: the tree at the upper level's left end takes Pip down to the ground left of
+    /// the leaf (arriving, it checks hole 15), and hole 15 on the ground at x -28 (its bubble on
+    /// once the Gusya is down) takes him up beside the pearl machine, whose bubbles then follow his
+    /// pearls, as the under-leaf follows its state.
+    /// </summary>
+    private static void Teleports(SO_loc7_Misc misc, GameObject low, GameObject up)
+    {
+        var root = new GameObject("Teleports");
+        MultiObjectAnimation leaf = Object.FindObjectOfType<CS_loc7_LeafExit>().Leaf;
+        var tree = SceneData.Child(root, "CS_loc7_TreeTeleport").AddComponent<CS_loc7_TreeTeleport>();
+        tree.Leaf = leaf;
+        tree.AnimEnter = tree.AnimExit = true;
+        tree.PlayPosition = -6f;
+        tree.PlayDirection = Directions.LEFT;
+        tree.CamStartPosition = new Vector2(-6f, 1f);
+        tree.CamFinishPosition = new Vector2(-25f, LowY + 2f);
+        tree.EnterPivot = tree.EnterTarget = Point(root, "EnterTarget", -7.5f, UpY);
+        tree.ExitTarget = tree.ExitPivot = tree.ExitPivot2 = Point(root, "ExitTarget", -25f, LowY);
+        tree.NewPositionDir = Directions.RIGHT;
+        tree.DisableObjects = new[] { up };
+        tree.ActivateObjects = new[] { low };
+        TeleportEvent(tree, "_onArrive").AddListener(misc.EnableHole15);
+        ClickBubble treeBubble = Bubble(root, "TreeTeleportCB", new Vector3(-7f, UpY + 1.8f, -1f));
+        treeBubble.Enabled = true;
+        SceneData.OnClick(treeBubble).AddListener(tree.Play);
+
+        var hole = SceneData.Child(root, "CS_loc7_LeafTeleport").AddComponent<CS_loc7_LeafTeleport>();
+        hole.Leaf = leaf;
+        hole.HoleIn = Point(root, "HoleIn15", -28f, LowY);
+        hole.HoleOut = Point(root, "HoleOut15", -6f, UpY);
+        hole.NewPositionDir = Directions.RIGHT;
+        hole.DisableObjects = new[] { low };
+        hole.ActivateObjects = new[] { up };
+        hole.Holes = new GameObject[0];
+        // The hole Pip makes: its sprite fades away as the leaf eats it, the first time through.
+        hole.MakeHole = SceneData.Child(root, "MakeHole15");
+        SceneData.Child(hole.MakeHole, "hole").AddComponent<tk2dSprite>();
+        misc.Hole15ClickBubble = Bubble(root, "Hole15ClickBubble", new Vector3(-28f, LowY + 1.8f, -1f));
+        hole.EnableBubbles = new[] { misc.Hole15ClickBubble };
+        hole.DisableBubbles = new ClickBubble[0];
+        TeleportEvent(hole, "_onArrive").AddListener(Object.FindObjectOfType<SO_loc7_InputCtrl>().CheckPerlsCount);
+        TeleportEvent(hole, "_onArrive").AddListener(misc.CheckUnderleaf);
+        SceneData.OnClick(misc.Hole15ClickBubble).AddListener(hole.Play);
+    }
+
+    /// <summary>A serialized event of a cutscene (a teleport's arrival, a pick-up's end).</summary>
+    private static UnityEvent TeleportEvent(Component teleport, string name)
+    {
+        return (UnityEvent)teleport.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(teleport);
+    }
+
+    private static UnityEvent TakeEnd(CS_loc7_TakeSmall take)
+    {
+        return TeleportEvent(take, "_onTakeEnd");
+    }
+
+    private static Transform Point(GameObject parent, string name, float x, float y)
+    {
+        Transform point = SceneData.Child(parent, name).transform;
+        point.position = new Vector3(x, y, 0f);
+        return point;
+    }
+
+    /// <summary>
+    /// The toys on the ground between the holes and the pod, each on its click area: two burrow
+    /// creatures at x 49 and 51 (a tapped one hides, another comes out), the three-step one at
+    /// 54, a tap's clip at 57, a clip played once at 60 and a sequence of two at 63.
+    /// </summary>
+    private static void Toys()
+    {
+        var root = new GameObject("Toys");
+        var fun3 = root.AddComponent<SO_loc7_Fun3>();
+        fun3.Fun3anim = new MultiObjectAnimation[2];
+        fun3.Fun3touch = new ClickArea[2];
+        for (int i = 0; i < 2; i++)
+        {
+            int id = i;
+            fun3.Fun3anim[i] = Moa(root, "Fun3_" + i, new[] { "idle", "action", "release" }, new string[0], new string[0]);
+            fun3.Fun3touch[i] = Area<ClickArea>(root, "Fun3touch" + i, new Vector3(49f + 2f * i, LowY + 1.25f, -1f), 1.5f);
+            fun3.Fun3touch[i].gameObject.SetActive(i == 0);
+            SceneData.OnClick(fun3.Fun3touch[i]).AddListener(() => fun3.Tap(id));
+        }
+
+        var fun4 = root.AddComponent<SO_loc7_Fun4>();
+        fun4.Fun4 = Moa(root, "Fun4", new[] { "idle1", "idle2", "tap1", "tap2", "tap3" }, new string[0], new string[0]);
+        fun4.Tap1CA = Area<ClickArea>(root, "Fun4Tap1CA", new Vector3(54f, LowY + 1.25f, -1f), 1.5f);
+        fun4.Tap2CA = Area<ClickArea>(root, "Fun4Tap2CA", new Vector3(54f, LowY + 1.25f, -1.1f), 1.5f);
+        fun4.Tap3CA = Area<ClickArea>(root, "Fun4Tap3CA", new Vector3(54f, LowY + 1.25f, -1.2f), 1.5f);
+        fun4.Tap2CA.gameObject.SetActive(false);
+        fun4.Tap3CA.gameObject.SetActive(false);
+        SceneData.OnClick(fun4.Tap1CA).AddListener(fun4.Tap1);
+        SceneData.OnClick(fun4.Tap2CA).AddListener(fun4.Tap2);
+        SceneData.OnClick(fun4.Tap3CA).AddListener(fun4.Tap3);
+
+        var tap = root.AddComponent<SO_loc7_FunTap>();
+        tap.Fun = Moa(root, "FunTap", new string[0], new[] { "tap" }, new string[0]);
+        var data = new SO_loc7_FunTap.TapData();
+        data.AnimName = "tap";
+        data.SoundData = new SfxData();
+        data.SoundData.SoundName = "l7.1b_i21.1";
+        data.ActivateObjects = data.DisableObjects = data.DisableOnStart = new GameObject[0];
+        tap.Taps = new[] { data };
+        SceneData.OnClick(Area<ClickArea>(root, "FunTapCA", new Vector3(57f, LowY + 1.25f, -1f), 1.5f)).AddListener(() => tap.Tap(0));
+
+        var once = root.AddComponent<SO_loc7_FunTapOnce>();
+        once.Fun = Moa(root, "FunTapOnce", new string[0], new[] { "once", "onceloop" }, new string[0]);
+        once.AnimName = "once";
+        once.EndLoopAnim = "onceloop";
+        once.SoundData = new SfxData();
+        once.SoundData.SoundName = "l7.1b_i3.1";
+        once.ClickObj = Area<ClickArea>(root, "FunTapOnceCA", new Vector3(60f, LowY + 1.25f, -1f), 1.5f).gameObject;
+        SceneData.OnClick(once.ClickObj.GetComponent<ClickArea>()).AddListener(once.Tap);
+
+        var sequence = root.AddComponent<SO_loc7_TapSeqence>();
+        sequence.Fun = Moa(root, "TapSeqence", new string[0], new[] { "seq1", "seq2" }, new string[0]);
+        sequence.AnimNames = new[] { "seq1", "seq2" };
+        sequence.ClickObj = Area<ClickArea>(root, "TapSeqenceCA", new Vector3(63f, LowY + 1.25f, -1f), 1.5f).gameObject;
+        SceneData.OnClick(sequence.ClickObj.GetComponent<ClickArea>()).AddListener(sequence.Tap);
+    }
+
+    /// <summary>
+    /// The rest: the king by the machine's foot on the ground (his peeps out, his panic after the
+    /// earthquake, which points at him), the second arrival (the entry plays it on a return), the
+    /// optimisation, and the bug eye eaten in place, which nothing starts (it stands off and
+    /// unwired).
+    /// </summary>
+    private static void Rest(Enter_Location7 enter, CS_loc7_Earthquake quake)
+    {
+        var root = new GameObject("Rest");
+        var king = root.AddComponent<SO_loc7_KingCtrl>();
+        king.King = quake.King = Moa(root, "King", new[] { "loop", "out", "in", "panic" }, new string[0], new string[0]);
+        king.King.transform.localPosition = new Vector3(0.074f, -28.479f, 1f);
+
+        CS_loc7_Arrive arrive = enter.Arrive;
+        var second = SceneData.Child(enter.gameObject, "ArriveSecond").AddComponent<CS_loc7_ArriveSecond>();
+        enter.ArriveSecond = second;
+        second.Elevator = arrive.Elevator;
+        second.Eye1 = arrive.Eye1;
+        second.ElePhiz = arrive.ElePhiz;
+        second.EleAstral = arrive.EleAstral;
+        second.ElevatorCtrl = arrive.ElevatorCtrl;
+        second.EleFx = arrive.EleFx;
+        second.ElevatorMask = arrive.ElevatorMask;
+        second.PlugSpaceLamp = arrive.PlugSpaceLamp;
+
+        root.AddComponent<SO_loc7_optimisation>().DisableObjects = new GameObject[0];
+        GameObject idle = SceneData.Child(root, "Unstarted");
+        idle.SetActive(false);
+        var eatEye = SceneData.Child(idle, "CS_loc7_EatBugeye1").AddComponent<CS_loc7_EatBugeye1>();
+        eatEye.Take = Moa(eatEye.gameObject, "Take", new[] { "plechi" }, new string[0], new string[0]);
     }
 
     /// <summary>
@@ -149,6 +509,9 @@ public static class Location7Play
         exit.BorderRightX = 84f;
         exit.TapZoneWhole = enterElevator.TapZoneWhole = low;
         exit.PlugSpaceLamp = enterElevator.PlugSpaceLamp = lamp;
+        // Outside, the disks' colliders are off, so the door's click area is the one a tap finds.
+        exit.ColliderSmall = enterElevator.ColliderSmall = disks.MobileCollider;
+        exit.ColliderBig = enterElevator.ColliderBig = disks.BigDisk;
         exit.EleBlock = enterElevator.EleBlock = SceneData.Child(disks.gameObject, "EleBlock");
         exit.EleBlock.SetActive(false);
         exit.EleBlockOut = enterElevator.EleBlockOut = Area<ClickArea>(disks.gameObject, "EleBlockOut", new Vector3(ElevatorX + 4f, LowY + 1.5f, -1f), 2f).gameObject;
@@ -216,7 +579,8 @@ public static class Location7Play
         // The pearl's bubble hangs over the pearl, wherever the fly drops it.
         tk2dSprite pearl = game.Gam2.Sprites[0];
         game.Gam2TakePearl.transform.SetParent(pearl.transform);
-        Take(game.gameObject, pearl, InventoryController.InventoryItem.ItemTypes.Pearl, Place(game.Gam2TakePearl, pearl.transform.position + new Vector3(0f, 1.5f, -1f)));
+        // The pick-up puts the machine's input bubble back (a pearl held) in place of its quest.
+        TakeEnd(Take(game.gameObject, pearl, InventoryController.InventoryItem.ItemTypes.Pearl, Place(game.Gam2TakePearl, pearl.transform.position + new Vector3(0f, 1.5f, -1f)))).AddListener(Object.FindObjectOfType<SO_loc7_InputCtrl>().CheckPerlsCount);
     }
 
     private static MultiObjectAnimation _take;
@@ -333,7 +697,7 @@ public static class Location7Play
         misc.BugeyesClickAreas = new[] { eye1.Bugeye1ClickArea.gameObject, eye2.Bugeye2ClickArea1.gameObject, eye3.Bugeye3ClickArea1.gameObject, eye4.Bugeye4ClickArea.gameObject };
         foreach (CS_loc7_TakeSmall take in takes)
         {
-            UnityEvent taken = (UnityEvent)typeof(CS_loc7_TakeSmall).GetField("_onTakeEnd", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(take);
+            UnityEvent taken = TakeEnd(take);
             taken.AddListener(spider.CheckBugsCount);
             taken.AddListener(misc.CheckBugeyes);
         }
@@ -343,11 +707,11 @@ public static class Location7Play
     /// <summary>
     /// Taking the energon: the earthquake (the energon's clips: its rise, the three spikes it
     /// gives, its fall that drops Pip to the ground), the upper level's floor off and the ground's
-    /// on, and the elevator's local control that it refreshes: the elevator's poses as built, and a
-    /// second tree pose, to location7_2, which the control offers once the energon is taken and Pip
-    /// holds the hand (or has the space lamp).
+    /// on, and the elevator's local control that it refreshes: the elevator's poses as built; once
+    /// the energon is taken, the tech pose to location6_2 and, when Pip holds the hand (or has the
+    /// space lamp), a second tree pose, to location7_2.
     /// </summary>
-    private static void Earthquake(SO_loc7_SpiderCtrl spider, SO_loc7_Misc misc, GameObject low, GameObject up)
+    private static CS_loc7_Earthquake Earthquake(SO_loc7_SpiderCtrl spider, SO_loc7_Misc misc, GameObject low, GameObject up)
     {
         SceneData.AddSceneStates("tentacle");
         CS_loc7_InputPearls input = Object.FindObjectOfType<CS_loc7_InputPearls>();
@@ -376,26 +740,12 @@ public static class Location7Play
         quake.ElevatorLocCtrl = local;
         local.ElevatorCtrl = disks;
         local.Disks = disks.DisksInterfaceHandler.GetComponent<DisksCtrl>();
-        local.TechOnLocal = local.TechOnGlobal = local.TechOn1 = local.TechOn2 = disks.TechOn;
+        local.TechOnLocal = local.TechOnGlobal = local.TechOn1 = disks.TechOn;
         local.TreeOn1 = disks.TreeOn;
-        RadioObjects buttons = disks.Button;
-        var button = Area<ClickArea>(buttons.gameObject, "ca_tree2", buttons.Objects[0].transform.position, 1f);
-        buttons.Objects.Add(button.gameObject);
-        button.gameObject.SetActive(false);
-        var departure = SceneData.Child(disks.gameObject, "Out_tree2").AddComponent<CS_com_EleavtorOut>();
-        departure.Elevator = disks.Elevator;
-        departure.Eye1 = disks.Eye1;
-        departure.Button = buttons;
-        departure.NextLocation = "location7_2";
-        departure.CameraPosition = new Vector2(ElevatorX, -27.5f);
-        SceneData.OnClick(button).AddListener(departure.Play);
-        var prepare = SceneData.Child(disks.gameObject, "tree2On").AddComponent<CS_com_ElevatorPrepare>();
-        prepare.Elevator = disks.Elevator;
-        prepare.Eye1 = disks.Eye1;
-        prepare.Button = buttons;
-        prepare.ActivateButton = "ca_tree2";
-        prepare.CameraPosition = new Vector2(ElevatorX, -27.5f);
-        local.TreeOn2 = prepare.gameObject;
+        // Once the energon is stolen, the tech pose leads to location6_2, the second tree pose to location7_2 (the levels graph's ways).
+        local.TechOn2 = Location6Play.SecondWay(disks, disks.TechOn, "tech2", "location6_2");
+        local.TreeOn2 = Location6Play.SecondWay(disks, disks.TreeOn, "tree2", "location7_2");
+        return quake;
     }
 
     private static GameObject Holder(string name, float x)

@@ -429,7 +429,7 @@ public static class LocationPuzzles
 
     /// <summary>
     /// location7's pearl machine by (-3, 0), left of Pip's start: the input
-    /// bubble (wired to putting the pearls in) and the quest bubble, the five slots' clips and
+    /// bubble (wired to putting the pearls in) and the quest bubble, the five slots' clips (and the quest's slots show) and
     /// seated pearls, the energon the last pearl releases (the energon-out cutscene, its leaf and
     /// clips, and the bubble to take it), and the five slots' scene states.
     /// </summary>
@@ -445,6 +445,14 @@ public static class LocationPuzzles
             pearls.Add(Sprite(input.InputAnims.gameObject, "pearl" + i, false));
         }
         input.InputAnims.Sprites = pearls.ToArray();
+        // The quest's "slots" show: its frame events pick the machine's sounds; its end brings the quest bubble back.
+        tk2dSpriteAnimator slots = LocationScenes.Clip(input.InputAnims, "slots", 18, tk2dSpriteAnimationClip.WrapMode.Once, -1);
+        for (int i = 0; i < 6; i++)
+        {
+            slots.DefaultClip.frames[i * 3].triggerEvent = true;
+            slots.DefaultClip.frames[i * 3].eventInt = i;
+        }
+        input.InputAnims.AddAnimators = new[] { slots };
         input.InputCB = Bubble(machine, "InputCB", new Vector3(-3f, -1f, -1f));
         input.InputCB.Enabled = true;
         input.QuestCB = Bubble(machine, "QuestCB", new Vector3(-3f, 0.5f, -1f));

@@ -4,7 +4,7 @@ using Xunit;
 /// <summary>
 /// Location6 played from the elevator's arrival by taps and drags on screen: out of the cab, the
 /// hermit's talk gives the forest lamp, back in the cab its plug lights the tree lamp, the disks
-/// turned in the astral view to the forest pose show its start button, which ends the public demo.
+/// turned in the astral view to the tree pose show its start button, which launches to location7.
 /// </summary>
 public class Location6PlayTests
 {
@@ -17,7 +17,7 @@ public class Location6PlayTests
     }
 
     [Fact]
-    public void TheHermitsLampPluggedInAndTheForestPoseLeadToTheDemosEnd()
+    public void TheHermitsLampPluggedInAndTheTreePoseLaunchToLocation7()
     {
         TestWorld.Start();
         Simulation.LoadScene("location6");
@@ -46,11 +46,10 @@ public class Location6PlayTests
         // In the astral view: the big disk a step on, the small one two; the forest pose.
         Run("press AstralGray", "wait 3", "drag 827 144 805 391", "wait 3", "drag 714 209 706 307", "wait 3", "drag 714 209 706 307", "wait 16");
         Assert.Equal(6, disks.State);
-        // The demo's end waits for a key, then goes back to scene 0.
-        Run("tap 1134 540", "wait 5");
-        Assert.Equal("location6", Application.loadedLevelName);
-        Run("key Space", "wait 1");
-        Assert.NotEqual("location6", Application.loadedLevelName);
+        // The full game: the tree pose's start button launches the elevator to location7.
+        Run("tap 802 198", "wait 40");
+        Assert.Equal("location7", Application.loadedLevelName);
+        Assert.Contains("Pip at (-36.50, -29.40)", Program.Show());
         Assert.Empty(Simulation.Exceptions);
     }
 }
