@@ -543,4 +543,37 @@ wait 40";
         Assert.Contains("Pip at (49.50, -3.90)", Program.Show());
         Assert.Empty(Simulation.Exceptions);
     }
+
+    /// <summary>
+    /// The machine tapped before Pip holds a pearl turns its input bubble off for its quest bubble
+    /// (whose slots show brings it back); a pearl picked up later turns the input on again, and the
+    /// pearl goes in.
+    /// </summary>
+    [Fact]
+    public void AMachineTappedBeforeAPearlStillTakesThePearlsPickedUpAfter()
+    {
+        TestWorld.StartOnline();
+        Simulation.LoadScene("location7");
+        TestWorld.RunUntil(() => Globals.Instance.AllLoaded, 40, "location7 loaded");
+        InventoryController.Instance.Enabled = true;
+        TestWorld.RunUntil(() => Globals.Instance.GameMode == Globals.GameModes.Game, 60, "the arrival");
+        // Out of the elevator, as the play goes.
+        Assert.Equal("", Program.Run("wait 5") + Program.Run("tap 1049 301") + Program.Run("wait 3"));
+        CS_loc7_InputPearls machine = Object.FindObjectOfType<CS_loc7_InputPearls>();
+        SceneData.OnClick(machine.InputCB).Invoke();
+        Assert.Equal("", Program.Run("wait 10"));
+        Assert.False(machine.InputCB.Enabled);
+        SceneData.OnClick(machine.QuestCB).Invoke();
+        Assert.Equal("", Program.Run("wait 3"));
+        Assert.True(machine.QuestCB.Enabled);
+
+        // The fly's pearl picked up.
+        SceneData.OnClick(Object.FindObjectOfType<GameCtrl2>().Gam2TakePearl).Invoke();
+        Assert.Equal("", Program.Run("wait 30"));
+        Assert.True(machine.InputCB.Enabled);
+        SceneData.OnClick(machine.InputCB).Invoke();
+        Assert.Equal("", Program.Run("wait 15"));
+        Assert.True(SceneEventsManager.Instance.GetState("pearl1"));
+        Assert.Empty(Simulation.Exceptions);
+    }
 }

@@ -73,7 +73,10 @@ public class PuzzleTests
     {
         Load("location7");
         var sprout = Object.FindObjectOfType<SO_loc7_RostokNamotka>();
-        // Pip has walked to the sprout; the view is on it.
+        // Pip has walked to the sprout and planted the seed, which raised it and turned its pull on
+        // (as CS_loc7_PlantSeed leaves it); the view is on it.
+        sprout.RostokDragAreaPull.gameObject.SetActive(true);
+        sprout.RostokHandler.localPosition = new Vector3(75f, -32.5f, 0f);
         Pip.Instance.PlacePip(72f, -31f, Directions.RIGHT);
         FollowingCamera.Instance.transform.position = new Vector3(75f, -30f, -500f);
         Simulation.RunSeconds(1);
