@@ -131,7 +131,8 @@ public static class Location7Play
     /// the leaf under the guard (its bubble, opened by the guard's end) drops Pip onto his cap past
     /// the Gusya (which then offers its pearl if it is down), the cap's click area slides him down
     /// to the ground; once fallen, his help and eat bubbles (the earthquake's). The Gusya, high at
-    /// x 15, comes down on a tap.
+    /// x 15, comes down on a tap. Pip's walker (SO_loc7_PipNonPhysCtrl) holds him upright on the
+    /// levels' ground, off while he rides the cap.
     /// </summary>
     private static void MrCap(CS_loc7_Earthquake quake, SO_loc7_Misc misc, GameObject low, GameObject up)
     {
@@ -404,11 +405,12 @@ public static class Location7Play
         enter.ArriveSecond = second;
         second.Elevator = arrive.Elevator;
         second.Eye1 = arrive.Eye1;
-        second.ElePhiz = arrive.ElePhiz;
-        second.EleAstral = arrive.EleAstral;
+        // Both arrivals show the same elevator parts.
+        second.ElePhiz = arrive.ElePhiz = SceneData.Child(arrive.gameObject, "ElePhiz");
+        second.EleAstral = arrive.EleAstral = SceneData.Child(arrive.gameObject, "EleAstral");
+        second.EleFx = arrive.EleFx = SceneData.Child(arrive.gameObject, "EleFx");
+        second.ElevatorMask = arrive.ElevatorMask = SceneData.Child(arrive.gameObject, "ElevatorMask");
         second.ElevatorCtrl = arrive.ElevatorCtrl;
-        second.EleFx = arrive.EleFx;
-        second.ElevatorMask = arrive.ElevatorMask;
         second.PlugSpaceLamp = arrive.PlugSpaceLamp;
 
         root.AddComponent<SO_loc7_optimisation>().DisableObjects = new GameObject[0];
