@@ -43,7 +43,7 @@ public class Location6PlayTests
         Run("tap 262 414", "wait 10");
         Assert.True(disks.HasLamp("tree"));
 
-        // In the astral view: the big disk a step on, the small one two; the forest pose.
+        // In the astral view: the big disk a step on, the small one two; the tree pose.
         Run("press AstralGray", "wait 3", "drag 827 144 805 391", "wait 3", "drag 714 209 706 307", "wait 3", "drag 714 209 706 307", "wait 16");
         Assert.Equal(6, disks.State);
         // The full game: the tree pose's start button launches the elevator to location7.
