@@ -323,6 +323,9 @@ public static class Location4Play
         var astralSnow = SceneData.Child(plug.LampsAstral.gameObject, "snow").AddComponent<tk2dSprite>();
         astralSnow.gameObject.SetActive(false);
         plug.LampsAstral.Sprites = new[] { astralSnow };
+        var story = disks.gameObject.AddComponent<StoryLamps>();
+        story.Lamps = disks.Lamps;
+        story.AstralLamps = plug.LampsAstral;
         plug.Plug = SceneData.Child(plug.gameObject, "Plug").AddComponent<MultiObjectAnimation>();
         tk2dSpriteAnimator fit = LocationScenes.Clip(plug.Plug, "snow", 60, tk2dSpriteAnimationClip.WrapMode.Once, 10);
         fit.DefaultClip.frames[25].triggerEvent = true;

@@ -73,7 +73,9 @@ public static class Location6Play
             System.Array.Find(disks.Lamps.Sprites, l => l.name == lamp).gameObject.SetActive(true);
             System.Array.Find(disks.LampsAstral.Sprites, l => l.name == lamp).gameObject.SetActive(true);
         }
-        disks.gameObject.AddComponent<Location6Lamps>().Disks = disks;
+        var story = disks.gameObject.AddComponent<StoryLamps>();
+        story.Lamps = disks.Lamps;
+        story.AstralLamps = disks.LampsAstral;
 
         LevelsGraph(elevator);
         GameObject block = SceneData.Child(elevator.gameObject, "EleBlock");
@@ -176,6 +178,8 @@ public static class Location6Play
         {
             ClickBubble bubble = Location5Play.Bubble(root, names[i], new Vector3(names[i].StartsWith("CB_Kill") ? -56.5f : -58f, 2.5f, -1f - 0.01f * i));
             bubbles.Bubbles.Add(bubble);
+            // The wrench's choices come while the scene stays in action mode (CS_loc6_2_OutsWrech).
+            bubble.ShowInCutscene = names[i] == "CB_Kill" || names[i] == "CB_Hit";
             if (plays[i] != null)
             {
                 SceneData.OnClick(bubble, typeof(ClickBubble)).AddListener(plays[i]);
@@ -200,6 +204,11 @@ public static class Location6Play
         speak.NerdSpeakCB.Enabled = true;
         speak.NerdRoarCB = roar.NerdRoarCB = Location5Play.Bubble(root, "NerdRoarCB", new Vector3(-7.5f, 2.5f, -1.1f));
         roar.GetWrenchCB = Location5Play.Bubble(root, "GetWrenchCB", new Vector3(-8.5f, 0.5f, -1f));
+        // The wrench the roared-off nerd leaves: its bubble starts Pip's pick-up, whose end has the
+        // hermit's controller offer the wrench (its bubbles follow the inventory only when called).
+        tk2dSprite wrenchSprite = Location5Play.Sprite(root, "wrench", true);
+        wrenchSprite.transform.position = new Vector3(-8.5f, -3.5f, 0f);
+        Location7Play.TakeEnd(Location7Play.Take(root, wrenchSprite, InventoryController.InventoryItem.ItemTypes.Wrench, roar.GetWrenchCB)).AddListener(ctrl.UpdateBubbles);
         SceneData.OnClick(speak.NerdSpeakCB, typeof(ClickBubble)).AddListener(speak.MoveToPlay);
         SceneData.OnClick(roar.NerdRoarCB, typeof(ClickBubble)).AddListener(roar.MoveToPlay);
 
@@ -481,26 +490,5 @@ public static class Location6Play
     private static tk2dSpriteAnimator Clip(MultiObjectAnimation owner, string name, bool loop)
     {
         return SceneData.Hidden(SceneData.Animator(owner.gameObject, name, SceneData.Clip(name, 24, 24f, loop ? tk2dSpriteAnimationClip.WrapMode.Loop : tk2dSpriteAnimationClip.WrapMode.Once)));
-    }
-}
-
-/// <summary>
-/// The lamps of location6's and location6_2's elevator as the story has lit them by the time Pip
-/// arrives, read once the save is loaded as the levels graph reads the story: the scene's fun1,
-/// snow and tech, and the tree lamp too once the energon is stolen (world event 10), which Pip
-/// reached through the tree pose that this lamp lights.
-/// </summary>
-public class Location6Lamps : MonoBehaviour
-{
-    public DisksCtrl Disks;
-
-    private System.Collections.IEnumerator Start()
-    {
-        yield return Globals.Instance.WaitForLoad();
-        if (WorldEvents.Instance.HasEvent(10) >= 0)
-        {
-            Disks.Lamps.ActivateSprite("tree", true);
-            Disks.LampsAstral.ActivateSprite("tree", true);
-        }
     }
 }

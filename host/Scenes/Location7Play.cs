@@ -318,7 +318,7 @@ public static class Location7Play
         return (UnityEvent)teleport.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(teleport);
     }
 
-    private static UnityEvent TakeEnd(CS_loc7_TakeSmall take)
+    public static UnityEvent TakeEnd(CS_loc7_TakeSmall take)
     {
         return TeleportEvent(take, "_onTakeEnd");
     }
@@ -591,7 +591,7 @@ public static class Location7Play
     /// Pip's tongue taking a small thing (the pick-up cutscene on a bubble): the tongue's clip
     /// (its events snap the thing to the tongue, then into the mouth), shared by every pick-up.
     /// </summary>
-    private static CS_loc7_TakeSmall Take(GameObject parent, tk2dSprite thing, InventoryController.InventoryItem.ItemTypes item, ClickBubble bubble)
+    public static CS_loc7_TakeSmall Take(GameObject parent, tk2dSprite thing, InventoryController.InventoryItem.ItemTypes item, ClickBubble bubble)
     {
         if (_take == null)
         {
