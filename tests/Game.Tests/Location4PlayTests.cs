@@ -1,21 +1,20 @@
 using System;
 using System.Globalization;
 using UnityEngine;
-using UnityEngine.Purchasing;
 using Xunit;
 using Object = UnityEngine.Object;
 
 /// <summary>
-/// location4 played from its entry (the elevator's arrival) by taps and drags on screen: out of
-/// the elevator to the ticket seller and his unpaid answer; then, paid by the test's own call, the
-/// ticket's hand-over, the bubbleman's bubbles that hurt the palm, the palm's throw onto the
-/// house, its door, the fall by the snail and its smoke (the achievement); back into the
-/// elevator, the snow lamp fitted, the snow pose and its launch to location5.
+/// location4 from its entry (the elevator's arrival) when location3's tentacle left the flowers in
+/// the elevator: a pinch swaps the art's detail, the flowers' bubble, Pip's call for help that
+/// shows the elevator's exit, out of it to the ticket seller and his unpaid answer. The paid part
+/// beyond him is played by typed commands in StoryChainTests.
+/// </summary>
 /// </summary>
 public class Location4PlayTests
 {
     [Fact]
-    public void FromTheElevatorPastTheSellerThePalmAndTheHouseToTheSmokeAndAwayByTheElevator()
+    public void FromTheElevatorToTheSellersUnpaidAnswer()
     {
         TestWorld.Start();
         Simulation.SetInternetReachability(NetworkReachability.ReachableViaLocalAreaNetwork);
@@ -51,61 +50,7 @@ public class Location4PlayTests
         Program.Run("wait 2");
         Assert.True(seller.PurchaseCB.Enabled);
         Assert.False(InventoryController.Instance.HasItem(InventoryController.InventoryItem.ItemTypes.Ticket));
-
-        UnityPurchasing.Paid = true;
-        Tap(seller.PurchaseCB.transform.position);
-        TestWorld.RunUntil(() => seller.TicketCB.Enabled, 5, "the seller opening");
-        Program.Run("wait 1");
-        Tap(seller.TicketCB.transform.position);
-        TestWorld.RunUntil(() => WorldEvents.Instance.HasEvent(WorldEventsList.PASS_BILLETER) >= 0 && Globals.Instance.GameMode == Globals.GameModes.Game, 15, "the ticket handed over");
-
-        // The rapper trades the flowers for the snow lamp.
-        WalkTo(-3f);
-        TapAndWait("SpeakFirstCB", () => Object.FindObjectOfType<CS_loc4_RaperGiveFlowers>().GiveFlowersClickBubble.Enabled && Globals.Instance.GameMode == Globals.GameModes.Game);
-        TapAndWait("GiveFlowersCB", () => InventoryController.Instance.HasItem(InventoryController.InventoryItem.ItemTypes.LampSnow) && Globals.Instance.GameMode == Globals.GameModes.Game);
-
-        // Roared at, the bubbleman blows his bubbles at the bowing palm, which is hurt.
-        PalmCtrlSM palm = Object.FindObjectOfType<PalmCtrlSM>();
-        WalkTo(0f);
-        Tap(palm.RoarBubblemanCB.transform.position);
-        TestWorld.RunUntil(() => palm.JumpCB.Enabled, 30, "the palm hurt");
-        TapAndWait("JumpCB", () => palm.State == PalmCtrlSM.States.PipOnPalm);
-        Drag(new Vector3(10f, 0.5f, 0f), palm.BendPivot.position);
-        TestWorld.RunUntil(() => palm.State == PalmCtrlSM.States.WaitPipHurt && Globals.Instance.GameMode == Globals.GameModes.Game, 20, "Pip thrown onto the house");
-
-        // The door opens as Pip walks to it; he goes in and out, and falls by the snail.
-        DoorController door = Object.FindObjectOfType<DoorController>();
-        Tap(new Vector3(31f, Location4Play.HouseY, 0f));
-        TestWorld.RunUntil(() => door.House.CurrentAnimation != null && door.House.CurrentAnimation.name == "open", 5, "the door opening");
-        TapAndWait("HouseEnterCA", () => SceneEventsManager.Instance.GetState("inside"));
-        TapAndWait("HouseExitCA", () => !SceneEventsManager.Instance.GetState("inside"));
-        TapAndWait("HouseFallCA", () => Pip.Instance.transform.position.y < 0f && Globals.Instance.GameMode == Globals.GameModes.Game);
-        TapAndWait("SmokeCB", () => PlayerPrefs.GetInt(AchivementsManager.AchivementTypes.STRANGE_THINGS_SMOKER.ToString(), 0) == 1);
-
-        // Back at the elevator: the snow lamp fitted; inside, the astral view, the snow pose (both
-        // disks a step back from the party pose), its start button.
-        ElevatorDisks elevator = Object.FindObjectOfType<ElevatorDisks>();
-        WalkTo(-33f);
-        TapAndWait("PlugSnowCB", () => !InventoryController.Instance.HasItem(InventoryController.InventoryItem.ItemTypes.LampSnow) && Globals.Instance.GameMode == Globals.GameModes.Game);
-        TapAndWait("EnterElevatorCA", () => elevator.Enabled && Globals.Instance.GameMode == Globals.GameModes.Game);
-        Program.Run("press AstralGray");
-        Program.Run("wait 2");
-        TurnDisk(elevator, 2f, -60f);
-        TurnDisk(elevator, 0.8f, -60f);
-        GameObject start = elevator.Button.FindObject("ca_arctic");
-        TestWorld.RunUntil(() => start.activeSelf && Globals.Instance.GameMode == Globals.GameModes.Game, 10, "the snow start button");
-        Tap(start.transform.position);
-        TestWorld.RunUntil(() => Application.loadedLevelName == "location5", 30, "the elevator in location5");
         Assert.Empty(Simulation.Exceptions);
-    }
-
-    /// <summary>Drags from the right of the elevator's centre (within 1 unit: the small disk) round it by the angle.</summary>
-    private static void TurnDisk(ElevatorDisks elevator, float radius, double degrees)
-    {
-        Vector3 centre = elevator.Centre.position;
-        double angle = degrees * Math.PI / 180.0;
-        Drag(centre + new Vector3(radius, 0f, 0f), centre + new Vector3(radius * (float)Math.Cos(angle), radius * (float)Math.Sin(angle), 0f));
-        Program.Run("wait 3");
     }
 
     /// <summary>Once its bubble or area has had time to show, taps the named object and runs until the condition holds.</summary>
@@ -116,30 +61,11 @@ public class Location4PlayTests
         TestWorld.RunUntil(condition, 20, "a tap on " + name);
     }
 
-    /// <summary>Taps the ground towards X, a screen's reach at a time, until Pip is within 1 of it.</summary>
-    private static void WalkTo(float x)
-    {
-        for (int i = 0; i < 20 && Mathf.Abs(Pip.Instance.transform.position.x - x) > 1f; i++)
-        {
-            Vector3 pip = Camera.main.WorldToScreenPoint(Pip.Instance.transform.position);
-            Vector3 target = Camera.main.WorldToScreenPoint(new Vector3(x, Location4Ground.Height(x), 0f));
-            Program.Run(string.Format(CultureInfo.InvariantCulture, "tap {0} {1}", Mathf.Clamp(target.x, 300f, 1200f), pip.y + 20f));
-            Program.Run("wait 4");
-        }
-    }
-
     private static void Tap(Vector3 world)
     {
         Vector3 screen = Camera.main.WorldToScreenPoint(world);
         Assert.InRange(screen.x, 0f, 1280f);
         Assert.InRange(screen.y, 0f, 720f);
         Program.Run(string.Format(CultureInfo.InvariantCulture, "tap {0} {1}", screen.x, screen.y));
-    }
-
-    private static void Drag(Vector3 from, Vector3 to)
-    {
-        Vector3 a = Camera.main.WorldToScreenPoint(from);
-        Vector3 b = Camera.main.WorldToScreenPoint(to);
-        Program.Run(string.Format(CultureInfo.InvariantCulture, "drag {0} {1} {2} {3}", a.x, a.y, b.x, b.y));
     }
 }

@@ -89,7 +89,7 @@ wait 20";
         Object.FindObjectOfType<InventoryController>().Enabled = true;
         TestWorld.RunUntil(() => Globals.Instance.AllLoaded && Globals.Instance.GameMode == Globals.GameModes.Game && Pip.Instance.isActive, 60, "location4's first arrival");
         Program.Run("wait 1");
-        // What location4's first visit leaves (Location4PlayTests plays it): the way out of the
+        // What location4's first visit leaves (StoryChainTests plays it): the way out of the
         // elevator shown, the ticket passed, the palm hurt.
         Object.FindObjectOfType<CS_loc4_HelpBubble>().ElevatorExitCA.SetActive(true);
         WorldEvents.Instance.AddEvent(WorldEventsList.PASS_BILLETER);
