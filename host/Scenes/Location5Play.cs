@@ -366,7 +366,7 @@ public static class Location5Play
 
     /// <summary>
     /// The lamps lit by the time Pip arrives (the saves keep them): the first visit comes by
-    /// location4's snow pose with fun1 and snow (the tech lamp is plugged here). A later arrival
+    /// location4's snow pose with fun1, location3's disco and snow (the tech lamp is plugged here). A later arrival
     /// comes after the tech pose's launch from here, so with the tech lamp; its start lights the
     /// tree lamp too once the energon is stolen (world event 10), as the levels graph reads it.
     /// The astral view's lamps match.
@@ -376,18 +376,9 @@ public static class Location5Play
         disks.LampsAstral = SceneData.Child(disks.gameObject, "LampsAstral").AddComponent<MultiObjectAnimation>();
         disks.LampsAstral.Sprites = System.Array.ConvertAll(new[] { "fun1", "tech", "snow", "tree" }, lamp => Sprite(disks.LampsAstral.gameObject, lamp));
         disks.LampsAstral.Objects = new GameObject[0];
-        Light(disks, "fun1", "snow");
+        SceneData.Light(disks, "fun1", "disco", "snow");
         var start = (UnityEngine.Events.UnityEvent)typeof(CutsceneBase).GetField("_onCutsceneStart", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(second);
-        start.AddListener(() => Light(disks, WorldEvents.Instance.HasEvent(WorldEventsList.STEAL_ENERGON) >= 0 ? new[] { "tech", "tree" } : new[] { "tech" }));
-    }
-
-    private static void Light(DisksCtrl disks, params string[] lamps)
-    {
-        foreach (string lamp in lamps)
-        {
-            System.Array.Find(disks.Lamps.Sprites, l => l.name == lamp).gameObject.SetActive(true);
-            System.Array.Find(disks.LampsAstral.Sprites, l => l.name == lamp).gameObject.SetActive(true);
-        }
+        start.AddListener(() => SceneData.Light(disks, WorldEvents.Instance.HasEvent(WorldEventsList.STEAL_ENERGON) >= 0 ? new[] { "tech", "tree" } : new[] { "tech" }));
     }
 
     /// <summary>

@@ -11,7 +11,7 @@ using UnityEngine;
 /// left of x 40), and the scene states their scripts read. location6: the hermit at x -59 whose talk gives the forest lamp, the lamp's plug
 /// in the cab (the tree lamp lit), whose tree pose launches to location7 (in the public demo, the
 /// forest pose's own prepare and cancel cutscenes instead, whose start button ca_arctic ends the
-/// demo: CS_loc6_Pax, back to scene 0 on a key), and the second arrival. The elevator's lamps are those the story has found on the way here (fun1, the snow
+/// demo: CS_loc6_Pax, back to scene 0 on a key), and the second arrival. The elevator's lamps are those the story has found on the way here (fun1, location3's disco, the snow
 /// lamp of location4 and the tech lamp plugged in location5; location6_2, reached after
 /// location7, the tree lamp too). Call it after the location's puzzles
 /// and intro are built.
@@ -68,11 +68,7 @@ public static class Location6Play
         disks.LampsAstral.Objects = new GameObject[0];
         disks.Lamps.AddAnimators = disks.LampsAstral.AddAnimators = new tk2dSpriteAnimator[0];
         disks.Lamps.Objects = new GameObject[0];
-        foreach (string lamp in new[] { "fun1", "tech", "snow" })
-        {
-            System.Array.Find(disks.Lamps.Sprites, l => l.name == lamp).gameObject.SetActive(true);
-            System.Array.Find(disks.LampsAstral.Sprites, l => l.name == lamp).gameObject.SetActive(true);
-        }
+        SceneData.Light(disks, "fun1", "disco", "tech", "snow");
         var story = disks.gameObject.AddComponent<StoryLamps>();
         story.Lamps = disks.Lamps;
         story.AstralLamps = disks.LampsAstral;

@@ -45,12 +45,9 @@ public static class Location7Play
         GameObject up = Floor("FloorUp", -8f, 14f, UpY, new Vector2(-7f, 13f));
         up.SetActive(false);
         Object.FindObjectOfType<WasdController>().FloorTapZones = new[] { low, up };
-        // The lamps the story has lit by now: fun1, location4's snow, location5's tech, location6's tree.
-        DisksCtrl disks = Object.FindObjectOfType<DisksCtrl>();
-        foreach (string lamp in new[] { "fun1", "snow", "tech", "tree" })
-        {
-            System.Array.Find(disks.Lamps.Sprites, sprite => sprite.name == lamp).gameObject.SetActive(true);
-        }
+        // The lamps the story has lit by now: fun1, location3's disco, location4's snow, location5's
+        // tech, location6's tree.
+        SceneData.Light(Object.FindObjectOfType<DisksCtrl>(), "fun1", "disco", "snow", "tech", "tree");
 
         Leaf(low, up);
         BugGame();
@@ -896,11 +893,7 @@ public static class Location7Play
         // is stolen, so the story has lit fun1, snow (location4), tech (location5) and tree
         // (location6); disco, lit in location3, is one nothing in the code puts out, and it takes
         // the party pose back to location4.
-        DisksCtrl lamps = Object.FindObjectOfType<ElevatorDisks>().DisksInterfaceHandler.GetComponent<DisksCtrl>();
-        foreach (string lamp in new[] { "fun1", "disco", "snow", "tech", "tree" })
-        {
-            System.Array.Find(lamps.Lamps.Sprites, l => l.name == lamp).gameObject.SetActive(true);
-        }
+        SceneData.Light(Object.FindObjectOfType<ElevatorDisks>().DisksInterfaceHandler.GetComponent<DisksCtrl>(), "fun1", "disco", "snow", "tech", "tree");
 
         var root = new GameObject("King");
         var king = root.AddComponent<SO_loc7_2_KingCtrl>();

@@ -25,7 +25,7 @@ public static class LocationPuzzles
         if (name == "location4")
         {
             PalmCatapult();
-            Elevator("fun1");
+            Elevator("fun1", "disco");
             House();
         }
         if (name == "location5")

@@ -109,4 +109,23 @@ public static class SceneData
         spline.Nodes = new System.Collections.Generic.List<Vector3>(nodes);
         return spline;
     }
+
+    /// <summary>
+    /// Lights the elevator's lamps of those names, in the cab and, where it shows them, in the
+    /// astral view.
+    /// </summary>
+    public static void Light(DisksCtrl disks, params string[] lamps)
+    {
+        foreach (string lamp in lamps)
+        {
+            foreach (MultiObjectAnimation set in new[] { disks.Lamps, disks.LampsAstral })
+            {
+                tk2dSprite sprite = set == null ? null : System.Array.Find(set.Sprites, s => s.name == lamp);
+                if (sprite != null)
+                {
+                    sprite.gameObject.SetActive(true);
+                }
+            }
+        }
+    }
 }

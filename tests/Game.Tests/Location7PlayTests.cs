@@ -418,9 +418,9 @@ wait 15
 # inside
 press AstralGray
 wait 3
-drag 805 498 827 251
-wait 3
 drag 706 414 714 316
+wait 3
+drag 805 498 827 251
 wait 16
 # tech pose
 tap 964 196
