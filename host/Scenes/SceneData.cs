@@ -116,9 +116,17 @@ public static class SceneData
     /// </summary>
     public static void Light(DisksCtrl disks, params string[] lamps)
     {
+        Light(new[] { disks.Lamps, disks.LampsAstral }, lamps);
+    }
+
+    /// <summary>
+    /// Lights the lamps of those names in each of the lamp sets (the cab's, the astral view's).
+    /// </summary>
+    public static void Light(MultiObjectAnimation[] sets, params string[] lamps)
+    {
         foreach (string lamp in lamps)
         {
-            foreach (MultiObjectAnimation set in new[] { disks.Lamps, disks.LampsAstral })
+            foreach (MultiObjectAnimation set in sets)
             {
                 tk2dSprite sprite = set == null ? null : System.Array.Find(set.Sprites, s => s.name == lamp);
                 if (sprite != null)

@@ -16,11 +16,7 @@ public class StoryLamps : MonoBehaviour
         yield return Globals.Instance.WaitForLoad();
         if (WorldEvents.Instance.HasEvent(10) >= 0)
         {
-            foreach (string lamp in new[] { "snow", "tech", "tree" })
-            {
-                Lamps.ActivateSprite(lamp, true);
-                AstralLamps.ActivateSprite(lamp, true);
-            }
+            SceneData.Light(new[] { Lamps, AstralLamps }, "snow", "tech", "tree");
         }
     }
 }

@@ -14,8 +14,8 @@ using Item = InventoryController.InventoryItem.ItemTypes;
 /// </summary>
 public class Location7PlayTests
 {
-    /// <summary>The commands; a line "# name" marks a point the test checks.</summary>
-    private const string Commands = @"
+    /// <summary>The commands; a line "# name" marks a point the test checks (StoryChainTests plays them too).</summary>
+    internal const string Commands = @"
 press AstralGray
 wait 3
 drag 827 144 805 391
