@@ -76,7 +76,7 @@ public static class Location7Play
     private static void Guard(MultiObjectAnimation guard, SO_loc7_Misc misc, GameObject up)
     {
         guard.transform.position = new Vector3(4f, UpY, 0f);
-        guard.Animators = Location1Cutscenes.Add(guard.Animators, System.Array.ConvertAll(new[] { "angry", "nope", "piproar", "shock", "shockloop", "eat", "eatconfuse" }, clip => LocationScenes.Clip(guard, clip, 15, tk2dSpriteAnimationClip.WrapMode.Once, -1)));
+        guard.Animators = Location1Cutscenes.Add(guard.Animators, System.Array.ConvertAll(new[] { "angry", "nope", "piproar", "shock", "shockloop", "eat", "eatconfuse" }, clip => LocationScenes.Clip(guard, clip, 15, tk2dSpriteAnimationClip.WrapMode.Once, clip.StartsWith("shock") ? 7 : -1)));
         // The confusion lasts long enough for a tap on the eat bubble.
         guard.Animators = Add(guard.Animators, LocationScenes.Clip(guard, "confuse", 150, tk2dSpriteAnimationClip.WrapMode.Once, -1));
         guard.AddAnimators = new[] { LocationScenes.Clip(guard, "timer", 150, tk2dSpriteAnimationClip.WrapMode.Once, -1) };

@@ -6,9 +6,9 @@ using UnityEngine;
 /// A location's save data as its scene file holds it: SaveManager with saves and loads enabled,
 /// and the SaveObserver's lists of what the saves keep: the scene's click bubbles and click areas,
 /// and by name the multi-animations whose state the location's cutscenes leave (location1: the
-/// dragon and the egg; location3: its eyes, the elevator, its lamps and sectors; location8: the
-/// elevator and its eye) and the objects they move or switch. Scenes.Build calls Observe after the
-/// scene is filled.
+/// dragon and the egg; location3: its eyes, the elevator, its lamps and sectors; location7_2: the
+/// king and his box; location8: the elevator and its eye) and the objects they move or switch.
+/// Scenes.Build calls Observe after the scene is filled.
 /// </summary>
 public static class LocationSaves
 {
@@ -17,6 +17,7 @@ public static class LocationSaves
         { "location1", new[] { "Dragon", "PipEgg" } },
         { "location6", new[] { "Lamps", "LampsAstral", "Outs" } },
         { "location6_2", new[] { "Lamps", "LampsAstral" } },
+        { "location7_2", new[] { "KingAnims", "Misc" } },
         { "location5", new[] { "Cristal", "Fire", "Release", "StayFace", "Choo1", "Choo2", "Choo3", "Choo3OnHill", "Nosorog", "Run", "Lamps", "LampsAstral" } },
         { "location3", new[] { "Animations", "Eye1", "Eye2", "Eye3", "Main", "Elevator", "Lamps", "LampsAstral", "Sectors" } },
         { "location8", new[] { "Elevator", "Eye1" } }
