@@ -169,9 +169,17 @@ public class AstralController : MonoBehaviour
 		StateClose = Animator.StringToHash("Close");
 	}
 
+	void OnEnable()
+	{
+		Instance = this;
+	}
+
 	void OnDisable()
 	{
-		Instance = null;
+		if (Instance == this)
+		{
+			Instance = null;
+		}
 	}
 
 	void Start()
@@ -212,9 +220,10 @@ public class AstralController : MonoBehaviour
 		// also have a tk2dSprite and a Renderer.
 		var astralMarks = Resources.FindObjectsOfTypeAll<AstralMark>();
 
-		// Mark sprites fill the front of the array, and the AddToAstralLayers slots are never
-		// assigned here, so they stay null.
+		// Mark sprites fill the front of the array, and the AddToAstralLayers sprites fill the
+		// slots after them.
 		_physWorldSprites = new tk2dSprite[astralMarks.Length + AddToAstralLayers.Length];
+		Array.Copy(AddToAstralLayers, 0, _physWorldSprites, astralMarks.Length, AddToAstralLayers.Length);
 
 		for (int i = 0; i < astralMarks.Length; i++)
 		{
@@ -252,7 +261,8 @@ public class AstralController : MonoBehaviour
 		for (int i = 0; i < _physWorldSprites.Length; i++)
 		{
 			// GreenSharp sprites are left out of SetWorldColor but are still tinted by SepiaPower.
-			if (_physWorldSprites[i].gameObject.GetComponent<AstralMark>().MarkType != AstralMark.MarkTypes.GreenSharp)
+			var mark = _physWorldSprites[i].gameObject.GetComponent<AstralMark>();
+			if (mark == null || mark.MarkType != AstralMark.MarkTypes.GreenSharp)
 			{
 				_worldColorSprites.Add(_physWorldSprites[i]);
 			}
