@@ -156,6 +156,8 @@ public class AtlasMovie : MonoBehaviour, IAtlasMovie
     {
         StopAllCoroutines();
 
+        if (_animator == null) return;
+
         _renderer.sharedMaterial.mainTexture = null;
 
         for (var i = 0; i < _spriteCollections.Count; i++)
@@ -177,6 +179,13 @@ public class AtlasMovie : MonoBehaviour, IAtlasMovie
         Resources.UnloadUnusedAssets();
         _onComplete = null;
         _animator = null;
+        _loading = true;
+        _frame = 0;
+        _step = 0;
+        _isTex2 = false;
+        _isTex1Ready = false;
+        _isTex2Ready = false;
+        _newTex = false;
     }
 
     void LateUpdate()
@@ -281,7 +290,7 @@ public class AtlasMovie : MonoBehaviour, IAtlasMovie
                 {
                     if (!_isTex2Ready)
                     {
-                        if (_tex2 != null) DestroyImmediate(_tex2, true);
+                        if (_tex2 != null) Resources.UnloadAsset(_tex2);
 
                         var r = Resources.LoadAsync<Texture2D>(_links[_step]);
                         while (!r.isDone)
@@ -297,7 +306,7 @@ public class AtlasMovie : MonoBehaviour, IAtlasMovie
                 {
                     if (!_isTex1Ready)
                     {
-                        if (_tex1 != null) DestroyImmediate(_tex1, true);
+                        if (_tex1 != null) Resources.UnloadAsset(_tex1);
                         var r = Resources.LoadAsync<Texture2D>(_links[_step]);
                         while (!r.isDone)
                         {
