@@ -84,6 +84,7 @@ public class AtlasMovieFromBundle : MonoBehaviour, IAtlasMovie
         if (!_preloaded)
         {
             Debug.LogError("Can`t unload, because bundle not loaded");
+            if (onComplete != null) onComplete();
             yield break;
         }
 
@@ -103,6 +104,8 @@ public class AtlasMovieFromBundle : MonoBehaviour, IAtlasMovie
         yield return new WaitForSeconds(1);
 
         GC.Collect();
+
+        if (onComplete != null) onComplete();
     }
 
     private IEnumerator PreloadProcess(Action onComplete)
