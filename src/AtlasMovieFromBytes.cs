@@ -114,13 +114,10 @@ public class AtlasMovieFromBytes : MonoBehaviour
         StartCoroutine(InitAndPlay());
     }
 
-    void OnDisable()
+    void OnDestroy()
     {
         if (_tex2 != null) DestroyImmediate(_tex2, true);
         if (_tex1 != null) DestroyImmediate(_tex1, true);
-
-        Resources.UnloadAsset(_tex1);
-        Resources.UnloadAsset(_tex2);
     }
 
     void LateUpdate()
