@@ -95,6 +95,7 @@ public class AtlasMoviePreloaded : MonoBehaviour, IAtlasMovie
         {
             _loaded = false;
             _busy = false;
+            if (onComplete != null) onComplete();
         }
         else
         {
@@ -103,6 +104,7 @@ public class AtlasMoviePreloaded : MonoBehaviour, IAtlasMovie
                 Resources.UnloadUnusedAssets();
                 _loaded = false;
                 _busy = false;
+                if (onComplete != null) onComplete();
             }, 1);
         }
     }
