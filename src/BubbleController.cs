@@ -69,7 +69,7 @@ public class BubbleController : MonoBehaviour
             // Stops the pending lifetime explosion so it cannot fire on an object that is being
             // destroyed.
             if (_delayExplosion != null)
-                StopCoroutine(_delayExplosion);
+                Delay.Instance.StopCoroutine(_delayExplosion);
 
             // destoy
             Destroy(gameObject, 1f);
