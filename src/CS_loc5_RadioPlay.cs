@@ -97,7 +97,7 @@ public class CS_loc5_RadioPlay : CutsceneBase
             {
                 yield break; 
             }
-            if (RadioHelpClickBubble.Enabled)
+            if (!RadioHelpClickBubble.Enabled)
             {
                 Lifter.DoOnTrigger(delegate
                 {
