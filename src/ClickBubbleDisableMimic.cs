@@ -17,9 +17,10 @@ public class ClickBubbleDisableMimic : MonoBehaviour {
 
     private void OnEnable()
     {
-        // Captured on each enable, so if the component is enabled while Threshold is -1, that -1
-        // becomes the stored value.
-        _prevThreshold = TargetClickBubble.Threshold;
+        // Captured on each enable, unless Threshold is -1, in which case the earlier stored value
+        // is kept.
+        if (TargetClickBubble.Threshold != -1f)
+            _prevThreshold = TargetClickBubble.Threshold;
         StartCoroutine(WaitForDeactivation());
     }
 
