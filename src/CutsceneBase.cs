@@ -218,6 +218,7 @@ public abstract class CutsceneBase : MonoBehaviour, ICutscene {
 		_onCutsceneStart.Invoke();
 		Pip.Instance.MoveToPoint(Pip.Instance.transform.position.x);
 		Globals.Instance.GameMode = Globals.GameModes.Cutscene;
+		_isPlaying = true;
 		FollowingCamera.Instance.CameraAct = CameraAction.CutScene;
 		// The zoom is saved here so CommonCutsceneEnd can restore it. A saved zoom of 0 is treated
 		// as "not saved" and skipped.
@@ -239,6 +240,7 @@ public abstract class CutsceneBase : MonoBehaviour, ICutscene {
 		Debug.Log("ENGINE= Cutscene begin::" + name);
 		_onCutsceneStart.Invoke();
 		Globals.Instance.GameMode = Globals.GameModes.Cutscene;
+		_isPlaying = true;
 		FollowingCamera.Instance.CameraAct = CameraAction.CutScene;
 		_zoomBeforeCutscene = FollowingCamera.Instance.Zoom;
 		if (!string.IsNullOrEmpty(cameraAnimation)) {						
@@ -256,6 +258,7 @@ public abstract class CutsceneBase : MonoBehaviour, ICutscene {
 		Debug.Log("ENGINE= Cutscene begin::" + name);
 		_onCutsceneStart.Invoke();
 		Globals.Instance.GameMode = Globals.GameModes.Cutscene;
+		_isPlaying = true;
 		FollowingCamera.Instance.CameraAct = CameraAction.CutScene;
 		_zoomBeforeCutscene = FollowingCamera.Instance.Zoom;
 		if ((AstralController.Instance != null) && (AstralController.Instance.EnableAstral)) {
