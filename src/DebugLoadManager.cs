@@ -118,7 +118,7 @@ public class DebugLoadManager : MonoBehaviour {
 		// The number of columns comes from the screen width. A screen narrower than about 405 px
 		// gives 0 columns, and GetCell then divides by zero.
 		var cardsOnScreen = Mathf.Floor((Screen.width - 100) / (cardWidth + 5f));
-		var cardLines = Mathf.Floor(_debugSaves.Count / cardsOnScreen) ;
+		var cardLines = Mathf.Ceil(_debugSaves.Count / cardsOnScreen) ;
 		// The scrollbar runs from 0 to 100 and is scaled to 0 to 1 of the overflow height. With 4
 		// lines that is 4×115 − Screen.height + 125.
 		var cardScroll = Mathf.Abs((cardLines * (cardHeight + 5f) - Screen.height + 125) * (_vSbarValue * 0.01f));		

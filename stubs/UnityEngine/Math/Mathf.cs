@@ -24,6 +24,11 @@ namespace UnityEngine
             return (float)Math.Atan2(y, x);
         }
 
+        public static float Ceil(float f)
+        {
+            return (float)Math.Ceiling(f);
+        }
+
         public static float Clamp(float value, float min, float max)
         {
             if (value < min)
