@@ -52,6 +52,9 @@ public class DragArea : MonoBehaviour {
 	void OnDisable() {
 		InputController.OnDragGesture -= OnDrag;
 		InputController.OnTapAction -= Tap;
+		if (MouseCollider != null) {
+			MouseCollider.gameObject.SetActive(true);
+		}
 	}
 
 	void OnDrag(DragGesture gesture) {
