@@ -203,7 +203,7 @@ public class ElevatorDisks : MonoBehaviour
         {
             if (value != 0)
             {
-                SetRotationDisk(SmallDisk);
+                SetRotationDisk(MobileCollider);
                 SnapAdd(-_diskStep * Mathf.Sign(value));
             }
         }
@@ -513,6 +513,10 @@ public class ElevatorDisks : MonoBehaviour
                 // Input stays locked until the cutscene completes.
                 onCutscene.OnComplete = () => { _cheking = false; };
                 onCutscene.Play();
+            }
+            else
+            {
+                _cheking = false;
             }
         }
         else
