@@ -150,6 +150,12 @@ public class EnterLocationBase : MonoBehaviour
 			return d.Exists;
 		}
 
+		if (GooglePlayKarma.Instance != null && GooglePlayKarma.Instance.CurrentLoad != null && GooglePlayKarma.Instance.CurrentLoad.Length > 0)
+		{
+			Debug.Log ("ENGINE= has blob save::" + GooglePlayKarma.Instance.CurrentLoad.Length);
+			return true;
+		}
+
 		if (Depo.LoadCard) 
 		{
 			Debug.Log ("ENGINE= has card save::" + Depo.LoadCardBranchId);
