@@ -561,9 +561,10 @@ public class FollowingCamera : MonoBehaviour {
         _moveTween = transform.DOMove(targetCoord, time).SetEase(ease).OnComplete(() => onPosition = true);
         _zoomTween = DOTween.To(() => ForceZoom, x => ForceZoom = x, zoom, time).SetEase(ease);
 
+        Tweener moveTween = _moveTween;
         while (!onPosition) {
             yield return new WaitForEndOfFrame();
-            if (!DOTween.IsTweening(_moveTween)) break;
+            if (!moveTween.IsActive()) break;
         }
     }
 
@@ -742,6 +743,7 @@ public class FollowingCamera : MonoBehaviour {
     #region gesture
     //gestures subscribers and unsubs
     void OnEnable() {
+        Instance = this;
         InputController.OnDragAction += OnFingerDown;
         InputController.OnMoveAction += OnFingerMove;
         InputController.OnDropAction += OnFingerUp;

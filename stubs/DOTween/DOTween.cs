@@ -1,5 +1,5 @@
 // Stand-in for DOTween's static DOTween class: Init, the generic To/ToAlpha tweens, Sequence,
-// and the global kill/clear/query calls. Tweens play at once on the simulated clock.
+// and the global kill/clear calls. Tweens play at once on the simulated clock.
 using DG.Tweening.Core;
 using DG.Tweening.Plugins.Options;
 using UnityEngine;
@@ -67,29 +67,6 @@ namespace DG.Tweening
         public static void Clear(bool destroy = false)
         {
             TweenManager.Clear();
-        }
-
-        /// <summary>True while a live tween has this target. Given a tween itself, true while that tween
-        /// is alive and not complete (the scripts pass a tween to learn whether it still runs).</summary>
-        public static bool IsTweening(object targetOrId, bool alsoCheckIfIsPlaying = false)
-        {
-            if (targetOrId == null)
-            {
-                return false;
-            }
-            Tween asTween = targetOrId as Tween;
-            if (asTween != null)
-            {
-                return !asTween.IsKilled && !asTween.IsComplete;
-            }
-            foreach (Tween tween in TweenManager.Active())
-            {
-                if (!tween.IsComplete && Equals(tween.Target, targetOrId))
-                {
-                    return true;
-                }
-            }
-            return false;
         }
     }
 }

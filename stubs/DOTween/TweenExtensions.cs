@@ -1,4 +1,4 @@
-// Stand-in for DOTween's TweenExtensions: controlling a tween once made (Kill, Play,
+// Stand-in for DOTween's TweenExtensions: controlling a tween once made (Kill, IsActive, Play,
 // WaitForCompletion).
 using UnityEngine;
 
@@ -19,6 +19,12 @@ namespace DG.Tweening
                 t.Complete();
             }
             t.KillNow();
+        }
+
+        /// <summary>True until the tween is killed; a completed tween is killed on the update that completes it.</summary>
+        public static bool IsActive(this Tween t)
+        {
+            return t != null && !t.IsKilled;
         }
 
         /// <summary>Tweens play as soon as they are made and nothing pauses them, so this only returns the tween.</summary>
