@@ -114,9 +114,8 @@ public class Globals : MonoBehaviour
             Debug.Log("path::" + path);
             AssetBundle bundle = null;
 
-            // Up to 300 tries, 2 s apart, so a missing file can stall here for about 10 minutes
-            // before the WWW fallback.
-            for (int j = 0; j < 300; j++)
+            // One try; on failure a 2 s wait, then the WWW fallback.
+            for (int j = 0; j < 1; j++)
             {
                 bundle = AssetBundle.LoadFromFile(path);
                 if (bundle != null)
