@@ -301,8 +301,8 @@ public class GooglePlayKarma : MonoBehaviour
     public void GetSaveAndSendToCloud(string saveName, byte[] blob, int id)
     {
         Debug.Log("GOOGLE= 2New  Game Save Requested, Creating new save..::" + saveName + "::" + blob.Length + "::" +id);
-        // The level name always comes from branch 0's world data, whatever id is.
-        var wData = SaveManager.Instance.LoadBranchWorldData(0);
+        // The level name comes from the world data of the branch given by id.
+        var wData = SaveManager.Instance.LoadBranchWorldData(id);
         StartCoroutine(GetScreenshotAndSaveGameData(saveName, blob, id, wData.LastLevel));
     }
 
@@ -384,8 +384,9 @@ public class GooglePlayKarma : MonoBehaviour
             Debug.Log("GOOGLE= TODO:Start game from cloud save");
 
             // The description is "levelName&timestamp", so the text before the first '&' is the
-            // scene name. If there is no '&', the whole description is passed.
-            Globals.Instance.LoadScene(result.Snapshot.meta.Description.Split('&')[0]);
+            // scene name. If there is no '&', no scene is loaded.
+            if (result.Snapshot.meta.Description.Contains("&"))
+                Globals.Instance.LoadScene(result.Snapshot.meta.Description.Split('&')[0]);
 
         }
     }
