@@ -520,11 +520,11 @@ public static class Helpers
 
     public static bool isNearAngle(this float f, float value, float precision)
     {
-		// Wraps only when f is within precision of 360, comparing 360 - f against value; a value
-		// near 360 with f near 0 is not wrapped.
-		if (f > (360f - precision))
+		// Wraps when f is within precision of 0 or 360, comparing the shortest angular distance
+		// between f and value.
+		if (f > (360f - precision) || f < precision)
 		{
-			return ((Mathf.Abs(f - value) < precision) || (Mathf.Abs((360 - f) - value) < precision));
+			return ((Mathf.Abs(f - value) < precision) || (Mathf.Abs(Mathf.DeltaAngle(f, value)) < precision));
 		}
 		else
 		{
@@ -615,8 +615,8 @@ public static class Helpers
 		}
 
 		bigMesh.vertices = vertices.ToArray();
-		// Lists are only assigned when filled; a mix of meshes with and without normals or uvs
-		// makes these arrays shorter than vertices, which Unity rejects.
+		// Lists are only assigned when filled; a mix of meshes with and without normals makes
+		// that array shorter than vertices, which Unity rejects. Missing uvs are padded.
 		if (normals.Count > 0)
 			bigMesh.normals = normals.ToArray();
 		if (uv1s.Count > 0)
@@ -705,12 +705,20 @@ public static class Helpers
 		{	
 			uv1s.AddRange(uvs);
 		}
+		else
+		{
+			uv1s.AddRange(new Vector2[toMergeVertices.Length]);
+		}
 
 		//merge uv2 too
 		uvs = meshToMerge.uv2;
 		if (uvs != null && uvs.Length > 0)
 		{	
 			uv2s.AddRange(uvs);
+		}
+		else
+		{
+			uv2s.AddRange(new Vector2[toMergeVertices.Length]);
 		}
 
 		//get the number of sub meshes, and merge the 

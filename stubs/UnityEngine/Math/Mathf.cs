@@ -60,6 +60,17 @@ namespace UnityEngine
             return Clamp(value, 0f, 1f);
         }
 
+        /// <summary>The signed shortest turn from current to target, in -180..180 degrees.</summary>
+        public static float DeltaAngle(float current, float target)
+        {
+            float delta = (target - current) % 360f;
+            if (delta < 0f)
+            {
+                delta += 360f;
+            }
+            return delta > 180f ? delta - 360f : delta;
+        }
+
         public static float Floor(float f)
         {
             return (float)Math.Floor(f);
