@@ -160,7 +160,7 @@ public class InventoryController : MonoBehaviour
     {
         // The entry is added at once so HasItem, counts and combination checks see it before the
         // add animation has even started.
-        Items.Add(new InventoryItem(){ItemType = itemType, ItemObject = null});
+        Items.Add(new InventoryItem(){ItemType = itemType, ItemObject = null, isAddAnimFinished = !playAnim});
 
         if (playAnim == true)
         {
@@ -274,6 +274,12 @@ public class InventoryController : MonoBehaviour
 
         for (int i = 0; i < Items.Count; i++)
         {
+            // Entries still waiting for their add animation are built by PlayAddAnimation.
+            if (!Items[i].isAddAnimFinished)
+            {
+                continue;
+            }
+
             ItemHolders[i].gameObject.SetActive(true);
             BuildItem(i);
         }
