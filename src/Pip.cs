@@ -429,9 +429,9 @@ public class Pip : MonoBehaviour {
 	}
 	
 	public tk2dSpriteAnimator AddSpike(bool addOne, Action onComplete = null){
-		// Indexes by the current count, so calling it with 13 spikes throws; the count changes
+		// Indexes by the current count, so adding with 13 spikes throws; the count changes
 		// only when the Show or Hide clip completes.
-		var spike = Spikes[_spikes];
+		var spike = Spikes[addOne ? _spikes : Mathf.Max(_spikes - 1, 0)];
 		SpriteAnimator.Play("Idle");
 		SpriteAnimator.Stop();
 			
@@ -452,11 +452,10 @@ public class Pip : MonoBehaviour {
 
 			Debug.Log("ENGINE= Pip add spike::" + spike.name + "::" + spike.gameObject.activeSelf);
 		} else {
-			// Removal uses index _spikes, the slot above the last shown spike, while AddSpikes
-			// removes Spikes[_spikes-1].
-			Spikes[_spikes].Play("Hide");
+			// Removal uses the last shown spike, as AddSpikes does.
+			spike.Play("Hide");
 			spike.AnimationCompleted = delegate(tk2dSpriteAnimator animator, tk2dSpriteAnimationClip clip) {
-				Spikes[_spikes].gameObject.SetActive(false);
+				spike.gameObject.SetActive(false);
 				isWaitForAction = false;
 				PlayPipAnim("Idle");
 				spike.AnimationCompleted = null;
@@ -476,7 +475,7 @@ public class Pip : MonoBehaviour {
 	/// and zoom are saved and restored around the cut-scene.
 	/// </summary>
 	public IEnumerator AddSpikes(int count = 1, Action onComplete = null){
-		if(SpikesCount >= 13){
+		if(count > 0 && SpikesCount >= 13){
 			Debug.Log("ENGINE= Try to add more than 13 spikes");
 			yield break;
 		}
@@ -502,9 +501,9 @@ public class Pip : MonoBehaviour {
 		DisableIdlesOnTime(waitCount);
 		
 		for(var i = 0; i < Mathf.Abs(count); i++){
-			var spike = Spikes[_spikes];
+			var spike = Spikes[Mathf.Min(_spikes, Spikes.Length - 1)];
 			wait = true;
-			if(count > 0){
+			if(count > 0 && _spikes < Spikes.Length){
 				spike.gameObject.SetActive(true);
 				
 				spike.AnimationCompleted = delegate(tk2dSpriteAnimator animator, tk2dSpriteAnimationClip clip) {

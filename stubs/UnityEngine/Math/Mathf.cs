@@ -87,6 +87,16 @@ namespace UnityEngine
             return a + (b - a) * Clamp01(t);
         }
 
+        public static int Max(int a, int b)
+        {
+            return Math.Max(a, b);
+        }
+
+        public static int Min(int a, int b)
+        {
+            return Math.Min(a, b);
+        }
+
         public static float MoveTowards(float current, float target, float maxDelta)
         {
             if (Math.Abs(target - current) <= maxDelta)
