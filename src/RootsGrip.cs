@@ -36,12 +36,14 @@ public class RootsGrip : MonoBehaviour
     {
         float angleBig = BigRootsHandler.localRotation.eulerAngles.z;
         float angleSmall = SmallRootsHandler.localRotation.eulerAngles.z;
+        bool started = false;
         bool complete = false;
         for (int i = 0; i < BigRoots.Length; i++)
         {
             if (Helpers.isNearAngle(angleBig, BigRoots[i].Angle, Precision) && (!BigRoots[i].Grip))
             {
                 BigRoots[i].Grip = true;
+                started = true;
                 // Snaps the handler exactly onto the root angle.
                 BigRootsHandler.localRotation = Quaternion.Euler(0f, 0f, BigRoots[i].Angle);
                 // Copies i so the callback keeps this iteration's index.
@@ -64,6 +66,7 @@ public class RootsGrip : MonoBehaviour
             if (Helpers.isNearAngle(angleSmall, SmallRoots[i].Angle + dTurn, Precision) && (!SmallRoots[i].Grip))
             {
                 SmallRoots[i].Grip = true;
+                started = true;
                 SmallRootsHandler.localRotation = Quaternion.Euler(0f, 0f, SmallRoots[i].Angle + dTurn);
                 int n = i;
                 RootsSmall.PlayAdditional("SmallRoots_" + SmallRoots[i].Name, () =>
@@ -75,7 +78,7 @@ public class RootsGrip : MonoBehaviour
                 }, true);
             }
         }
-        if (!complete)
+        if (!started)
         {
             Helpers.InvokeIfNotNull(onComplete, false);
         }
@@ -87,12 +90,14 @@ public class RootsGrip : MonoBehaviour
     /// </summary>
     public void Shrink(bool isBigRoots, System.Action onComplete)
     {
+        bool started = false;
         bool complete = false;
         for (int i = 0; i < SmallRoots.Length; i++)
         {
             if (SmallRoots[i].Grip)
             {
                 SmallRoots[i].Grip = false;
+                started = true;
                 int n = i;
                 RootsSmall.PlayAdditional("SmallRoots_" + SmallRoots[i].Name + "Back", () =>
                 {
@@ -110,6 +115,7 @@ public class RootsGrip : MonoBehaviour
                 if (BigRoots[i].Grip)
                 {
                     BigRoots[i].Grip = false;
+                    started = true;
                     int n = i;
                     RootsBig.PlayAdditional("BigRoots_" + BigRoots[i].Name + "Back", () =>
                     {
@@ -121,7 +127,7 @@ public class RootsGrip : MonoBehaviour
                 }
             }
         }
-        if (!complete)
+        if (!started)
         {
             Helpers.InvokeIfNotNull(onComplete, false);
         }
