@@ -21,14 +21,25 @@ public class SO_loc3_AstralCreatures : MonoBehaviour {
 	public float ArrowSpeed;
 	public float SpeedAroundEye = 1f;
 
+    private bool _loaded;
+
     IEnumerator Start () 
 	{
         yield return Globals.Instance.WaitForLoad();
-        // Subscribed after load, removed in OnDisable; re-enabling the object does not subscribe
-        // again.
+        // Subscribed after load, removed in OnDisable; re-enabling the object subscribes again in
+        // OnEnable.
         AstralController.OnAstralOpen += OnAstralOpen;
 		AstralController.OnAstralClose += OnAstralClose;
+		_loaded = true;
 		Debug.Log("LOCAL=SO_loc3_AstralCreatures enable");
+	}
+
+	void OnEnable ()
+	{
+		if (!_loaded)
+			return;
+		AstralController.OnAstralOpen += OnAstralOpen;
+		AstralController.OnAstralClose += OnAstralClose;
 	}
 
 	void OnDisable () 
