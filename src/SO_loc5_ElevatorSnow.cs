@@ -111,7 +111,10 @@ public class SO_loc5_ElevatorSnow : MonoBehaviour
 		Animator anim_p = Elevator.GetObject("Elevator").GetComponent<Animator>();
 		Animator anim_a = Elevator.GetObject("ElevatorAstral").GetComponent<Animator>();
 
-		if (_state == States.Snow1)
+		States dropped = _state;
+		_state = States.Clear;
+
+		if (dropped == States.Snow1)
 			Elevator.PlayAdditional("snow1drop", () =>
 			{
 				anim_p.gameObject.SetActive(true);
