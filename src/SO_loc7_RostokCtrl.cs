@@ -230,6 +230,11 @@ public class SO_loc7_RostokCtrl : MonoBehaviour
         Root.DOLocalMoveY(_rootStartY, 1f).SetEase(Ease.InOutQuad);
         yield return new WaitForSeconds(0.25f);
         RostokHandler.DOLocalMoveX(0, 5f).SetEase(Ease.OutElastic);
+        yield return new WaitForSeconds(0.75f);
+        if (_enabled)
+        {
+            RostokDragArea.gameObject.SetActive(true);
+        }
     }
 
     public void Tap()
