@@ -281,6 +281,15 @@ public class SaveManager : MonoBehaviour
 		string filename = branchFolder + "blob.sav";
 		if (File.Exists(filename))
 		{
+			Hashtable oldBlob = BinarySaver.BytesToObject(File.ReadAllBytes(filename)) as Hashtable;
+			if (oldBlob != null)
+			{
+				foreach (DictionaryEntry entry in oldBlob)
+				{
+					if (!_binaryBlob.ContainsKey(entry.Key))
+						_binaryBlob.Add(entry.Key, entry.Value);
+				}
+			}
 			File.Delete(filename);
 		}
 		BinarySaver.Save(_binaryBlob, filename);
@@ -335,8 +344,8 @@ public class SaveManager : MonoBehaviour
 			else
 			{
 				// global
-				string globalFile = branchPath +"/"+ s[0] + ".sav";
-				if (!IsInsideFolder(globalFile, branchPath))
+				string globalFile = (s[0] == "Global" ? GetRootSaveFolder : branchPath +"/") + s[0] + ".sav";
+				if (s[0] != "Global" && !IsInsideFolder(globalFile, branchPath))
 				{
 					Debug.Log("SAVE= Skip blob entry with invalid key::"+keys[i]);
 					continue;
@@ -373,6 +382,7 @@ public class SaveManager : MonoBehaviour
 	    if (GooglePlayKarma.Instance == null)
 	    {
 	        Debug.Log("Google play karma is NULL");
+	        Helpers.InvokeIfNotNull(onComplete, false);
 	        yield break;
 	    }
 	    
@@ -497,16 +507,27 @@ public class SaveManager : MonoBehaviour
     private int CompareSavesWithGoogle()
     {
         Debug.Log("ENGINE= compare saves with google");
-        if (Singleton<GooglePlaySavedGamesManager>.Instance.AvailableGameSaves.Count > Directory.GetDirectories(GetBranchSaveFolder(0)).Length)
+        if (Singleton<GooglePlaySavedGamesManager>.Instance.AvailableGameSaves.Count > LocalBranchCount())
         {
             return isLocalSaveLast() ? 0 : 1;
         }
-        if (Singleton<GooglePlaySavedGamesManager>.Instance.AvailableGameSaves.Count < Directory.GetDirectories(GetBranchSaveFolder(0)).Length)
+        if (Singleton<GooglePlaySavedGamesManager>.Instance.AvailableGameSaves.Count < LocalBranchCount())
         {
             return isLocalSaveLast() ? 2 : 0;
         }
         
         return isLocalSaveLast() ? 2 : 1;
+    }
+    
+    private int LocalBranchCount()
+    {
+        int count = 0;
+        for (int i = 0; i < 9; i++)
+        {
+            if (File.Exists(GetBranchSaveFolder(i) + "blob.sav"))
+                count++;
+        }
+        return count;
     }
     
     private bool isLocalSaveLast()
@@ -801,6 +822,7 @@ public class SaveManager : MonoBehaviour
 		{
 			for (int i = SaveObserver.Instance.WorldMultiAnimations.Length, a = 0; a < i; a++)
 			{
+				if (SaveObserver.Instance.WorldMultiAnimations[a] == null) continue;
 				string name = SaveObserver.Instance.WorldMultiAnimations[a].name;
 				MultiAnimData mData = (MultiAnimData)worldMulti[name];
 
@@ -931,6 +953,7 @@ public class SaveManager : MonoBehaviour
 		{
 			for (int i = SaveObserver.Instance.WorldMultiAnimations.Length, a = 0; a < i; a++)
 			{
+				if (SaveObserver.Instance.WorldMultiAnimations[a] == null) continue;
 				string name = SaveObserver.Instance.WorldMultiAnimations[a].name;
 				MultiAnimData mData = (MultiAnimData)worldMulti[name];
 
@@ -1113,8 +1136,10 @@ public class SaveManager : MonoBehaviour
 		{
 			for (int i = SaveObserver.Instance.SimpleColliders.Length, a = 0; a < i; a++)
 			{
+				if (SaveObserver.Instance.SimpleColliders[a] == null) continue;
 				string name = SaveObserver.Instance.SimpleColliders[a].name+a.ToString();
 				ColliderData data = (ColliderData)_colliders[name];
+				if (data == null) continue;
 				SaveObserver.Instance.SimpleColliders[a].enabled = data.Enabled;
 			}
 		}
@@ -1329,8 +1354,10 @@ public class SaveManager : MonoBehaviour
 		{
 			for (int i = SaveObserver.Instance.SimpleColliders.Length, a = 0; a < i; a++)
 			{
+				if (SaveObserver.Instance.SimpleColliders[a] == null) continue;
 				string name = SaveObserver.Instance.SimpleColliders[a].name+a.ToString();
 				ColliderData data = (ColliderData)_colliders[name];
+				if (data == null) continue;
 				SaveObserver.Instance.SimpleColliders[a].enabled = data.Enabled;
 			}
 		}
@@ -1345,6 +1372,8 @@ public class SaveManager : MonoBehaviour
 				
 				string name = SaveObserver.Instance.Sprites[a].name + a.ToString();
 				SpriteData data = (SpriteData)_sprites[name];
+				if (data == null)
+					continue;
 
 				SaveObserver.Instance.Sprites[a].scale = new Vector3(data.ScaleX, data.ScaleY, data.ScaleZ);
 				SaveObserver.Instance.Sprites[a].color = new Color(data.ColorR, data.ColorG, data.ColorB, data.ColorA);
