@@ -42,6 +42,7 @@ public class SingleMovie : MonoBehaviour
         // turns true.
         if (!string.IsNullOrEmpty(UnloadEvent))
         {
+            SceneEventsManager.OnChangedSceneState -= OnSceneEvent;
             SceneEventsManager.OnChangedSceneState += OnSceneEvent;
         }
 
@@ -157,7 +158,16 @@ public class SingleMovie : MonoBehaviour
             rend.sharedMaterial.mainTexture = null;
         }
         
+        if (_tex != null && (LoadType == LoadTypes.Png || LoadType == LoadTypes.Raw))
+        {
+            Destroy(_tex);
+        }
         _tex = null;
+    }
+
+    void OnDestroy()
+    {
+        SceneEventsManager.OnChangedSceneState -= OnSceneEvent;
     }
 
     void OnSceneEvent()
