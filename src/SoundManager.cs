@@ -20,6 +20,8 @@ public class SoundManager : MonoBehaviour {
 
     Dictionary<string, AudioClip> _soundLib = new Dictionary<string, AudioClip>();
     Dictionary<string, AudioSource> _channels = new Dictionary<string, AudioSource>();
+    Dictionary<AudioClip, int> _clipPlays = new Dictionary<AudioClip, int>();
+    int _musicAreaId = 0;
 
 
     AudioSource _sfxAudio;
@@ -288,10 +290,11 @@ public class SoundManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// Destroys every AudioSource except the two base channels, but leaves their entries in
-    /// _channels, which then point to destroyed sources.
+    /// Destroys every AudioSource except the two base channels and removes the custom entries
+    /// from _channels.
     /// </summary>
     public void ResetSoundManager() {
+        RemoveCustomChannels();
         var srcs = GetComponents<AudioSource>();
 
         foreach (var src in srcs) {
@@ -345,10 +348,21 @@ public class SoundManager : MonoBehaviour {
                 UnityEngine.Debug.Log("AUDIO=Play sfx sound::" + soundName);
 
                 // Clips that are not preloaded have their sample data released once one clip
-                // length has elapsed after the start.
+                // length has elapsed after the latest start.
                 if (!clip.preloadAudioData) {
+                    int plays;
+                    _clipPlays.TryGetValue(clip, out plays);
+                    _clipPlays[clip] = plays + 1;
                     Delay.Instance.InvokeWithDelay(() => {
-                        clip.UnloadAudioData();
+                        int left;
+                        _clipPlays.TryGetValue(clip, out left);
+                        left--;
+                        if (left > 0) {
+                            _clipPlays[clip] = left;
+                        } else {
+                            _clipPlays.Remove(clip);
+                            clip.UnloadAudioData();
+                        }
                     }, clip.length);
                 }
             }
@@ -857,12 +871,13 @@ public class SoundManager : MonoBehaviour {
 
     /// <summary>
     /// Keeps updating the music channel's volume and pan from the listener's distance every update.
-    /// Each call adds another updater, and nothing here removes it.
+    /// Each call replaces the updater started by the previous call.
     /// </summary>
     public void SetMusicArea(CircleArea area, Transform listener) {
         AudioSource chSrc = GetChannelAudio("mus");
+        int areaId = ++_musicAreaId;
 
-        Delay.Instance.InvokeWithUpdate(() => {
+        Delay.Instance.InvokeUntil(() => {
             var dep = Mathf.Clamp01((area.transform.position.GetXY() - listener.position.GetXY()).magnitude / area.Radius);
 
             var volume = area.Dependence.Evaluate(dep) * _musVolume;
@@ -872,6 +887,8 @@ public class SoundManager : MonoBehaviour {
             chSrc.panStereo = area.Dependence2.Evaluate(dep) * dirPan;
             chSrc.volume = volume;
 
+        }, () => {
+            return areaId == _musicAreaId;
         });
     }
 
