@@ -12,8 +12,8 @@ public class State_Inventory_Disabled : StateMachineBehaviour {
 
     public override void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
 	{
-        // Pending add or remove items also make this state leave Disabled, not only Enabled.
-        if (Controller.Enabled || Controller.AddQueue.Count > 0 || Controller.RemoveQueue.Count > 0)
+        // Only Enabled makes this state leave Disabled; pending add or remove items wait until then.
+        if (Controller.Enabled)
             animator.Play(Controller.StateHiden);
     }
 
