@@ -23,11 +23,12 @@ public class State_Inventory_Remove : StateMachineBehaviour
                 _removeProcess = true;
                 // Unlike adds, removals are taken from the end of the list, so the most recently
                 // queued one animates first.
-                Controller.PlayRemoveAnimation(Controller.RemoveQueue[Controller.RemoveQueue.Count - 1].Holder, () =>
+                var entry = Controller.RemoveQueue[Controller.RemoveQueue.Count - 1];
+                Controller.PlayRemoveAnimation(entry.Holder, () =>
                 {
                     // The callback runs before the entry leaves the list.
-                    Helpers.InvokeIfNotNull(Controller.RemoveQueue[Controller.RemoveQueue.Count - 1].Callback);
-                    Controller.RemoveQueue.RemoveAt(Controller.RemoveQueue.Count - 1);
+                    Helpers.InvokeIfNotNull(entry.Callback);
+                    Controller.RemoveQueue.Remove(entry);
                     _removeProcess = false;
                 });
             }
