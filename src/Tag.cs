@@ -15,6 +15,8 @@ public class Tag : MonoBehaviour
 	{
 		for(int i=0; i<TagIds.Count;i++)
 		{
+            if (TagIds[i] == 0)
+                continue;
             if (TagManager.Instance.Tags[TagIds[i] - 1].Equals(tagName))
 				return true;
 
@@ -41,7 +43,7 @@ public class Tag : MonoBehaviour
 	string GetTag(int tagId)
 	{
 		// Returns an empty string when no slot exists at this index.
-		if(TagIds.Count>tagId)
+		if(TagIds.Count>tagId && TagIds[tagId] != 0)
 		return TagManager.Instance.Tags[TagIds[tagId]-1];
 
 		return string.Empty;
