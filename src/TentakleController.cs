@@ -92,6 +92,7 @@ public class TentakleController : MonoBehaviour
 			isTease = true;
 			FollowingCamera.Instance.Zoom = 1f;
 			PipTease.transform.parent.gameObject.SetActive(true);
+			PipTease.gameObject.SetActive(true);
 			PipTease.transform.parent.localPosition = Pip.Instance.transform.localPosition;
 			PipTease.Play();
 			SoundManager.Instance.PlaySoundWithDelay("ton1", 0.4f);
