@@ -16,6 +16,9 @@ public class TotemDownController : MonoBehaviour {
 
     void OnEnable() {
         SceneEventsManager.OnChangedSceneState += Refresh;
+        if (_wait) {
+           StartCoroutine(WaitForAstralUse());
+        }
     }
 
     void OnDisable() {
@@ -23,7 +26,7 @@ public class TotemDownController : MonoBehaviour {
     }
 
     /// <summary>
-    /// _wait is never cleared, so the closing sequence runs at most once per component lifetime.
+    /// _wait stays set while the closing sequence waits, so it is not started twice.
     /// </summary>
     void Refresh() {
         if (SceneEventsManager.Instance.GetState("TotemOpened") && !SceneEventsManager.Instance.GetState("TotemClosed") && !_wait) {
@@ -40,5 +43,6 @@ public class TotemDownController : MonoBehaviour {
         }
         SceneEventsManager.Instance.SetState("TotemClosed", true);
         TotemDown.Play();
+        _wait = false;
     }
 }
