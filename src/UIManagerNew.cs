@@ -113,7 +113,7 @@ public class UIManagerNew : MonoBehaviour
             MakeFade(true, 1f, () => {
                 _mainMenuHandler.SetActive(true);
                 // The Back image is scaled by the screen's width-to-height ratio relative to 1.33.
-                float relation = (Camera.main.pixelWidth / Camera.main.pixelHeight) / 1.33f;
+                float relation = ((float)Camera.main.pixelWidth / Camera.main.pixelHeight) / 1.33f;
                 _mainMenuHandler.transform.Find("Back").localScale = new Vector3(relation, relation, 1f);
                 SoundManager.Instance.Mute(true);
                 tk2dSpriteAnimator[] animators = _mainMenuHandler.GetComponentsInChildren<tk2dSpriteAnimator>();
