@@ -92,9 +92,9 @@ public class WasdController : MonoBehaviour
         {
             if (TapZones[i].Obj.activeSelf)
             {
-                // Bounds are exclusive: a hero standing exactly on a floor edge matches no floor
-                // and cannot start moving.
-                if (x > TapZones[i].Floor.Clamp.x && x < TapZones[i].Floor.Clamp.y)
+                // Bounds are inclusive: a hero standing exactly on a floor edge still matches
+                // that floor.
+                if (x >= TapZones[i].Floor.Clamp.x && x <= TapZones[i].Floor.Clamp.y)
                 {
                     return TapZones[i].Floor;
                 }
