@@ -122,6 +122,29 @@ public class SaveLoadTests
         Assert.Null(GooglePlayKarma.Instance.CurrentLoad);
     }
 
+    /// <summary>
+    /// The blob gathers every level saved into its branch, and a pending blob is loaded also where
+    /// the level has no save of its own.
+    /// </summary>
+    [Fact]
+    public void TheBlobKeepsEveryLevelSavedAndLoadsWhereTheLevelHasNoSave()
+    {
+        TestWorld.StartOnline();
+        Enter("location1");
+        Pip.Instance.PlacePip(-2.5f, 0.25f, Directions.LEFT);
+        SaveManager.Instance.Save();
+        Enter("location2");
+        SaveManager.Instance.Save();
+        byte[] blob = File.ReadAllBytes(SaveManager.Instance.GetBranchSaveFolder(0) + "blob.sav");
+        SaveManager.Instance.DeleteLevel(0, "location1");
+
+        GooglePlayKarma.Instance.CurrentLoad = blob;
+        Enter("location1");
+
+        Assert.Equal(new Vector2(-2.5f, 0.25f), (Vector2)Pip.Instance.transform.localPosition);
+        Assert.Equal(new[] { "location1", "location2" }, FirstVisits());
+    }
+
     [Fact]
     public void DeletingRemovesOnlyItsOwnSaves()
     {
