@@ -59,6 +59,13 @@ public class InventoryTests
         Assert.Equal(new[] { Item.Fish }, inventory.GetItems());
         Assert.Equal("Fish", ShownIn(inventory, 0));
         Assert.Null(ShownIn(inventory, 1));
+
+        // An item put in at once while another waits to fly in leaves the flier its own slot.
+        inventory.Add(Item.Eye, true);
+        inventory.Add(Item.Crystal);
+        RunUntilIdle(inventory, "the eye flying in beside the crystal");
+        Assert.Equal(new[] { "Fish", "Eye", "Crystal" }, new[] { ShownIn(inventory, 0), ShownIn(inventory, 1), ShownIn(inventory, 2) });
+        Assert.Equal(new[] { 1, 1, 1 }, new[] { inventory.ItemHolders[0].childCount, inventory.ItemHolders[1].childCount, inventory.ItemHolders[2].childCount });
     }
 
     [Fact]
