@@ -1,55 +1,58 @@
 using UnityEngine;
 
-/// <summary>
-/// Caches Animator state hashes once in Awake; the strings must match the state names in the
-/// controller exactly or Play silently targets nothing.
-/// </summary>
-public class HashIDs_CursorManager : MonoBehaviour 
-{
-	[System.NonSerialized] public int StateInit;
-	[System.NonSerialized] public int StateMouseIdle;
-	[System.NonSerialized] public int StateMouseWalk;
-	[System.NonSerialized] public int StateMouseActive;
-	[System.NonSerialized] public int StateMouseHided;
-	
-	void Awake()
-	{	
-		StateInit = Animator.StringToHash("Init");
-		StateMouseIdle = Animator.StringToHash("Mouse Idle");
-		StateMouseWalk = Animator.StringToHash("Mouse Walk");
-		StateMouseActive = Animator.StringToHash("Mouse Active");
-		StateMouseHided = Animator.StringToHash("Mouse Hided");  
+public class CursorManager : MonoBehaviour {
+	public static CursorManager Instance;
+
+	public HashIDs_CursorManager HashIDs = null;
+	public tk2dSpriteAnimator TapMark;
+
+    public bool ForceHide = false;
+    public bool IgnoreFloor = false;
+	public bool isDebug = false;
+
+	float _tapMarkDelay = 0.5f;
+
+	void Awake () {
+		Instance = this;
 	}
-}
 
-public class State_CursorManager_Hided : StateMachineBehaviour 
-{
-	public CursorManager CursorManagerController;
-}
-
-public class State_CursorManager_Init : StateMachineBehaviour 
-{
-	public override void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
-	{
-		CursorManager controller = animator.gameObject.GetComponent<CursorManager>();
-		controller.Init();
-		// The animator is switched off after one-time setup, so no later cursor state runs unless
-		// something re-enables it.
-		animator.enabled = false;
+	public void Init() {
 	}
-}
 
-public class State_CursorManager_MouseActive : StateMachineBehaviour 
-{
-	public CursorManager CursorManagerController;
-}
+	/// <summary>
+	/// OnDisable also clears Instance, so Instance is null while this component is disabled.
+	/// </summary>
+	void OnEnable() {
+		InputController.OnTapAction += OnTap;
+	}
 
-public class State_CursorManager_MouseIdle : StateMachineBehaviour 
-{
-	public CursorManager CursorManagerController;
-}
+	void OnDisable() {
+		InputController.OnTapAction -= OnTap;
+		Instance = null;
+	}
 
-public class State_CursorManager_MouseWalk : StateMachineBehaviour 
-{
-	public CursorManager CursorManagerController;
+	/// <summary>
+	/// Reads the shared raycast from InputController.Instance, not from the gesture.
+	/// </summary>
+	void OnTap(Gesture gesture) {
+        if (InputController.Instance.RaycastData.NearObject == null)
+        {
+            return;
+        }
+
+        switch (InputController.Instance.RaycastData.NearObject.tag)
+        {
+            // Only taps on objects tagged Floor show the walk mark; after _tapMarkDelay (0.5 s) it
+            // is stopped and hidden.
+            case "Floor":
+                TapMark.gameObject.SetActive(true);
+                TapMark.Play("WalkMark");
+                Delay.Instance.InvokeWithDelay(() =>
+                {
+                    TapMark.Stop();
+                    TapMark.gameObject.SetActive(false);
+                }, _tapMarkDelay);
+                break;
+        }
+    }
 }
