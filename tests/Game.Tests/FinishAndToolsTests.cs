@@ -4,7 +4,7 @@ using Xunit;
 
 /// <summary>
 /// The finish and credits videos, the storage permission check, atlases from bundles, the debug
-/// load window and texture scaling (issue 13).
+/// load window and texture scaling.
 /// </summary>
 public class FinishAndToolsTests
 {

@@ -7,7 +7,7 @@ using Xunit;
 using Item = InventoryController.InventoryItem.ItemTypes;
 
 /// <summary>
-/// Saving and loading the game (jobs 8, 9, 10): a location built by the host is saved, changed and
+/// Saving and loading the game: a location built by the host is saved, changed and
 /// entered again; cards, blobs and deleting saves.
 /// </summary>
 public class SaveLoadTests

@@ -8,8 +8,8 @@ using UnityEngine.Purchasing;
 using Xunit;
 
 /// <summary>
-/// Achievements, Google Play sign-in and cloud saves, buying the ticket, analytics and rate-me
-/// (issue 11). Google Play never signs in here, cloud saves are unavailable and the store answers
+/// Achievements, Google Play sign-in and cloud saves, buying the ticket, analytics and rate-me.
+/// Google Play never signs in here, cloud saves are unavailable and the store answers
 /// unpaid unless the test pays.
 /// </summary>
 public class ServicesTests

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Sound (job 28): location1's first visit, the mixer's fade, muting and channels in the saves.
+/// Sound: location1's first visit, the mixer's fade, muting and channels in the saves.
 /// </summary>
 public class SoundTests
 {
