@@ -100,8 +100,8 @@ public class Delay : MonoBehaviour {
 
     IEnumerator InvokeMethodWithDelay(Action method, float delay, string mark) {
         yield return new WaitForSeconds(delay);
-        method();
         _coroutines.Remove(mark);
+        method();
     }
 
     IEnumerator InvokeMethodWithUpdate(Action method, float duration, float updateDelay) {

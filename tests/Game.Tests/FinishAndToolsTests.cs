@@ -4,7 +4,7 @@ using Xunit;
 
 /// <summary>
 /// The finish and credits videos, the storage permission check, atlases from bundles, the debug
-/// load window and texture scaling.
+/// load window, texture scaling and marked delays.
 /// </summary>
 public class FinishAndToolsTests
 {
@@ -24,6 +24,26 @@ public class FinishAndToolsTests
         Assert.Equal(blue, scaled[12]);
         Assert.Equal(white, scaled[15]);
         Assert.Equal(red, scaled[5]);
+    }
+
+    [Fact]
+    public void AMarkedDelayRescheduledFromItsCallbackRunsAgainUntilItsMarkIsRemoved()
+    {
+        TestWorld.Start();
+        int runs = 0;
+        System.Action tick = null;
+        tick = () =>
+        {
+            runs++;
+            Delay.Instance.InvokeWithDelay(tick, 1f, "tick");
+        };
+        Delay.Instance.InvokeWithDelay(tick, 1f, "tick");
+
+        Simulation.RunSeconds(2.5f);
+        Delay.Instance.RemoveInvokeWithDelay("tick");
+        Simulation.RunSeconds(2f);
+
+        Assert.Equal(2, runs);
     }
 
     [Fact]
