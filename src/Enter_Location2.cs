@@ -40,9 +40,9 @@ public class Enter_Location2 : EnterLocationBase
 	private IEnumerator LoadLevel()
 	{
 		yield return LoadDefault(1);
-		// This scales the stored music volume itself, so repeated reloads compound it: 1, then
-		// 0.4, then 0.16.
-		SoundManager.Instance.MusVolume *= 0.4f;
+		// Set outright, as Enter_Location4 does: 0.4 of the default 0.25, however often the level
+		// loads.
+		SoundManager.Instance.MusVolume = 0.1f;
 		SoundManager.Instance.FadeAllSounds(-80f, 0f, 1f, Ease.Linear);
 		if (Globals.Instance.IsTransition && !Depo.LoadCard)
 		{

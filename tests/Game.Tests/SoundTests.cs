@@ -3,7 +3,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Sound: location1's first visit, the mixer's fade, muting and channels in the saves.
+/// Sound: location1's first visit, the mixer's fade, muting, channels in the saves and
+/// location2's music volume.
 /// </summary>
 public class SoundTests
 {
@@ -104,5 +105,22 @@ public class SoundTests
         Assert.False(drips.isPlaying);
         TestWorld.RunUntil(() => SoundManager.Instance.isMusicPlayed, 1, "the saved music");
         Assert.Equal("1_loc", SoundManager.Instance.GetChannelClipName("mus"));
+    }
+
+    [Fact]
+    public void Location2LoadedFromItsSaveAgainAndAgainKeepsItsMusicVolume()
+    {
+        TestWorld.StartOnline();
+        var volumes = new float[3];
+        for (int i = 0; i < volumes.Length; i++)
+        {
+            Simulation.LoadScene("location2");
+            TestWorld.RunUntil(() => Globals.Instance.AllLoaded, 30, "location2 loaded");
+            Simulation.RunSeconds(2f);
+            SaveManager.Instance.Save();
+            volumes[i] = SoundManager.Instance.MusVolume;
+        }
+
+        Assert.Equal(volumes[1], volumes[2]);
     }
 }
