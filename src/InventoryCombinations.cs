@@ -74,15 +74,16 @@ public class InventoryCombinations : ScriptableObject
     }
 
     /// <summary>
-    /// Any craftable recipe in the inventory makes this true, not only the one producing item.
+    /// True when the inventory holds every ingredient of the recipe producing item.
     /// </summary>
     public bool HasItemsForCombination(InventoryController.InventoryItem.ItemTypes item)
     {
         // item combination result.
-        if (isCombination(item) >= 0)
+        int index = isCombination(item);
+        if (index >= 0)
         {
             // has item queue for combination
-         if(   HasItemsForCombination(InventoryController.Instance.GetItems())>=0)
+         if(   Helpers.IsSubsetOf(Combinations[index].Items, InventoryController.Instance.GetItems()))
          {
              return true;
          }

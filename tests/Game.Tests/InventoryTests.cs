@@ -93,6 +93,10 @@ public class InventoryTests
         Assert.True(removed);
         Assert.Equal(new[] { Item.Pearl2x }, inventory.GetItems());
         Assert.Equal("Pearl2x", ShownIn(inventory, 0));
+
+        // A pearl put in beside it makes Pearl3x, not a bug eye of a recipe whose parts are not held.
+        inventory.Add(Item.Pearl);
+        Assert.False(inventory.HasItem(Item.Bugeye2x));
     }
 
     [Fact]
