@@ -277,10 +277,7 @@ public class Pip : MonoBehaviour {
 		if(_commands.Count > 0){
 			if(_commands[0].Action != null){
 				_commands[0].Action();
-				// This sets OnComplete on the command that is then removed, so onComplete is only
-				// invoked right away in the no-action branch.
-				if(onComplete != null)
-					_commands[0].OnComplete = onComplete;
+				Helpers.InvokeIfNotNull(onComplete);
 				
 				_commands.RemoveAt(0);
 			} else {

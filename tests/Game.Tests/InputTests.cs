@@ -60,6 +60,18 @@ public class InputTests
         Assert.Equal(0, Pip.Instance.CommandsCount);
         Assert.False(CursorManager.Instance.TapMark.gameObject.activeSelf);
         Assert.Contains("Pip at (10.98, -1.28)", Program.Show());
+
+        // Hidden, he carries out one action command after another.
+        int actions = 0;
+        Pip.Instance.isActive = false;
+        Simulation.RunSeconds(0.5f);
+        for (int i = 0; i < 2; i++)
+        {
+            Pip.Instance.AddCommand(11f, Directions.NONE, () => actions++);
+            Pip.Instance.ExecuteCommands();
+            Simulation.RunSeconds(0.5f);
+        }
+        Assert.Equal(2, actions);
     }
 
     [Fact]
